@@ -1,7 +1,4 @@
 using System;
-using Network;
-using Assets.Script.Common;
-using Windows;
 using Assets.Script.Lib.Log;
 
 /// <summary>

@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using Assets.Script.Lib.Log;
 
-using SDKProxy;
-using GAME.QSHT;
 
 /// <summary>
 /// Singleton bridge to the Android platform layer; the method names below are the targets the Java

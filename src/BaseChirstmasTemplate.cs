@@ -1,4 +1,3 @@
-using Excel;
 
 /// <summary>
 /// The id column maps to m_functionId.

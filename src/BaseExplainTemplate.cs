@@ -1,4 +1,3 @@
-using Excel;
 
 public class BaseExplainTemplate
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
-using Assets.Script.Common;
-using Client;
 using Assets.Script.Lib.Log;
 
 public partial class BattleHandle : MonoBehaviour

@@ -2,12 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using Assets.Script.Lib.Log;
-using MobaPhantasia.GamePackets.Fight;
-using Client.Network.Message;
-using LU.UM;
 using System.Collections.Generic;
-using Assets.GameLibrary.XML;
-using Client.Network.Battle;
 
 public partial class BattleHandle : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using Assets.Script.Lib.Log;
-using Assets.Script.Bellemex;
 using UnityEngine;
 
 

@@ -1,6 +1,5 @@
 using System.IO;
 using Assets.Script.Lib.Log;
-using Assets.Script.Lib.Utils;
 
 // Token: 0x02000E41 RID: 3649
 public class ChatInfoNode : CmdNode

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UMSocket;
 public class HoleAdventureMessage
 {
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Client;
 
 /// <summary>
 /// Boss-tower screen. Floors run 1..MAX_BOSS and the seven portrait slots form a ring that rotates
@@ -849,7 +848,7 @@ public class JiangHuChallengeHandle : MonoBehaviour
     /// <summary>
     /// Jhclose is accepted but needs no work here.
     /// </summary>
-    public void ReceiveData(Client.ReceiveState state)
+    public void ReceiveData(ReceiveState state)
     {
         switch (state)
         {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using System.Runtime.InteropServices;
-using Assets.Script.Common;
 using Assets.Script.Lib.Log;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Windows;
-using Assets.Script.Common;
 
 /// <summary>
 /// This class has no members.

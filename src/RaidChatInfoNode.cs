@@ -1,6 +1,5 @@
 using System.IO;
 using Assets.Script.Lib.Log;
-using Assets.Script.Lib.Utils;
 
 // Token: 0x02000E0A RID: 3594
 public class RaidChatInfoNode : CmdNode

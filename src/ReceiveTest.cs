@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using Assets.Script.Lib.Log;
-using Assets.Script.Lib.Utils;
 using UnityEngine;
 
 // Token: 0x02001117 RID: 4375

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Collections;
 using UnityEngine;
-using Assets.Scripts.Common.Base;
-using XmlSerialize;
 
 /// <summary>
 /// 子命令ID=4

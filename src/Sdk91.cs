@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Security.Cryptography;
-using Assets.Script.Common;
 
 /// <summary>
 /// This class has no members.

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using Client;
 using Assets.Script.Lib.Log;
 using System.Collections.Generic;
 

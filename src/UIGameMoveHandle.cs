@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Script.Lib.Framework;
-using Assets.Script.Lib.Net;
 using Assets.Script.Lib.Log;
 
 public class UIGameMoveHandle : MonoBehaviour

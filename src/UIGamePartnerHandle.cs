@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Script.Serialize;
 using Assets.Script.Lib.Log;
 
 /// <summary>

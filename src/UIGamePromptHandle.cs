@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using Client;
 using System.Linq;
 using System.Collections.Generic;
-using Assets.Script.Common;
 using Assets.Script.Lib.Log;
 
 public class UIGamePromptHandle : MonoBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Assets.Script;
 using System.Collections.Generic;
 using Assets.Script.Lib.Log;
 

@@ -1,5 +1,4 @@
 using System;
-using HSSXLIB;
 using UnityEngine;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using sdata;
 using cn.sharesdk.unity3d;
 using Assets.Script.Lib.Log;
 

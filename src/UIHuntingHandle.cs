@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PackFieldData;
 
 public class UIHuntingHandle : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 
 using Assets.Script.Lib.Log;
-using Assets.Script;
 
 public class UISchoolFightHandle : MonoBehaviour {
 

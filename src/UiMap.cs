@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Script.Lib.Configure;
 using Assets.Script.Lib.Log;
 using UnityEngine;
 

@@ -1,7 +1,4 @@
 using UnityEngine;
-using CodeStage.AntiCheat.ObscuredTypes;
-using Windows;
-using Assets.Script.Common;
 using Assets.Script.Lib.Log;
 
 /// <summary>

@@ -1,8 +1,4 @@
 using UnityEngine;
-using Windows;
-using Returnsocket;
-using Kernel;
-using Assets.Script.Common;
 
 /// <summary>
 /// This class has no members.
