@@ -1,0 +1,246 @@
+// Stand-in for the Unity engine (UnityEngine): rendering, physics, animation and particle types.
+// Nothing is drawn, simulated, animated or emitted: they hold the values set on them, and the
+// calls answer as a working engine would (Animation.Play returns true, Physics.Raycast finds
+// nothing). Written from the callers.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    // ---- rendering ----
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        Texture2D() { }
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
+    public class Material : Object
+    {
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; mainTextureOffset = source.mainTextureOffset; }
+        Material() { }
+
+        public Shader shader { get; set; }
+        public Color color { get; set; } = Color.white;
+        public Texture mainTexture { get; set; }
+        public Vector2 mainTextureOffset { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
+    }
+
+    public class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public int[] triangles { get; set; } = new int[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public Color[] colors { get; set; } = new Color[0];
+        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh mesh { get; set; } = new Mesh();
+        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
+    }
+
+    public class Renderer : Component
+    {
+        Material[] m_Materials = { new Material((Shader)null) };
+
+        public bool enabled { get; set; } = true;
+        public Material material { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; } }
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+        public Material[] materials { get { return m_Materials; } set { m_Materials = value ?? new Material[0]; } }
+        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+        public Mesh sharedMesh { get; set; }
+        public void BakeMesh(Mesh mesh) { }
+    }
+
+    public class Camera : Behaviour
+    {
+        public static Camera main { get { return FindObjectOfType<Camera>(); } }
+        public static Camera mainCamera { get { return main; } }
+
+        public float orthographicSize { get; set; } = 5;
+        public bool orthographic { get; set; }
+        public float fieldOfView { get; set; } = 60;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000;
+        public float depth { get; set; }
+        public int cullingMask { get; set; } = -1;
+        public Color backgroundColor { get; set; }
+
+        // Screen pixels map one to one onto the camera's plane; nothing is projected.
+        public Vector3 WorldToScreenPoint(Vector3 position) { return transform.InverseTransformPoint(position) + new Vector3(Screen.width / 2f, Screen.height / 2f, 0); }
+        public Vector3 ScreenToWorldPoint(Vector3 position) { return transform.TransformPoint(position - new Vector3(Screen.width / 2f, Screen.height / 2f, 0)); }
+        public Ray ScreenPointToRay(Vector3 position) { return new Ray(ScreenToWorldPoint(position), transform.forward); }
+    }
+
+    // ---- physics ----
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+    }
+
+    public class Collision
+    {
+        public Collider collider { get; set; }
+        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+    }
+
+    public static class Physics
+    {
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return false; }
+    }
+
+    // ---- animation ----
+
+    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+    public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
+
+    public class AnimationClip : Object
+    {
+        public float length { get; set; }
+        public WrapMode wrapMode { get; set; }
+    }
+
+    public class AnimationState
+    {
+        public AnimationClip clip { get; set; }
+        public string name { get; set; }
+        public float length { get { return clip.length; } }
+        public WrapMode wrapMode { get; set; }
+        public float speed { get; set; } = 1;
+        public float time { get; set; }
+        public bool enabled { get; set; }
+    }
+
+    // Holds its clips (any clip asked for exists, of length 0) and which one plays; nothing moves.
+    public class Animation : Behaviour
+    {
+        readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
+        string m_Playing;
+
+        public AnimationClip clip { get; set; }
+        public bool playAutomatically { get; set; } = true;
+        public WrapMode wrapMode { get; set; }
+        public AnimationCullingType cullingType { get; set; }
+        public bool isPlaying { get { return m_Playing != null; } }
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState state;
+                if (!m_States.TryGetValue(name, out state))
+                    m_States[name] = state = new AnimationState { name = name, clip = new AnimationClip { name = name }, wrapMode = wrapMode };
+                return state;
+            }
+        }
+
+        public AnimationClip GetClip(string name) { return this[name].clip; }
+        public bool Play() { return Play(clip != null ? clip.name : "", PlayMode.StopSameLayer); }
+        public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
+        public bool Play(string animation, PlayMode mode) { m_Playing = animation; this[animation].enabled = true; return true; }
+        public void CrossFade(string animation) { Play(animation); }
+        public void CrossFade(string animation, float fadeLength) { Play(animation); }
+        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
+        public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
+        public AnimationState PlayQueued(string animation, QueueMode queue) { if (m_Playing == null) Play(animation); return this[animation]; }
+        public bool IsPlaying(string name) { return m_Playing == name; }
+        public void Stop() { m_Playing = null; }
+        public void Stop(string name) { if (m_Playing == name) m_Playing = null; }
+    }
+
+    public struct Keyframe
+    {
+        public float time, value, inTangent, outTangent;
+
+        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
+        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+    }
+
+    public class AnimationCurve
+    {
+        public Keyframe[] keys;
+
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
+        public AnimationCurve() : this(new Keyframe[0]) { }
+
+        public int length { get { return keys.Length; } }
+
+        // Cubic Hermite between neighbouring keys, clamped outside them.
+        public float Evaluate(float time)
+        {
+            if (keys.Length == 0) return 0;
+            if (time <= keys[0].time) return keys[0].value;
+            for (int i = 1; i < keys.Length; i++)
+            {
+                Keyframe a = keys[i - 1], b = keys[i];
+                if (time > b.time) continue;
+                float dt = b.time - a.time;
+                if (dt <= 0) return b.value;
+                float t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
+                return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * dt * a.outTangent
+                     + (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * dt * b.inTangent;
+            }
+            return keys[keys.Length - 1].value;
+        }
+    }
+
+    // ---- particles ----
+
+    public class ParticleSystem : Component
+    {
+        bool m_Playing;
+
+        public bool playOnAwake { get; set; } = true;
+        public bool loop { get; set; }
+        public float duration { get; set; }
+        public bool isPlaying { get { return m_Playing; } }
+        public bool isStopped { get { return !m_Playing; } }
+
+        public void Play() { m_Playing = true; }
+        public void Play(bool withChildren) { m_Playing = true; }
+        public void Stop() { m_Playing = false; }
+        public void Stop(bool withChildren) { m_Playing = false; }
+        public void Clear() { }
+    }
+}

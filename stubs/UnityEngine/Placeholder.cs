@@ -1,2 +1,0 @@
-// Stand-in for the Unity engine: the UnityEngine namespace the game's scripts are written against.
-namespace UnityEngine { }
