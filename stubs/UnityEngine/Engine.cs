@@ -88,7 +88,7 @@ namespace UnityEngine
                 {
                     int count = m.GetParameters().Length;
                     if (m.Name != name || m.IsGenericMethodDefinition || count > 1) continue;
-                    if (found == null || (argCount == 1 && count == 1)) found = m;
+                    if (found == null || (count == (argCount == 1 ? 1 : 0) && found.GetParameters().Length != count)) found = m;
                 }
             }
             byName[key] = found;
@@ -184,7 +184,6 @@ namespace UnityEngine
             StepCoroutines(true);
             RunDestroys();
             RunLevelLoad();
-            Time.EndFrame();
         }
 
         /// <summary>Ends play: OnApplicationQuit to every running script, then every object is destroyed.</summary>
@@ -274,8 +273,12 @@ namespace UnityEngine
                 if (!more)
                 {
                     co.m_Stack.Pop();
-                    if (co.m_Stack.Count == 0) Finish(co);
-                    continue;
+                    if (co.m_Stack.Count > 0) continue;
+                    Finish(co);
+                    // A coroutine that yielded this one goes on at once, as in the engine.
+                    foreach (Coroutine waiting in s_Coroutines.ToArray())
+                        if (waiting.m_WaitFor == co && !waiting.m_Done) Step(waiting);
+                    return;
                 }
                 object current = top.Current;
                 if (current is IEnumerator) { co.m_Stack.Push((IEnumerator)current); continue; }

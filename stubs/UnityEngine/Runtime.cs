@@ -31,9 +31,8 @@ namespace UnityEngine
             s_LastFrameStart = now;
             deltaTime = unscaledDeltaTime * timeScale;
             time += deltaTime;
+            frameCount++;
         }
-
-        internal static void EndFrame() { frameCount++; }
     }
 
     public enum RuntimePlatform
