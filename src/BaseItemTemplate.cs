@@ -1,6 +1,8 @@
 using System;
+using UnityEngine;
 
 /// <summary>
+/// 物品的基础配置类
 /// One row of the item table; marked Serializable so Unity can serialize rows alongside other data.
 /// </summary>
 [Serializable]
@@ -108,4 +110,8 @@ public class BaseItemTemplate
 
     [ColumnMapping("mountmodel")]
     public int m_nMountmodel;
+
+    ///<summary>物品光线位置[propertyc]</summary>
+    [ColumnMapping ("propertyc")]
+    public Vector3 name;
 }
