@@ -24,7 +24,7 @@ namespace Assets.Script.Lib.Log
             return instance;
         }
 
-        public string FilePath
+        private string FilePath
         {
             get { return Path.Combine(Application.persistentDataPath, "log.txt"); }
         }
@@ -46,8 +46,7 @@ namespace Assets.Script.Lib.Log
         {
             lock (m_list)
             {
-                if (File.Exists(FilePath))
-                    File.Delete(FilePath);
+                File.Delete(FilePath);
             }
         }
 
@@ -71,7 +70,6 @@ namespace Assets.Script.Lib.Log
         {
             if (m_list.Count == 0)
                 return;
-            Directory.CreateDirectory(Application.persistentDataPath);
             File.AppendAllText(FilePath, string.Join("\n", m_list.ToArray()) + "\n");
             m_list.Clear();
         }
