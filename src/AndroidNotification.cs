@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Bridge to the Java side of the Android build, which holds the sign-in and billing SDK. No such
+/// service is reachable here: each call is logged, a login is answered as failed and a payment as
+/// unpaid, through the callbacks of AndroidElvolioSDK as the Java side would send them.
+/// </summary>
+public static class AndroidNotification
+{
+    public static void CallAndroid(string method, params string[] args)
+    {
+        Debug.Log("CallAndroid " + method + "(" + string.Join(", ", args) + ")");
+        if (AndroidElvolioSDK.Instance == null)
+        {
+            return;
+        }
+        if (method == "Login")
+        {
+            AndroidElvolioSDK.Instance.LoginFailCallBack("not signed in");
+        }
+        else if (method == "Recharge" || method == "RechargeByQuota")
+        {
+            AndroidElvolioSDK.Instance.RechargeFailCallBack("unpaid");
+        }
+    }
+}
