@@ -15,7 +15,6 @@ public class InvBaseItem
 	public Slot slot = Slot.None;
 	public int minItemLevel = 1;
 	public int maxItemLevel = 50;
-	public GameObject attachment;
 	public UIAtlas iconAtlas;
 	public string iconName = "";
 }
@@ -65,8 +64,7 @@ public class InvDatabase : MonoBehaviour
 	}
 }
 
-// What a character wears, one item per slot; a worn item's attachment is shown on the
-// InvAttachmentPoint of its slot.
+// What a character wears, one item per slot.
 public class InvEquipment : MonoBehaviour
 {
 	InvGameItem[] mItems;
@@ -80,9 +78,6 @@ public class InvEquipment : MonoBehaviour
 		if (mItems == null) mItems = new InvGameItem[(int)InvBaseItem.Slot.Trinket];
 		InvGameItem prev = mItems[(int)slot - 1];
 		mItems[(int)slot - 1] = item;
-
-		foreach (InvAttachmentPoint ip in GetComponentsInChildren<InvAttachmentPoint>())
-			if (ip.slot == slot) ip.Attach(baseItem != null ? baseItem.attachment : null);
 		return prev;
 	}
 

@@ -25,7 +25,11 @@ public class UIInput : MonoBehaviour
 		}
 	}
 
-	void Awake () { if (label == null) label = GetComponentInChildren<UILabel>(); }
+	void Awake ()
+	{
+		UILabel[] labels = GetComponentsInChildren<UILabel>();
+		if (label == null && labels.Length > 0) label = labels[0];
+	}
 
 	// Types the text and presses return: the text is set and functionName is sent with it to the
 	// receiver (this object when none is set).

@@ -41,16 +41,15 @@ public class UISprite : UIWidget
 {
 	public UIAtlas atlas;
 	public string spriteName = "";
+	// The part of the sprite shown, 0 to 1 (a filled sprite: bars and cool-downs).
+	public float fillAmount = 1f;
 
 	public UIAtlas.Sprite GetAtlasSprite () { return atlas != null ? atlas.GetSprite(spriteName) : null; }
 }
 
 public class UISlicedSprite : UISprite { }
 
-public class UIFilledSprite : UISprite
-{
-	public float fillAmount = 1f;
-}
+public class UIFilledSprite : UISprite { }
 
 // The text is kept as given, NGUI colour markup included; no wrapping is done.
 public class UILabel : UIWidget
