@@ -1,0 +1,225 @@
+// Stands in for the Unity player: it builds in code the root objects that the game's scene holds
+// (as the scene file and the inspector did), runs frames until told to quit, and takes typed
+// commands on standard input in place of touches and keys. Scripts are named by class, as the
+// scene names them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public static class Player
+{
+    /// <summary>Milliseconds slept after each frame (about the game's 60 frames a second).</summary>
+    public const int FrameSleep = 16;
+
+    static readonly Assembly Game = typeof(Cache).Assembly;
+    static string s_DataDir;
+
+    /// <summary>Reads the settings file, registers the scenes and builds the first one.</summary>
+    public static void Start(string settingsFile, string dataDir)
+    {
+        s_DataDir = dataDir;
+        ReadSettings(settingsFile);
+        // Level 0 is the game scene (ReturnLoginUI reloads it for a new login); the launchers
+        // Login91 and sdk37Login load 1, or 2 with AssetProvider: the same scene here.
+        Engine.LevelLoader = (index, name) => BuildGameScene();
+        BuildGameScene();
+    }
+
+    /// <summary>Each line Class.field=value sets a static field of the game's code.</summary>
+    public static void ReadSettings(string file)
+    {
+        foreach (string raw in File.ReadAllLines(file))
+        {
+            string line = raw.Trim();
+            int dot = line.IndexOf('.'), eq = line.IndexOf('=');
+            if (line.Length == 0 || line.StartsWith("#") || dot < 0 || eq < dot) continue;
+            Type type = Game.GetType(line.Substring(0, dot), true);
+            FieldInfo field = type.GetField(line.Substring(dot + 1, eq - dot - 1).Trim(), BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+            field.SetValue(null, Convert.ChangeType(line.Substring(eq + 1).Trim(), field.FieldType));
+        }
+    }
+
+    /// <summary>The scene's root objects: System (MainScript) with UICamera/Anchor (GameLoginHandle),
+    /// ReceiveTest, and SceneRoot (DataBase with its tables). All are built inactive and then
+    /// turned on, so every Awake sees the whole scene, as in the engine.</summary>
+    public static void BuildGameScene()
+    {
+        GameObject system = Root("System", "MainScript");
+        GameObject camera = Child(system, "UICamera");
+        camera.AddComponent<Camera>();
+        camera.AddComponent<UICamera>();
+        Child(camera, "Anchor").AddComponent(Script("GameLoginHandle"));
+        GameObject receive = Root("ReceiveTest", "ReceiveTest");
+        GameObject sceneRoot = Root("SceneRoot", "DataBase");
+        Component dataBase = sceneRoot.GetComponent("DataBase");
+        foreach (FieldInfo field in dataBase.GetType().GetFields())
+            if (field.FieldType == typeof(TextAsset))
+            {
+                // itemAsset -> item.csv, as the inspector's asset fields were filled.
+                string table = field.Name.Substring(0, field.Name.Length - "Asset".Length);
+                field.SetValue(dataBase, new TextAsset(File.ReadAllBytes(Path.Combine(s_DataDir, table + ".csv"))));
+            }
+        system.SetActive(true);
+        receive.SetActive(true);
+        sceneRoot.SetActive(true);
+    }
+
+    static Type Script(string name)
+    {
+        Type type = Game.GetType(name);
+        if (type == null) throw new InvalidOperationException(name + " is not in the game's build yet");
+        return type;
+    }
+
+    static GameObject Root(string name, string script)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        go.AddComponent(Script(script));
+        return go;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
+    /// <summary>Runs one typed command; returns the number of frames to run before the next one.</summary>
+    public static int Execute(string line, TextWriter output)
+    {
+        string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return 0;
+        GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
+        if (words.Length > 1 && target == null && words[0] != "frames" && words[0] != "show")
+        {
+            output.WriteLine("no active object " + words[1]);
+            return 0;
+        }
+        switch (words[0])
+        {
+            case "click":
+                output.WriteLine(UICamera.Click(target) ? "clicked " + words[1] : "not clickable: " + words[1]);
+                return 0;
+            case "type":
+                UIInput input = target.GetComponent<UIInput>();
+                if (input == null) { output.WriteLine("no UIInput on " + words[1]); return 0; }
+                input.Submit(words.Length > 2 ? words[2] : "");
+                return 0;
+            case "send":
+                if (words.Length < 3) break;
+                string[] call = words[2].Split(new[] { ' ' }, 2);
+                object arg = call.Length > 1 ? Argument(target, call[0], call[1]) : null;
+                target.SendMessage(call[0], arg, SendMessageOptions.DontRequireReceiver);
+                return 0;
+            case "show":
+                if (words.Length > 1 && target == null) { output.WriteLine("no active object " + words[1]); return 0; }
+                foreach (Transform root in target != null ? new[] { target.transform } : Roots()) Show(root, 0, output);
+                return 0;
+            case "frames":
+                int count;
+                if (words.Length > 1 && int.TryParse(words[1], out count)) return count;
+                break;
+            case "quit":
+                Quit();
+                return 0;
+        }
+        output.WriteLine("commands: click <path> | type <path> <text> | send <path> <method> [arg] | show [path] | frames N | quit");
+        return 0;
+    }
+
+    // A message's argument in the type its receiver takes: an object by its path, a number, a text.
+    static object Argument(GameObject target, string method, string text)
+    {
+        foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
+            for (Type t = script.GetType(); t != null; t = t.BaseType)
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    ParameterInfo[] parameters = m.GetParameters();
+                    if (m.Name != method || parameters.Length != 1) continue;
+                    Type type = parameters[0].ParameterType;
+                    if (type == typeof(GameObject)) return GameObject.Find(text);
+                    if (type == typeof(Transform)) { GameObject go = GameObject.Find(text); return go != null ? go.transform : null; }
+                    return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type);
+                }
+        return text;
+    }
+
+    static IEnumerable<Transform> Roots()
+    {
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+            if (t.parent == null) yield return t;
+    }
+
+    // One line per object: its name, "(inactive)" when turned off, its scripts, labels' text and
+    // sprites' names; children indented below.
+    static void Show(Transform t, int depth, TextWriter output)
+    {
+        StringBuilder line = new StringBuilder(new string(' ', depth * 2)).Append(t.name);
+        if (!t.gameObject.activeSelf) line.Append(" (inactive)");
+        foreach (Component c in t.gameObject.GetComponents<Component>())
+        {
+            if (c is Transform) continue;
+            line.Append(" [").Append(c.GetType().Name);
+            if (c is UILabel) line.Append(" \"").Append(((UILabel)c).text).Append('"');
+            else if (c is UISprite) line.Append(" ").Append(((UISprite)c).spriteName);
+            line.Append(']');
+        }
+        output.WriteLine(line);
+        for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1, output);
+    }
+
+    static bool s_Quit;
+
+    /// <summary>Ends play: OnApplicationQuit goes to every running script.</summary>
+    public static void Quit()
+    {
+        s_Quit = true;
+        Engine.Quit();
+    }
+
+    static int Main(string[] args)
+    {
+        string baseDir = AppDomain.CurrentDomain.BaseDirectory;
+        string dataDir = baseDir;
+        while (dataDir != null && !Directory.Exists(Path.Combine(dataDir, "src/Data"))) dataDir = Path.GetDirectoryName(dataDir.TrimEnd('/', '\\'));
+        if (dataDir == null) { Console.Error.WriteLine("src/Data not found above " + baseDir); return 1; }
+        Start(args.Length > 0 ? args[0] : Path.Combine(baseDir, "player.settings"), Path.Combine(dataDir, "src/Data"));
+
+        // Lines are read on their own thread and run on the frame thread, one per frame.
+        Queue<string> commands = new Queue<string>();
+        Thread reader = new Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null) lock (commands) commands.Enqueue(line);
+            lock (commands) commands.Enqueue("quit");
+        });
+        reader.IsBackground = true;
+        reader.Start();
+
+        int wait = 0;
+        while (!s_Quit && !Engine.QuitRequested)
+        {
+            string line = null;
+            if (wait > 0) wait--;
+            else lock (commands) if (commands.Count > 0) line = commands.Dequeue();
+            if (line != null)
+            {
+                Console.WriteLine("> " + line);
+                wait = Execute(line, Console.Out);
+                if (s_Quit) break;
+            }
+            Engine.RunFrame();
+            Thread.Sleep(FrameSleep);
+        }
+        Engine.Quit();
+        // The game's socket threads are foreground threads; play is over, so the process ends.
+        Environment.Exit(0);
+        return 0;
+    }
+}
