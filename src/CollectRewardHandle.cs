@@ -12,6 +12,14 @@ public class CollectRewardHandle : MonoBehaviour
 	public const int SCHOOL_WEAPON	= 2;		//校内副本里面使用武器
 	public const int ATTACK_FLAG	= 3;		//攻击旗帜
 	public const int ACTIVE_REWARD	= 4;		//显示假面舞会奖励的包
+
+	/// <summary>
+	/// Further panel types, numbered on from the constants above.
+	/// </summary>
+	public enum CollectRewardType
+	{
+		SIGN_PANEL = 5,		//既领面板
+	}
 	
 	private GameObject m_CollectWindow		  = null;
 

@@ -1,0 +1,23 @@
+/// <summary>
+/// 活动模块(消费活动)的子命令与消息长度类型
+/// </summary>
+public class ActiveModuleNS
+{
+    /// <summary>
+    /// Payload shape passed to GetByteLenght: none, one short, two shorts.
+    /// </summary>
+    public enum ByType
+    {
+        none = 0,
+        s = 1,
+        ss = 2,
+    }
+
+    public enum ActiveMod
+    {
+        totalCostInfo = 1,  //累计消费信息
+        totalCostGet = 2,   //领取累计消费奖励
+        allinfo = 3,        //所有消费活动信息
+        getReward = 4,      //领取消费活动奖励
+    }
+}

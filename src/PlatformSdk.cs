@@ -1,0 +1,7 @@
+/// <summary>
+/// 渠道SDK
+/// </summary>
+public enum PlatformSdk
+{
+    PPSdk,
+}

@@ -1,0 +1,37 @@
+/// <summary>
+/// 福利模块的子命令、消息长度类型和活动样式
+/// </summary>
+public class WelfareMoudle
+{
+    /// <summary>
+    /// An activity's sStyle divided by SPLIT_NUM gives its welStyle; styles 40-49 are the reward
+    /// activities, as in the begin-server window.
+    /// </summary>
+    public const int SPLIT_NUM = 10;
+
+    /// <summary>
+    /// Payload shape passed to GetByteLenght: none or one short.
+    /// </summary>
+    public enum ByteLenType
+    {
+        None = 0,
+        H = 1,
+    }
+
+    public enum welMod
+    {
+        ShareEveryday = 1,      //每日分享
+        InviteInit = 2,         //邀请码
+        InviteSet = 3,          //填写邀请码
+        GetInviteList = 4,      //邀请列表
+        GetInviteReward = 5,    //领取邀请奖励
+    }
+
+    public enum welStyle
+    {
+        Template = 1,       //文字模板
+        TextShow = 2,       //文字和图片
+        TextureShow = 3,    //图片
+        Award = 4,          //大侠奖励
+    }
+}
