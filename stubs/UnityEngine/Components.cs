@@ -75,7 +75,16 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main { get { return FindObjectOfType<Camera>(); } }
+        // The first enabled camera tagged "MainCamera".
+        public static Camera main
+        {
+            get
+            {
+                foreach (Object c in FindObjectsOfType(typeof(Camera)))
+                    if (((Camera)c).enabled && ((Camera)c).CompareTag("MainCamera")) return (Camera)c;
+                return null;
+            }
+        }
         public static Camera mainCamera { get { return main; } }
 
         public float orthographicSize { get; set; } = 5;
