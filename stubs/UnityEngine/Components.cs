@@ -100,6 +100,8 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position) { return transform.InverseTransformPoint(position) + new Vector3(Screen.width / 2f, Screen.height / 2f, 0); }
         public Vector3 ScreenToWorldPoint(Vector3 position) { return transform.TransformPoint(position - new Vector3(Screen.width / 2f, Screen.height / 2f, 0)); }
         public Ray ScreenPointToRay(Vector3 position) { return new Ray(ScreenToWorldPoint(position), transform.forward); }
+        public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
+        public Vector3 ViewportToWorldPoint(Vector3 position) { return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z)); }
     }
 
     // ---- physics ----

@@ -91,7 +91,7 @@ namespace UnityEngine
         static void Write(LogType type, object message, string stackTrace)
         {
             string text = message == null ? "Null" : message.ToString();
-            Console.Error.WriteLine(type == LogType.Log ? text : type + ": " + text);
+            Console.Error.WriteLine(type == LogType.Log ? text : type + ": " + text + (type == LogType.Exception ? "\n" + stackTrace : ""));
             Application.LogCallback callback = Application.s_LogCallback;
             if (callback != null) callback(text, stackTrace ?? "", type);
         }
