@@ -27,7 +27,7 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             float now = realtimeSinceStartup;
-            unscaledDeltaTime = now - s_LastFrameStart;
+            unscaledDeltaTime = frameCount == 0 ? 0 : now - s_LastFrameStart;
             s_LastFrameStart = now;
             deltaTime = unscaledDeltaTime * timeScale;
             time += deltaTime;
