@@ -147,7 +147,8 @@ namespace UnityEngine
                     MethodInfo m = FindMethod(mb.GetType(), methodName, value == null ? 0 : 1);
                     if (m == null) continue;
                     received = true;
-                    Invoke(mb, m, value);
+                    IEnumerator routine = Invoke(mb, m, value) as IEnumerator;
+                    if (routine != null) StartCoroutine(mb, routine, null);
                 }
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
@@ -186,7 +187,8 @@ namespace UnityEngine
             RunLevelLoad();
         }
 
-        /// <summary>Ends play: OnApplicationQuit to every running script, then every object is destroyed.</summary>
+        /// <summary>Ends play: OnApplicationQuit to every running script, then every object is destroyed
+        /// (OnDisable, OnDestroy) and PlayerPrefs are saved.</summary>
         public static void Quit()
         {
             if (s_Quitting) return;
@@ -196,6 +198,7 @@ namespace UnityEngine
             foreach (GameObject go in LiveObjects())
                 if (go.transform.parent == null && !go.m_Destroyed) DestroyNow(go);
             PlayerPrefs.Save();
+            s_Quitting = false;
         }
 
         // ---- Invoke ----
