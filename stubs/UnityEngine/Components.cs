@@ -75,7 +75,16 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main { get { return FindObjectOfType<Camera>(); } }
+        // The first enabled camera tagged "MainCamera".
+        public static Camera main
+        {
+            get
+            {
+                foreach (Object c in FindObjectsOfType(typeof(Camera)))
+                    if (((Camera)c).enabled && ((Camera)c).CompareTag("MainCamera")) return (Camera)c;
+                return null;
+            }
+        }
         public static Camera mainCamera { get { return main; } }
 
         public float orthographicSize { get; set; } = 5;
@@ -91,6 +100,8 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position) { return transform.InverseTransformPoint(position) + new Vector3(Screen.width / 2f, Screen.height / 2f, 0); }
         public Vector3 ScreenToWorldPoint(Vector3 position) { return transform.TransformPoint(position - new Vector3(Screen.width / 2f, Screen.height / 2f, 0)); }
         public Ray ScreenPointToRay(Vector3 position) { return new Ray(ScreenToWorldPoint(position), transform.forward); }
+        public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
+        public Vector3 ViewportToWorldPoint(Vector3 position) { return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z)); }
     }
 
     // ---- physics ----
