@@ -71,7 +71,8 @@ public class UISlider : MonoBehaviour
 public class UICheckbox : MonoBehaviour
 {
 	public UISprite checkSprite;
-	public bool startsChecked = true;
+	// No prefab ships to tick a box: one starts unticked unless the code says otherwise.
+	public bool startsChecked = false;
 	public Transform radioButtonRoot;
 
 	bool mChecked;
