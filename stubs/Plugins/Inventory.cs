@@ -46,7 +46,6 @@ public class InvDatabase : MonoBehaviour
 {
 	static List<InvDatabase> mList = new List<InvDatabase>();
 
-	public int databaseID = 0;
 	public List<InvBaseItem> items = new List<InvBaseItem>();
 
 	public static InvDatabase[] list { get { return mList.ToArray(); } }

@@ -5,12 +5,9 @@ using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
-	public static UIInput current;
-
 	public UILabel label;
 	public GameObject eventReceiver;
 	public string functionName = "OnSubmit";
-	public bool selected;
 
 	string mText = "";
 
@@ -35,12 +32,9 @@ public class UIInput : MonoBehaviour
 	// receiver (this object when none is set).
 	public void Submit (string typed)
 	{
-		selected = true;
 		text = typed;
-		current = this;
 		GameObject target = eventReceiver != null ? eventReceiver : gameObject;
 		target.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
-		current = null;
 	}
 }
 

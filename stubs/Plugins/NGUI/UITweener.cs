@@ -19,12 +19,22 @@ public abstract class UITweener : MonoBehaviour
 	public string callWhenFinished;
 	public OnFinished onFinished;
 
+	bool mHasValues;
 	bool mStarted;
 	float mStartTime;
 	float mDirection = 1f;
 	float mFactor;
 
 	public float tweenFactor { get { return mFactor; } }
+
+	// No prefab ships to give a tween its values: a new one starts and ends where its object
+	// stands, until the code sets `from` and `to`. A copy keeps the values it was copied with.
+	protected void Awake ()
+	{
+		if (mHasValues) return;
+		mHasValues = true;
+		HoldCurrent();
+	}
 
 	protected void Update ()
 	{
@@ -85,6 +95,7 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	protected abstract void OnUpdate (float factor, bool isFinished);
+	protected abstract void HoldCurrent ();
 }
 
 public class TweenPosition : UITweener
@@ -95,6 +106,7 @@ public class TweenPosition : UITweener
 	public Vector3 position { get { return transform.localPosition; } set { transform.localPosition = value; } }
 
 	protected override void OnUpdate (float factor, bool isFinished) { position = from * (1f - factor) + to * factor; }
+	protected override void HoldCurrent () { from = to = position; }
 }
 
 public class TweenScale : UITweener
@@ -105,6 +117,7 @@ public class TweenScale : UITweener
 	public Vector3 scale { get { return transform.localScale; } set { transform.localScale = value; } }
 
 	protected override void OnUpdate (float factor, bool isFinished) { scale = from * (1f - factor) + to * factor; }
+	protected override void HoldCurrent () { from = to = scale; }
 }
 
 public class TweenRotation : UITweener
@@ -116,6 +129,7 @@ public class TweenRotation : UITweener
 
 	// The angles are eased one by one, so a tween of 360 degrees turns a whole round.
 	protected override void OnUpdate (float factor, bool isFinished) { rotation = Quaternion.Euler(from * (1f - factor) + to * factor); }
+	protected override void HoldCurrent () { from = to = transform.localEulerAngles; }
 }
 
 // Fades the widgets of its object, or, when the object has none, every widget under it.
@@ -137,4 +151,5 @@ public class TweenAlpha : UITweener
 	}
 
 	protected override void OnUpdate (float factor, bool isFinished) { alpha = Mathf.Lerp(from, to, factor); }
+	protected override void HoldCurrent () { if (Widgets().Length > 0) from = to = alpha; }
 }
