@@ -73,17 +73,8 @@ public partial class BattleHandle:MonoBehaviour {
 	
 	GameObject WeatherCamera;
 	
-	FrameObj frameObj; public struct FrameObj{                                						//播放蒙板的脚本
-		public GameObject[] playerFrame;                                                        //其实我更喜欢叫影子
-		public GameObject[] ohterFrame;
-		public void Init() {
-			// Both arrays are sized by the static shadowMax. InitShadow fills exactly that many
-			// slots, so changing shadowMax requires matching frame children in the Battle/Frame
-			// prefab.
-			playerFrame = new GameObject[BattleHandle.shadowMax];
-			ohterFrame  = new GameObject[BattleHandle.shadowMax];
-		}
-	}GameObject Frame;
+	FrameObj frameObj;                                                                         //播放蒙板的脚本
+	GameObject Frame;
 	Transform playModelRole;
 	Transform otherModelRole;
 	List<int> playBuff = new List<int>();
@@ -384,12 +375,6 @@ public partial class BattleHandle:MonoBehaviour {
 		}
 		//==============我是分割线，这里是蒙板结束============	
 	}
-	public enum materialType{
-		play = 0,//灰色影子
-		other=1,//红色影子
-		playpartner = 2,//自己的模型影子
-		ohterpartner = 3//对方的模型影子
-	}
 	/// <summary>
 	/// 播放影子效果
 	/// </summary>
@@ -417,7 +402,7 @@ public partial class BattleHandle:MonoBehaviour {
 			// up), because a partner's frames and material can change between calls. The player
 			// and opponent shadows keep the material they were first given and are only
 			// re-enabled.
-			if((int)material >= (int)materialType.playpartner){
+			if((int)material >= (int)materialType.playerPartner){
 				BattleShadow shadow = fatherObj.GetComponent<BattleShadow>();
 				shadow.InitMaterial(frams,ShadowMaterial[(int)material]);
 			}

@@ -11,6 +11,12 @@ public class MonsterAI : MonoBehaviour
 {
     const int PATROL =1 ;
     const int CHASE = 2;
+    //服务器推送的怪物状态（0:Idle, 1:战斗中），战斗中的怪不再触发战斗
+    public static class State
+    {
+        public const int Idle = 0;
+        public const int Fight = PATROL;
+    }
     private DataBase m_DataBase;
     public int MonsterId;
     private Logger log = LoggerFactory.GetInstance().GetLogger(typeof(MonsterAI));
