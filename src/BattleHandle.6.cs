@@ -447,7 +447,7 @@ public partial class BattleHandle : MonoBehaviour
             //开始飘伤害数字， 设定HP值
             atk.m_PlayerBattleInfo.m_CurHp = t_node.m_nHp;
             HamageType type = value < 0 ? HamageType.Small : HamageType.Cure;
-            StartCoroutine(Hamage(value, atk.m_type, type, time, (HamgeHitType)(value < 0 ? 1 : 0)));
+            StartCoroutine(Hamage(value, atk.m_type, type, time, (HamgeHitType)(value < 0 ? 1 : 0), false));
             m_gBattleUI.GetComponent<UIBattleHandle>().MpHpChange(playerHp, playerMp, otherHp, otherMp, -1, 0, false);
 
             if (value < 0)
