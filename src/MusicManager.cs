@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 背景音乐和音效: keeps what plays and the two volumes the settings window saves.
+/// 背景音乐和音效: keeps what plays and the two volumes the settings window saves. Sound itself is
+/// the engine's; here only the choice of music, effect and volume is made.
 /// </summary>
 public class MusicManager : MonoBehaviour
 {
@@ -10,17 +11,14 @@ public class MusicManager : MonoBehaviour
     private const string MUSIC_EFFECT = "menu_musicEffect";
 
     public string m_strMusic = string.Empty;    //当前背景音乐
+    public bool m_bLoop = false;
     public string m_strEffect = string.Empty;   //最后播放的音效
+    public float m_fEffectSpeed = 1f;
     public float m_fMusicValue = 1f;
     public float m_fEffectValue = 1f;
 
-    private AudioSource m_MusicSource;
-    private AudioSource m_EffectSource;
-
     void Awake()
     {
-        m_MusicSource = gameObject.AddComponent<AudioSource>();
-        m_EffectSource = gameObject.AddComponent<AudioSource>();
         string s = StoringInformation.GetString(MUSIC_BG);
         SetMusicValue(s.Length == 0 ? 1f : float.Parse(s));
         s = StoringInformation.GetString(MUSIC_EFFECT);
@@ -28,51 +26,41 @@ public class MusicManager : MonoBehaviour
     }
 
     /// <summary>
-    /// 播放背景音乐 "Music/name"; a looping music already playing is not restarted.
+    /// 播放背景音乐; a looping music already playing goes on and is not restarted.
     /// </summary>
     public void Play(string name, bool loop)
     {
-        if (name == m_strMusic && m_MusicSource.loop)
+        if (name == m_strMusic && m_bLoop)
         {
             return;
         }
         m_strMusic = name;
-        m_MusicSource.clip = Resources.Load("Music/" + name) as AudioClip;
-        m_MusicSource.loop = loop;
-        m_MusicSource.volume = m_fMusicValue;
-        m_MusicSource.Play();
+        m_bLoop = loop;
     }
 
     /// <summary>
-    /// 播放音效 "Sound/name"; speed is the playback rate, the attack speed in battle.
+    /// 播放音效; speed is the playback rate, the attack speed in battle.
     /// </summary>
     public void PlayEffect(string name, bool loop = false, float speed = 1f)
     {
         m_strEffect = name;
-        m_EffectSource.clip = Resources.Load("Sound/" + name) as AudioClip;
-        m_EffectSource.loop = loop;
-        m_EffectSource.pitch = speed;
-        m_EffectSource.volume = m_fEffectValue;
-        m_EffectSource.Play();
+        m_fEffectSpeed = speed;
     }
 
     public void Stop()
     {
-        m_MusicSource.Stop();
-        m_EffectSource.Stop();
         m_strMusic = string.Empty;
+        m_bLoop = false;
         m_strEffect = string.Empty;
     }
 
     public void SetMusicValue(float value)
     {
         m_fMusicValue = value;
-        m_MusicSource.volume = value;
     }
 
     public void SetMusicEffectValue(float value)
     {
         m_fEffectValue = value;
-        m_EffectSource.volume = value;
     }
 }

@@ -250,7 +250,7 @@ public class SchoolMainPanelHandle : MonoBehaviour
                 schoolFreshIdx = ONE_TIME_NEW;
                 // Fills only the first page. For example, with 30 guilds rows 0 to 11 are filled
                 // now. The following drags fill 12 to 23 and then 24 to 29.
-                int i = Math.Min(ONE_TIME_NEW, otherSchooolList.m_numLenght);
+                int i = Math.Min(ONE_TIME_NEW, (int)otherSchooolList.m_numLenght);
 
                 OtherSchoolInfoObj = Resources.Load("Windows/School/OtherSchoolInfo") as GameObject;
                 for (int j = 0; j < i; j++)
@@ -1518,7 +1518,7 @@ public class SchoolMainPanelHandle : MonoBehaviour
         m_SchoolMemberView.transform.FindChild("schoolMemValue").GetComponent
             <UILabel>().text = memberList.m_numLenght + "/" + memberList.m_MaxNum;
         // Fills the first page only. freshShoolMember adds the rest as the player drags.
-        int i = Math.Min(ONE_TIME_NEW, memberList.m_numLenght);
+        int i = Math.Min(ONE_TIME_NEW, (int)memberList.m_numLenght);
         MemberInfoObj = Resources.Load("Windows/School/MemberInfo") as GameObject;
         for (int j = 0; j < i; j++)
         {
@@ -2565,7 +2565,7 @@ public class SchoolMainPanelHandle : MonoBehaviour
 
         SchoolMemberList.MemberInfo curInfo = null;
         memberTwoList = m_GameSocket.m_SchoolMessage.m_PositionMemberList;
-        int i = Math.Min(ONE_TIME_NEW, memberTwoList.m_numLenght);
+        int i = Math.Min(ONE_TIME_NEW, (int)memberTwoList.m_numLenght);
         PositionMemberInfoObj = Resources.Load("Windows/School/PositionMemberInfo");
         for (int j = 0; j < i; j++)
         {

@@ -350,7 +350,7 @@ public class UIDailyKnifeHandle : MonoBehaviour
         if (showBuyKnifeTip == true)
         {
             MainScript.GetAnchor.GetComponent<UIGamePromptHandle>().
-                ShowChooseTipWindow(strTip, "Comfirm_AddCount");
+                ShowChooseTipWindow(strTip, "Comfirm_AddCount", false);
         }
         else
         {
