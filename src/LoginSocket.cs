@@ -347,7 +347,7 @@ public class LoginSocket
     {
         if (m_connectType == CONNECT_TYPE.Local) { return 4321; }
 
-        return 4320;
+        return m_nPort;
     }
 
 
