@@ -237,7 +237,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (owner.m_GameObject == null || !owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             Coroutine co = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
