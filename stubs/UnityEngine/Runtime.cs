@@ -27,7 +27,7 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             float now = realtimeSinceStartup;
-            unscaledDeltaTime = now - s_LastFrameStart;
+            unscaledDeltaTime = frameCount == 0 ? 0 : now - s_LastFrameStart;
             s_LastFrameStart = now;
             deltaTime = unscaledDeltaTime * timeScale;
             time += deltaTime;
@@ -91,7 +91,7 @@ namespace UnityEngine
         static void Write(LogType type, object message, string stackTrace)
         {
             string text = message == null ? "Null" : message.ToString();
-            Console.Error.WriteLine(type == LogType.Log ? text : type + ": " + text);
+            Console.Error.WriteLine(type == LogType.Log ? text : type + ": " + text + (type == LogType.Exception ? "\n" + stackTrace : ""));
             Application.LogCallback callback = Application.s_LogCallback;
             if (callback != null) callback(text, stackTrace ?? "", type);
         }
