@@ -36,22 +36,13 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
     }
 
-    public class Mesh : Object
-    {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
-    }
+    public class Mesh : Object { }
 
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; } = new Mesh();
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 
     public class Renderer : Component
@@ -60,16 +51,13 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public Material material { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return m_Materials; } set { m_Materials = value ?? new Material[0]; } }
-        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
     }
 
     public class MeshRenderer : Renderer { }
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh { get; set; }
         public void BakeMesh(Mesh mesh) { }
     }
 
@@ -81,20 +69,13 @@ namespace UnityEngine
             get
             {
                 foreach (Object c in FindObjectsOfType(typeof(Camera)))
-                    if (((Camera)c).enabled && ((Camera)c).CompareTag("MainCamera")) return (Camera)c;
+                    if (((Camera)c).enabled && ((Camera)c).tag == "MainCamera") return (Camera)c;
                 return null;
             }
         }
         public static Camera mainCamera { get { return main; } }
 
         public float orthographicSize { get; set; } = 5;
-        public bool orthographic { get; set; }
-        public float fieldOfView { get; set; } = 60;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
 
         // Screen pixels map one to one onto the camera's plane; nothing is projected.
         public Vector3 WorldToScreenPoint(Vector3 position) { return transform.InverseTransformPoint(position) + new Vector3(Screen.width / 2f, Screen.height / 2f, 0); }
@@ -109,7 +90,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
 
     public class BoxCollider : Collider
@@ -143,7 +123,6 @@ namespace UnityEngine
 
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
     public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
     public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
 
     public class AnimationClip : Object
@@ -159,7 +138,6 @@ namespace UnityEngine
         public float length { get { return clip.length; } }
         public WrapMode wrapMode { get; set; }
         public float speed { get; set; } = 1;
-        public float time { get; set; }
         public bool enabled { get; set; }
     }
 
@@ -170,10 +148,8 @@ namespace UnityEngine
         string m_Playing;
 
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         public AnimationCullingType cullingType { get; set; }
-        public bool isPlaying { get { return m_Playing != null; } }
 
         public AnimationState this[string name]
         {
@@ -187,12 +163,10 @@ namespace UnityEngine
         }
 
         public AnimationClip GetClip(string name) { return this[name].clip; }
-        public bool Play() { return Play(clip != null ? clip.name : "", PlayMode.StopSameLayer); }
-        public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-        public bool Play(string animation, PlayMode mode) { m_Playing = animation; this[animation].enabled = true; return true; }
+        public bool Play() { return Play(clip != null ? clip.name : ""); }
+        public bool Play(string animation) { m_Playing = animation; this[animation].enabled = true; return true; }
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
         public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
         public AnimationState PlayQueued(string animation, QueueMode queue) { if (m_Playing == null) Play(animation); return this[animation]; }
         public bool IsPlaying(string name) { return m_Playing == name; }
@@ -240,18 +214,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        bool m_Playing;
-
-        public bool playOnAwake { get; set; } = true;
-        public bool loop { get; set; }
-        public float duration { get; set; }
-        public bool isPlaying { get { return m_Playing; } }
-        public bool isStopped { get { return !m_Playing; } }
-
-        public void Play() { m_Playing = true; }
-        public void Play(bool withChildren) { m_Playing = true; }
-        public void Stop() { m_Playing = false; }
-        public void Stop(bool withChildren) { m_Playing = false; }
+        public void Play() { }
         public void Clear() { }
     }
 }

@@ -396,7 +396,7 @@ namespace UnityEngine
             s_PendingLevel = -2;
             foreach (GameObject go in LiveObjects())
                 if (!go.m_Destroyed && go.transform.parent == null && !go.m_Prefab && !go.m_DontDestroyOnLoad) DestroyNow(go);
-            Application.SetLoadedLevel(index, name);
+            Application.SetLoadedLevel(index);
             if (LevelLoader != null) LevelLoader(index, name);
             else Debug.LogWarning("Application.LoadLevel(" + (name ?? index.ToString()) + "): no level loader registered");
         }

@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public virtual string name { get { return m_Name; } set { m_Name = value ?? ""; } }
 
-        public int GetInstanceID() { return m_InstanceId; }
-
         // Instantiate of an asset that is not a GameObject or Component (a material, a texture).
         internal Object CloneAsset()
         {
@@ -115,7 +113,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public string tag { get { return m_Tag; } set { m_Tag = value; } }
         public int layer { get; set; }
-        public bool CompareTag(string tag) { return m_Tag == tag; }
 
         public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy
@@ -251,18 +248,11 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
+        public static GameObject FindWithTag(string tag)
         {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> found = new List<GameObject>();
             foreach (GameObject go in Engine.LiveObjects())
-                if (go.m_Tag == tag && go.activeInHierarchy) found.Add(go);
-            return found.ToArray();
+                if (go.m_Tag == tag && go.activeInHierarchy) return go;
+            return null;
         }
     }
 
@@ -274,7 +264,6 @@ namespace UnityEngine
         public Transform transform { get { return m_GameObject != null ? m_GameObject.transform : null; } }
         public override string name { get { return m_GameObject != null ? m_GameObject.name : base.name; } set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-        public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
         public bool active { get { return m_GameObject.active; } set { m_GameObject.active = value; } }
 
         public Animation animation { get { return m_GameObject.animation; } }
@@ -330,7 +319,6 @@ namespace UnityEngine
     {
         internal bool m_Awoken, m_Running, m_Started;
 
-        public bool useGUILayout { get; set; }
 
         public static void print(object message) { Debug.Log(message); }
 
@@ -343,7 +331,6 @@ namespace UnityEngine
             object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
             return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, co => co.m_MethodName == methodName); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, co => co.m_Routine == routine); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, co => co == routine); }
@@ -363,8 +350,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute
     {
-        public AddComponentMenu(string menuName) { componentMenu = menuName; }
-        public string componentMenu { get; private set; }
+        public AddComponentMenu(string menuName) { }
     }
 
     public sealed class HideInInspector : Attribute { }

@@ -19,7 +19,6 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
@@ -27,9 +26,8 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             float now = realtimeSinceStartup;
-            unscaledDeltaTime = frameCount == 0 ? 0 : now - s_LastFrameStart;
+            deltaTime = (frameCount == 0 ? 0 : now - s_LastFrameStart) * timeScale;
             s_LastFrameStart = now;
-            deltaTime = unscaledDeltaTime * timeScale;
             time += deltaTime;
             frameCount++;
         }
@@ -52,11 +50,9 @@ namespace UnityEngine
         internal static LogCallback s_LogCallback;
 
         public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
-        public static bool isPlaying { get { return true; } }
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
         public static int loadedLevel { get; private set; }
-        public static string loadedLevelName { get; private set; } = "";
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         /// <summary>The folder for the game's files; settable by the player, by default under the user's home.</summary>
@@ -75,11 +71,10 @@ namespace UnityEngine
             set { s_PersistentDataPath = value; }
         }
         public static string streamingAssetsPath { get { return Path.Combine(persistentDataPath, "StreamingAssets"); } }
-        public static string dataPath { get { return AppDomain.CurrentDomain.BaseDirectory; } }
 
         public static void LoadLevel(int index) { Engine.RequestLevel(index, null); }
         public static void LoadLevel(string name) { Engine.RequestLevel(-1, name); }
-        internal static void SetLoadedLevel(int index, string name) { loadedLevel = index; loadedLevelName = name ?? ""; }
+        internal static void SetLoadedLevel(int index) { loadedLevel = index; }
 
         public static void Quit() { Engine.QuitRequested = true; }
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
@@ -146,20 +141,9 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue) { int v; return int.TryParse(GetString(key, null), out v) ? v : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            float v;
-            return float.TryParse(GetString(key, null), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : defaultValue;
-        }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void Save()
         {
@@ -316,11 +300,8 @@ namespace UnityEngine
     {
         public static bool multiTouchEnabled { get; set; }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static int touchCount { get { return 0; } }
         public static float GetAxis(string axisName) { return 0; }
-        public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
@@ -329,20 +310,18 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 960;
         public static int height { get; set; } = 640;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static int sleepTimeout { get; set; }
     }
 
     public static class SystemInfo
     {
         public static string deviceModel { get { return "PC"; } }
-        public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
     }
 
     public static class QualitySettings
