@@ -147,7 +147,8 @@ namespace UnityEngine
                     MethodInfo m = FindMethod(mb.GetType(), methodName, value == null ? 0 : 1);
                     if (m == null) continue;
                     received = true;
-                    Invoke(mb, m, value);
+                    IEnumerator routine = Invoke(mb, m, value) as IEnumerator;
+                    if (routine != null) StartCoroutine(mb, routine, null);
                 }
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
@@ -186,7 +187,8 @@ namespace UnityEngine
             RunLevelLoad();
         }
 
-        /// <summary>Ends play: OnApplicationQuit to every running script, then every object is destroyed.</summary>
+        /// <summary>Ends play: OnApplicationQuit to every running script, then every object is destroyed
+        /// (OnDisable, OnDestroy) and PlayerPrefs are saved.</summary>
         public static void Quit()
         {
             if (s_Quitting) return;
@@ -196,6 +198,7 @@ namespace UnityEngine
             foreach (GameObject go in LiveObjects())
                 if (go.transform.parent == null && !go.m_Destroyed) DestroyNow(go);
             PlayerPrefs.Save();
+            s_Quitting = false;
         }
 
         // ---- Invoke ----
@@ -234,7 +237,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (owner.m_GameObject == null || !owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             Coroutine co = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
@@ -393,7 +396,7 @@ namespace UnityEngine
             s_PendingLevel = -2;
             foreach (GameObject go in LiveObjects())
                 if (!go.m_Destroyed && go.transform.parent == null && !go.m_Prefab && !go.m_DontDestroyOnLoad) DestroyNow(go);
-            Application.SetLoadedLevel(index, name);
+            Application.SetLoadedLevel(index);
             if (LevelLoader != null) LevelLoader(index, name);
             else Debug.LogWarning("Application.LoadLevel(" + (name ?? index.ToString()) + "): no level loader registered");
         }
