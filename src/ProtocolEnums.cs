@@ -66,6 +66,16 @@ public static class NetworkDefine
 }
 #endregion
 
+#region 心法(39)
+public enum SocketCmd
+{
+    CMD_Magic_OPEN      = (int)Command.MAGIC_COMMAND_GETINFO,
+    MAGIC_Xinfa_HANDLE  = (int)Command.MAGIC_COMMAND_XINFAOPERATE,
+    Magic_HuiGen_HANDLE = (int)Command.MAGIC_COMMAND_HUIGENOPERATE,
+    Magic_LianTi_HANDLE = (int)Command.MAGIC_COMMAND_PHYSIQUE
+}
+#endregion
+
 #region 背包(15)
 public enum CommandID
 {
