@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -18,33 +19,39 @@ public static class Player
     static readonly Assembly Game = typeof(Cache).Assembly;
     static string s_DataDir;
 
-    /// <summary>Reads the settings file, registers the scenes and builds the first one.</summary>
-    public static void Start(string settingsFile, string dataDir)
+    /// <summary>Reads the settings file (and any further setting lines given), registers the
+    /// scenes and builds the first one.</summary>
+    public static void Start(string settingsFile, string dataDir, params string[] settings)
     {
         s_DataDir = dataDir;
-        ReadSettings(settingsFile);
+        List<string> lines = new List<string>(File.ReadAllLines(settingsFile));
+        lines.AddRange(settings);
+        foreach (string line in lines) Setting(line);
         // Level 0 is the game scene (ReturnLoginUI reloads it for a new login); the launchers
         // Login91 and sdk37Login load 1, or 2 with AssetProvider: the same scene here.
         Engine.LevelLoader = (index, name) => BuildGameScene();
+        // The provider of the separated model packages is made before the game scene and kept
+        // across loads (sdk37Login loads level 2 when it exists); the NPCs are loaded through it.
+        GameObject assets = new GameObject("AssetProvider");
+        assets.AddComponent(Script("AssetProvider"));
+        UnityEngine.Object.DontDestroyOnLoad(assets);
         BuildGameScene();
     }
 
-    /// <summary>Each line Class.field=value sets a static field of the game's code.</summary>
-    public static void ReadSettings(string file)
+    // A setting line Class.field=value sets a static field of the game's code.
+    static void Setting(string line)
     {
-        foreach (string raw in File.ReadAllLines(file))
-        {
-            string line = raw.Trim();
-            int dot = line.IndexOf('.'), eq = line.IndexOf('=');
-            if (line.Length == 0 || line.StartsWith("#") || dot < 0 || eq < dot) continue;
-            Type type = Game.GetType(line.Substring(0, dot), true);
-            FieldInfo field = type.GetField(line.Substring(dot + 1, eq - dot - 1).Trim(), BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-            field.SetValue(null, Convert.ChangeType(line.Substring(eq + 1).Trim(), field.FieldType));
-        }
+        line = line.Trim();
+        int dot = line.IndexOf('.'), eq = line.IndexOf('=');
+        if (line.Length == 0 || line.StartsWith("#") || dot < 0 || eq < dot) return;
+        Type type = Game.GetType(line.Substring(0, dot), true);
+        FieldInfo field = type.GetField(line.Substring(dot + 1, eq - dot - 1).Trim(), BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+        field.SetValue(null, Convert.ChangeType(line.Substring(eq + 1).Trim(), field.FieldType));
     }
 
     /// <summary>The scene's root objects: System (MainScript) with UICamera/Anchor (GameLoginHandle),
-    /// ReceiveTest, and SceneRoot (DataBase with its tables). All are built inactive and then
+    /// ReceiveTest, and SceneRoot (DataBase with its tables; the SceneCamera, Map and Battle that
+    /// the scripts look up under it). All are built inactive and then
     /// turned on, so every Awake sees the whole scene, as in the engine.</summary>
     public static void BuildGameScene()
     {
@@ -55,6 +62,14 @@ public static class Player
         Child(camera, "Anchor").AddComponent(Script("GameLoginHandle"));
         GameObject receive = Root("ReceiveTest", "ReceiveTest");
         GameObject sceneRoot = Root("SceneRoot", "DataBase");
+        // The scene's camera, its map tiles (the tables' maps are 2 x 2) and the battle backdrop.
+        Child(sceneRoot, "SceneCamera").AddComponent<Camera>();
+        GameObject map = Child(sceneRoot, "Map"), battle = Child(sceneRoot, "Battle");
+        for (int i = 0; i < 4; i++)
+        {
+            Child(map, "Map_" + i).AddComponent<MeshRenderer>();
+            Child(battle, "BattleScene1_" + i).AddComponent<MeshRenderer>();
+        }
         Component dataBase = sceneRoot.GetComponent("DataBase");
         foreach (FieldInfo field in dataBase.GetType().GetFields())
             if (field.FieldType == typeof(TextAsset))
@@ -189,7 +204,9 @@ public static class Player
         string dataDir = baseDir;
         while (dataDir != null && !Directory.Exists(Path.Combine(dataDir, "src/Data"))) dataDir = Path.GetDirectoryName(dataDir.TrimEnd('/', '\\'));
         if (dataDir == null) { Console.Error.WriteLine("src/Data not found above " + baseDir); return 1; }
-        Start(args.Length > 0 ? args[0] : Path.Combine(baseDir, "player.settings"), Path.Combine(dataDir, "src/Data"));
+        // Player [settings file [Class.field=value ...]]
+        string settings = args.Length > 0 ? args[0] : Path.Combine(baseDir, "player.settings");
+        Start(settings, Path.Combine(dataDir, "src/Data"), args.Length > 1 ? args.Skip(1).ToArray() : new string[0]);
 
         // Lines are read on their own thread and run on the frame thread, one per frame.
         Queue<string> commands = new Queue<string>();
