@@ -24,6 +24,7 @@ public static class Player
     public static void Start(string settingsFile, string dataDir, params string[] settings)
     {
         s_DataDir = dataDir;
+        s_Inspector.Clear();
         List<string> lines = new List<string>(File.ReadAllLines(settingsFile));
         lines.AddRange(settings);
         foreach (string line in lines) Setting(line);
@@ -38,15 +39,21 @@ public static class Player
         BuildGameScene();
     }
 
-    // A setting line Class.field=value sets a static field of the game's code.
+    // Inspector values: fields of the scene's scripts, set on each build of the scene.
+    static readonly List<KeyValuePair<FieldInfo, object>> s_Inspector = new List<KeyValuePair<FieldInfo, object>>();
+
+    // A setting line Class.field=value sets a static field of the game's code, or the field of
+    // that script wherever the scene holds it (a value the scene's inspector kept).
     static void Setting(string line)
     {
         line = line.Trim();
         int dot = line.IndexOf('.'), eq = line.IndexOf('=');
         if (line.Length == 0 || line.StartsWith("#") || dot < 0 || eq < dot) return;
         Type type = Game.GetType(line.Substring(0, dot), true);
-        FieldInfo field = type.GetField(line.Substring(dot + 1, eq - dot - 1).Trim(), BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-        field.SetValue(null, Convert.ChangeType(line.Substring(eq + 1).Trim(), field.FieldType));
+        FieldInfo field = type.GetField(line.Substring(dot + 1, eq - dot - 1).Trim(), BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        object value = Convert.ChangeType(line.Substring(eq + 1).Trim(), field.FieldType, System.Globalization.CultureInfo.InvariantCulture);
+        if (field.IsStatic) field.SetValue(null, value);
+        else s_Inspector.Add(new KeyValuePair<FieldInfo, object>(field, value));
     }
 
     /// <summary>The scene's root objects: System (MainScript) with UICamera/Anchor (GameLoginHandle),
@@ -78,6 +85,9 @@ public static class Player
                 string table = field.Name.Substring(0, field.Name.Length - "Asset".Length);
                 field.SetValue(dataBase, new TextAsset(File.ReadAllBytes(Path.Combine(s_DataDir, table + ".csv"))));
             }
+        foreach (KeyValuePair<FieldInfo, object> value in s_Inspector)
+            foreach (GameObject root in new[] { system, receive, sceneRoot })
+                foreach (Component script in root.GetComponentsInChildren(value.Key.DeclaringType, true)) value.Key.SetValue(script, value.Value);
         system.SetActive(true);
         receive.SetActive(true);
         sceneRoot.SetActive(true);
@@ -171,8 +181,8 @@ public static class Player
             if (t.parent == null) yield return t;
     }
 
-    // One line per object: its name, "(inactive)" when turned off, its scripts, labels' text and
-    // sprites' names; children indented below.
+    // One line per object: its name, "(inactive)" when turned off, its scripts, labels' and
+    // inputs' text and sprites' names; children indented below.
     static void Show(Transform t, int depth, TextWriter output)
     {
         StringBuilder line = new StringBuilder(new string(' ', depth * 2)).Append(t.name);
@@ -183,6 +193,7 @@ public static class Player
             line.Append(" [").Append(c.GetType().Name);
             if (c is UILabel) line.Append(" \"").Append(((UILabel)c).text).Append('"');
             else if (c is UISprite) line.Append(" ").Append(((UISprite)c).spriteName);
+            else if (c is UIInput) line.Append(" \"").Append(((UIInput)c).text).Append('"');
             line.Append(']');
         }
         output.WriteLine(line);
