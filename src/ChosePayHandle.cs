@@ -127,7 +127,7 @@ public class ChosePayHandle : MonoBehaviour
                     PayMoneyInfo payInfo = m_GameSocket.m_roleMessage.payInfo;
                     int goodId = payInfo.payNOId;
                     int serverId = payInfo.serverId;
-                    AndroidElvolioSDK.Instance.Recharge(serverId.ToString(),m_GameSocket.m_roleMessage.m_roleInfoNode.sRoleName,m_GameSocket.m_roleMessage.payInfo.goodName,payInfo.price);
+                    AndroidElvolioSDK.Instance.Recharge(serverId.ToString(),m_GameSocket.m_roleMessage.m_roleInfoNode.sRoleName,m_GameSocket.m_roleMessage.payInfo.goodName,(float)payInfo.price);
                 }
             }
         }
