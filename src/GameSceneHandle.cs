@@ -122,6 +122,8 @@ public class GameSceneHandle : MonoBehaviour
         roleHandle.StartCoroutine(roleHandle.LoadNpc());
         ConversionState.setSceneCamera();
 
+        // Cleared first: the handlers below may route the player on across the new map.
+        s_isLoadingMap = false;
         if (OnScenceChangedEvent != null)
         {
             OnScenceChangedEvent(sceneId);
@@ -130,7 +132,6 @@ public class GameSceneHandle : MonoBehaviour
         // isFirstLoading for the scene entered at login.
         GetComponent<TaskHandle>().ChageSceneTaskFind();
         isFirstLoading = false;
-        s_isLoadingMap = false;
     }
 
     /// <summary>
