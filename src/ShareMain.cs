@@ -3,8 +3,8 @@ using UnityEngine;
 using cn.sharesdk.unity3d;
 
 /// <summary>
-/// 分享: added with the ShareSDK component after login. No share platform is signed in from this
-/// client, so every share is answered as failed.
+/// 分享: added next to the ShareSDK component after login; a share shows the SDK's platform menu
+/// and the SDK answers the handler.
 /// </summary>
 public class ShareMain : MonoBehaviour
 {
@@ -25,9 +25,7 @@ public class ShareMain : MonoBehaviour
 
     public void Share(ShareResultEvent resultHandler, Hashtable content)
     {
-        Debug.Log("分享:" + content["title"]);
-        Hashtable error = new Hashtable();
-        error["error_msg"] = "no share platform";
-        resultHandler(ResponseState.Fail, default(PlatformType), content, error, true);
+        // null lists no platform of its own: the menu offers every one.
+        GetComponent<ShareSDK>().ShowShareMenu(null, content, resultHandler);
     }
 }
