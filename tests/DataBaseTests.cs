@@ -38,7 +38,7 @@ public class DataBaseTests
             Thread.Sleep(20);
 
         Assert.Equal("山贼", db.monster[1050131].m_strName);
-        Assert.Equal(1002, db.monster[1050131].m_nMapID);
+        Assert.Equal(3, db.monster[1050131].m_nMapID);
         Assert.Equal(500f, db.monster[1050131].m_vCoordinate.x);
         Assert.Equal("buff_speed", db.buff[100103].m_strIcon);
         Assert.Equal("阿青", db.partner[1070021].m_strName);
