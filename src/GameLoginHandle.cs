@@ -131,10 +131,9 @@ public class GameLoginHandle : MonoBehaviour {
         m_LoginSocket.OnConnectFailedEvent += new LoginSocket.OnConnectFailed(OnConnectFailedHandle);
         m_LoginSocket.OnConnectSucceedEvent += new LoginSocket.OnConnectSucceed(OnConnectSucceedHandle);
         m_LoginSocket.OnConnectSucceedEvent += new LoginSocket.OnConnectSucceed(SendLoginPC);
-        m_LoginSocket.Connect();
-
         m_LoginSocket.m_LoginMessage.m_LoginSocket = m_LoginSocket;
         MainScript.m_LoginSocket = m_LoginSocket;
+        m_LoginSocket.Connect();
     }
 
     //PC平台登录

@@ -33,10 +33,16 @@ public static class Player
         Engine.LevelLoader = (index, name) => BuildGameScene();
         // The provider of the separated model packages is made before the game scene and kept
         // across loads (sdk37Login loads level 2 when it exists); the NPCs are loaded through it.
-        GameObject assets = new GameObject("AssetProvider");
-        assets.AddComponent(Script("AssetProvider"));
-        UnityEngine.Object.DontDestroyOnLoad(assets);
-        BuildGameScene();
+        if (GameObject.Find("AssetProvider") == null)
+        {
+            GameObject assets = new GameObject("AssetProvider");
+            assets.AddComponent(Script("AssetProvider"));
+            UnityEngine.Object.DontDestroyOnLoad(assets);
+        }
+        // As the engine starts, level 0 is loaded: the first frame ends with the scene built.
+        s_Quit = false;
+        Application.LoadLevel(0);
+        Engine.RunFrame();
     }
 
     // Inspector values: fields of the scene's scripts, set on each build of the scene.

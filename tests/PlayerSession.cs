@@ -1,0 +1,101 @@
+extern alias GameServer;
+using System;
+using System.IO;
+using System.Threading;
+using GameServer::GameServerStandIn;
+using UnityEngine;
+
+/// <summary>
+/// The player's start on loopback: the server stand-in on free ports answering from a reply script
+/// (the one shipped beside the player unless a test gives its own), the player's settings with the
+/// login socket pointed at it, the scene built by the player; typed commands as on its input.
+/// </summary>
+public sealed class PlayerSession : IDisposable
+{
+    public const string Anchor = "System/UICamera/Anchor";
+    public const string LoginPanel = Anchor + "/LoginPanel";
+
+    public readonly ReplyServer Server;
+
+    public PlayerSession(string replies = null, float heartbeat = 600)
+    {
+        Server = new ReplyServer(0, 0, ReplyScript.Parse(replies ?? ShippedReplies()));
+        Server.Start();
+        Player.Start(Repository("stubs/Player/player.settings"), Repository("src/Data"),
+            "LoginSocket.m_nPort=" + Server.LoginPort, "MainScript.m_GameTimeHeartbeatTime=" + heartbeat);
+        Frames(3);
+    }
+
+    public static string Repository(string path)
+    {
+        for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+            if (Directory.Exists(Path.Combine(dir.FullName, "stubs/Player"))) return Path.Combine(dir.FullName, path);
+        throw new DirectoryNotFoundException("stubs/Player");
+    }
+
+    public static string ShippedReplies()
+    {
+        return File.ReadAllText(Repository("stubs/Player/game.replies"));
+    }
+
+    /// <summary>Runs a typed command, then the frames it asks for; returns what it printed.</summary>
+    public string Run(string command)
+    {
+        StringWriter output = new StringWriter();
+        Frames(Player.Execute(command, output));
+        return output.ToString();
+    }
+
+    public void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Engine.RunFrame();
+            Thread.Sleep(Player.FrameSleep);
+        }
+    }
+
+    /// <summary>Runs frames until done, for at most about five seconds.</summary>
+    public bool Until(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++) Frames(1);
+        return done();
+    }
+
+    /// <summary>Account and password typed, login clicked; with wait, until the server list shows.</summary>
+    public bool Login(string account, string password, bool wait = true)
+    {
+        Run("type " + LoginPanel + "/Login_Register/Acc_Input " + account);
+        Run("type " + LoginPanel + "/Login_Register/Pass_Input " + password);
+        Run("send " + Anchor + " ClickLoginPC");
+        return wait ? Until(() => Active(LoginPanel + "/ChooseServer")) : Active(LoginPanel + "/ChooseServer");
+    }
+
+    public static bool Active(string path)
+    {
+        return GameObject.Find(path) != null;
+    }
+
+    public static string Label(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    /// <summary>The text the prompt window shows.</summary>
+    public static string Prompt()
+    {
+        foreach (UILabel label in GameObject.Find(Anchor + "/PromptPanel(Clone)").GetComponentsInChildren<UILabel>(true))
+            if (label.name == "Label") return label.text;
+        return null;
+    }
+
+    public void Dispose()
+    {
+        Player.Quit();
+        MainScript.m_GameSocket = null;
+        Server.Stop();
+        // LoginSocket's thread flag is static: the closed sockets' threads must have ended before
+        // the next login raises it again.
+        Thread.Sleep(200);
+    }
+}

@@ -1,0 +1,88 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The player runs frames over every object of the engine, which is one per process: no other test
+// may make objects or touch the game's static state meanwhile.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The four jobs of the player's start (stubs/Player), each from the scene the player builds,
+/// against the server stand-in on loopback answering from the player's reply script, and the
+/// login code's error paths.
+/// </summary>
+[Collection("Game")]
+public class PlayerTests
+{
+    const string Anchor = PlayerSession.Anchor, LoginPanel = PlayerSession.LoginPanel;
+    const string ChooseServer = LoginPanel + "/ChooseServer", CreateRole = LoginPanel + "/CreateRole";
+
+    static Component Script(string name)
+    {
+        return GameObject.Find(Anchor).GetComponent(name);
+    }
+
+    [Fact]
+    public void TheLoginWindowOpensAndRefusesAnEmptyAccountOrAPasswordThatIsNotANumber()
+    {
+        using (PlayerSession player = new PlayerSession())
+        {
+            Assert.NotNull(Script("UIGamePromptHandle"));
+            Assert.True(PlayerSession.Active(LoginPanel + "/Login_Register"));
+            Assert.False(PlayerSession.Active(ChooseServer));
+            Assert.False(PlayerSession.Active(CreateRole));
+
+            Assert.False(player.Login("", "123456", false));
+            Assert.Equal("账户名或密码不能为空", PlayerSession.Prompt());
+            Assert.False(player.Login("tester", "12ab", false));
+            Assert.Equal("密码不能为字符串！", PlayerSession.Prompt());
+            Assert.Null(MainScript.m_LoginSocket);
+        }
+    }
+
+    [Fact]
+    public void DesktopLoginListsTheServersAndOnTheServerWithoutARoleARoleIsCreated()
+    {
+        using (PlayerSession player = new PlayerSession())
+        {
+            Assert.True(player.Login("tester", "123456"));
+            Assert.Equal("测试服", PlayerSession.Label(ChooseServer + "/beginLogin/lastServer/Label"));
+            // The newest server stands first in the list: 新服, which holds no role.
+            Assert.Equal("新服", PlayerSession.Label(ChooseServer + "/serverList/0/serverDemo(Clone)/serverName"));
+
+            player.Run("send " + Anchor + " SelectServerEvent " + ChooseServer + "/serverList/0/serverDemo(Clone)/bg");
+            player.Run("send " + Anchor + " ClickServerIntoGame");
+            Assert.True(PlayerSession.Active(CreateRole));
+            Assert.False(PlayerSession.Active(ChooseServer));
+
+            player.Run("type " + CreateRole + "/Input 小明");
+            player.Run("send " + Anchor + " ClickIntoGame");
+            Assert.True(player.Until(() => Script("UIGameMainInterfaceHandle") != null));
+            Assert.Equal(2, GameLoginHandle.m_nRoleId);
+            Assert.Equal(2, GameLoginHandle.m_serverID);
+            Assert.False(PlayerSession.Active(CreateRole));
+        }
+    }
+
+    [Fact]
+    public void EnteringTheGameLoadsTheRoleTheSceneAndTheMainWindow()
+    {
+        using (PlayerSession player = new PlayerSession())
+        {
+            Assert.True(player.Login("tester", "123456"));
+            player.Run("send " + Anchor + " ClickServerIntoGame");
+            // The login panel goes once the scene stands.
+            Assert.True(player.Until(() => !PlayerSession.Active(LoginPanel)));
+
+            foreach (string script in new[] { "GameRoleInfoHandle", "GameSceneHandle", "UIGameMainInterfaceHandle", "BattleHandle", "UIGameChatHandle", "UIGameFirstChargeHandle" })
+                Assert.NotNull(Script(script));
+            RoleInfoNode role = MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode;
+            Assert.Equal("少侠", role.sRoleName);
+            Assert.Equal(GameObject.Find("SceneRoot").transform, ((GameRoleInfoHandle)Script("GameRoleInfoHandle")).PlayerMine.transform.parent);
+            Assert.Equal(12000, MainScript.m_GameSocket.m_itemMessage.m_moneyInfoNode.moneyMap[MoneyType.MT_COIN]);
+            Assert.Equal("LV.12", PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_TopLeft/MainPanel_level_Label"));
+            Assert.Equal("3250", PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_TopLeft/MainPanel_fiting_Label"));
+            Assert.Equal("新手村", PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_TopRight/Map_Label"));
+        }
+    }
+}
