@@ -15,11 +15,13 @@ public sealed class PlayerSession : IDisposable
     public const string Anchor = "System/UICamera/Anchor";
     public const string LoginPanel = Anchor + "/LoginPanel";
 
-    public readonly ReplyServer Server;
+    public ReplyServer Server;
+    readonly ReplyScript m_replies;
 
     public PlayerSession(string replies = null, float heartbeat = 600)
     {
-        Server = new ReplyServer(0, 0, ReplyScript.Parse(replies ?? ShippedReplies()));
+        m_replies = ReplyScript.Parse(replies ?? ShippedReplies());
+        Server = new ReplyServer(0, 0, m_replies);
         Server.Start();
         Player.Start(Repository("stubs/Player/player.settings"), Repository("src/Data"),
             "LoginSocket.m_nPort=" + Server.LoginPort, "MainScript.m_GameTimeHeartbeatTime=" + heartbeat);
@@ -87,6 +89,16 @@ public sealed class PlayerSession : IDisposable
         foreach (UILabel label in GameObject.Find(Anchor + "/PromptPanel(Clone)").GetComponentsInChildren<UILabel>(true))
             if (label.name == "Label") return label.text;
         return null;
+    }
+
+    /// <summary>The server goes down, dropping every connection, and comes back on its ports.</summary>
+    public void RestartServer()
+    {
+        int loginPort = Server.LoginPort, gamePort = Server.GamePort;
+        Server.Stop();
+        Frames(10);
+        Server = new ReplyServer(loginPort, gamePort, m_replies);
+        Server.Start();
     }
 
     public void Dispose()

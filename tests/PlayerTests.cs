@@ -85,4 +85,79 @@ public class PlayerTests
             Assert.Equal("新手村", PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_TopRight/Map_Label"));
         }
     }
+
+    [Fact]
+    public void HeartbeatsGoOutOnTheirIntervalADroppedLineIsReconnectedAndLogoutReturnsToTheLoginWindow()
+    {
+        using (PlayerSession player = new PlayerSession(heartbeat: 0.3f))
+        {
+            Assert.True(player.Login("tester", "123456"));
+            player.Run("send " + Anchor + " ClickServerIntoGame");
+            Assert.True(player.Until(() => !PlayerSession.Active(LoginPanel)));
+
+            float first = MainScript.m_GameTimeHeartbeat;
+            Assert.True(player.Until(() => MainScript.m_GameTimeHeartbeat > first));
+            float second = MainScript.m_GameTimeHeartbeat;
+            Assert.True(player.Until(() => MainScript.m_GameTimeHeartbeat > second));
+            Assert.InRange(MainScript.m_GameTimeHeartbeat - second, 0.3f, 0.5f);
+
+            player.RestartServer();
+            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/LoginBreakLinePanel(Clone)")));
+            // The reconnect button, wired to MainScript as a prefab's button message would be.
+            player.Run("send System GameBreakLine");
+            Assert.True(player.Until(() => MainScript.m_GameSocket.m_Socket.Connected && GameSocket.m_IsLinkScenc));
+            float afterBreak = MainScript.m_GameTimeHeartbeat;
+            Assert.True(player.Until(() => MainScript.m_GameTimeHeartbeat > afterBreak));
+
+            player.Run("send " + Anchor + " Menu_BackToLogin_Event");
+            player.Frames(2);
+            Assert.Null(Script("UIGameMainInterfaceHandle"));
+            Assert.Null(Script("GameRoleInfoHandle"));
+            Assert.True(PlayerSession.Active(LoginPanel + "/Login_Register"));
+        }
+    }
+
+    [Fact]
+    public void ARoleNameOfOtherThanTwoToSixChineseCharactersIsRefusedBeforeTheGameServerIsAsked()
+    {
+        using (PlayerSession player = new PlayerSession())
+        {
+            Assert.True(player.Login("tester", "123456"));
+            player.Run("send " + Anchor + " SelectServerEvent " + ChooseServer + "/serverList/0/serverDemo(Clone)/bg");
+            player.Run("send " + Anchor + " ClickServerIntoGame");
+            foreach (string name in new[] { "明", "xiaoming" })
+            {
+                player.Run("type " + CreateRole + "/Input " + name);
+                player.Run("send " + Anchor + " ClickIntoGame");
+                Assert.Equal("请输入2-6个汉字", PlayerSession.Prompt());
+                Assert.True(GameObject.Find(CreateRole + "/BtnIntoGame").GetComponent<BoxCollider>().enabled);
+            }
+            Assert.Null(MainScript.m_GameSocket);
+        }
+    }
+
+    [Fact]
+    public void TheServersRefusalsAreShownATakenNameKeepsTheCreateRoleViewABusyServerSendsBackToLogin()
+    {
+        string replies = PlayerSession.ShippedReplies();
+        using (PlayerSession player = new PlayerSession(replies.Replace("send 10 3\nshort 0", "send 10 3\nshort 3")))
+        {
+            Assert.True(player.Login("tester", "123456"));
+            player.Run("send " + Anchor + " SelectServerEvent " + ChooseServer + "/serverList/0/serverDemo(Clone)/bg");
+            player.Run("send " + Anchor + " ClickServerIntoGame");
+            player.Run("type " + CreateRole + "/Input 小明");
+            player.Run("send " + Anchor + " ClickIntoGame");
+            Assert.True(player.Until(() => PlayerSession.Prompt() == "角色名称已经被使用"));
+            Assert.True(PlayerSession.Active(CreateRole));
+            Assert.True(GameObject.Find(CreateRole + "/BtnIntoGame").GetComponent<BoxCollider>().enabled);
+        }
+        using (PlayerSession player = new PlayerSession(replies.Replace("send 10 4\nshort 1", "send 10 4\nshort 5")))
+        {
+            Assert.True(player.Login("tester", "123456"));
+            player.Run("send " + Anchor + " ClickServerIntoGame");
+            Assert.True(player.Until(() => PlayerSession.Prompt() == "服务器繁忙"));
+            Assert.True(PlayerSession.Active(LoginPanel + "/Login_Register"));
+            Assert.Null(Script("UIGameMainInterfaceHandle"));
+        }
+    }
 }
