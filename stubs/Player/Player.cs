@@ -1,7 +1,6 @@
 // Stands in for the Unity player: it builds in code the root objects that the game's scene holds
 // (as the scene file and the inspector did), runs frames until told to quit, and takes typed
-// commands on standard input in place of touches and keys. Scripts are named by class, as the
-// scene names them.
+// commands on standard input in place of touches and keys.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,7 +15,7 @@ public static class Player
     /// <summary>Milliseconds slept after each frame (about the game's 60 frames a second).</summary>
     public const int FrameSleep = 16;
 
-    static readonly Assembly Game = typeof(Cache).Assembly;
+    static readonly Assembly Game = typeof(MainScript).Assembly;
     static string s_DataDir;
 
     /// <summary>Reads the settings file (and any further setting lines given), registers the
@@ -36,7 +35,7 @@ public static class Player
         if (GameObject.Find("AssetProvider") == null)
         {
             GameObject assets = new GameObject("AssetProvider");
-            assets.AddComponent(Script("AssetProvider"));
+            assets.AddComponent<AssetProvider>();
             UnityEngine.Object.DontDestroyOnLoad(assets);
         }
         // As the engine starts, level 0 is loaded: the first frame ends with the scene built.
@@ -63,18 +62,21 @@ public static class Player
     }
 
     /// <summary>The scene's root objects: System (MainScript) with UICamera/Anchor (GameLoginHandle),
-    /// ReceiveTest, and SceneRoot (DataBase with its tables; the SceneCamera, Map and Battle that
-    /// the scripts look up under it). All are built inactive and then
-    /// turned on, so every Awake sees the whole scene, as in the engine.</summary>
+    /// ReceiveTest, and SceneRoot (DataBase with its tables, and the SceneCamera, Map and Battle
+    /// that the scripts look up under it). They are built inactive and then turned on, so every
+    /// Awake sees the whole scene, as in the engine.</summary>
     public static void BuildGameScene()
     {
-        GameObject system = Root("System", "MainScript");
+        GameObject system = Root("System");
+        system.AddComponent<MainScript>();
         GameObject camera = Child(system, "UICamera");
         camera.AddComponent<Camera>();
         camera.AddComponent<UICamera>();
-        Child(camera, "Anchor").AddComponent(Script("GameLoginHandle"));
-        GameObject receive = Root("ReceiveTest", "ReceiveTest");
-        GameObject sceneRoot = Root("SceneRoot", "DataBase");
+        Child(camera, "Anchor").AddComponent<GameLoginHandle>();
+        GameObject receive = Root("ReceiveTest");
+        receive.AddComponent<ReceiveTest>();
+        GameObject sceneRoot = Root("SceneRoot");
+        DataBase dataBase = sceneRoot.AddComponent<DataBase>();
         // The scene's camera, its map tiles (the tables' maps are 2 x 2) and the battle backdrop.
         Child(sceneRoot, "SceneCamera").AddComponent<Camera>();
         GameObject map = Child(sceneRoot, "Map"), battle = Child(sceneRoot, "Battle");
@@ -83,8 +85,7 @@ public static class Player
             Child(map, "Map_" + i).AddComponent<MeshRenderer>();
             Child(battle, "BattleScene1_" + i).AddComponent<MeshRenderer>();
         }
-        Component dataBase = sceneRoot.GetComponent("DataBase");
-        foreach (FieldInfo field in dataBase.GetType().GetFields())
+        foreach (FieldInfo field in typeof(DataBase).GetFields())
             if (field.FieldType == typeof(TextAsset))
             {
                 // itemAsset -> item.csv, as the inspector's asset fields were filled.
@@ -99,18 +100,10 @@ public static class Player
         sceneRoot.SetActive(true);
     }
 
-    static Type Script(string name)
-    {
-        Type type = Game.GetType(name);
-        if (type == null) throw new InvalidOperationException(name + " is not in the game's build yet");
-        return type;
-    }
-
-    static GameObject Root(string name, string script)
+    static GameObject Root(string name)
     {
         GameObject go = new GameObject(name);
         go.SetActive(false);
-        go.AddComponent(Script(script));
         return go;
     }
 

@@ -1,7 +1,8 @@
 #!/bin/bash
-# Builds the game, the server stand-in and the player; starts the server stand-in on 127.0.0.1
-# (login port $LOGIN_PORT, default 4320; game port $GAME_PORT, default 4330) with the reply script beside this file,
-# then the player, which reads commands from standard input. The server stops when the player ends.
+# The start: builds the server stand-in and the player, starts the server stand-in on 127.0.0.1
+# (login port $LOGIN_PORT, default 4320; game port $GAME_PORT, default 4330) with the reply script
+# beside this file, then the player, which takes commands on standard input (setting lines given
+# as arguments go to the player). The server stops when the player ends.
 set -e
 cd "$(dirname "$0")/../.."
 LOGIN_PORT=${LOGIN_PORT:-4320}
