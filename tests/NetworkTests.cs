@@ -12,7 +12,7 @@ using Xunit;
 /// The login and game sockets over loopback, against the server stand-in (stubs/GameServer)
 /// started in the test on free ports.
 /// </summary>
-[Collection("ReceiveTest queues")]
+[Collection("Game")]
 public class NetworkTests : IDisposable
 {
     ReplyServer m_server;
