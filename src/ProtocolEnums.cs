@@ -32,11 +32,11 @@ public static class CmdType
 
 public static class AppProtocol
 {
-    public enum MsgLevelType { LEVEL_ONE = 25 }                                //黄金屋
+    public enum MsgLevelType { LEVEL_ONE = 33 }                                //日常(黄金屋)
     public enum SubEvent_One
     {
-        CMD_HUANGJIN    = 1,
-        CMD_USEHUANGJIN = 2
+        CMD_HUANGJIN    = 20,
+        CMD_USEHUANGJIN = 21
     }
 }
 
@@ -160,7 +160,7 @@ public static class DefineNetCmd
     public const int CMD_FIXED_DAILY_TIME_ON            = 20;   //定时活动开启
 }
 
-public enum ACTIVITY_DAILYON { Guild_Figh = 1 }
+public enum ACTIVITY_DAILYON { Guild_Figh = 16 }                           //门派争霸(11~15 是日常活动的编号)
 #endregion
 
 #region 世界BOSS(26), 同 GAMEMESSAGE.WORLDBOSS
