@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -64,6 +65,25 @@ public class BattleTests
         BattleHandle.m_bEndBattle = false;
         Object.Destroy(battle.gameObject);
         Engine.RunFrame();
+    }
+
+    [Fact]
+    public void ABattleRequestGoesOutWithTheMonsterAndTheTaskAndRemembersWhereItCameFrom()
+    {
+        GameSocket socket = new GameSocket();
+        Socket server = ConversionStateTests.ConnectGameSocket(socket);
+        BattleHandle battle = Battle(socket, 1);
+
+        battle.SendBattleRequest(1050131, 30001, BattleComeFormType.RAID);
+
+        int main, sub;
+        Cache frame = ConversionStateTests.ReceiveFrame(server, out main, out sub);
+        Assert.Equal(new[] { 20, 1, 1050131, 30001 }, new[] { main, sub, frame.ReadInt(), frame.ReadInt() });
+        Assert.Equal(frame.m_nCount, frame.m_nReadPos);
+        Assert.Equal(BattleComeFormType.RAID, battle.m_BattleComeFormType);
+        socket.m_Socket.Close();
+        server.Close();
+        End(battle);
     }
 
     [Fact]
