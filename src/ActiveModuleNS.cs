@@ -15,9 +15,9 @@ public class ActiveModuleNS
 
     public enum ActiveMod
     {
-        totalCostInfo = 1,  //累计消费信息
-        totalCostGet = 2,   //领取累计消费奖励
-        allinfo = 3,        //所有消费活动信息
-        getReward = 4,      //领取消费活动奖励
+        totalCostInfo = 4,  //累计消费信息
+        totalCostGet = 5,   //领取累计消费奖励
+        allinfo = 15,       //所有消费活动信息
+        getReward = 16,     //领取消费活动奖励
     }
 }

@@ -20,11 +20,11 @@ public class WelfareMoudle
 
     public enum welMod
     {
-        ShareEveryday = 1,      //每日分享
-        InviteInit = 2,         //邀请码
-        InviteSet = 3,          //填写邀请码
-        GetInviteList = 4,      //邀请列表
-        GetInviteReward = 5,    //领取邀请奖励
+        ShareEveryday = 22,     //每日分享
+        InviteInit = 17,        //邀请码
+        InviteSet = 18,         //填写邀请码
+        GetInviteList = 19,     //邀请列表
+        GetInviteReward = 20,   //领取邀请奖励
     }
 
     public enum welStyle
