@@ -2,10 +2,6 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The player runs frames over every object of the engine, which is one per process: no other test
-// may make objects or touch the game's static state meanwhile.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 /// <summary>
 /// The four jobs of the player's start (stubs/Player), each from the scene the player builds,
 /// against the server stand-in on loopback answering from the player's reply script, and the
