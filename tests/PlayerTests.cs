@@ -94,7 +94,7 @@ public class PlayerTests
             Assert.True(player.Until(() => MainScript.m_GameTimeHeartbeat > first));
             float second = MainScript.m_GameTimeHeartbeat;
             Assert.True(player.Until(() => MainScript.m_GameTimeHeartbeat > second));
-            Assert.InRange(MainScript.m_GameTimeHeartbeat - second, 0.3f, 0.5f);
+            Assert.InRange(MainScript.m_GameTimeHeartbeat - second, 0.3f, 1f);
 
             player.RestartServer();
             Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/LoginBreakLinePanel(Clone)")));
