@@ -230,7 +230,8 @@ namespace UnityEngine
             string first = slash < 0 ? path : path.Substring(0, slash);
             foreach (GameObject go in Engine.LiveObjects())
             {
-                if (go.name != first || !go.activeInHierarchy) continue;
+                // A placeholder copy stands for its prefab's root, whatever the prefab named it.
+                if ((go.name != first && !(go.m_Placeholder && go.name == first + "(Clone)")) || !go.activeInHierarchy) continue;
                 if (fromRoot && go.transform.parent != null) continue;
                 Transform t = slash < 0 ? go.transform : go.transform.Find(path.Substring(slash + 1));
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
