@@ -104,7 +104,7 @@ public class NetworkTests : IDisposable
         WaitFor(() => ReceiveTest.m_dataQueue.Count > 0);
         CGameServers servers = (CGameServers)ReceiveTest.m_dataQueue.Dequeue();
         Assert.Equal(10002, servers.cmd);
-        Assert.Equal(1, servers.m_sServerLenght);
+        Assert.Equal(2, servers.m_sServerLenght);
         Assert.Equal("127.0.0.1", servers.m_CGameServerList[0].m_sGameServerIp);
         Assert.Equal(m_server.GamePort, servers.m_CGameServerList[0].m_nGameServerPort);
         Assert.Equal("少侠", servers.m_CGameServerList[0].m_sRoleName);

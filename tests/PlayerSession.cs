@@ -37,7 +37,7 @@ public sealed class PlayerSession : IDisposable
 
     public static string ShippedReplies()
     {
-        return File.ReadAllText(Repository("stubs/Player/game.replies"));
+        return File.ReadAllText(Repository("stubs/GameServer/replies.txt"));
     }
 
     /// <summary>Runs a typed command, then the frames it asks for; returns what it printed.</summary>
