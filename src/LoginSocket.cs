@@ -301,7 +301,8 @@ public class LoginSocket
         Debug.Log("m_bThreadFlag:" + m_bThreadFlag);
         if (m_bThreadFlag) { return false; }
 
-        m_Socket = null;
+        m_Socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+        m_Socket.Connect(new IPEndPoint(IPAddress.Parse(GetIp()), GetPort()));
 
         m_bThreadFlag = true;
         m_Thread = new Thread(new ThreadStart(Run));
