@@ -24,7 +24,6 @@ public class InvGameItem
 {
 	public enum Quality { Broken, Cursed, Damaged, Worn, Sturdy, Polished, Improved, Crafted, Superior, Enchanted, Epic, Legendary }
 
-	int mBaseItemID;
 	InvBaseItem mBaseItem;
 
 	public Quality quality = Quality.Sturdy;
@@ -32,11 +31,9 @@ public class InvGameItem
 
 	public InvGameItem (int id, InvBaseItem bi)
 	{
-		mBaseItemID = id;
 		mBaseItem = bi;
 	}
 
-	public int baseItemID { get { return mBaseItemID; } }
 	public InvBaseItem baseItem { get { return mBaseItem; } }
 	public string name { get { return mBaseItem != null ? quality + " " + mBaseItem.name : null; } }
 }

@@ -97,11 +97,6 @@ namespace UnityEngine
             Engine.RefreshTree(gameObject);
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray()) child.parent = null;
-        }
-
         // A child by name, or by path "a/b/c". On an object that came from a placeholder prefab a
         // missing child is made on its first look-up, as the prefab would have carried it.
         public Transform Find(string name)

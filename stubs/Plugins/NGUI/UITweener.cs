@@ -25,7 +25,6 @@ public abstract class UITweener : MonoBehaviour
 	float mDirection = 1f;
 	float mFactor;
 
-	public float tweenFactor { get { return mFactor; } }
 
 	// No prefab ships to give a tween its values: a new one starts and ends where its object
 	// stands, until the code sets `from` and `to`. A copy keeps the values it was copied with.
