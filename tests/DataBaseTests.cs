@@ -14,9 +14,6 @@ public class DataBaseTests
     /// </summary>
     static DataBase NewDataBase()
     {
-        string dir = AppDomain.CurrentDomain.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(dir, "src/Data")))
-            dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
         GameObject root = new GameObject("SceneRoot");
         root.SetActive(false);
         DataBase db = root.AddComponent<DataBase>();
@@ -24,7 +21,7 @@ public class DataBaseTests
             if (field.FieldType == typeof(TextAsset))
             {
                 string table = field.Name.Substring(0, field.Name.Length - "Asset".Length);
-                field.SetValue(db, new TextAsset(File.ReadAllBytes(Path.Combine(dir, "src/Data/" + table + ".csv"))));
+                field.SetValue(db, new TextAsset(File.ReadAllBytes(PlayerSession.Repository("src/Data/" + table + ".csv"))));
             }
         root.SetActive(true);
         return db;

@@ -39,19 +39,6 @@ public class NetworkTests : IDisposable
         m_server.Start();
     }
 
-    static string ShippedScript()
-    {
-        // The GameServer project copies its script beside its output, and so beside the tests.
-        string beside = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "replies.txt");
-        if (File.Exists(beside)) return beside;
-        for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
-        {
-            string path = Path.Combine(dir.FullName, "stubs", "GameServer", "replies.txt");
-            if (File.Exists(path)) return path;
-        }
-        throw new FileNotFoundException("stubs/GameServer/replies.txt");
-    }
-
     static void WaitFor(Func<bool> done)
     {
         Stopwatch watch = Stopwatch.StartNew();
@@ -82,7 +69,7 @@ public class NetworkTests : IDisposable
     [Fact]
     public void DesktopLoginIsAnsweredWithTheServerListOfTheShippedScript()
     {
-        StartServer(ReplyScript.Load(ShippedScript()));
+        StartServer(ReplyScript.Parse(PlayerSession.ShippedReplies()));
         LoginSocket.m_szIp = "127.0.0.1";
         LoginSocket.m_nPort = m_server.LoginPort;
         m_loginSocket = new LoginSocket();
