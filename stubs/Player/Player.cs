@@ -29,7 +29,7 @@ public static class Player
         foreach (string line in lines) Setting(line);
         // Level 0 is the game scene (ReturnLoginUI reloads it for a new login); the launchers
         // Login91 and sdk37Login load 1, or 2 with AssetProvider: the same scene here.
-        Engine.LevelLoader = (index, name) => BuildGameScene();
+        Engine.LevelLoader = index => BuildGameScene();
         // The provider of the separated model packages is made before the game scene and kept
         // across loads (sdk37Login loads level 2 when it exists); the NPCs are loaded through it.
         if (GameObject.Find("AssetProvider") == null)

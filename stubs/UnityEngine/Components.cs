@@ -15,11 +15,7 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        Texture2D() { }
-    }
+    public class Texture2D : Texture { }
 
     public class Shader : Object
     {
@@ -29,7 +25,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; mainTextureOffset = source.mainTextureOffset; }
         Material() { }
 
         public Shader shader { get; set; }
@@ -47,11 +42,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        Material[] m_Materials = { new Material((Shader)null) };
-
-        public bool enabled { get; set; } = true;
-        public Material material { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; } }
-        public Material[] materials { get { return m_Materials; } set { m_Materials = value ?? new Material[0]; } }
+        public Material material { get; set; } = new Material((Shader)null);
     }
 
     public class MeshRenderer : Renderer { }
@@ -98,11 +89,7 @@ namespace UnityEngine
         public Vector3 size { get; set; } = Vector3.one;
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-    }
+    public class SphereCollider : Collider { }
 
     public class Collision
     {
@@ -114,31 +101,26 @@ namespace UnityEngine
     public static class Physics
     {
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return false; }
     }
 
     // ---- animation ----
 
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-    public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-    public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
+    public enum WrapMode { Once = 1, Loop = 2 }
+    public enum QueueMode { CompleteOthers = 0 }
+    public enum AnimationCullingType { AlwaysAnimate = 0 }
 
     public class AnimationClip : Object
     {
         public float length { get; set; }
-        public WrapMode wrapMode { get; set; }
     }
 
     public class AnimationState
     {
         public AnimationClip clip { get; set; }
-        public string name { get; set; }
         public float length { get { return clip.length; } }
         public WrapMode wrapMode { get; set; }
         public float speed { get; set; } = 1;
-        public bool enabled { get; set; }
     }
 
     // Holds its clips (any clip asked for exists, of length 0) and which one plays; nothing moves.
@@ -147,8 +129,6 @@ namespace UnityEngine
         readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
         string m_Playing;
 
-        public AnimationClip clip { get; set; }
-        public WrapMode wrapMode { get; set; }
         public AnimationCullingType cullingType { get; set; }
 
         public AnimationState this[string name]
@@ -157,29 +137,26 @@ namespace UnityEngine
             {
                 AnimationState state;
                 if (!m_States.TryGetValue(name, out state))
-                    m_States[name] = state = new AnimationState { name = name, clip = new AnimationClip { name = name }, wrapMode = wrapMode };
+                    m_States[name] = state = new AnimationState { clip = new AnimationClip { name = name } };
                 return state;
             }
         }
 
         public AnimationClip GetClip(string name) { return this[name].clip; }
-        public bool Play() { return Play(clip != null ? clip.name : ""); }
-        public bool Play(string animation) { m_Playing = animation; this[animation].enabled = true; return true; }
+        public bool Play(string animation) { m_Playing = animation; return true; }
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
         public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
         public AnimationState PlayQueued(string animation, QueueMode queue) { if (m_Playing == null) Play(animation); return this[animation]; }
         public bool IsPlaying(string name) { return m_Playing == name; }
         public void Stop() { m_Playing = null; }
-        public void Stop(string name) { if (m_Playing == name) m_Playing = null; }
     }
 
     public struct Keyframe
     {
-        public float time, value, inTangent, outTangent;
+        public float time, value;
 
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
     public class AnimationCurve
@@ -187,11 +164,8 @@ namespace UnityEngine
         public Keyframe[] keys;
 
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public AnimationCurve() : this(new Keyframe[0]) { }
 
-        public int length { get { return keys.Length; } }
-
-        // Cubic Hermite between neighbouring keys, clamped outside them.
+        // Cubic Hermite between neighbouring keys (their tangents are flat), clamped outside them.
         public float Evaluate(float time)
         {
             if (keys.Length == 0) return 0;
@@ -202,9 +176,8 @@ namespace UnityEngine
                 if (time > b.time) continue;
                 float dt = b.time - a.time;
                 if (dt <= 0) return b.value;
-                float t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
-                return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * dt * a.outTangent
-                     + (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * dt * b.inTangent;
+                float t = (time - a.time) / dt;
+                return a.value + (b.value - a.value) * t * t * (3 - 2 * t);
             }
             return keys[keys.Length - 1].value;
         }

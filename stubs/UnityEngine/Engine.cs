@@ -22,9 +22,8 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit(); the player stops running frames and calls Quit().</summary>
         public static bool QuitRequested { get; internal set; }
 
-        /// <summary>Builds scene (index, name) when Application.LoadLevel asks for it. The index is -1
-        /// when the level was asked for by name. Set by the player.</summary>
-        public static Action<int, string> LevelLoader;
+        /// <summary>Builds scene (index) when Application.LoadLevel asks for it. Set by the player.</summary>
+        public static Action<int> LevelLoader;
 
         class Invocation
         {
@@ -213,11 +212,6 @@ namespace UnityEngine
             s_Invokes.RemoveAll(i => i.Owner == (object)owner && (method == null || i.Method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Exists(i => i.Owner == (object)owner && (method == null || i.Method == method));
-        }
-
         static void RunInvokes()
         {
             foreach (Invocation i in s_Invokes.ToArray())
@@ -240,7 +234,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+            Coroutine co = new Coroutine { m_Owner = owner, m_MethodName = methodName };
             co.m_Stack.Push(routine);
             s_Coroutines.Add(co);
             Step(co);
@@ -379,26 +373,19 @@ namespace UnityEngine
 
         // ---- levels ----
 
-        static int s_PendingLevel = -2;
-        static string s_PendingLevelName;
+        static int s_PendingLevel = -1;
 
-        internal static void RequestLevel(int index, string name)
-        {
-            s_PendingLevel = index;
-            s_PendingLevelName = name;
-        }
+        internal static void RequestLevel(int index) { s_PendingLevel = index; }
 
         static void RunLevelLoad()
         {
-            if (s_PendingLevel == -2) return;
+            if (s_PendingLevel < 0) return;
             int index = s_PendingLevel;
-            string name = s_PendingLevelName;
-            s_PendingLevel = -2;
+            s_PendingLevel = -1;
             foreach (GameObject go in LiveObjects())
                 if (!go.m_Destroyed && go.transform.parent == null && !go.m_Prefab && !go.m_DontDestroyOnLoad) DestroyNow(go);
-            Application.SetLoadedLevel(index);
-            if (LevelLoader != null) LevelLoader(index, name);
-            else Debug.LogWarning("Application.LoadLevel(" + (name ?? index.ToString()) + "): no level loader registered");
+            if (LevelLoader != null) LevelLoader(index);
+            else Debug.LogWarning("Application.LoadLevel(" + index + "): no level loader registered");
         }
 
         // ---- Instantiate ----
@@ -498,7 +485,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Routine;
         internal string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done, m_EndOfFrame;

@@ -35,12 +35,12 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
+        WindowsPlayer = 2, IPhonePlayer = 8, Android = 11
     }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Application
     {
@@ -52,7 +52,6 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
-        public static int loadedLevel { get; private set; }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         /// <summary>The folder for the game's files; settable by the player, by default under the user's home.</summary>
@@ -72,9 +71,7 @@ namespace UnityEngine
         }
         public static string streamingAssetsPath { get { return Path.Combine(persistentDataPath, "StreamingAssets"); } }
 
-        public static void LoadLevel(int index) { Engine.RequestLevel(index, null); }
-        public static void LoadLevel(string name) { Engine.RequestLevel(-1, name); }
-        internal static void SetLoadedLevel(int index) { loadedLevel = index; }
+        public static void LoadLevel(int index) { Engine.RequestLevel(index); }
 
         public static void Quit() { Engine.QuitRequested = true; }
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
@@ -92,11 +89,8 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write(LogType.Log, message, null); }
-        public static void Log(object message, Object context) { Write(LogType.Log, message, null); }
         public static void LogWarning(object message) { Write(LogType.Warning, message, null); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message, null); }
         public static void LogError(object message) { Write(LogType.Error, message, null); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, message, null); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace); }
     }
 
@@ -161,7 +155,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
         public static Object Load(string path) { return Load(path, typeof(GameObject)); }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type systemTypeInstance)
         {
             string key = systemTypeInstance.FullName + ":" + path;
@@ -188,17 +181,12 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1; } }
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public class TextAsset : Object
     {
         readonly byte[] m_Bytes;
 
-        public TextAsset() : this(new byte[0]) { }
         public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? "")) { }
         public TextAsset(byte[] bytes) { m_Bytes = bytes ?? new byte[0]; }
 
@@ -215,7 +203,7 @@ namespace UnityEngine
     }
 
     // Loads a file: or http: address on a worker thread; a coroutine may yield it until isDone.
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         readonly object m_Lock = new object();
         byte[] m_Bytes;
@@ -223,8 +211,6 @@ namespace UnityEngine
         float m_Progress;
         bool m_Done;
 
-        public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Hashtable headers)
         {
             this.url = url;
@@ -239,8 +225,6 @@ namespace UnityEngine
         public string error { get { lock (m_Lock) return m_Error; } }
         public byte[] bytes { get { lock (m_Lock) return m_Bytes ?? new byte[0]; } }
         public string text { get { byte[] b = bytes; return Encoding.UTF8.GetString(b); } }
-        public Texture2D texture { get { return new Texture2D(2, 2); } }
-        public void Dispose() { }
 
         void Load(byte[] postData, Hashtable headers)
         {
@@ -293,7 +277,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Mouse0 = 323, Mouse1 = 324 }
+    public enum KeyCode { Escape = 27 }
 
     // No devices: no key, button or axis is ever pressed.
     public static class Input
