@@ -6,28 +6,23 @@ using UnityEngine;
 
 namespace cn.sharesdk.unity3d
 {
-	public enum ResponseState { Begin, Success, Fail, Cancel }
+	public enum ResponseState { Success, Fail, Cancel }
 
-	public enum PlatformType { Any, SinaWeibo, TencentWeibo, QZone, QQ, WeChatSession, WeChatTimeline }
+	public enum PlatformType { Any }
 
 	public delegate void ShareResultEvent (ResponseState state, PlatformType type, Hashtable shareInfo, Hashtable error, bool end);
 
 	public class ShareSDK : MonoBehaviour
 	{
-		// Shows the platforms to share the content on: no platform answers, so the share fails.
+		// Shows the platforms to share the content on: no platform answers, so the share is logged
+		// and answered as failed.
 		public void ShowShareMenu (PlatformType[] platforms, Hashtable content, ShareResultEvent resultHandler)
 		{
-			ShareContent(PlatformType.Any, content, resultHandler);
-		}
-
-		// Shares the content on one platform: logged and answered as failed.
-		public void ShareContent (PlatformType type, Hashtable content, ShareResultEvent resultHandler)
-		{
-			Debug.Log("ShareSDK stand-in: share to " + type + " not done: " + MiniJSON.jsonEncode(content));
+			Debug.Log("ShareSDK stand-in: share not done: " + MiniJSON.jsonEncode(content));
 			Hashtable error = new Hashtable();
 			error["error_code"] = "-1";
 			error["error_msg"] = "sharing is not available";
-			if (resultHandler != null) resultHandler(ResponseState.Fail, type, null, error, true);
+			if (resultHandler != null) resultHandler(ResponseState.Fail, PlatformType.Any, null, error, true);
 		}
 	}
 }

@@ -9,7 +9,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, easeOutExpo }
+	public enum EaseType { linear, easeOutExpo }
 
 	enum Kind { Move, Scale, Rotate }
 
@@ -44,21 +44,20 @@ public class iTween : MonoBehaviour
 		foreach (iTween tween in target.GetComponents<iTween>()) tween.Finish(false);
 	}
 
-	// A new tween replaces a running one of the same kind on the target.
+	// A new tween replaces a running one of the same kind on the target. The arguments come from
+	// Hash, which keeps the keys in lower case.
 	static void Launch (GameObject target, Kind kind, Hashtable args)
 	{
-		Hashtable clean = new Hashtable();
-		foreach (DictionaryEntry e in args) clean[((string)e.Key).ToLowerInvariant()] = e.Value;
 		foreach (iTween old in target.GetComponents<iTween>())
 			if (old.mKind == kind && old.isRunning) old.Finish(false);
 
 		iTween tween = target.AddComponent<iTween>();
 		tween.mKind = kind;
-		tween.mArgs = clean;
-		tween.mTime = Number(clean, "time", 1f);
-		tween.mDelay = Number(clean, "delay", 0f);
-		tween.mEase = clean.ContainsKey("easetype") ? (EaseType)clean["easetype"] : EaseType.easeOutExpo;
-		tween.mLocal = clean.ContainsKey("islocal") && (bool)clean["islocal"];
+		tween.mArgs = args;
+		tween.mTime = Number(args, "time", 1f);
+		tween.mDelay = Number(args, "delay", 0f);
+		tween.mEase = args.ContainsKey("easetype") ? (EaseType)args["easetype"] : EaseType.easeOutExpo;
+		tween.mLocal = args.ContainsKey("islocal") && (bool)args["islocal"];
 		tween.isRunning = true;
 	}
 
@@ -102,14 +101,8 @@ public class iTween : MonoBehaviour
 
 	float Ease (float t)
 	{
-		switch (mEase)
-		{
-			case EaseType.easeInQuad: return t * t;
-			case EaseType.easeOutQuad: return t * (2f - t);
-			case EaseType.easeInOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-			case EaseType.easeOutExpo: return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
-			default: return t;
-		}
+		if (mEase == EaseType.linear || t >= 1f) return t;
+		return 1f - Mathf.Pow(2f, -10f * t);
 	}
 
 	protected void Update ()

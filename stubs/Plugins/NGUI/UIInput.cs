@@ -64,7 +64,6 @@ public class UISlider : MonoBehaviour
 // boxes under that root, and a checked radio button is not unchecked by its own click.
 public class UICheckbox : MonoBehaviour
 {
-	public UISprite checkSprite;
 	// No prefab ships to tick a box: one starts unticked unless the code says otherwise.
 	public bool startsChecked = false;
 	public Transform radioButtonRoot;
@@ -94,7 +93,6 @@ public class UICheckbox : MonoBehaviour
 	void Set (bool state)
 	{
 		mChecked = state;
-		if (checkSprite != null) checkSprite.alpha = state ? 1f : 0f;
 		if (state && radioButtonRoot != null)
 		{
 			foreach (UICheckbox cb in radioButtonRoot.GetComponentsInChildren<UICheckbox>())

@@ -1,7 +1,6 @@
 // Stand-in for NGUI's UIPanel, UIDraggablePanel, UIAnchor and UIGrid: a panel holds its clip
 // range, a draggable panel moves its content, a grid lays its children out in cells. Nothing is
 // drawn. Written from the game's calls.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIPanel : MonoBehaviour
@@ -58,42 +57,18 @@ public class UIAnchor : MonoBehaviour { }
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine = 0;
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
-	public bool sorted = false;
-	public bool hideInactive = true;
 
 	void Start () { Reposition(); }
 
-	// Places the children cell by cell from the grid's origin, a new line after maxPerLine cells
-	// (0: one line); inactive children are skipped unless hideInactive is off.
+	// Places the active children in one line, a cell apart, from the grid's origin.
 	public void Reposition ()
 	{
-		List<Transform> list = new List<Transform>();
-		Transform t = transform;
-		for (int i = 0; i < t.childCount; ++i)
+		int x = 0;
+		foreach (Transform child in transform)
 		{
-			Transform child = t.GetChild(i);
-			if (child != null && (!hideInactive || child.gameObject.activeSelf)) list.Add(child);
-		}
-		if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-
-		int x = 0, y = 0;
-		foreach (Transform child in list)
-		{
-			float depth = child.localPosition.z;
-			child.localPosition = (arrangement == Arrangement.Horizontal) ?
-				new Vector3(cellWidth * x, -cellHeight * y, depth) :
-				new Vector3(cellWidth * y, -cellHeight * x, depth);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
+			if (!child.gameObject.activeSelf) continue;
+			child.localPosition = new Vector3(cellWidth * x++, 0f, child.localPosition.z);
 		}
 	}
 }

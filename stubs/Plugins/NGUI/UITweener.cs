@@ -1,15 +1,13 @@
 // Stand-in for NGUI's tweeners (UITweener, TweenPosition, TweenScale, TweenRotation, TweenAlpha):
 // while enabled, a tweener moves its value from `from` to `to` over `duration` seconds after
-// `delay`, on the frames, eased by `method`; `style` plays it once, loops it or ping-pongs it. A
-// finished Once tween disables itself and calls onFinished and eventReceiver.callWhenFinished.
+// `delay`, on the frames, eased by `method`; `style` plays it once or loops it. A finished Once
+// tween disables itself and calls eventReceiver.callWhenFinished.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
-	public enum Style { Once, Loop, PingPong }
-
-	public delegate void OnFinished (UITweener tween);
+	public enum Method { Linear, EaseIn, EaseInOut }
+	public enum Style { Once, Loop }
 
 	public Method method = Method.Linear;
 	public Style style = Style.Once;
@@ -17,14 +15,12 @@ public abstract class UITweener : MonoBehaviour
 	public float duration = 1f;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
-	public OnFinished onFinished;
 
 	bool mHasValues;
 	bool mStarted;
 	float mStartTime;
 	float mDirection = 1f;
 	float mFactor;
-
 
 	// No prefab ships to give a tween its values: a new one starts and ends where its object
 	// stands, until the code sets `from` and `to`. A copy keeps the values it was copied with.
@@ -46,22 +42,13 @@ public abstract class UITweener : MonoBehaviour
 
 		mFactor += (duration > 0f ? Time.deltaTime / duration : 1000f) * mDirection;
 
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-		}
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f) { mFactor = 1f - (mFactor - Mathf.Floor(mFactor)); mDirection = -mDirection; }
-			else if (mFactor < 0f) { mFactor = -mFactor; mFactor -= Mathf.Floor(mFactor); mDirection = -mDirection; }
-		}
+		if (style == Style.Loop && mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
 
 		if (style == Style.Once && (mFactor > 1f || mFactor < 0f))
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);
 			enabled = false;
-			if (onFinished != null) onFinished(this);
 			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
 				eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 		}
@@ -73,7 +60,6 @@ public abstract class UITweener : MonoBehaviour
 	{
 		float val = Mathf.Clamp01(factor);
 		if (method == Method.EaseIn) val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
-		else if (method == Method.EaseOut) val = Mathf.Sin(0.5f * Mathf.PI * val);
 		else if (method == Method.EaseInOut) val = val - Mathf.Sin(val * 2f * Mathf.PI) / (2f * Mathf.PI);
 		OnUpdate(val, isFinished);
 	}
@@ -102,10 +88,8 @@ public class TweenPosition : UITweener
 	public Vector3 from;
 	public Vector3 to;
 
-	public Vector3 position { get { return transform.localPosition; } set { transform.localPosition = value; } }
-
-	protected override void OnUpdate (float factor, bool isFinished) { position = from * (1f - factor) + to * factor; }
-	protected override void HoldCurrent () { from = to = position; }
+	protected override void OnUpdate (float factor, bool isFinished) { transform.localPosition = from * (1f - factor) + to * factor; }
+	protected override void HoldCurrent () { from = to = transform.localPosition; }
 }
 
 public class TweenScale : UITweener
@@ -113,10 +97,8 @@ public class TweenScale : UITweener
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
 
-	public Vector3 scale { get { return transform.localScale; } set { transform.localScale = value; } }
-
-	protected override void OnUpdate (float factor, bool isFinished) { scale = from * (1f - factor) + to * factor; }
-	protected override void HoldCurrent () { from = to = scale; }
+	protected override void OnUpdate (float factor, bool isFinished) { transform.localScale = from * (1f - factor) + to * factor; }
+	protected override void HoldCurrent () { from = to = transform.localScale; }
 }
 
 public class TweenRotation : UITweener
@@ -124,10 +106,8 @@ public class TweenRotation : UITweener
 	public Vector3 from;
 	public Vector3 to;
 
-	public Quaternion rotation { get { return transform.localRotation; } set { transform.localRotation = value; } }
-
 	// The angles are eased one by one, so a tween of 360 degrees turns a whole round.
-	protected override void OnUpdate (float factor, bool isFinished) { rotation = Quaternion.Euler(from * (1f - factor) + to * factor); }
+	protected override void OnUpdate (float factor, bool isFinished) { transform.localRotation = Quaternion.Euler(from * (1f - factor) + to * factor); }
 	protected override void HoldCurrent () { from = to = transform.localEulerAngles; }
 }
 

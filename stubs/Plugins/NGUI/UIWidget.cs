@@ -1,12 +1,11 @@
 // Stand-in for NGUI's widgets (UIWidget, UISprite, UISlicedSprite, UIFilledSprite, UILabel,
 // UITexture) and UIAtlas: each holds its state (colour, alpha, depth, pivot, sprite, text, texture)
 // and draws nothing. Written from the game's calls.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { TopLeft, Center, BottomLeft }
 
 	public Color color = new Color(1f, 1f, 1f, 1f);
 	public int depth;
@@ -18,21 +17,12 @@ public class UIWidget : MonoBehaviour
 	public virtual void MakePixelPerfect () { }
 }
 
-// Holds the sprites of an atlas by name; with no art shipped, an atlas has none unless added.
+// With no art shipped, an atlas holds no sprites.
 public class UIAtlas : MonoBehaviour
 {
 	public class Sprite
 	{
-		public string name = "";
 		public Rect inner = new Rect(0f, 0f, 1f, 1f);
-	}
-
-	public List<Sprite> spriteList = new List<Sprite>();
-
-	public Sprite GetSprite (string name)
-	{
-		foreach (Sprite s in spriteList) if (s.name == name) return s;
-		return null;
 	}
 }
 
@@ -43,7 +33,8 @@ public class UISprite : UIWidget
 	// The part of the sprite shown, 0 to 1 (a filled sprite: bars and cool-downs).
 	public float fillAmount = 1f;
 
-	public UIAtlas.Sprite GetAtlasSprite () { return atlas != null ? atlas.GetSprite(spriteName) : null; }
+	// The atlas holds no sprites: there is none to find.
+	public UIAtlas.Sprite GetAtlasSprite () { return null; }
 }
 
 public class UISlicedSprite : UISprite { }
@@ -53,7 +44,7 @@ public class UIFilledSprite : UISprite { }
 // The text is kept as given, NGUI colour markup included; no wrapping is done.
 public class UILabel : UIWidget
 {
-	public enum Effect { None, Shadow, Outline }
+	public enum Effect { None, Outline }
 
 	string mText = "";
 	public Effect effectStyle = Effect.None;
