@@ -39,7 +39,6 @@ public static class Player
             UnityEngine.Object.DontDestroyOnLoad(assets);
         }
         // As the engine starts, level 0 is loaded: the first frame ends with the scene built.
-        s_Quit = false;
         Application.LoadLevel(0);
         Engine.RunFrame();
     }
@@ -120,7 +119,7 @@ public static class Player
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return 0;
         GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
-        if (words.Length > 1 && target == null && words[0] != "frames" && words[0] != "show")
+        if (words.Length > 1 && target == null && words[0] != "frames")
         {
             output.WriteLine("no active object " + words[1]);
             return 0;
@@ -142,7 +141,6 @@ public static class Player
                 target.SendMessage(call[0], arg, SendMessageOptions.DontRequireReceiver);
                 return 0;
             case "show":
-                if (words.Length > 1 && target == null) { output.WriteLine("no active object " + words[1]); return 0; }
                 foreach (Transform root in target != null ? new[] { target.transform } : Roots()) Show(root, 0, output);
                 return 0;
             case "frames":
@@ -199,14 +197,8 @@ public static class Player
         for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1, output);
     }
 
-    static bool s_Quit;
-
     /// <summary>Ends play: OnApplicationQuit goes to every running script.</summary>
-    public static void Quit()
-    {
-        s_Quit = true;
-        Engine.Quit();
-    }
+    public static void Quit() { Engine.Quit(); }
 
     static int Main(string[] args)
     {
@@ -230,7 +222,7 @@ public static class Player
         reader.Start();
 
         int wait = 0;
-        while (!s_Quit && !Engine.QuitRequested)
+        while (!Engine.QuitRequested)
         {
             string line = null;
             if (wait > 0) wait--;
@@ -239,7 +231,7 @@ public static class Player
             {
                 Console.WriteLine("> " + line);
                 wait = Execute(line, Console.Out);
-                if (s_Quit) break;
+                if (Engine.QuitRequested) break;
             }
             Engine.RunFrame();
             Thread.Sleep(FrameSleep);

@@ -87,7 +87,7 @@ namespace UnityEngine
                 {
                     int count = m.GetParameters().Length;
                     if (m.Name != name || m.IsGenericMethodDefinition || count > 1) continue;
-                    if (found == null || (count == (argCount == 1 ? 1 : 0) && found.GetParameters().Length != count)) found = m;
+                    if (found == null || (count == argCount && found.GetParameters().Length != count)) found = m;
                 }
             }
             byName[key] = found;
@@ -140,15 +140,7 @@ namespace UnityEngine
             {
                 if (!go.activeInHierarchy) continue;
                 foreach (Component c in go.m_Components.ToArray())
-                {
-                    MonoBehaviour mb = c as MonoBehaviour;
-                    if (mb == null) continue;
-                    MethodInfo m = FindMethod(mb.GetType(), methodName, value == null ? 0 : 1);
-                    if (m == null) continue;
-                    received = true;
-                    IEnumerator routine = Invoke(mb, m, value) as IEnumerator;
-                    if (routine != null) StartCoroutine(mb, routine, null);
-                }
+                    if (c is MonoBehaviour && Call((MonoBehaviour)c, methodName, value)) received = true;
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
