@@ -87,7 +87,7 @@ public class GameSceneHandle : MonoBehaviour
     public void SendRoleMove(Vector3 pos, int sceneId)
     {
         GameSocket socket = MainScript.m_GameSocket;
-        socket.m_SendCache.BeginWrite(12 + 2 + 2 + 4, 12, 1);
+        socket.m_SendCache.BeginWrite(socket.GetByteLenght(2, 1), 12, 1);
         socket.m_SendCache.WriteShort((short)pos.x);
         socket.m_SendCache.WriteShort((short)pos.y);
         socket.m_SendCache.WriteInt(sceneId);
