@@ -15,7 +15,7 @@ public class MonsterAI : MonoBehaviour
     public static class State
     {
         public const int Idle = 0;
-        public const int Fight = PATROL;
+        public const int Fight = 1;
     }
     private DataBase m_DataBase;
     public int MonsterId;
