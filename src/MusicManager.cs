@@ -6,24 +6,12 @@ using UnityEngine;
 /// </summary>
 public class MusicManager : MonoBehaviour
 {
-    // the keys UIGameSettingHandle saves the slider values under
-    private const string MUSIC_BG = "menu_musicBG";
-    private const string MUSIC_EFFECT = "menu_musicEffect";
-
     public string m_strMusic = string.Empty;    //当前背景音乐
     public bool m_bLoop = false;
     public string m_strEffect = string.Empty;   //最后播放的音效
     public float m_fEffectSpeed = 1f;
     public float m_fMusicValue = 1f;
     public float m_fEffectValue = 1f;
-
-    void Awake()
-    {
-        string s = StoringInformation.GetString(MUSIC_BG);
-        SetMusicValue(s.Length == 0 ? 1f : float.Parse(s));
-        s = StoringInformation.GetString(MUSIC_EFFECT);
-        SetMusicEffectValue(s.Length == 0 ? 1f : float.Parse(s));
-    }
 
     /// <summary>
     /// 播放背景音乐; a looping music already playing goes on and is not restarted.
