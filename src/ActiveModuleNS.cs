@@ -15,9 +15,9 @@ public class ActiveModuleNS
 
     public enum ActiveMod
     {
-        totalCostInfo = 4,  //累计消费信息
-        totalCostGet = 5,   //领取累计消费奖励
-        allinfo = 15,       //所有消费活动信息
-        getReward = 16,     //领取消费活动奖励
+        totalCostInfo = (int)GAMEMESSAGE.FESTIVAL_MSG.CHRISTMAS_INFO,     //累计消费信息
+        totalCostGet = (int)GAMEMESSAGE.FESTIVAL_MSG.CHRISTMAS_REWARD,    //领取累计消费奖励
+        allinfo = (int)GAMEMESSAGE.FESTIVAL_MSG.ACTIVE_ALLINFO,           //所有消费活动信息
+        getReward = (int)GAMEMESSAGE.FESTIVAL_MSG.ACTIVE_GETITEM,         //领取消费活动奖励
     }
 }

@@ -20,11 +20,11 @@ public class WelfareMoudle
 
     public enum welMod
     {
-        ShareEveryday = 22,     //每日分享
-        InviteInit = 17,        //邀请码
-        InviteSet = 18,         //填写邀请码
-        GetInviteList = 19,     //邀请列表
-        GetInviteReward = 20,   //领取邀请奖励
+        ShareEveryday = 22,                                               //每日分享
+        InviteInit = (int)GAMEMESSAGE.FESTIVAL_MSG.INVITECODE,            //邀请码
+        InviteSet = (int)GAMEMESSAGE.FESTIVAL_MSG.USEINVITECODE,          //填写邀请码
+        GetInviteList = (int)GAMEMESSAGE.FESTIVAL_MSG.OPENINVITEPANEL,    //邀请列表
+        GetInviteReward = (int)GAMEMESSAGE.FESTIVAL_MSG.GETINVITEITEM,    //领取邀请奖励
     }
 
     public enum welStyle
