@@ -42,21 +42,21 @@ public class GameColor
 
     public static string ColorStrYellow(string str)
     {
-        return "[ffe600]" + str + "[-]";
+        return GetColorStr(str, YELLOW);
     }
 
     public static string ColorStrGreen(string str)
     {
-        return "[32b432]" + str + "[-]";
+        return GetColorStr(str, GREEN);
     }
 
     public static string ColorStrRed(string str)
     {
-        return "[ff3232]" + str + "[-]";
+        return GetColorStr(str, RED);
     }
 
     public static string ColorStrBlue(string str)
     {
-        return "[00dfff]" + str + "[-]";
+        return GetColorStr(str, REFINE_COLOR[2]);
     }
 }
