@@ -55,8 +55,14 @@ public class UIMove : MonoBehaviour
     /// </summary>
     public string GetMovePos(int page)
     {
-        int first = Math.Max(0, Math.Min(page - 1, m_nPageCount - 3));
+        int first = FirstPage(page);
         return "" + first % 3 + (first + 1) % 3 + (first + 2) % 3;
+    }
+
+    //框里最左边的页: the page before, kept within the first and last three pages
+    int FirstPage(int page)
+    {
+        return Math.Max(0, Math.Min(page - 1, m_nPageCount - 3));
     }
 
     /// <summary>
@@ -151,11 +157,10 @@ public class UIMove : MonoBehaviour
 
     void PlaceFrames(int page)
     {
-        string frames = GetMovePos(page);
-        int first = Math.Max(0, Math.Min(page - 1, m_nPageCount - 3));
+        int first = FirstPage(page);
         for (int i = 0; i < 3; i++)
         {
-            m_nMoveIndex[i] = frames[i] - '0';
+            m_nMoveIndex[i] = (first + i) % 3;
             GameObject frame = m_Frames[m_nMoveIndex[i]];
             if (frame != null)
             {
