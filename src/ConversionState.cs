@@ -18,7 +18,7 @@ public class ConversionState
     /// </summary>
     const float MAP_TOP = 6144f;
 
-    static readonly string[] ROLE_JOB = new string[] { "", "刀客", "剑客", "枪客", "射手" };
+    static readonly string[] ROLE_JOB = new string[] { "", "剑士", "刀客", "棍客", "侠客" };   // 同 CAREER
 
     /// <summary>
     /// 敏感字; each occurrence is masked with one '*' per character, letters matched in any case.
