@@ -1,18 +1,8 @@
 /// <summary>
 /// 对方同意添加好友后返回的好友信息
 /// </summary>
-public class COkChanelAddFriendNode
+public class COkChanelAddFriendNode : FriendNode.CRequestFriend
 {
-    public int m_nFriendID;
-    public string m_FriendName;
-    public byte m_bJob;
-    public byte m_bType;
-    public byte m_bOnLine;
-    public short m_sFriendLevel;
-    public short m_sFriendVipLevel;
-    public int m_nFactionId;
-    public string m_Faction;
-
     public COkChanelAddFriendNode()
     {
         m_nFriendID = 0;
