@@ -60,7 +60,7 @@ public static class Player
         else s_Inspector.Add(new KeyValuePair<FieldInfo, object>(field, value));
     }
 
-    /// <summary>The scene's root objects: System (MainScript) with UICamera/Anchor (GameLoginHandle),
+    /// <summary>The scene's root objects: System (MainScript) with UICamera/Anchor (GameLoginHandle, MusicManager),
     /// ReceiveTest, and SceneRoot (DataBase with its tables, and the SceneCamera, Map and Battle
     /// that the scripts look up under it). They are built inactive and then turned on, so every
     /// Awake sees the whole scene, as in the engine.</summary>
@@ -71,7 +71,9 @@ public static class Player
         GameObject camera = Child(system, "UICamera");
         camera.AddComponent<Camera>();
         camera.AddComponent<UICamera>();
-        Child(camera, "Anchor").AddComponent<GameLoginHandle>();
+        GameObject anchor = Child(camera, "Anchor");
+        anchor.AddComponent<GameLoginHandle>();
+        anchor.AddComponent<MusicManager>();
         GameObject receive = Root("ReceiveTest");
         receive.AddComponent<ReceiveTest>();
         GameObject sceneRoot = Root("SceneRoot");

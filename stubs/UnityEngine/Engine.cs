@@ -126,6 +126,31 @@ namespace UnityEngine
             if (!mb.gameObject.activeInHierarchy) StopCoroutines(mb, co => true);
         }
 
+        // A component grown on a placeholder had its values set in the prefab (OnValidate, as the
+        // editor calls it then); a script grown after the placeholder's first frame has had its
+        // Start by now.
+        internal static void Grown(Component c)
+        {
+            MonoBehaviour mb = c as MonoBehaviour;
+            if (mb == null) return;
+            Call(mb, "OnValidate");
+            Transform top = c.transform;
+            while (top.m_Parent != null && top.m_Parent.gameObject.m_Placeholder) top = top.m_Parent;
+            if (mb.m_Running && !mb.m_Started && top.gameObject.m_Frame < Time.frameCount) { mb.m_Started = true; Call(mb, "Start"); }
+        }
+
+        // The placeholder copy placed last under an object of the scene, and active.
+        internal static GameObject NewestPlaceholderWindow()
+        {
+            for (int i = s_Objects.Count - 1; i >= 0; i--)
+            {
+                GameObject go = s_Objects[i];
+                Transform parent = go.transform.m_Parent;
+                if (go.m_Placeholder && !go.m_Prefab && parent != null && !parent.gameObject.m_Placeholder && go.activeInHierarchy) return go;
+            }
+            return null;
+        }
+
         internal static void RefreshTree(GameObject go)
         {
             foreach (Transform t in Subtree(go.transform))

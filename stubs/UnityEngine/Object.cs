@@ -93,6 +93,7 @@ namespace UnityEngine
         internal bool m_Prefab;        // an asset (Resources.Load): in no scene, never runs
         internal bool m_Placeholder;   // made by Resources.Load: grows looked-up children and components
         internal bool m_DontDestroyOnLoad;
+        internal readonly int m_Frame = Time.frameCount;   // the frame it was made in
         Transform m_Transform;
         string m_Tag = "Untagged";
 
@@ -162,7 +163,12 @@ namespace UnityEngine
         {
             foreach (Component c in m_Components)
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
-            if (m_Placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
+            if (m_Placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !CodeScan.Adds(type))
+            {
+                Component grown = AddComponent(type);
+                Engine.Grown(grown);
+                return grown;
+            }
             return null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -206,9 +212,14 @@ namespace UnityEngine
         }
 
         // Find by name, or by path ("a/b"; a leading '/' starts at a root). Active objects only.
+        // An object whose own name holds a '/' is matched by that name. A bare name or a path
+        // whose first part names no object is what the newest open placeholder window carries,
+        // unless the code makes such an object itself.
         public static GameObject Find(string name)
         {
             if (name == null) return null;
+            foreach (GameObject go in Engine.LiveObjects())
+                if (go.name == name && name.IndexOf('/') > 0 && go.activeInHierarchy) return go;
             bool fromRoot = name.StartsWith("/");
             string path = fromRoot ? name.Substring(1) : name;
             int slash = path.IndexOf('/');
@@ -221,7 +232,10 @@ namespace UnityEngine
                 Transform t = slash < 0 ? go.transform : go.transform.Find(path.Substring(slash + 1));
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }
-            return null;
+            if (fromRoot || first.EndsWith("(Clone)") || Array.Exists(Engine.LiveObjects(), go => go.name == first || go.name == first + "(Clone)")) return null;
+            GameObject window = Engine.NewestPlaceholderWindow();
+            if (window == null || CodeScan.Names(path)) return null;
+            return window.transform.Find(path).gameObject;
         }
     }
 

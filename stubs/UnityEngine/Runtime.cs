@@ -150,11 +150,12 @@ namespace UnityEngine
 
     // No art ships: any path gives a blank placeholder prefab named after its last part, in no
     // scene. Objects copied from it grow the children and components that are looked up on them.
+    // With no type given, a path the code casts to an asset type (a texture) gives a blank one.
     public static class Resources
     {
         static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
-        public static Object Load(string path) { return Load(path, typeof(GameObject)); }
+        public static Object Load(string path) { return Load(path, CodeScan.LoadedAs(path) ?? typeof(GameObject)); }
         public static Object Load(string path, Type systemTypeInstance)
         {
             string key = systemTypeInstance.FullName + ":" + path;

@@ -52,7 +52,12 @@ namespace UnityEngine
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
         public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount { get { return m_Children.Count; } }
-        public Transform GetChild(int index) { return m_Children[index]; }
+        // A placeholder's prefab had the children asked for by index.
+        public Transform GetChild(int index)
+        {
+            while (index >= m_Children.Count && gameObject.m_Placeholder) Grow("Child" + m_Children.Count);
+            return m_Children[index];
+        }
         public bool IsChildOf(Transform parent)
         {
             for (Transform t = this; t != null; t = t.m_Parent) if (t == parent) return true;
@@ -79,7 +84,8 @@ namespace UnityEngine
         }
 
         // A child by name, or by path "a/b/c". On an object that came from a placeholder prefab a
-        // missing child is made on its first look-up, as the prefab would have carried it.
+        // missing child is made on its first look-up, as the prefab would have carried it, unless
+        // the code makes an object of that name itself.
         public Transform Find(string name)
         {
             Transform t = this;
@@ -89,20 +95,22 @@ namespace UnityEngine
                 Transform next = null;
                 foreach (Transform child in t.m_Children)
                     if (child.name == part && !child.m_Destroyed) { next = child; break; }
-                if (next == null && t.gameObject.m_Placeholder)
-                {
-                    GameObject made = new GameObject(part);
-                    made.m_Placeholder = true;
-                    made.layer = t.gameObject.layer;
-                    made.transform.SetParent(t, false);
-                    next = made.transform;
-                }
+                if (next == null && t.gameObject.m_Placeholder && !CodeScan.Names(part)) next = t.Grow(part);
                 if (next == null) return null;
                 t = next;
             }
             return t;
         }
         public Transform FindChild(string name) { return Find(name); }
+
+        Transform Grow(string name)
+        {
+            GameObject made = new GameObject(name);
+            made.m_Placeholder = true;
+            made.layer = gameObject.layer;
+            made.transform.SetParent(this, false);
+            return made.transform;
+        }
 
         public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
     }

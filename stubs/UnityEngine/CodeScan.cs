@@ -1,0 +1,171 @@
+// Stand-in for the Unity engine (UnityEngine): what a placeholder prefab must not carry. A prefab
+// holds neither the objects that the code makes and names itself, nor the scripts that it adds
+// itself; and an asset the code casts to a texture is one. These are read once from the IL of the
+// class that makes the look-up (the first caller outside this stand-in, with its nested classes):
+// the names it gives with `name = "..."` (or "..." + a number), the scripts of its own assembly it
+// gives to AddComponent, and the paths it gives to Resources.Load(path) and casts to an asset type.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Reflection;
+using System.Reflection.Emit;
+
+namespace UnityEngine
+{
+    internal static class CodeScan
+    {
+        sealed class Found
+        {
+            public readonly HashSet<string> Names = new HashSet<string>();
+            public readonly List<string> NamePrefixes = new List<string>();
+            public readonly HashSet<Type> Added = new HashSet<Type>();
+            public readonly List<KeyValuePair<string, Type>> Loads = new List<KeyValuePair<string, Type>>();
+        }
+
+        static readonly Dictionary<Type, Found> s_Scanned = new Dictionary<Type, Found>();
+        static Dictionary<short, OpCode> s_OpCodes;
+
+        // The code that made the look-up.
+        static Found Caller()
+        {
+            Assembly engine = typeof(CodeScan).Assembly;
+            foreach (StackFrame frame in new StackTrace(false).GetFrames())
+            {
+                MethodBase m = frame.GetMethod();
+                Type type = m == null ? null : m.DeclaringType;
+                if (type == null || type.Assembly == engine) continue;
+                while (type.DeclaringType != null) type = type.DeclaringType;
+                Found found;
+                if (!s_Scanned.TryGetValue(type, out found)) s_Scanned[type] = found = Scan(type);
+                return found;
+            }
+            return new Found();
+        }
+
+        /// <summary>An object so named (or one of the path's parts) is one the code makes itself.</summary>
+        public static bool Names(string path)
+        {
+            Found code = Caller();
+            if (code.Names.Contains(path)) return true;
+            foreach (string part in path.Split('/'))
+            {
+                if (code.Names.Contains(part)) return true;
+                foreach (string prefix in code.NamePrefixes)
+                    if (part.Length > prefix.Length && part.StartsWith(prefix) && char.IsDigit(part[prefix.Length])) return true;
+            }
+            return false;
+        }
+
+        /// <summary>The code adds this script of its own itself.</summary>
+        public static bool Adds(Type type) { return Caller().Added.Contains(type); }
+
+        /// <summary>The asset type the code casts what Resources.Load(path) gives to, or null.</summary>
+        public static Type LoadedAs(string path)
+        {
+            foreach (KeyValuePair<string, Type> load in Caller().Loads)
+                if (path.StartsWith(load.Key)) return load.Value;
+            return null;
+        }
+
+        static Found Scan(Type scanned)
+        {
+            Assembly assembly = scanned.Assembly;
+            Found found = new Found();
+            if (s_OpCodes == null)
+            {
+                s_OpCodes = new Dictionary<short, OpCode>();
+                foreach (FieldInfo f in typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static))
+                {
+                    OpCode op = (OpCode)f.GetValue(null);
+                    s_OpCodes[op.Value] = op;
+                }
+            }
+            List<Type> types = new List<Type> { scanned };
+            for (int n = 0; n < types.Count; n++) types.AddRange(types[n].GetNestedTypes(BindingFlags.Public | BindingFlags.NonPublic));
+            foreach (Type type in types)
+            {
+                const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                List<MethodBase> methods = new List<MethodBase>(type.GetMethods(all));
+                methods.AddRange(type.GetConstructors(all));
+                foreach (MethodBase method in methods)
+                {
+                    try { ScanMethod(method, assembly, found); }
+                    catch (Exception) { }
+                }
+            }
+            return found;
+        }
+
+        static void ScanMethod(MethodBase method, Assembly assembly, Found found)
+        {
+            MethodBody body = method.GetMethodBody();
+            if (body == null) return;
+            byte[] il = body.GetILAsByteArray();
+            Module module = method.Module;
+            Type[] typeArgs = method.DeclaringType.IsGenericType ? method.DeclaringType.GetGenericArguments() : null;
+            Type[] methodArgs = method.IsGenericMethod ? method.GetGenericArguments() : null;
+            // The first text literal since the last call that was not a string concatenation.
+            string literal = null;
+            bool joined = false;
+            string loaded = null;
+            for (int i = 0; i < il.Length; )
+            {
+                short value = il[i] == 0xFE ? unchecked((short)(0xFE00 | il[i + 1])) : il[i];
+                i += il[i] == 0xFE ? 2 : 1;
+                OpCode op = s_OpCodes[value];
+                int operand = op.OperandType == OperandType.InlineNone ? 0 : BitConverter.ToInt32(il, Math.Min(i, il.Length - 4));
+                string pending = loaded;
+                loaded = null;
+                if (op == OpCodes.Ldstr)
+                {
+                    if (literal == null) { literal = module.ResolveString(operand); joined = false; }
+                }
+                else if (op == OpCodes.Isinst || op == OpCodes.Castclass)
+                {
+                    Type to = module.ResolveType(operand, typeArgs, methodArgs);
+                    if (pending != null && typeof(Object).IsAssignableFrom(to) && to != typeof(GameObject) && !typeof(Component).IsAssignableFrom(to))
+                        found.Loads.Add(new KeyValuePair<string, Type>(pending, to));
+                }
+                else if (op == OpCodes.Call || op == OpCodes.Callvirt || op == OpCodes.Newobj)
+                {
+                    MethodBase called = module.ResolveMethod(operand, typeArgs, methodArgs);
+                    if (called.DeclaringType == typeof(string) && called.Name == "Concat" || called.Name == "ToString")
+                        joined = true;
+                    else
+                    {
+                        if (called.Name == "set_name" && typeof(Object).IsAssignableFrom(called.DeclaringType) && literal != null)
+                        {
+                            if (joined) found.NamePrefixes.Add(literal); else found.Names.Add(literal);
+                        }
+                        else if (called.Name == "AddComponent" && called.DeclaringType == typeof(GameObject))
+                        {
+                            Type added = called.IsGenericMethod ? called.GetGenericArguments()[0]
+                                : literal != null && !joined ? Engine.FindType(literal) : null;
+                            if (added != null && added.Assembly == assembly) found.Added.Add(added);
+                        }
+                        else if (called.Name == "Load" && called.DeclaringType == typeof(Resources) && called.GetParameters().Length == 1 && literal != null)
+                            loaded = literal;
+                        literal = null;
+                    }
+                }
+                i += OperandSize(op, il, i);
+            }
+        }
+
+        static int OperandSize(OpCode op, byte[] il, int at)
+        {
+            switch (op.OperandType)
+            {
+                case OperandType.InlineNone: return 0;
+                case OperandType.ShortInlineBrTarget:
+                case OperandType.ShortInlineI:
+                case OperandType.ShortInlineVar: return 1;
+                case OperandType.InlineVar: return 2;
+                case OperandType.InlineI8:
+                case OperandType.InlineR: return 8;
+                case OperandType.InlineSwitch: return 4 + 4 * BitConverter.ToInt32(il, at);
+                default: return 4;
+            }
+        }
+    }
+}
