@@ -8,7 +8,8 @@ using UnityEngine;
 /// <summary>
 /// Reads a design table: UTF-8 CSV text whose first row names the columns. Each field with a
 /// ColumnMapping is filled from the first of its columns that the header has, converted to the
-/// field's type; an empty cell or a column the header lacks leaves the field as constructed.
+/// field's type; an empty text cell reads as "", any other empty cell or a column the header lacks
+/// leaves the field as constructed.
 /// A Vector3 cell holds "x，y，z" (full-width commas, as the tables' lists; brackets are ignored).
 /// </summary>
 public class CsvImporter
@@ -47,7 +48,7 @@ public class CsvImporter
             foreach (KeyValuePair<FieldInfo, int> column in columns)
             {
                 string cell = column.Value < row.Count ? row[column.Value].Trim() : string.Empty;
-                if (cell.Length > 0)
+                if (cell.Length > 0 || column.Key.FieldType == typeof(string))
                     column.Key.SetValue(item, Convert(cell, column.Key.FieldType));
             }
             result.Add(item);

@@ -40,13 +40,13 @@ public class CsvImporterTests
     }
 
     [Fact]
-    public void EmptyCellOrMissingColumnLeavesTheFieldDefault()
+    public void EmptyTextCellReadsAsEmptyOtherEmptyCellOrMissingColumnLeavesTheFieldDefault()
     {
         string csv = "id,name,level\n1,,3\n2,精炼,\n";
         BaseArtificeTemplate[] rows = CsvImporter.Parser<BaseArtificeTemplate>(Encoding.UTF8.GetBytes(csv));
 
         Assert.Equal(2, rows.Length);
-        Assert.Null(rows[0].m_strName);
+        Assert.Equal("", rows[0].m_strName);
         Assert.Equal(3, rows[0].m_nLevel);
         Assert.Equal("精炼", rows[1].m_strName);
         Assert.Equal(0, rows[1].m_nLevel);
