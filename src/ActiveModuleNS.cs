@@ -4,13 +4,13 @@
 public class ActiveModuleNS
 {
     /// <summary>
-    /// Payload passed to GetByteLenght, which counts 4-byte fields: none, one short, two shorts.
+    /// Payload passed to GetByteLenght as its count of shorts: none, one short, two shorts.
     /// </summary>
     public enum ByType
     {
         none = 0,
         s = 1,
-        ss = 1,
+        ss = 2,
     }
 
     public enum ActiveMod

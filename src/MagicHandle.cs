@@ -30,7 +30,7 @@ public class MagicHandle : MonoBehaviour
     {
         Debug.Log("nOperate:" + nOperate);
         Debug.Log("心法操作请求");
-        m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(1), (int)Command.MAIN_COMMAND_MAGICHANDLE, (int)Command.MAGIC_COMMAND_XINFAOPERATE);
+        m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(1, 0), (int)Command.MAIN_COMMAND_MAGICHANDLE, (int)Command.MAGIC_COMMAND_XINFAOPERATE);
         m_GameSocket.m_SendCache.WriteShort(nOperate);
         m_GameSocket.m_SendCache.EndWrite();
         m_GameSocket.Send();
@@ -45,7 +45,7 @@ public class MagicHandle : MonoBehaviour
     public void SendHuigenHandle(short nIndex, short nItemCount, short nWisdomOption,short ifBuy)
     {
         Debug.Log("慧根操作请求");
-        m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(4), (int)Command.MAIN_COMMAND_MAGICHANDLE, (int)Command.MAGIC_COMMAND_HUIGENOPERATE);
+        m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(4, 0), (int)Command.MAIN_COMMAND_MAGICHANDLE, (int)Command.MAGIC_COMMAND_HUIGENOPERATE);
         m_GameSocket.m_SendCache.WriteShort(nIndex);
         m_GameSocket.m_SendCache.WriteShort(nItemCount);
         m_GameSocket.m_SendCache.WriteShort(nWisdomOption);
@@ -61,7 +61,7 @@ public class MagicHandle : MonoBehaviour
     public void SendLiantiHandle(short nIndex)
     {
         Debug.Log("练体操作请求");
-        m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(1), (int)Command.MAIN_COMMAND_MAGICHANDLE, (int)Command.MAGIC_COMMAND_PHYSIQUE);
+        m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(1, 0), (int)Command.MAIN_COMMAND_MAGICHANDLE, (int)Command.MAGIC_COMMAND_PHYSIQUE);
         m_GameSocket.m_SendCache.WriteShort(nIndex);
         m_GameSocket.m_SendCache.EndWrite();
         m_GameSocket.Send();

@@ -1572,7 +1572,7 @@ public class UIGameBagHandle : MonoBehaviour
 		
 		log.Debug("使用道具");
 
-		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(2), (int)CmdType.SCT_BAG_MESSAGE, 1);
+		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(2, 0), (int)CmdType.SCT_BAG_MESSAGE, 1);
 		
 		m_GameSocket.m_SendCache.WriteShort(sPos);
 		
@@ -1590,7 +1590,7 @@ public class UIGameBagHandle : MonoBehaviour
 	{
 		log.Debug ("出售道具 pos:" + sPos);
 		
-		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(1), (int)CmdType.SCT_BAG_MESSAGE, 2);
+		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(1, 0), (int)CmdType.SCT_BAG_MESSAGE, 2);
 		
 		m_GameSocket.m_SendCache.WriteShort(sPos);
 
@@ -1620,7 +1620,7 @@ public class UIGameBagHandle : MonoBehaviour
 	{	
 		log.Debug("背包开格");
 		
-		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(1), (int)CmdType.SCT_BAG_MESSAGE, 4);
+		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(1, 0), (int)CmdType.SCT_BAG_MESSAGE, 4);
 
 		m_GameSocket.m_SendCache.WriteShort(sPos);
 		

@@ -790,7 +790,7 @@ public class UIGameWelfareHandle : MonoBehaviour
         {
             case 1:
                 {
-                    m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght((byte)WelfareMoudle.ByteLenType.H), (byte)GameSocket.MOUDLE.WELFARE, (byte)WelfareMoudle.welMod.ShareEveryday);
+                    m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght((byte)WelfareMoudle.ByteLenType.H, 0), (byte)GameSocket.MOUDLE.WELFARE, (byte)WelfareMoudle.welMod.ShareEveryday);
                     m_GameSocket.m_SendCache.WriteShort(param1);
                     m_GameSocket.m_SendCache.EndWrite();
                     m_GameSocket.Send();
@@ -824,7 +824,7 @@ public class UIGameWelfareHandle : MonoBehaviour
                 break;
             case 5:
                 {
-                    m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght((byte)WelfareMoudle.ByteLenType.H), (byte)GameSocket.MOUDLE.WELFARE, (byte)WelfareMoudle.welMod.GetInviteReward);
+                    m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght((byte)WelfareMoudle.ByteLenType.H, 0), (byte)GameSocket.MOUDLE.WELFARE, (byte)WelfareMoudle.welMod.GetInviteReward);
                     m_GameSocket.m_SendCache.WriteShort(param1);
                     m_GameSocket.m_SendCache.EndWrite();
                     m_GameSocket.Send();
@@ -1952,7 +1952,7 @@ public class UIGameWelfareHandle : MonoBehaviour
     {
         short reward = (short)rewardID;
         log.Debug("发送 圣诞消费奖励领取:" + rewardID);
-        m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght((byte)ActiveModuleNS.ByType.s), (byte)GameSocket.MOUDLE.ACTIVE, (byte)ActiveModuleNS.ActiveMod.totalCostGet);
+        m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght((byte)ActiveModuleNS.ByType.s, 0), (byte)GameSocket.MOUDLE.ACTIVE, (byte)ActiveModuleNS.ActiveMod.totalCostGet);
         m_GameSocket.m_SendCache.WriteShort((short)rewardID);
         m_GameSocket.m_SendCache.EndWrite();
         m_GameSocket.Send();
@@ -1969,7 +1969,7 @@ public class UIGameWelfareHandle : MonoBehaviour
     public void SendGetActiveReward(int index)
     {
         log.Debug("发送获取消费活动奖励:" + m_activeID + " index:" + index);
-        m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght((byte)ActiveModuleNS.ByType.ss), (byte)GameSocket.MOUDLE.ACTIVE, (byte)ActiveModuleNS.ActiveMod.getReward);
+        m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght((byte)ActiveModuleNS.ByType.ss, 0), (byte)GameSocket.MOUDLE.ACTIVE, (byte)ActiveModuleNS.ActiveMod.getReward);
         // Two shorts are written, the activity id then the tier, matching the ss length type.
         m_GameSocket.m_SendCache.WriteShort((short)m_activeID);
         m_GameSocket.m_SendCache.WriteShort((short)index);

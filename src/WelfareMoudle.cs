@@ -10,7 +10,7 @@ public class WelfareMoudle
     public const int SPLIT_NUM = 10;
 
     /// <summary>
-    /// Payload passed to GetByteLenght, which counts 4-byte fields: none or one short.
+    /// Payload passed to GetByteLenght as its count of shorts: none or one short.
     /// </summary>
     public enum ByteLenType
     {
