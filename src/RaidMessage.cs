@@ -717,7 +717,7 @@ public class RaidListNode : CmdNode
     public byte bHardCount;
 
     public RaidListNode()
-        : base((int)MODULECMD.CMD_RAID, (int)RAIDSCENESUBCMD.RAIDLIST)
+        : base((int)MAIN_T.RAID_S_MESSAGE, (int)RAIDSCENESUBCMD.RAIDLIST)
     {
         bRaidLen = 0;
         bNormalCount = 0;
@@ -760,7 +760,7 @@ public class RaidOpenNode : CmdNode
 {
     public int nRiadId;
     public RaidOpenNode()
-        : base((int)MODULECMD.CMD_RAID, (int)RAIDSCENESUBCMD.RAID_OPEN)
+        : base((int)MAIN_T.RAID_S_MESSAGE, (int)RAIDSCENESUBCMD.RAID_OPEN)
     {
         nRiadId = 0;
     }
@@ -774,7 +774,7 @@ public class ResurgenceNode : CmdNode
 {
     public byte bResult;
     public ResurgenceNode()
-        : base((int)MODULECMD.CMD_RAID, (int)RAIDSCENESUBCMD.RESURGENCE)
+        : base((int)MAIN_T.RAID_S_MESSAGE, (int)RAIDSCENESUBCMD.RESURGENCE)
     {
         bResult = (byte)ERRORCODE.DEFAULT;//0失败 1成功
     }
@@ -797,7 +797,7 @@ public class RaidScoreNode : CmdNode
     public byte bCount;
     public AccountList[] m_AccountList;
     public RaidScoreNode()
-        : base((int)MODULECMD.CMD_RAID, (int)RAIDSCENESUBCMD.SCORE_INFO)
+        : base((int)MAIN_T.RAID_S_MESSAGE, (int)RAIDSCENESUBCMD.SCORE_INFO)
     {
         bGrade = 0;
         nRiadId = 0;
@@ -824,7 +824,7 @@ public class ClickCardNode : CmdNode
 {
     public byte bResult;
     public ClickCardNode()
-        : base((int)MODULECMD.CMD_RAID, (int)RAIDSCENESUBCMD.CLICK_CARD)
+        : base((int)MAIN_T.RAID_S_MESSAGE, (int)RAIDSCENESUBCMD.CLICK_CARD)
     {
         bResult = (byte)ERRORCODE.DEFAULT;
     }
@@ -842,7 +842,7 @@ public class PassRewardNode : CmdNode
     public int nId;
     public byte bCount;
     public PassRewardNode()
-        : base((int)MODULECMD.CMD_RAID, (int)RAIDSCENESUBCMD.PASS_REWARD)
+        : base((int)MAIN_T.RAID_S_MESSAGE, (int)RAIDSCENESUBCMD.PASS_REWARD)
     {
 
         bIndex = 0;
@@ -869,7 +869,7 @@ public class RaidBossInfoNode:CmdNode
     public int nNowBlood;
     public int nLastTime;
 
-    public RaidBossInfoNode() : base((int)MODULECMD.CMD_RAID,(int)RAIDSCENESUBCMD.BOSS_INFO)
+    public RaidBossInfoNode() : base((int)MAIN_T.RAID_S_MESSAGE,(int)RAIDSCENESUBCMD.BOSS_INFO)
     {
         nAllBlood = 0;
         nNowBlood = 0;
