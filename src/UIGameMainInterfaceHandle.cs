@@ -1435,6 +1435,7 @@ public class UIGameMainInterfaceHandle : MonoBehaviour
         {
             MainScript.GetAnchor.GetComponent<SecretPartnerHandle>().secretPartner_onRaidTask = false;
             MainScript.GetAnchor.GetComponent<UIGamePromptHandle>().ShowFloatingTipWindow("35级才能开启副本！", new Vector3(0, 0, -1));
+            return;
         }
         if (MainScript.GetAnchor.GetComponent<UIOnline>().ifrun)
         {
