@@ -50,12 +50,14 @@ public class AntiAddictionMessage
     private void ANTIADDICTION_IsWrite_Event()
     {
         m_AntiAddictionIsWrite.Read(m_GameSocket.m_RecvCache);
+        ReceiveTest.LockMsgMethod(ReceiveState.AntiAddictionIsWrite);
     }
 
     private void ANTIADDICTION_ForcedOffline_Event()
     {
         m_AntiAddictionForceType.Read(m_GameSocket.m_RecvCache);
         Debug.Log("处于防沉迷强迫下线状态");
+        ReceiveTest.LockMsgMethod(ReceiveState.AntiAddictionOffLineType);
     }
 
     /// <summary>
@@ -64,12 +66,14 @@ public class AntiAddictionMessage
     private void ANTIADDICTION_Notification_Event()
     {
         Debug.Log("强制下线通知");
+        ReceiveTest.LockMsgMethod(ReceiveState.AntiAddictionOffLine);
     }
 
     private void ANTIADDICTION_Write_Event()
     {
         m_AntiAddictionWrite.Read(m_GameSocket.m_RecvCache);
         Debug.Log("填写防沉迷信息");
+        ReceiveTest.LockMsgMethod(ReceiveState.AntiAddictionReturn);
     }
 }
 

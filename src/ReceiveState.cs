@@ -199,5 +199,9 @@ public enum ReceiveState
     questSchoolPosition = 191,
     smashEggEnd = 192,
     smashOneEgg = 193,
-    startSmashEgg = 194
+    startSmashEgg = 194,
+    AntiAddictionIsWrite = 195,
+    AntiAddictionOffLineType = 196,
+    AntiAddictionOffLine = 197,
+    AntiAddictionReturn = 198
 }

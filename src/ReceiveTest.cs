@@ -373,10 +373,16 @@ public class ReceiveTest : MonoBehaviour
 			case ReceiveState.ShopItemInfo:
 				MainScript.GetAnchor.GetComponent<UIGameShopHandle>().ReceiveData(this.currentState);
 				break;
-			case ReceiveState.FestivalGetReward:
 			case ReceiveState.startSmashEgg:
+				MainScript.GetAnchor.GetComponent<SmashEggHandle>().startGame();
+				break;
 			case ReceiveState.smashOneEgg:
+				MainScript.GetAnchor.GetComponent<SmashEggHandle>().brokeEggReturn();
+				break;
 			case ReceiveState.smashEggEnd:
+				MainScript.GetAnchor.GetComponent<SmashEggHandle>().BrokedEggEnd();
+				break;
+			case ReceiveState.FestivalGetReward:
 			case ReceiveState.TotalCostInfo:
 			case ReceiveState.TotalCostReward:
 			case ReceiveState.TotalCostPush:
@@ -392,6 +398,18 @@ public class ReceiveTest : MonoBehaviour
 			case ReceiveState.GetInviteReward:
 			case ReceiveState.UseInviteCode:
 				MainScript.GetAnchor.GetComponent<UIGameWelfareHandle>().ReceiveFestivalData(this.currentState);
+				break;
+			case ReceiveState.AntiAddictionIsWrite:
+				MainScript.GetAnchor.GetComponent<AntiAddictionHandle>().AntiAddictionIsWrite();
+				break;
+			case ReceiveState.AntiAddictionOffLineType:
+				MainScript.GetAnchor.GetComponent<AntiAddictionHandle>().AntiAddictionOffLineType();
+				break;
+			case ReceiveState.AntiAddictionOffLine:
+				MainScript.GetAnchor.GetComponent<AntiAddictionHandle>().AntiAddictionOffLine();
+				break;
+			case ReceiveState.AntiAddictionReturn:
+				MainScript.GetAnchor.GetComponent<AntiAddictionHandle>().AntiAddictionReturn();
 				break;
 			case ReceiveState.RankingList:
 			case ReceiveState.RankingListReward:
