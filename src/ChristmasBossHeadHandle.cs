@@ -60,10 +60,7 @@ public class ChristmasBossHeadHandle : MonoBehaviour
 				
 				for(int i = bossInfo.m_nHptier ; i < MAX_HP_BAR ; i++)
 				{
-					// index does not depend on i, so every pass hides the same single bar. With
-					// m_nHptier 1 the loop runs three times but only hides Current_BloodValue2.
-					int index = MAX_HP_BAR - bossInfo.m_nHptier  - 1;
-					Transform bloodbar = m_BossHeadWindow.transform.FindChild("Current_BloodValue" + index);
+					Transform bloodbar = m_BossHeadWindow.transform.FindChild("Current_BloodValue" + i);
 					if(bloodbar != null)
 					{
 						bloodbar.gameObject.SetActive(false);

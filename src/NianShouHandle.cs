@@ -28,7 +28,11 @@ public class NianShouHandle : MonoBehaviour
     
     void Update()
     {
-      
+        m_updateTime += Time.deltaTime;
+        if (m_updateTime < 1f)
+            return;
+        m_updateTime = 0;
+        ShowBossInfo();
     }
 
     /// <summary>
