@@ -106,6 +106,11 @@ public class GameSceneHandle : MonoBehaviour
         {
             BaseSceneTemplate scene = MainScript.GetDataBase.scene[sceneId];
             LoadMap(scene);
+            // 寻路网格: the scene's size in the AStar's tiles; no block data ships, so every tile is walkable.
+            MyAstar.AStar astar = MyAstar.AStar.GetInstance();
+            int rows = scene.m_nWide * 1024 / astar.m_tileH, cols = scene.m_nLong * 1024 / astar.m_tileW;
+            astar.init(rows, cols);
+            astar.setCrossData(new List<int>(new int[rows * cols]));
             MusicManager music = GetComponent<MusicManager>();
             if (music != null)
             {
