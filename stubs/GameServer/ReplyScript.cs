@@ -14,6 +14,13 @@ namespace GameServerStandIn
         public string Value;
     }
 
+    /// <summary>The frames that answer a request whose body starts with the fields of Match (none: any body).</summary>
+    public class ReplyRule
+    {
+        public List<ReplyField> Match = new List<ReplyField>();
+        public List<ReplyFrame> Frames = new List<ReplyFrame>();
+    }
+
     /// <summary>One reply frame: main and sub command, the fields in order, an optional length.</summary>
     public class ReplyFrame
     {
@@ -25,14 +32,15 @@ namespace GameServerStandIn
 
     /// <summary>
     /// The reply script: for each request (server, main, sub) the frames to send back.
-    /// Lines: '#' comment (to the line's end); "on login|game|any main sub" starts a request; "send main sub" starts a
+    /// Lines: '#' comment (to the line's end); "on login|game|any main sub [type value]..." starts a request, the
+    /// optional pairs naming the request's leading fields (a string value one word or quoted); "send main sub" starts a
     /// reply frame of it; "byte|short|int|uint|long|float|string value" adds a field to that frame;
     /// "length n" writes n as the frame's length instead of the real one.
     /// </summary>
     public class ReplyScript
     {
         static readonly string[] s_types = { "byte", "short", "int", "uint", "long", "float", "string" };
-        readonly Dictionary<string, List<ReplyFrame>> m_replies = new Dictionary<string, List<ReplyFrame>>();
+        readonly Dictionary<string, List<ReplyRule>> m_replies = new Dictionary<string, List<ReplyRule>>();
 
         public static ReplyScript Load(string path)
         {
@@ -59,11 +67,27 @@ namespace GameServerStandIn
                     {
                         if (args[0] != "login" && args[0] != "game" && args[0] != "any") throw new FormatException("server must be login, game or any");
                         string key = Key(args[0], int.Parse(args[1]), int.Parse(args[2]));
-                        if (!script.m_replies.TryGetValue(key, out request))
+                        if ((args.Length - 3) % 2 != 0) throw new FormatException("a request field is a type and a value");
+                        List<ReplyField> match = new List<ReplyField>();
+                        for (int a = 3; a < args.Length; a += 2)
                         {
-                            request = new List<ReplyFrame>();
-                            script.m_replies[key] = request;
+                            if (Array.IndexOf(s_types, args[a]) < 0) throw new FormatException("unknown type '" + args[a] + "'");
+                            match.Add(new ReplyField { Type = args[a], Value = args[a + 1] });
                         }
+                        List<ReplyRule> rules;
+                        if (!script.m_replies.TryGetValue(key, out rules))
+                        {
+                            rules = new List<ReplyRule>();
+                            script.m_replies[key] = rules;
+                        }
+                        ReplyRule rule = rules.Find(r => Same(r.Match, match));
+                        if (rule == null)
+                        {
+                            rule = new ReplyRule { Match = match };
+                            Encode(new ReplyFrame { Fields = match }, v => v); // a value that does not parse fails here
+                            rules.Add(rule);
+                        }
+                        request = rule.Frames;
                         frame = null;
                     }
                     else if (word == "send")
@@ -115,14 +139,46 @@ namespace GameServerStandIn
             return server + " " + main + " " + sub;
         }
 
-        /// <summary>The frames that answer a request to this server; none when the script has none.</summary>
-        public List<ReplyFrame> Replies(string server, int main, int sub)
+        static bool Same(List<ReplyField> a, List<ReplyField> b)
         {
-            List<ReplyFrame> frames;
-            if (m_replies.TryGetValue(Key(server, main, sub), out frames)) return frames;
-            if (m_replies.TryGetValue(Key("any", main, sub), out frames)) return frames;
+            if (a.Count != b.Count) return false;
+            for (int i = 0; i < a.Count; i++)
+                if (a[i].Type != b[i].Type || a[i].Value != b[i].Value) return false;
+            return true;
+        }
+
+        /// <summary>
+        /// The frames that answer a request to this server with this body (the bytes after the header): of the
+        /// requests listed for it whose named fields the body starts with, the one naming the most; none when no
+        /// request listed matches. Requests listed for this server come before those listed for any.
+        /// </summary>
+        public List<ReplyFrame> Replies(string server, int main, int sub, byte[] body, Func<string, string> substitute)
+        {
+            foreach (string key in new[] { Key(server, main, sub), Key("any", main, sub) })
+            {
+                List<ReplyRule> rules;
+                if (!m_replies.TryGetValue(key, out rules)) continue;
+                ReplyRule best = null;
+                foreach (ReplyRule rule in rules)
+                    if ((best == null || rule.Match.Count > best.Match.Count) && StartsWith(body, rule.Match, substitute)) best = rule;
+                if (best != null) return best.Frames;
+            }
             return new List<ReplyFrame>();
         }
+
+        /// <summary>Whether the body starts with the fields as Cache writes them.</summary>
+        static bool StartsWith(byte[] body, List<ReplyField> fields, Func<string, string> substitute)
+        {
+            if (fields.Count == 0) return true;
+            byte[] frame = Encode(new ReplyFrame { Fields = fields }, substitute);
+            int length = frame.Length - HEAD_LENGTH;
+            if (body.Length < length) return false;
+            for (int i = 0; i < length; i++)
+                if (body[i] != frame[HEAD_LENGTH + i]) return false;
+            return true;
+        }
+
+        const int HEAD_LENGTH = 12;
 
         /// <summary>Writes one frame with Cache's framing: length, main, sub, then the fields.</summary>
         public static byte[] Encode(ReplyFrame frame, Func<string, string> substitute)

@@ -100,7 +100,9 @@ namespace GameServerStandIn
 
                     int main, sub, len;
                     cache.BeginRead(out main, out sub, out len);
-                    List<ReplyFrame> replies = m_script.Replies(server, main, sub);
+                    byte[] body = new byte[length - HEAD_LENGTH];
+                    Array.Copy(cache.m_Buffer, HEAD_LENGTH, body, 0, body.Length);
+                    List<ReplyFrame> replies = m_script.Replies(server, main, sub, body, Substitute);
                     Log(server + ": request main " + main + " sub " + sub + " length " + len + ", " + replies.Count + " reply frame(s)");
                     foreach (ReplyFrame frame in replies)
                     {
