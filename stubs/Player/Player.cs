@@ -1,6 +1,6 @@
-// Stands in for the Unity player: it builds in code the root objects that the game's scene holds
-// (as the scene file and the inspector did), runs frames until told to quit, and takes typed
-// commands on standard input in place of touches and keys.
+// Stands in for the Unity player: it builds in code the root objects that the game's scenes hold
+// (the launcher, level 0, and the game scene, as the scene files and the inspector did), runs
+// frames until told to quit, and takes typed commands on standard input in place of touches and keys.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,9 +27,9 @@ public static class Player
         List<string> lines = new List<string>(File.ReadAllLines(settingsFile));
         lines.AddRange(settings);
         foreach (string line in lines) Setting(line);
-        // Level 0 is the game scene (ReturnLoginUI reloads it for a new login); the launchers
-        // Login91 and sdk37Login load 1, or 2 with AssetProvider: the same scene here.
-        Engine.LevelLoader = index => BuildGameScene();
+        // Level 0 is the launcher scene, which ReturnLoginUI reloads for a new login; its
+        // sdk37Login loads 1, or 2 with AssetProvider: both the game scene here.
+        Engine.LevelLoader = index => { if (index == 0) BuildLauncherScene(); else BuildGameScene(); };
         // The provider of the separated model packages is made before the game scene and kept
         // across loads (sdk37Login loads level 2 when it exists); the NPCs are loaded through it.
         if (GameObject.Find("AssetProvider") == null)
@@ -38,8 +38,10 @@ public static class Player
             assets.AddComponent<AssetProvider>();
             UnityEngine.Object.DontDestroyOnLoad(assets);
         }
-        // As the engine starts, level 0 is loaded: the first frame ends with the scene built.
+        // As the engine starts, level 0 is loaded: the first frame ends with the launcher built,
+        // the second, in which the launcher starts, with the game scene built.
         Application.LoadLevel(0);
+        Engine.RunFrame();
         Engine.RunFrame();
     }
 
@@ -47,17 +49,37 @@ public static class Player
     static readonly List<KeyValuePair<FieldInfo, object>> s_Inspector = new List<KeyValuePair<FieldInfo, object>>();
 
     // A setting line Class.field=value sets a static field of the game's code, or the field of
-    // that script wherever the scene holds it (a value the scene's inspector kept).
+    // that script wherever the scene holds it (a value the scene's inspector kept); a class the game
+    // does not hold is the engine's, whose settable properties the player sets (Application.platform).
     static void Setting(string line)
     {
         line = line.Trim();
         int dot = line.IndexOf('.'), eq = line.IndexOf('=');
         if (line.Length == 0 || line.StartsWith("#") || dot < 0 || eq < dot) return;
-        Type type = Game.GetType(line.Substring(0, dot), true);
-        FieldInfo field = type.GetField(line.Substring(dot + 1, eq - dot - 1).Trim(), BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        object value = Convert.ChangeType(line.Substring(eq + 1).Trim(), field.FieldType, System.Globalization.CultureInfo.InvariantCulture);
-        if (field.IsStatic) field.SetValue(null, value);
-        else s_Inspector.Add(new KeyValuePair<FieldInfo, object>(field, value));
+        string name = line.Substring(dot + 1, eq - dot - 1).Trim(), text = line.Substring(eq + 1).Trim();
+        Type type = Game.GetType(line.Substring(0, dot)) ?? typeof(Application).Assembly.GetType("UnityEngine." + line.Substring(0, dot), true);
+        FieldInfo field = type.GetField(name, BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        if (field == null)
+        {
+            PropertyInfo property = type.GetProperty(name, BindingFlags.Static | BindingFlags.Public);
+            property.SetValue(null, Value(text, property.PropertyType));
+        }
+        else if (field.IsStatic) field.SetValue(null, Value(text, field.FieldType));
+        else s_Inspector.Add(new KeyValuePair<FieldInfo, object>(field, Value(text, field.FieldType)));
+    }
+
+    static object Value(string text, Type type)
+    {
+        return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>The launcher scene, level 0: sdk37Login, which makes the Android object, keeps it
+    /// across loads and loads the game scene.</summary>
+    public static void BuildLauncherScene()
+    {
+        GameObject launcher = Root("Launcher");
+        launcher.AddComponent<sdk37Login>();
+        launcher.SetActive(true);
     }
 
     /// <summary>The scene's root objects: System (MainScript) with UICamera/Anchor (GameLoginHandle),
@@ -91,6 +113,20 @@ public static class Player
                 string table = field.Name.Substring(0, field.Name.Length - "Asset".Length);
                 field.SetValue(dataBase, new TextAsset(File.ReadAllBytes(Path.Combine(s_DataDir, table + ".csv"))));
             }
+        // The quit dialog hangs on the scene's UIAnchor, the window root.
+        system.transform.FindChild("UICamera/Anchor").gameObject.AddComponent<UIAnchor>();
+        // Played as Android, the scene also holds what the Android build's scene held: the
+        // channel's login (Main37; made after the window root, so its Start finds the login window
+        // that GameLoginHandle's Start loads) and the hot update (UpdateChecker) with its tip and
+        // error windows, copies of the tip window's prefab, hidden until it shows them.
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            Child(system, "Main37").AddComponent<Main37>();
+            GameObject update = Child(system, "UpdateChecker");
+            UpdateChecker checker = update.AddComponent<UpdateChecker>();
+            checker.tipWindow = Window(update, "TipWindow");
+            checker.errorWindow = Window(update, "ErrorWindow");
+        }
         foreach (KeyValuePair<FieldInfo, object> value in s_Inspector)
             foreach (GameObject root in new[] { system, receive, sceneRoot })
                 foreach (Component script in root.GetComponentsInChildren(value.Key.DeclaringType, true)) value.Key.SetValue(script, value.Value);
@@ -113,13 +149,22 @@ public static class Player
         return go;
     }
 
+    static Transform Window(GameObject parent, string name)
+    {
+        GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Windows/TipPanel/ChooseTipPanel"));
+        go.name = name;
+        go.transform.parent = parent.transform;
+        go.SetActive(false);
+        return go.transform;
+    }
+
     /// <summary>Runs one typed command; returns the number of frames to run before the next one.</summary>
     public static int Execute(string line, TextWriter output)
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return 0;
         GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
-        if (words.Length > 1 && target == null && words[0] != "frames")
+        if (words.Length > 1 && target == null && words[0] != "frames" && words[0] != "key")
         {
             output.WriteLine("no active object " + words[1]);
             return 0;
@@ -147,11 +192,16 @@ public static class Player
                 int count;
                 if (words.Length > 1 && int.TryParse(words[1], out count)) return count;
                 break;
+            case "key":
+                KeyCode key;
+                if (words.Length < 2 || !Enum.TryParse(words[1], out key)) break;
+                Input.PressKey(key);
+                return 0;
             case "quit":
                 Quit();
                 return 0;
         }
-        output.WriteLine("commands: click <path> | type <path> <text> | send <path> <method> [arg] | show [path] | frames N | quit");
+        output.WriteLine("commands: click <path> | type <path> <text> | send <path> <method> [arg] | show [path] | frames N | key <KeyCode> | quit");
         return 0;
     }
 

@@ -1,6 +1,7 @@
-// Stand-in for the Unity engine (UnityEngine): time, the application (a desktop platform), logging,
-// PlayerPrefs kept in a file, Resources (blank placeholder prefabs), TextAsset, WWW over file: and
-// http:, input, screen and device settings. Written from the callers.
+// Stand-in for the Unity engine (UnityEngine): time, the application (a desktop platform unless the
+// player plays as Android), logging, PlayerPrefs kept in a file, Resources (blank placeholder
+// prefabs), TextAsset, WWW over file: and http:, input (keys the player presses), screen and device
+// settings. Written from the callers.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,7 +50,8 @@ namespace UnityEngine
         static string s_PersistentDataPath;
         internal static LogCallback s_LogCallback;
 
-        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+        /// <summary>A desktop platform; settable by the player, which can play as Android.</summary>
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
@@ -279,13 +281,25 @@ namespace UnityEngine
 
     public enum KeyCode { Escape = 27 }
 
-    // No devices: no key, button or axis is ever pressed.
+    // No devices: no button or axis is ever pressed; a key the player presses is down for the
+    // frame that follows, as a press would be.
     public static class Input
     {
+        static readonly HashSet<KeyCode> s_Pressed = new HashSet<KeyCode>();
+        static int s_PressedFrame = -1;
+
+        /// <summary>Called by the player: the key is down during the next frame.</summary>
+        public static void PressKey(KeyCode key)
+        {
+            if (s_PressedFrame != Time.frameCount + 1) s_Pressed.Clear();
+            s_PressedFrame = Time.frameCount + 1;
+            s_Pressed.Add(key);
+        }
+
         public static bool multiTouchEnabled { get; set; }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static float GetAxis(string axisName) { return 0; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetKeyDown(KeyCode key) { return Time.frameCount == s_PressedFrame && s_Pressed.Contains(key); }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
