@@ -1,6 +1,7 @@
 extern alias GameServer;
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using GameServer::GameServerStandIn;
 using UnityEngine;
@@ -8,7 +9,8 @@ using UnityEngine;
 /// <summary>
 /// The player's start on loopback: the server stand-in on free ports answering from a reply script
 /// (the one shipped beside the player unless a test gives its own), the player's settings with the
-/// login socket pointed at it, the scene built by the player; typed commands as on its input.
+/// login socket pointed at it (and any further setting lines given), the scene built by the player;
+/// typed commands as on its input.
 /// </summary>
 public sealed class PlayerSession : IDisposable
 {
@@ -18,13 +20,13 @@ public sealed class PlayerSession : IDisposable
     public ReplyServer Server;
     readonly ReplyScript m_replies;
 
-    public PlayerSession(string replies = null, float heartbeat = 600)
+    public PlayerSession(string replies = null, float heartbeat = 600, params string[] settings)
     {
         m_replies = ReplyScript.Parse(replies ?? ShippedReplies());
         Server = new ReplyServer(0, 0, m_replies);
         Server.Start();
         Player.Start(Repository("stubs/Player/player.settings"), Repository("src/Data"),
-            "LoginSocket.m_nPort=" + Server.LoginPort, "MainScript.m_GameTimeHeartbeatTime=" + heartbeat);
+            new[] { "LoginSocket.m_nPort=" + Server.LoginPort, "MainScript.m_GameTimeHeartbeatTime=" + heartbeat }.Concat(settings).ToArray());
         Frames(3);
     }
 
