@@ -36,7 +36,7 @@ public class LauncherTests : IDisposable
         {
             GameObject android = GameObject.Find("Android");
             Assert.Same(AndroidElvolioSDK.Instance, android.GetComponent<AndroidElvolioSDK>());
-            Assert.False(PlayerSession.Active("Launcher"));
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<sdk37Login>());
             Assert.True(PlayerSession.Active(LoginPanel + "/Login_Register"));
 
             player.Run("key Escape");
