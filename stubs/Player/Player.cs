@@ -165,8 +165,9 @@ public static class Player
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return 0;
-        GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
-        if (words.Length > 1 && target == null && words[0] != "frames" && words[0] != "key")
+        bool takesPath = words[0] != "frames" && words[0] != "key";
+        GameObject target = words.Length > 1 && takesPath ? GameObject.Find(words[1]) : null;
+        if (words.Length > 1 && target == null && takesPath)
         {
             output.WriteLine("no active object " + words[1]);
             return 0;

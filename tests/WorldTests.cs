@@ -1,0 +1,118 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The world's jobs from the player's start against the server stand-in's reply script: the map
+/// window and a scene change through a portal, walking to an NPC among other roles, tasks taken
+/// and handed in at NPCs, and a battle to its end.
+/// </summary>
+[Collection("Game")]
+public class WorldTests : IDisposable
+{
+    const string Anchor = PlayerSession.Anchor;
+
+    /// <summary>The login socket is static: the next test's login window starts without one.</summary>
+    public void Dispose()
+    {
+        MainScript.m_LoginSocket = null;
+    }
+
+    /// <summary>A session at the main window, in 新手村, on the shipped script or the one given.</summary>
+    static PlayerSession Enter(string replies = null)
+    {
+        PlayerSession player = new PlayerSession(replies);
+        Assert.True(player.Login("tester", "123456"));
+        player.Run("send " + Anchor + " ClickServerIntoGame");
+        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel) && PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
+        return player;
+    }
+
+    static T Script<T>() where T : Component
+    {
+        return GameObject.Find(Anchor).GetComponent<T>();
+    }
+
+    /// <summary>Runs frames until done, for at most about fifteen seconds (a walk across the map).</summary>
+    static bool Walk(PlayerSession player, Func<bool> done)
+    {
+        for (int i = 0; i < 3 && !done(); i++) player.Until(done);
+        return done();
+    }
+
+    /// <summary>The text of the floating tip shown last.</summary>
+    static string FloatingTip()
+    {
+        Transform tip = null;
+        foreach (Transform child in GameObject.Find(Anchor).transform)
+            if (child.name == "FloatingTipPanel(Clone)") tip = child;
+        return tip == null ? null : tip.GetComponent<UILabel>().text;
+    }
+
+    static string Labels(string path)
+    {
+        return string.Join(" ", GameObject.Find(path).GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray());
+    }
+
+    static Vector2 Position(GameObject role)
+    {
+        return role.transform.localPosition;
+    }
+
+    [Fact]
+    public void TheMapShowsTheScenesPortalAndNpcsAndTheWorldMapWalksThroughThePortalIntoTheNextScene()
+    {
+        using (PlayerSession player = Enter())
+        {
+            const string Map = Anchor + "/MapPanel(Clone)";
+            player.Run("send " + Anchor + " Main_MapBt_Event");
+            Assert.Equal("新手村", PlayerSession.Label(Map + "/MapPanel_name"));
+            // The portal is named for the scene it leads to; the NPCs come half a second later.
+            Assert.Equal("城外山道", Labels(Map + "/pids"));
+            Assert.True(player.Until(() => Labels(Map + "/mapNpc") == "村长 铁匠 引路人"));
+
+            player.Run("send " + Anchor + " ChooseWorldMapHandler");
+            Assert.Equal("mbtnbg_01", GameObject.Find(Map + "/MapPanel_world_btn").GetComponent<UISprite>().spriteName);
+            Assert.Equal("", PlayerSession.Label(Map + "/MapPanel_name"));
+            player.Run("send " + Anchor + " ClickMapWorld 1");
+            Assert.Equal("您已在该地图", FloatingTip());
+
+            // 城外山道: the player walks to the portal (2001), which asks for the switch; the new
+            // scene stands where the server put the player and its name is shown.
+            player.Run("send " + Anchor + " ClickMapWorld 3");
+            RoleInfoNode role = MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode;
+            Assert.True(Walk(player, () => role.nSceneID == 3 && !GameSceneHandle.s_isLoadingMap));
+            Assert.Equal("城外山道", GameObject.Find(Anchor + "/NewScenePanel(Clone)").GetComponentInChildren<UILabel>().text);
+            Assert.Equal(new Vector2(250, 500), Position(Script<GameRoleInfoHandle>().PlayerMine));
+            Assert.NotNull(GameObject.Find("SceneRoot/Teleporter2002"));
+            Assert.Null(GameObject.Find("SceneRoot/Teleporter2001"));
+        }
+    }
+
+    [Fact]
+    public void WalkingToAnNpcOpensItsTalkOnArrivalAndOtherRolesEnterWalkAndLeave()
+    {
+        using (PlayerSession player = Enter())
+        {
+            GameRoleInfoHandle roles = Script<GameRoleInfoHandle>();
+            // Two others came with the scene; the player's own role in that list is not made twice.
+            Assert.Equal(new[] { 21, 22 }, roles.m_otherList.Keys.OrderBy(id => id).ToArray());
+            Assert.Equal(new[] { "[00ff00]李四[-]", "[00ff00]王五[-]" }, roles.m_otherList.Values.Select(r => r.m_sName).OrderBy(n => n).ToArray());
+            Assert.Single(GameObject.FindObjectsOfType<Role>(), r => r.m_sName == "[00dfff]少侠[-]");
+
+            // 铁匠 stands at (600, 350) facing down: the player walks to (600, 275), in front of him
+            // (a walk ends within 6 units of its point).
+            player.Run("send " + Anchor + " FindNpc 1060002");
+            Assert.True(Walk(player, () => PlayerSession.Active(Anchor + "/NpcPanel(Clone)")));
+            Assert.InRange(Vector2.Distance(new Vector2(600, 275), Position(roles.PlayerMine)), 0, 6);
+            Assert.Equal("铁匠", PlayerSession.Label(Anchor + "/NpcPanel(Clone)/NpcName"));
+            Assert.Equal("          要打把好剑吗？", PlayerSession.Label(Anchor + "/NpcPanel(Clone)/NpcText"));
+            Assert.Equal("打造 修理", PlayerSession.Label(Anchor + "/NpcPanel(Clone)/NpcFunction0") + " " + PlayerSession.Label(Anchor + "/NpcPanel(Clone)/NpcFunction1"));
+
+            // With the player's walk 李四 walked to (300, 650) and 王五 left.
+            Assert.Equal(new[] { 21 }, roles.m_otherList.Keys.ToArray());
+            Assert.True(Walk(player, () => Vector2.Distance(new Vector2(300, 650), Position(roles.m_otherList[21].gameObject)) <= 6));
+        }
+    }
+}
