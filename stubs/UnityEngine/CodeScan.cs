@@ -108,20 +108,34 @@ namespace UnityEngine
             string literal = null;
             bool joined = false;
             string loaded = null;
+            // The locals and fields that hold an object the method made (Instantiate, new
+            // GameObject); the one loaded last before the literal is the object named.
+            HashSet<string> made = new HashSet<string>();
+            string slot = null, named = null;
+            bool making = false;
             for (int i = 0; i < il.Length; )
             {
                 short value = il[i] == 0xFE ? unchecked((short)(0xFE00 | il[i + 1])) : il[i];
                 i += il[i] == 0xFE ? 2 : 1;
                 OpCode op = s_OpCodes[value];
                 int operand = op.OperandType == OperandType.InlineNone ? 0 : BitConverter.ToInt32(il, Math.Min(i, il.Length - 4));
-                string pending = loaded;
+                string pending = loaded, local = Local(op, il, i);
+                bool wasMaking = making;
                 loaded = null;
-                if (op == OpCodes.Ldstr)
+                making = false;
+                if (local != null && op.Name.StartsWith("st") || op == OpCodes.Stfld)
                 {
-                    if (literal == null) { literal = module.ResolveString(operand); joined = false; }
+                    if (wasMaking) made.Add(local ?? "F" + operand);
+                }
+                else if (local != null || op == OpCodes.Ldfld)
+                    slot = local ?? "F" + operand;
+                else if (op == OpCodes.Ldstr)
+                {
+                    if (literal == null) { literal = module.ResolveString(operand); joined = false; named = slot; }
                 }
                 else if (op == OpCodes.Isinst || op == OpCodes.Castclass)
                 {
+                    making = wasMaking;
                     Type to = module.ResolveType(operand, typeArgs, methodArgs);
                     if (pending != null && typeof(Object).IsAssignableFrom(to) && to != typeof(GameObject) && !typeof(Component).IsAssignableFrom(to))
                         found.Loads.Add(new KeyValuePair<string, Type>(pending, to));
@@ -133,7 +147,8 @@ namespace UnityEngine
                         joined = true;
                     else
                     {
-                        if (called.Name == "set_name" && typeof(Object).IsAssignableFrom(called.DeclaringType) && literal != null)
+                        making = called.Name == "Instantiate" && called.DeclaringType == typeof(Object) || called.DeclaringType == typeof(GameObject) && op == OpCodes.Newobj;
+                        if (called.Name == "set_name" && typeof(Object).IsAssignableFrom(called.DeclaringType) && literal != null && named != null && made.Contains(named))
                         {
                             if (joined) found.NamePrefixes.Add(literal); else found.Names.Add(literal);
                         }
@@ -150,6 +165,15 @@ namespace UnityEngine
                 }
                 i += OperandSize(op, il, i);
             }
+        }
+
+        // "L" and the local's index for ldloc/stloc in any of their forms, else null.
+        static string Local(OpCode op, byte[] il, int at)
+        {
+            if (!op.Name.StartsWith("ldloc") && !op.Name.StartsWith("stloc") || op.Name.StartsWith("ldloca")) return null;
+            if (op.OperandType == OperandType.ShortInlineVar) return "L" + il[at];
+            if (op.OperandType == OperandType.InlineVar) return "L" + BitConverter.ToUInt16(il, at);
+            return "L" + op.Name.Substring(op.Name.Length - 1);
         }
 
         static int OperandSize(OpCode op, byte[] il, int at)
