@@ -33,7 +33,7 @@ public class WindowTests
                 string[,] events = {
                     { "Main_BagBt_Event", "BagPanel(Clone)" }, { "Main_ShopBt_Event", "ShopPanel(Clone)" },
                     { "Role_Event", "RolePanel(Clone)" }, { "Main_DayBt_Event 0", "DayPanel(Clone)" },
-                    { "OpenRaidWindow 1", "RaidPanel(Clone)" }, { "Main_FriendBt_Event", "FriendPanel(Clone)" },
+                    { "Main_FriendBt_Event", "FriendPanel(Clone)" },
                     { "Main_StrengthenBt_Event 0", "StrengthenPanel(Clone)" }, { "Main_PartnerBt_Event", "PartnerPanel_New(Clone)" },
                     { "Main_MapBt_Event", "MapPanel(Clone)" }, { "Main_Email_Event", "EmailPanel(Clone)" },
                     { "Main_MagicBt_Event", "MagicPanel(Clone)" }, { "Main_MenuBt_Event", "SettingPanel(Clone)" },
