@@ -55,6 +55,7 @@ public class UILabel : UIWidget
 
 public class UITexture : UIWidget
 {
-	public Material material;
+	// A texture widget carries its material, as the prefab's did.
+	public Material material = new Material((Shader)null);
 	public Texture mainTexture;
 }

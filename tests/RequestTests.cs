@@ -1,0 +1,136 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 12, from the player's start against the server stand-in: requests whose declared length is
+/// the length written, replies handed on to the windows that show them, the path grid of a scene,
+/// and the server stand-in answering by the request's leading fields.
+/// </summary>
+[Collection("Game")]
+public class RequestTests : IDisposable
+{
+    const string Anchor = PlayerSession.Anchor;
+
+    /// <summary>The login socket is static: the next test's login window starts without one.</summary>
+    public void Dispose()
+    {
+        MainScript.m_LoginSocket = null;
+    }
+
+    /// <summary>A session at the main window, the shipped script with the given sections added.</summary>
+    static PlayerSession Enter(string replies = "", float heartbeat = 600, int level = 12)
+    {
+        PlayerSession player = new PlayerSession(PlayerSession.ShippedReplies().Replace(Level(12), Level(level)) + "\n" + replies, heartbeat);
+        GameObject.Find(Anchor).AddComponent<MusicManager>(); // until the scene carries MusicManager (issue 10)
+        Assert.True(player.Login("tester", "123456"));
+        player.Run("send " + Anchor + " ClickServerIntoGame");
+        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel) && PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
+        return player;
+    }
+
+    static T Script<T>() where T : Component
+    {
+        return GameObject.Find(Anchor).GetComponent<T>();
+    }
+
+    /// <summary>The requests the server stand-in logged, as main/sub:length.</summary>
+    static string Requests(StringWriter log)
+    {
+        return string.Join(" ", Regex.Matches(log.ToString(), @"game: request main (\d+) sub (\d+) length (\d+)")
+            .Cast<Match>().Select(m => m.Groups[1] + "/" + m.Groups[2] + ":" + m.Groups[3]).ToArray());
+    }
+
+    [Fact]
+    public void MagicBagAndWelfareRequestsGoOutWithTheLengthTheyWriteAndTheNextRequestIsStillAnswered()
+    {
+        StringWriter log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(TextWriter.Synchronized(log));
+        try
+        {
+            using (PlayerSession player = Enter(heartbeat: 0.3f))
+            {
+                MagicHandle magic = Script<MagicHandle>();
+                magic.SendXinfaHandle(1);
+                magic.SendHuigenHandle(1, 2, 0, 0);
+                magic.SendLiantiHandle(1);
+                UIGameBagHandle bag = Script<UIGameBagHandle>();
+                bag.SendSellItem(3);
+                bag.SendAddBagSize(31);
+                UIGameWelfareHandle welfare = Script<UIGameWelfareHandle>();
+                typeof(UIGameWelfareHandle).GetField("showShareSDK", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(welfare, true);
+                welfare.Send_ShareMes_C2S(1, 1, 0, null);
+                welfare.Send_ShareMes_C2S(5, 2, 0, null);
+                welfare.SendTotalCostReward(2);
+                welfare.SendGetActiveReward(1);
+                // The next request, a heartbeat, is still read as one and answered.
+                string expected = "39/2:14 39/3:20 39/4:14 15/2:14 15/4:14 32/22:14 32/20:14 32/5:14 32/16:16 10/6:12";
+                Assert.True(player.Until(() => Requests(log).Contains(expected)), Requests(log));
+                Assert.Contains("game: reply main 10 sub 6", log.ToString().Substring(log.ToString().LastIndexOf("request main 32 sub 16")));
+            }
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+    }
+
+    /// <summary>The text of the floating tip shown last (it stays a second).</summary>
+    static string FloatingTip()
+    {
+        Transform tip = null;
+        foreach (Transform child in GameObject.Find(Anchor).transform)
+            if (child.name == "FloatingTipPanel(Clone)") tip = child;
+        return tip == null ? null : tip.GetComponent<UILabel>().text;
+    }
+
+    static string Level(int level)
+    {
+        return "short " + level + "                # level";
+    }
+
+    [Fact]
+    public void TheRaidListFillsTheRaidWindowAndAPlayerBelow35GetsTheTipAndNoWindow()
+    {
+        const string RaidList = "on game 29 3\nsend 29 3\nbyte 2\nint 24\nint 25\nbyte 3\nbyte 1\n";
+        using (PlayerSession player = Enter(RaidList))
+        {
+            player.Run("send " + Anchor + " OpenRaidWindow 1");
+            Assert.Equal("35级才能开启副本！", FloatingTip());
+            Assert.False(PlayerSession.Active(Anchor + "/RaidPanel(Clone)"));
+        }
+        using (PlayerSession player = Enter(RaidList, level: 36))
+        {
+            player.Run("send " + Anchor + " OpenRaidWindow 1");
+            const string Normal = Anchor + "/RaidPanel(Clone)/Normal/residue_value";
+            Assert.True(player.Until(() => PlayerSession.Active(Normal) && PlayerSession.Label(Normal) == "3"));
+        }
+    }
+
+    [Fact]
+    public void TheAntiAddictionAnswerToTheIdFormShowsItsPrompt()
+    {
+        // The answer depends on the name sent first in the form (19/2): 李四 is under age, any other is wrong.
+        const string Answers = "on game 19 2 string 李四\nsend 19 2\nshort 1\non game 19 2\nsend 19 2\nshort 0\n";
+        using (PlayerSession player = Enter(Answers))
+        {
+            const string Form = Anchor + "/AntiAddiction(Clone)/AntiAddictionWrite";
+            foreach (string[] entry in new[] { new[] { "李四", "未成年" }, new[] { "王五", "填写信息错误" } })
+            {
+                player.Run("send " + Anchor + " AntiAddiction_Event");
+                Assert.True(PlayerSession.Active(Form));
+                player.Run("type " + Form + "/Name " + entry[0]);
+                player.Run("type " + Form + "/IdentityCard 110101200801010000");
+                player.Run("send " + Anchor + " SendAntiAddictionInfo");
+                Assert.True(player.Until(() => PlayerSession.Prompt() == entry[1]));
+                player.Frames(2);
+                Assert.False(PlayerSession.Active(Form));
+            }
+        }
+    }
+}
