@@ -89,6 +89,16 @@ public class RequestTests : IDisposable
         return tip == null ? null : tip.GetComponent<UILabel>().text;
     }
 
+    /// <summary>Whether the object has the child, without the look-up that makes a placeholder's missing child.</summary>
+    static bool Has(string path, string child)
+    {
+        GameObject parent = GameObject.Find(path);
+        if (parent == null) return false;
+        foreach (Transform t in parent.transform)
+            if (t.name == child) return true;
+        return false;
+    }
+
     static string Level(int level)
     {
         return "short " + level + "                # level";
@@ -131,6 +141,56 @@ public class RequestTests : IDisposable
                 player.Frames(2);
                 Assert.False(PlayerSession.Active(Form));
             }
+        }
+    }
+
+    [Fact]
+    public void TwoRankingTypesEachShowTheirOwnRows()
+    {
+        // 22/1 asks for a ranking by its type (short): 1 levels, 3 wealth; each answer is the list of that type.
+        const string Rankings =
+            "on game 22 1 short 1\nsend 22 1\nshort 1\nint 0\nuint 36\nshort 2\n" +
+            "short 1\nint 101\nstring 甲\nshort 1\nshort 50\nuint 50\nshort 2\nint 102\nstring 乙\nshort 2\nshort 40\nuint 40\n" +
+            "on game 22 1 short 3\nsend 22 1\nshort 3\nint 1\nuint 99999\nshort 1\n" +
+            "short 1\nint 201\nstring 富翁\nshort 2\nshort 45\nuint 99999\n";
+        using (PlayerSession player = Enter(Rankings, level: 36))
+        {
+            const string Window = Anchor + "/RankListPanel(Clone)";
+            player.Run("send " + Anchor + " RankList_Beg_Event");
+            Assert.True(player.Until(() => Has(Window + "/GradePanel/GradeListPanel", "GradeList102")));
+            Assert.Contains("甲", PlayerSession.Label(Window + "/GradePanel/GradeListPanel/GradeList101/Name"));
+            Assert.Contains("乙", PlayerSession.Label(Window + "/GradePanel/GradeListPanel/GradeList102/Name"));
+            Assert.Equal("未进榜", PlayerSession.Label(Window + "/GradePanel/MyRankValue"));
+
+            player.Run("send " + Anchor + " Rich_Beg_Event 0");
+            Assert.True(player.Until(() => Has(Window + "/RichPanel/RichListPanel", "RichList201")));
+            Assert.Contains("富翁", PlayerSession.Label(Window + "/RichPanel/RichListPanel/RichList201/Name"));
+            Assert.Contains("99999", PlayerSession.Label(Window + "/RichPanel/RichListPanel/RichList201/Rich"));
+            Assert.Equal("1", PlayerSession.Label(Window + "/RichPanel/MyRankValue"));
+        }
+    }
+
+    [Fact]
+    public void AGroundPointAndAWorldMapTargetGetAPathOverTheScenesGrid()
+    {
+        using (PlayerSession player = Enter())
+        {
+            GameRoleInfoHandle roles = Script<GameRoleInfoHandle>();
+            Assert.True(player.Until(() => roles.PlayerMine != null));
+            // The shipped role stands at (10, 10), off the map; here it stands inside 新手村 (2 x 2 maps of 1024 below y 6144).
+            roles.PlayerMine.transform.localPosition = new Vector3(400, 5800, roles.PlayerMine.transform.localPosition.z);
+            Role me = roles.PlayerMine.GetComponent<Role>();
+
+            // A ground click, 13 tiles right and 8 down: tile waypoints, then the point itself.
+            roles.FunFindingPath(roles.PlayerMine, new Vector3(712, 5608, 0));
+            Assert.InRange(me.m_Path.Count, 13, 14);
+            Assert.Equal(new Vector2(712, 5608), me.m_Path[me.m_Path.Count - 1]);
+
+            // A world-map target in the role's scene, far down the map.
+            roles.ResetPrevPos();
+            roles.FunFindingPath(1, new Vector3(1900, 4300, 0));
+            Assert.True(player.Until(() => me.m_Path.Count > 60));
+            Assert.Equal(new Vector2(1900, 4300), me.m_Path[me.m_Path.Count - 1]);
         }
     }
 }
