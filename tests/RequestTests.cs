@@ -193,4 +193,31 @@ public class RequestTests : IDisposable
             Assert.Equal(new Vector2(1900, 4300), me.m_Path[me.m_Path.Count - 1]);
         }
     }
+
+    [Fact]
+    public void TheEggsStartAndASmashedEggShowsItsReward()
+    {
+        // A hammer (60011) in the bag; the round starts (32/1: 1) and egg 3 holds two 小还丹 (32/2).
+        string replies = PlayerSession.ShippedReplies().Replace("short 30\nshort 0\nsend 15 7",
+            "short 30\nshort 1\nint 9001\nint 60011\nbyte 1\nshort 3\nbyte 0\nint 0\nstring 小金锤\nsend 15 7");
+        const string Eggs = "on game 32 1\nsend 32 1\nbyte 1\non game 32 2\nsend 32 2\nbyte 3\nint 1001\nbyte 2\n";
+        using (PlayerSession player = new PlayerSession(replies + "\n" + Eggs))
+        {
+            GameObject.Find(Anchor).AddComponent<MusicManager>(); // until the scene carries MusicManager (issue 10)
+            Assert.True(player.Login("tester", "123456"));
+            player.Run("send " + Anchor + " ClickServerIntoGame");
+            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
+
+            const string Window = Anchor + "/SmashEggPanel(Clone)";
+            player.Run("send " + Anchor + " OpenSmashEggWindow");
+            Assert.True(GameObject.Find(Window).transform.FindChild("SlectStylePane").gameObject.activeSelf);
+            player.Run("send " + Anchor + " SlectSmashEggStyleHandle 1");
+            Assert.True(player.Until(() => !GameObject.Find(Window).transform.FindChild("SlectStylePane").gameObject.activeSelf));
+
+            player.Run("send " + Anchor + " EggClickHandle 3");
+            const string Reward = Window + "/eggsPanel/egg3/reward";
+            Assert.True(player.Until(() => PlayerSession.Active(Reward) && PlayerSession.Label(Reward + "/nameLabel") == "小还丹"));
+            Assert.Equal("2", PlayerSession.Label(Reward + "/num"));
+        }
+    }
 }
