@@ -12,21 +12,14 @@ using Xunit;
 /// and the server stand-in answering by the request's leading fields.
 /// </summary>
 [Collection("Game")]
-public class RequestTests : IDisposable
+public class RequestTests
 {
     const string Anchor = PlayerSession.Anchor;
-
-    /// <summary>The login socket is static: the next test's login window starts without one.</summary>
-    public void Dispose()
-    {
-        MainScript.m_LoginSocket = null;
-    }
 
     /// <summary>A session at the main window, the shipped script with the given sections added.</summary>
     static PlayerSession Enter(string replies = "", float heartbeat = 600, int level = 12)
     {
         PlayerSession player = new PlayerSession(PlayerSession.ShippedReplies().Replace(Level(12), Level(level)) + "\n" + replies, heartbeat);
-        GameObject.Find(Anchor).AddComponent<MusicManager>(); // until the scene carries MusicManager (issue 10)
         Assert.True(player.Login("tester", "123456"));
         player.Run("send " + Anchor + " ClickServerIntoGame");
         Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel) && PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
@@ -198,13 +191,12 @@ public class RequestTests : IDisposable
     public void TheEggsStartAndASmashedEggShowsItsReward()
     {
         // A hammer (60011) in the bag; the round starts (32/1: 1) and egg 3 holds two 小还丹 (32/2).
-        string replies = PlayerSession.ShippedReplies().Replace("short 30\nshort 0\nsend 15 7",
-            "short 30\nshort 1\nint 9001\nint 60011\nbyte 1\nshort 3\nbyte 0\nint 0\nstring 小金锤\nsend 15 7");
+        string replies = PlayerSession.ShippedReplies().Replace("short 30\nshort 2 ", "short 30\nshort 3 ").Replace("string 布衣\nsend 15 7",
+            "string 布衣\nint 9001\nint 60011\nbyte 1\nshort 3\nbyte 3\nint 0\nstring 小金锤\nsend 15 7");
         const string Eggs = "on game 32 1\nsend 32 1\nbyte 1\non game 32 2\nsend 32 2\nbyte 3\nint 1001\nbyte 2\n";
         using (PlayerSession player = new PlayerSession(replies + "\n" + Eggs))
         {
-            GameObject.Find(Anchor).AddComponent<MusicManager>(); // until the scene carries MusicManager (issue 10)
-            Assert.True(player.Login("tester", "123456"));
+                Assert.True(player.Login("tester", "123456"));
             player.Run("send " + Anchor + " ClickServerIntoGame");
             Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
 

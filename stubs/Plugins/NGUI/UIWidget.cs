@@ -51,6 +51,10 @@ public class UILabel : UIWidget
 
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 	public string processedText { get { return mText; } }
+
+	// A label of a prefab carries a caption: one the engine grows on a placeholder starts with its
+	// object's name.
+	void OnValidate () { if (mText.Length == 0) mText = name; }
 }
 
 public class UITexture : UIWidget
