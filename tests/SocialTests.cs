@@ -11,9 +11,9 @@ public class SocialTests
     const string Anchor = PlayerSession.Anchor;
 
     /// <summary>Login with the shipped account, into the game, until the main window stands.</summary>
-    static PlayerSession InGame()
+    static PlayerSession InGame(string replies = null)
     {
-        PlayerSession player = new PlayerSession();
+        PlayerSession player = new PlayerSession(replies);
         Assert.True(player.Login("tester", "123456"));
         player.Run("send " + Anchor + " ClickServerIntoGame");
         Assert.True(player.Until(() => GameObject.Find(Anchor).GetComponent<UIGameMainInterfaceHandle>() != null
@@ -26,6 +26,12 @@ public class SocialTests
     static int Children(string path)
     {
         return GameObject.Find(path).transform.childCount;
+    }
+
+    /// <summary>The texts of the active labels under a path, in order.</summary>
+    static string[] Lines(string path)
+    {
+        return System.Array.ConvertAll(GameObject.Find(path).GetComponentsInChildren<UILabel>(), l => l.text);
     }
 
     [Fact]
@@ -65,6 +71,40 @@ public class SocialTests
             player.Run("send " + Anchor + " Email_Del_Event");
             Assert.True(player.Until(() => Children(List) == 0));
             Assert.Empty(MainScript.m_GameSocket.m_emailMessage.m_mail.mailList);
+        }
+    }
+
+    [Fact]
+    public void ChatSendsALineShowsTheChannelsLinesAndTheMainWindowStripAndRefusesAnEmptyLine()
+    {
+        const string Chat = Anchor + "/MainPanel(Clone)/ChatPanel(Clone)", Shape = Chat + "/Interface/ChatShape";
+        // A role in a sect, so that the sect channel can be chosen.
+        string replies = PlayerSession.ShippedReplies().Replace("string                  # school name", "string 青城派");
+        using (PlayerSession player = InGame(replies))
+        {
+            player.Run("send " + Anchor + " Chat_Open_Event");
+            Assert.Equal("世  界", PlayerSession.Label(Chat + "/Interface/ChooseButton/Label"));
+            player.Run("send " + Anchor + " Chat_Send_Event");
+            Assert.Equal("输入内容不能为空", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+
+            player.Run("type " + Chat + "/Interface/Input 大家好");
+            player.Run("send " + Anchor + " Chat_Send_Event");
+            Assert.True(player.Until(() => Lines(Shape).Length >= 3));
+            string[] world = Lines(Shape);
+            Assert.Equal(new[] { "[32b432][门派]掌门:明日午时议事[-]", "[00dfff][世界]少侠:大家好[-]", "[00dfff][世界]路人甲:少侠好[-]" },
+                new System.ArraySegment<string>(world, world.Length - 3, 3));
+            Assert.StartsWith("[b3b3b3]输  出(", PlayerSession.Label(Chat + "/Interface/OutputButton"));
+            string strip = PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_BottomLeft/ChatContent/Info");
+            Assert.EndsWith("[00dfff][世界]少侠:大家好[-]\n[00dfff][世界]路人甲:少侠好[-]\n", strip);
+
+            player.Run("send " + Anchor + " Chat_Button_Event");
+            Assert.True(PlayerSession.Active(Chat + "/ChatChoosePane(Clone)"));
+            player.Run("send " + Anchor + " Chat_ChooseButton_Event 2");
+            Assert.Equal("门  派", PlayerSession.Label(Chat + "/Interface/ChooseButton/Label"));
+            Assert.Equal("[32b432][门派]掌门:明日午时议事[-]", Lines(Shape)[Lines(Shape).Length - 1]);
+            player.Run("type " + Chat + "/Interface/Input 弟子领命");
+            player.Run("send " + Anchor + " Chat_Send_Event");
+            Assert.True(player.Until(() => Lines(Shape)[Lines(Shape).Length - 1] == "[32b432][门派]少侠:弟子领命[-]"));
         }
     }
 }
