@@ -84,6 +84,7 @@ public class SocialTests
         {
             player.Run("send " + Anchor + " Chat_Open_Event");
             Assert.Equal("世  界", PlayerSession.Label(Chat + "/Interface/ChooseButton/Label"));
+            player.Run("type " + Chat + "/Interface/Input");
             player.Run("send " + Anchor + " Chat_Send_Event");
             Assert.Equal("输入内容不能为空", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
 

@@ -2,7 +2,8 @@
 // holds neither the objects that the code makes and names itself, nor the scripts that it adds
 // itself; and an asset the code casts to a texture is one. These are read once from the IL of the
 // class that makes the look-up (the first caller outside this stand-in, with its nested classes):
-// the names it gives with `name = "..."` (or "..." + a number), the scripts of its own assembly it
+// the names it gives with `name = "..."` (or "..." + a number) in a method that makes objects (a
+// method that makes none renames what the prefab carried), the scripts of its own assembly it
 // gives to AddComponent, and the paths it gives to Resources.Load(path) and casts to an asset type.
 using System;
 using System.Collections.Generic;
@@ -108,6 +109,8 @@ namespace UnityEngine
             string literal = null;
             bool joined = false;
             string loaded = null;
+            bool makes = false;
+            List<string> names = new List<string>(), prefixes = new List<string>();
             for (int i = 0; i < il.Length; )
             {
                 short value = il[i] == 0xFE ? unchecked((short)(0xFE00 | il[i + 1])) : il[i];
@@ -135,7 +138,7 @@ namespace UnityEngine
                     {
                         if (called.Name == "set_name" && typeof(Object).IsAssignableFrom(called.DeclaringType) && literal != null)
                         {
-                            if (joined) found.NamePrefixes.Add(literal); else found.Names.Add(literal);
+                            if (joined) prefixes.Add(literal); else names.Add(literal);
                         }
                         else if (called.Name == "AddComponent" && called.DeclaringType == typeof(GameObject))
                         {
@@ -147,9 +150,16 @@ namespace UnityEngine
                             loaded = literal;
                         literal = null;
                     }
+                    MethodInfo info = called as MethodInfo;
+                    if (called.Name == "Instantiate" || op == OpCodes.Newobj && called.DeclaringType == typeof(GameObject)
+                        || info != null && info.ReturnType == typeof(GameObject) && called.DeclaringType.Assembly == assembly)
+                        makes = true;
                 }
                 i += OperandSize(op, il, i);
             }
+            if (!makes) return;
+            found.Names.UnionWith(names);
+            found.NamePrefixes.AddRange(prefixes);
         }
 
         static int OperandSize(OpCode op, byte[] il, int at)

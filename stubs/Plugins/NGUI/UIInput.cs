@@ -28,6 +28,13 @@ public class UIInput : MonoBehaviour
 		if (label == null && labels.Length > 0) label = labels[0];
 	}
 
+	// An input of a prefab shows its text in its child label, which its callers read as "Label".
+	void OnValidate ()
+	{
+		Transform child = transform.Find("Label");
+		if (label == null && child != null) label = child.GetComponent<UILabel>();
+	}
+
 	// Types the text and presses return: the text is set and functionName is sent with it to the
 	// receiver (this object when none is set).
 	public void Submit (string typed)
