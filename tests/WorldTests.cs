@@ -115,4 +115,53 @@ public class WorldTests : IDisposable
             Assert.True(Walk(player, () => Vector2.Distance(new Vector2(300, 650), Position(roles.m_otherList[21].gameObject)) <= 6));
         }
     }
+
+    static string QuestBar()
+    {
+        return PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_TopLeft/MainPanel_QuestShow/MainPanelQuestListpanel/MainPanelQuestList/MainPanel_Quest0/Info");
+    }
+
+    [Fact]
+    public void AMainTaskIsTakenAtItsNpcWithTheGuideWalkedToDoneHandedInAndTheNextOneOffered()
+    {
+        const string Npc = Anchor + "/NpcPanel(Clone)/NpcQuestTemplate";
+        using (PlayerSession player = Enter())
+        {
+            // The main task waits at 村长; the side task taken is the window's one row.
+            Assert.Equal("[主]初入江湖\n当前可接取", QuestBar());
+            player.Run("send " + Anchor + " Main_QuestBt_Event");
+            Assert.Equal("[支]\n清\n剿\n山\n贼\n", PlayerSession.Label(Anchor + "/QuestPanel(Clone)/QuestPanel_Move/Quest_TaskBar/QuestTemplate(Clone)0/QuestName"));
+            Assert.Equal("击败山贼", PlayerSession.Label(Anchor + "/QuestPanel(Clone)/QuestPanel_Move/Quest_TaskBar/QuestTemplate(Clone)0/QuestTarget"));
+            player.Run("send " + Anchor + " Quest_CloseBt_Event 0");
+
+            // At 村长 the guide points at the take button; pressing it takes the task (30/3).
+            player.Run("send " + Anchor + " ClickMapNpc 1060001");
+            Assert.Equal("接受[ffe600](可接取)", PlayerSession.Label(Npc + "/NpcPanel_Task/NpcPanel_NpcTask"));
+            Assert.True(player.Until(() => PlayerSession.Label(Anchor + "/NoviceGuidePanel(Clone)/NoviceGuidePanel_arrow/NoviceGuidePanel_label") == "点击接取"));
+            player.Run("send " + Anchor + " GuidePressHandler");
+            Assert.True(player.Until(() => MainScript.m_GameSocket.taskCon.taskList[0].nState == QUESTSTATUS.ACCEPTED));
+            player.Run("send " + Anchor + " Main_QuestBt_Event");
+            Assert.Equal("[主]\n初\n入\n江\n湖\n与村长交谈", PlayerSession.Label(Anchor + "/QuestPanel(Clone)/QuestPanel_Move/Quest_TaskBar/QuestTemplate(Clone)0/QuestName")
+                + PlayerSession.Label(Anchor + "/QuestPanel(Clone)/QuestPanel_Move/Quest_TaskBar/QuestTemplate(Clone)0/QuestTarget"));
+            Assert.Equal("击败山贼", PlayerSession.Label(Anchor + "/QuestPanel(Clone)/QuestPanel_Move/Quest_TaskBar/QuestTemplate(Clone)1/QuestTarget"));
+            player.Run("send " + Anchor + " Quest_CloseBt_Event 0");
+
+            // The task's route leads back to 村长; the talk on arrival does it (30/6), and the
+            // window offers to hand it in (30/4), after which the chain's next task is offered.
+            Assert.True(Walk(player, () => MainScript.m_GameSocket.taskCon.taskList[0].nState == QUESTSTATUS.COMPLETED));
+            Assert.True(player.Until(() => PlayerSession.Label(Npc + "/TaskBt") == "完成任务"));
+            Assert.Equal("接受[32b432](已完成)", PlayerSession.Label(Npc + "/NpcPanel_Task/NpcPanel_NpcTask"));
+            Assert.True(player.Until(() => QuestBar() == "[主]初入江湖\n[ffffff][32b432](完)"));
+            player.Run("send " + Anchor + " Npc_QuestBt_Event 1");
+            Assert.True(player.Until(() => QuestBar() == "[主]拜见铁匠\n当前可接取"));
+            Assert.Equal(100002, MainScript.m_GameSocket.taskCon.taskList[0].nid);
+        }
+        // Below the task's level the task is shown and can't be taken.
+        using (PlayerSession player = Enter(PlayerSession.ShippedReplies().Replace("short 12                # level", "short 0                 # level")))
+        {
+            player.Run("send " + Anchor + " ClickMapNpc 1060001");
+            Assert.Equal("接受[ff3232](不可接)", PlayerSession.Label(Npc + "/NpcPanel_Task/NpcPanel_NpcTask"));
+            Assert.False(GameObject.Find(Npc + "/TaskBt").GetComponent<BoxCollider>().enabled);
+        }
+    }
 }
