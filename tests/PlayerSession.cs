@@ -105,6 +105,7 @@ public sealed class PlayerSession : IDisposable
     {
         Player.Quit();
         MainScript.m_GameSocket = null;
+        MainScript.m_LoginSocket = null;
         Server.Stop();
         // LoginSocket's thread flag is static: the closed sockets' threads must have ended before
         // the next login raises it again.
