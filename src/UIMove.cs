@@ -27,8 +27,17 @@ public class UIMove : MonoBehaviour
     private float m_fDrag;
     private Vector4 m_vClip;
 
+    //未指定时移动自身, 用自身的裁剪面板
     void Awake()
     {
+        if (m_GameObj == null)
+        {
+            m_GameObj = gameObject;
+        }
+        if (m_Panel == null)
+        {
+            m_Panel = GetComponent<UIPanel>();
+        }
         if (m_Panel != null)
         {
             m_vClip = m_Panel.clipRange;

@@ -26,20 +26,20 @@ public class SettingsAndSkillsTests
         using (PlayerSession player = InGame())
         {
             player.Run("send " + Anchor + " OpenMountWindow_Event");
-            Assert.True(player.Until(() => PlayerSession.Label(Mount + "/Train/TrainList/TrainItem1/per") == "2/20"));
-            Assert.Equal("3/20", PlayerSession.Label(Mount + "/Train/TrainList/TrainItem0/per"));
+            Assert.True(player.Until(() => PlayerSession.Label(Mount + "/Train/TrainList/TrainItem1/per") == "2/35"));
+            Assert.Equal("3/40", PlayerSession.Label(Mount + "/Train/TrainList/TrainItem0/per"));
             Assert.Equal("0/5", PlayerSession.Label(Mount + "/Train/TrainList/TrainItem2/per"));
-            Assert.Equal("2[ffffff]级", PlayerSession.Label(Mount + "/Train/Des/Value"));
+            Assert.Equal("11[ffffff]级", PlayerSession.Label(Mount + "/Train/Des/Value"));
             Assert.Equal("3级/10级", PlayerSession.Label(Mount + "/Soma/SomaListPanel/SomaItem0/Level"));
-            Assert.Equal("[ff3232]10", PlayerSession.Label(Mount + "/Soma/SomaListPanel/SomaItem1/RideValue"));
-            Assert.Equal("永久生效", PlayerSession.Label(Mount + "/Horse/HorseList/HorseItem0/TimeValue"));
-            Assert.Equal("\n[ffffff]体质 [ffe600]+5     [ffffff]武力 [ffe600]+8", PlayerSession.Label(Mount + "/Horse/Property/content"));
+            Assert.Equal("[ff3232]20", PlayerSession.Label(Mount + "/Soma/SomaListPanel/SomaItem1/RideValue"));
+            Assert.Equal("永久生效", PlayerSession.Label(Mount + "/Horse/HorseList/HorseItem1/TimeValue"));
+            Assert.Equal("\n[ffffff]体质 [ffe600]+5     [ffffff]武力 [ffe600]+10", PlayerSession.Label(Mount + "/Horse/Property/content"));
 
             // No training item in the bag: a training costs 5 元宝, asked first.
             player.Run("send " + Anchor + " Train_Event 1");
             Assert.Equal("是否花费5元宝进行训练？", PlayerSession.Label(Anchor + "/MountChoosePanel(Clone)/Label"));
             player.Run("send " + Anchor + " MountChooseYes 100");
-            Assert.True(player.Until(() => PlayerSession.Label(Mount + "/Train/TrainList/TrainItem0/per") == "4/20"));
+            Assert.True(player.Until(() => PlayerSession.Label(Mount + "/Train/TrainList/TrainItem0/per") == "4/40"));
             Assert.Equal("[e0be61]领取", PlayerSession.Label(Mount + "/Soma/GetRewardButton"));
             player.Run("send " + Anchor + " UpgradeSoma_Event 1");
             Assert.True(player.Until(() => PlayerSession.Label(Mount + "/Soma/SomaListPanel/SomaItem0/Level") == "4级/10级"));
@@ -48,6 +48,44 @@ public class SettingsAndSkillsTests
 
             player.Run("send " + Anchor + " BatchTrain_Event 1");
             Assert.Equal("VIP6以上才能使用\n批量训练", PlayerSession.Prompt());
+        }
+    }
+
+    [Fact]
+    public void TheMagicWindowShowsCittaSpiritAndPhysiqueAndEachTrainingMovesItsLevel()
+    {
+        const string Magic = Anchor + "/MagicPanel(Clone)";
+        const string Frame = Magic + "/MagicPanel_MagicMove/MagicPanel_AllFrame/MagicPanel_Frame1/MagicPanel_UISprite";
+        const string Spirit = Magic + "/MagicPanel_HuiGenPanel/HuiGenPanel_Variabel", Body = Magic + "/MagicPanel_TrainingPanel/TrainingPanel_Under";
+        const string Tab = Magic + "/MagicPanel_Button/MagicPanel_XinFaButton/bg";
+        using (PlayerSession player = InGame())
+        {
+            player.Run("send " + Anchor + " Main_MagicBt_Event");
+            Assert.True(player.Until(() => PlayerSession.Label(Body + "/TrainingPanel_Label/CurrentTrainCount") == "(第2重)"));
+            // Citta level 9: book 1 (督脉) stands at its second level, the first one done.
+            Assert.Equal("督\n脉", PlayerSession.Label(Frame + "/CurrentXinFaName"));
+            Assert.Equal("cir_03", GameObject.Find(Frame + "/Magic1Item1/Magic1ItemDot1").GetComponent<UISprite>().spriteName);
+            Assert.Equal("cir_01", GameObject.Find(Frame + "/Magic1Item2/Magic1ItemDot2").GetComponent<UISprite>().spriteName);
+            Assert.Equal("(第1重)", PlayerSession.Label(Spirit + "/CurrentGrade"));
+            Assert.Equal("[008000]花费银两: 400", PlayerSession.Label(Spirit + "/SpendSivler"));
+            Assert.Equal("2000", PlayerSession.Label(Magic + "/MagicPanelBg/CultureCount"));
+
+            player.Run("send " + Anchor + " Magic_XinFaBt_Event " + Tab);
+            Assert.Equal("消耗           修为:[ffe600]1000", PlayerSession.Label(Magic + "/MagicPanel_XinFaPanel/XinFaPanelLabel/ConsumeCount"));
+            player.Run("send " + Anchor + " Magic_XinFaTrainingBt_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Magic + "/MagicPanel_XinFaPanel/XinFaPanel_TrainingButton") == "马上完成"));
+            Assert.StartsWith("修炼时间: 00:00:", PlayerSession.Label(Magic + "/MagicPanel_XinFaPanel/Variable/ConsumeTime"));
+
+            player.Run("send " + Anchor + " Magic_HuiGenBt_Event " + Tab);
+            player.Run("send " + Anchor + " Magic_HuiGenTrainingBt_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Spirit + "/CurrentGrade") == "(第2重)"));
+            Assert.Equal("[008000]花费银两: 600", PlayerSession.Label(Spirit + "/SpendSivler"));
+            player.Run("send " + Anchor + " Magic_TraingingBt_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Body + "/TrainingPanel_Label/CurrentTrainCount") == "(第3重)"));
+
+            // No 九天碎片 in the bag to add to the refining.
+            player.Run("send " + Anchor + " Magic_PlusAndMinusBt_Event 1");
+            Assert.Equal("九天碎片不足", PlayerSession.Prompt());
         }
     }
 }
