@@ -88,4 +88,36 @@ public class SettingsAndSkillsTests
             Assert.Equal("九天碎片不足", PlayerSession.Prompt());
         }
     }
+
+    [Fact]
+    public void TheSkillWindowListsTheTreesAndTheBarLearnsTheNextMoveAndUpgradesOne()
+    {
+        const string Skill = Anchor + "/SkillPanelNew(Clone)";
+        using (PlayerSession player = InGame())
+        {
+            player.Run("send " + Anchor + " Main_SkillBt_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Skill + "/SkillOrder/cost") == "内力消耗 ：[ffe600]20/100"));
+            // Two trees open, the rest locked; the window opens on the last open one, 两仪剑.
+            Assert.Equal("[e0be61]两仪剑", PlayerSession.Label(Skill + "/CoverSkill/CoverSkill2/name"));
+            Assert.Equal("[969696]四象剑", PlayerSession.Label(Skill + "/CoverSkill/CoverSkill3/name"));
+            Assert.Equal("[32b432]两仪起手", PlayerSession.Label(Skill + "/CurrentSkill/Name"));
+            Assert.Equal("[-]当前重数： [ffe600]1", PlayerSession.Label(Skill + "/Upgrade/Current"));
+
+            player.Run("send " + Anchor + " SkillClick_Event 2");
+            Assert.Equal("领悟", PlayerSession.Label(Skill + "/Understand/Button"));
+            player.Run("send " + Anchor + " Understand_Event");
+            Assert.True(player.Until(() => PlayerSession.Label(Skill + "/Understand/Button") == "装备"));
+            Assert.Equal("skill_10200201", GameObject.Find(Skill + "/Arts_skill2(Clone)/Arts2").GetComponent<UISprite>().spriteName);
+
+            player.Run("send " + Anchor + " Upgrade_Event 10200101");
+            Assert.True(player.Until(() => PlayerSession.Label(Skill + "/Upgrade/Current") == "[-]当前重数： [ffe600]2"));
+            Assert.Equal("tip_gn_02", GameObject.Find(Skill + "/SkillOrder/tip2").GetComponent<UISprite>().spriteName);
+
+            // 回风剑 asks 1000 阅历 of the 500 held.
+            player.Run("send " + Anchor + " Skill_Select_Event 1");
+            player.Run("send " + Anchor + " SkillClick_Event 3");
+            player.Run("send " + Anchor + " Understand_Event");
+            Assert.Equal("阅历不足，无法领悟招式！", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+        }
+    }
 }

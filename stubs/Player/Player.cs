@@ -165,8 +165,10 @@ public static class Player
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return 0;
-        GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
-        if (words.Length > 1 && target == null && words[0] != "frames" && words[0] != "key")
+        // frames and key take a count or a key name, not a path: no look-up, which would grow it on a placeholder
+        bool path = words.Length > 1 && words[0] != "frames" && words[0] != "key";
+        GameObject target = path ? GameObject.Find(words[1]) : null;
+        if (path && target == null)
         {
             output.WriteLine("no active object " + words[1]);
             return 0;
