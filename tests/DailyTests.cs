@@ -57,4 +57,30 @@ public class DailyTests
             Assert.Equal("1", PlayerSession.Label(Change + "writecantNum"));
         }
     }
+
+    [Fact]
+    public void HuaShanShowsTheOpponentsTopAndRecordTakingTheRewardEmptiesTheBoxAndVipZeroBuysNoAttempt()
+    {
+        const string View = Anchor + "/HuaShanPanel(Clone)/";
+        using (PlayerSession player = OpenDaily())
+        {
+            player.Run("send " + Anchor + " Day_EnterBt_Event 9");
+            Assert.True(player.Until(() => PlayerSession.Label(View + "HuaShanBg/HuaSHanMyRank") == "当前排名[eff000] 150"));
+            // The opponents come in reverse order of the answer.
+            Assert.Equal("青萍[eff600]LV.13", PlayerSession.Label(View + "HuaSHanRank/Rank1/RankName"));
+            Assert.Equal("[eff600]140[-]名", PlayerSession.Label(View + "HuaSHanRank/Rank2/RankLabel"));
+            Assert.Equal("刀王\n[eff600]LV.58", PlayerSession.Label(View + "HuaShanTop/topInfo1"));
+            Assert.Equal("[ffffff]你挑战[eff600]白衣客 ，[32b432]你战胜了! [ffffff]排名升至 150\n"
+                + "[ffffff][eff600]黑刀[ffffff]挑战你，[ff3232]你战败了! [ffffff]排名降至 160\n", PlayerSession.Label(View + "HuaShanPanel_Label_record"));
+            Assert.Equal("剩余挑战次数:[ffe000] 5", PlayerSession.Label(View + "HuaShanPanel_Label_Surplus"));
+            Assert.Equal("box_02", GameObject.Find(View + "RewLogo/rewBox").GetComponent<UISprite>().spriteName);
+
+            player.Run("send " + Anchor + " HuaShanPanel_GetRewardHandler");
+            Assert.True(player.Until(() => GameObject.Find(View + "RewLogo/rewBox").GetComponent<UISprite>().spriteName == "box_03"));
+            Assert.False(GameObject.Find(View + "RewLogo/rewBox").GetComponent<BoxCollider>().enabled);
+
+            player.Run("send " + Anchor + " HuaShanPanel_AddTImeHandler");
+            Assert.Equal("提升VIP等级获得\n更多次数", PlayerSession.Prompt());
+        }
+    }
 }
