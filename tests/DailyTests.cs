@@ -30,6 +30,32 @@ public class DailyTests
     }
 
     [Fact]
+    public void TheDailyWindowListsTheActivitiesAndPointsTakesAReachedChestAndOnlyPreviewsOneNotReached()
+    {
+        const string Day = Anchor + "/DayPanel(Clone)/", Move = Day + "DayPanemMove/DayPanelMove/", Rew = Day + "DayRew/";
+        using (PlayerSession player = OpenDaily())
+        {
+            Assert.True(player.Until(() => PlayerSession.Label(Rew + "Progress/ProgressNum") == "45/80"));
+            // The opened activities in the answer's order, then the locked ones by rank.
+            Assert.Equal("黄金屋  [ffe600]1/3", PlayerSession.Label(Move + "DayPanelTemplate(Clone)0/DayInfo0"));
+            Assert.Equal("江湖挑战  [ffe600]3/3", PlayerSession.Label(Move + "DayPanelTemplate(Clone)2/DayInfo2"));
+            Assert.Equal("LV.41[FFFFFF] 自动开启", PlayerSession.Label(Move + "DayPanelTemplate(Clone)3/WaitOpen3/Label3"));
+            Assert.Equal("45", PlayerSession.Label(Day + "activePin"));
+            Assert.Equal("box_03", GameObject.Find(Rew + "Reward1/RewIcon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("box_02", GameObject.Find(Rew + "Reward2/RewIcon").GetComponent<UISprite>().spriteName);
+
+            player.Run("send " + Anchor + " GetRew 2");
+            Assert.True(player.Until(() => GameObject.Find(Rew + "Reward2/RewIcon").GetComponent<UISprite>().spriteName == "box_03"));
+            Assert.False(GameObject.Find(Rew + "Reward2/RewIcon").GetComponent<BoxCollider>().enabled);
+
+            // Chest 3 needs 60 points: its rewards are shown, from the dailyBox table.
+            player.Run("send " + Anchor + " GetRew 3");
+            Assert.Equal("银两 x [ffe600]1500", PlayerSession.Label(Day + "DayRewTips/rewValue/rewValueLabel0"));
+            Assert.Equal("box_01", GameObject.Find(Rew + "Reward3/RewIcon").GetComponent<UISprite>().spriteName);
+        }
+    }
+
+    [Fact]
     public void TheGoldHouseShowsTodaysExchangeAUseChangesThePurseAndNoUsesLeftIsTold()
     {
         const string Change = Anchor + "/HuangjinwuPanel(Clone)/HuangjinwuPanelChange/";
