@@ -11,13 +11,20 @@ public class DailyTests
 {
     const string Anchor = PlayerSession.Anchor;
 
-    /// <summary>Logged in on 测试服 as far as the main window, the daily window opened.</summary>
-    static PlayerSession OpenDaily(string replies = null)
+    /// <summary>Logged in on 测试服 as far as the main window.</summary>
+    static PlayerSession InGame(string replies = null)
     {
         PlayerSession player = new PlayerSession(replies);
         Assert.True(player.Login("tester", "123456"));
         player.Run("send " + Anchor + " ClickServerIntoGame");
         Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel)));
+        return player;
+    }
+
+    /// <summary>In the game, the daily window opened.</summary>
+    static PlayerSession OpenDaily(string replies = null)
+    {
+        PlayerSession player = InGame(replies);
         player.Run("send " + Anchor + " Main_DayBt_Event 0");
         return player;
     }
@@ -107,6 +114,32 @@ public class DailyTests
 
             player.Run("send " + Anchor + " HuaShanPanel_AddTImeHandler");
             Assert.Equal("提升VIP等级获得\n更多次数", PlayerSession.Prompt());
+        }
+    }
+
+    [Fact]
+    public void IdlingAddsUpTheRewardTicksKeepsTheDailyWindowShutAndStopsOnConfirm()
+    {
+        const string Play = Anchor + "/MainPanel(Clone)/OnlinePanel(Clone)/OnlinePlay";
+        using (PlayerSession player = InGame())
+        {
+            player.Run("send " + Anchor + " OpenOnlineWindow");
+            player.Run("send " + Anchor + " OpenOnlinePlayWindow 1");
+            Assert.True(player.Until(() => PlayerSession.Label(Play + "/OnlinePlayRew/OnlinePlayRewExp") == "600"));
+            Assert.Equal("100", PlayerSession.Label(Play + "/OnlinePlayRew/OnlinePlayRewCul"));
+            Assert.Equal("2", PlayerSession.Label(Play + "/OnlinePlayTitlePanel/OnlinePlayTitleCount"));
+            Assert.Equal("普通惩奸", PlayerSession.Label(Play + "/OnlinePlayBg/OnlinePlayName"));
+            Assert.Equal("小还丹", PlayerSession.Label(Play + "/OnlinePlayRew/OnlineDrag/OnlineMove/OnlinePlayRewItem(Clone)"));
+
+            player.Run("send " + Anchor + " Main_DayBt_Event 0");
+            Assert.StartsWith("停止挂机才可进行", PlayerSession.Label(Anchor + "/ChooseTipPanel(Clone)/ChooseTipPanel_Label"));
+            Assert.False(PlayerSession.Active(Anchor + "/DayPanel(Clone)"));
+
+            player.Run("send " + Anchor + " OnlinePlayButtonHandle");
+            Assert.Equal("是否停止惩奸", PlayerSession.Label(Anchor + "/ChooseTipPanel(Clone)/ChooseTipPanel_Label"));
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => !PlayerSession.Active(Play)));
+            Assert.False(GameObject.Find(Anchor).GetComponent<UIOnline>().ifrun);
         }
     }
 }
