@@ -1,0 +1,84 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The daily events opened from the daily window (hunting, the cave, the ship game, the auction,
+/// the festival bosses, the timed rewards), each from the player's start against the shipped reply
+/// script: what the window shows from the server's answer, an action that changes it, and a
+/// mistake the code checks.
+/// </summary>
+[Collection("Game")]
+public class DailyEventTests
+{
+    const string Anchor = PlayerSession.Anchor;
+
+    /// <summary>Logged in as far as the main window, with the daily window asked for.</summary>
+    static PlayerSession InGame()
+    {
+        PlayerSession player = new PlayerSession();
+        Assert.True(player.Login("tester", "123456"));
+        player.Run("send " + Anchor + " ClickServerIntoGame");
+        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel)));
+        player.Run("send " + Anchor + " Main_DayBt_Event 0");
+        return player;
+    }
+
+    /// <summary>
+    /// Whether the object stands, looked up among the children that exist: a path lookup on a
+    /// placeholder would make the child it asks for.
+    /// </summary>
+    static bool Shown(string path)
+    {
+        string[] names = path.Split('/');
+        GameObject root = GameObject.Find(names[0]);
+        Transform at = root == null ? null : root.transform;
+        for (int i = 1; i < names.Length && at != null; i++)
+        {
+            Transform next = null;
+            foreach (Transform child in at)
+                if (child.name == names[i] && child.gameObject.activeSelf) next = child;
+            at = next;
+        }
+        return at != null;
+    }
+
+    /// <summary>The text of the floating tip the prompt handler shows last, while it floats.</summary>
+    static string FloatingTip()
+    {
+        return Shown(Anchor + "/FloatingTipPanel(Clone)") ? PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)") : null;
+    }
+
+    [Fact]
+    public void HuntingShowsItsTipsEntersTheGroundsRowsRefreshesThemAndRefusesHealthOnAShortScore()
+    {
+        using (PlayerSession player = InGame())
+        {
+            const string Panel = Anchor + "/MainPanel(Clone)/HuntingPanel(Clone)";
+            const string Rows = Panel + "/LeftPanel/ChallengePanel/InfoPanel/PlayerInfo";
+            player.Run("send " + Anchor + " Day_EnterBt_Event 14");
+            Assert.True(Shown(Anchor + "/HuntingTips(Clone)"));
+
+            player.Run("send " + Anchor + " HuntingEnter_Event 0");
+            Assert.True(player.Until(() => Shown(Panel)));
+            Assert.False(Shown(Anchor + "/HuntingTips(Clone)"));
+            Assert.Equal(23, MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode.nSceneID);
+            // The box stands before the players.
+            Assert.Equal("[ffe600]黄金宝箱[-]", PlayerSession.Label(Rows + "0/LabelName"));
+            Assert.Equal("燕南天", PlayerSession.Label(Rows + "1/LabelName"));
+            Assert.Equal("Lv.14", PlayerSession.Label(Rows + "2/LabelLevel"));
+            Assert.False(Shown(Rows + "3"));
+            Assert.Equal("5000", PlayerSession.Label(Panel + "/RightPanel/RewardPanel/LabelRewardNum"));
+            Assert.Equal("18", PlayerSession.Label(Panel + "/RightPanel/RewardPanel/LabelLiveNum"));
+            Assert.Equal("150", PlayerSession.Label(Panel + "/RightPanel/RewardPanel/LabelScoreNum"));
+            Assert.StartsWith("[ffffff]剩余时间：[-]09:", PlayerSession.Label(Panel + "/LeftPanel/ChallengePanel/LabelTime"));
+
+            player.Run("send " + Anchor + " HuntingRefresh_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Rows + "0/LabelName") == "燕南天"));
+            Assert.Equal("小鱼儿", PlayerSession.Label(Rows + "2/LabelName"));
+
+            player.Run("send " + Anchor + " HuntingAddHealth_Event 0");
+            player.Run("send " + Anchor + " HuntingComfirmAddHealth_Event");
+            Assert.True(player.Until(() => FloatingTip() == "大侠，您的积分不足"));
+        }
+    }
+}
