@@ -81,4 +81,38 @@ public class DailyEventTests
             Assert.True(player.Until(() => FloatingTip() == "大侠，您的积分不足"));
         }
     }
+
+    [Fact]
+    public void TheCaveShowsItsThrowsAThrowWalksToAMastersRewardAndLingboNeedsVipTwo()
+    {
+        using (PlayerSession player = InGame())
+        {
+            const string Window = Anchor + "/HoldAdventurePanel(Clone)";
+            // Until issue 10 lets GameObject.Find take a bare name inside a placeholder window, the
+            // label the window finds by its name stands beside it.
+            GameObject useNum = new GameObject("HoldAdventureUseNum");
+            useNum.AddComponent<UILabel>();
+            // Until issue 11 fills cave.csv, route 1 holds the twelve squares the window reads
+            // (square 3: a master's reward, event 1).
+            MainScript.GetDataBase.cave[1].m_strPos = "[0，4，1，1，4，3，4，1，4，1，4，1]";
+
+            player.Run("send " + Anchor + " Day_EnterBt_Event 10");
+            Assert.True(player.Until(() => Shown(Window)));
+            Assert.Equal("5", useNum.GetComponent<UILabel>().text);
+            Assert.EndsWith("秒", PlayerSession.Label(Window + "/ShowTime"));
+
+            player.Run("send " + Anchor + " HoleAdventure_UseEdisionSaiZi_Event " + Window + "/BG");
+            Assert.True(player.Until(() => useNum.GetComponent<UILabel>().text == "4"));
+            const string Award = Window + "/HoldAdventurePanelAwardShowsPanel";
+            Assert.True(player.Until(() => Shown(Award)) || player.Until(() => Shown(Award)));
+            Assert.Equal("乔峰", PlayerSession.Label(Award + "/Name0"));
+            Assert.Equal("2000", PlayerSession.Label(Award + "/Award/num"));
+
+            // The role is below VIP 2.
+            Assert.True(player.Until(() => HoleAdventureHandle.isDealWith));
+            player.Run("send " + Anchor + " HoleAdventure_UseEdisonButton_Event " + Window + "/BG");
+            Assert.True(player.Until(() => Shown(Window + "/GonsWords(Clone)")));
+            Assert.Equal("Vip大于等于2才能使用凌波微步", PlayerSession.Label(Window + "/GonsWords(Clone)"));
+        }
+    }
 }
