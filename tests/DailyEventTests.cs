@@ -88,21 +88,16 @@ public class DailyEventTests
         using (PlayerSession player = InGame())
         {
             const string Window = Anchor + "/HoldAdventurePanel(Clone)";
-            // Until issue 10 lets GameObject.Find take a bare name inside a placeholder window, the
-            // label the window finds by its name stands beside it.
-            GameObject useNum = new GameObject("HoldAdventureUseNum");
-            useNum.AddComponent<UILabel>();
-            // Until issue 11 fills cave.csv, route 1 holds the twelve squares the window reads
-            // (square 3: a master's reward, event 1).
-            MainScript.GetDataBase.cave[1].m_strPos = "[0，4，1，1，4，3，4，1，4，1，4，1]";
-
             player.Run("send " + Anchor + " Day_EnterBt_Event 10");
             Assert.True(player.Until(() => Shown(Window)));
-            Assert.Equal("5", useNum.GetComponent<UILabel>().text);
+            Assert.Equal("5", PlayerSession.Label("HoldAdventureUseNum"));
             Assert.EndsWith("秒", PlayerSession.Label(Window + "/ShowTime"));
+            // Route 1 of cave.csv, as the server named it: square 1 a master, square 5 a treasure room.
+            Assert.Equal("goods_01", GameObject.Find(Window + "/Event/1").GetComponent<UISprite>().spriteName);
+            Assert.Equal("goods_05", GameObject.Find(Window + "/Event/5").GetComponent<UISprite>().spriteName);
 
             player.Run("send " + Anchor + " HoleAdventure_UseEdisionSaiZi_Event " + Window + "/BG");
-            Assert.True(player.Until(() => useNum.GetComponent<UILabel>().text == "4"));
+            Assert.True(player.Until(() => PlayerSession.Label("HoldAdventureUseNum") == "4"));
             const string Award = Window + "/HoldAdventurePanelAwardShowsPanel";
             Assert.True(player.Until(() => Shown(Award)) || player.Until(() => Shown(Award)));
             Assert.Equal("乔峰", PlayerSession.Label(Award + "/Name0"));
