@@ -110,4 +110,36 @@ public class DailyEventTests
             Assert.Equal("Vip大于等于2才能使用凌波微步", PlayerSession.Label(Window + "/GonsWords(Clone)"));
         }
     }
+
+    [Fact]
+    public void TheShipGameShowsItsRunsARollMakesAChiefAnOfferingIsMadeOnceAndARunStarts()
+    {
+        using (PlayerSession player = InGame())
+        {
+            const string View = Anchor + "/ShipCarryPanel(Clone)";
+            player.Run("send " + Anchor + " Day_EnterBt_Event 7");
+            Assert.True(player.Until(() => Shown(View + "/TingZhangInfo/tingzhangItem2")));
+            Assert.Equal("剩余次数:[ffe600] 2", PlayerSession.Label(View + "/ShipCarryPanel_Label_SurplusTime"));
+            Assert.Equal("花无缺", PlayerSession.Label(View + "/TingZhangInfo/tingzhangItem2/tingzhangname"));
+            Assert.Equal("6000", PlayerSession.Label(View + "/ShipCarryPanel_Label_exp_01"));
+            Assert.Equal("开始漕运", PlayerSession.Label(View + "/ShipCarryPanel_btn03/Label"));
+
+            // A roll of 6 makes the role a chief, and no roll is left above it.
+            player.Run("send " + Anchor + " OpenShipCarryRateHandler");
+            player.Run("send " + Anchor + " ShipCarryResfishHandler");
+            Assert.True(player.Until(() => Shown(View + "/TingZhangInfo/tingzhangItem3")));
+            Assert.Equal("少侠", PlayerSession.Label(View + "/TingZhangInfo/tingzhangItem3/tingzhangname"));
+            Assert.Equal("12000", PlayerSession.Label(View + "/ShipCarryPanel_Label_exp_01"));
+            Assert.Equal("btn_02", GameObject.Find(View + "/ShipCarryPanel_btn01/Background").GetComponent<UISprite>().spriteName);
+
+            player.Run("send " + Anchor + " ShipCarrySecrificeHandler");
+            Assert.True(player.Until(() => PlayerSession.Label(View + "/ShipCarryPanel_Label_silver") == "260"));
+            player.Run("send " + Anchor + " ShipCarrySecrificeHandler");
+            Assert.Equal("您已经祭拜过河神 ! ", PlayerSession.Prompt());
+
+            player.Run("send " + Anchor + " ShipCarryStartHandler");
+            Assert.True(player.Until(() => PlayerSession.Label(View + "/ShipCarryPanel_btn03/Label") == "马上完成"));
+            Assert.Equal("剩余次数:[ffe600] 1", PlayerSession.Label(View + "/ShipCarryPanel_Label_SurplusTime"));
+        }
+    }
 }

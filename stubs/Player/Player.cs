@@ -165,8 +165,10 @@ public static class Player
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return 0;
-        GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
-        if (words.Length > 1 && target == null && words[0] != "frames" && words[0] != "key")
+        // Only the commands that name an object look it up (a look-up grows what a placeholder lacks).
+        bool named = words.Length > 1 && words[0] != "frames" && words[0] != "key";
+        GameObject target = named ? GameObject.Find(words[1]) : null;
+        if (named && target == null)
         {
             output.WriteLine("no active object " + words[1]);
             return 0;
