@@ -1,0 +1,98 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The role-and-items jobs (bag, strengthening, role view, shop, VIP), each from the main window of
+/// the player's scene against the server stand-in answering from the shipped reply script.
+/// </summary>
+[Collection("Game")]
+public class ItemsTests
+{
+    const string Anchor = PlayerSession.Anchor;
+    const string Bag = Anchor + "/BagPanel(Clone)";
+
+    static PlayerSession EnterGame()
+    {
+        PlayerSession player = new PlayerSession();
+        Assert.True(player.Login("tester", "123456"));
+        player.Run("send " + Anchor + " ClickServerIntoGame");
+        Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/MainPanel(Clone)") && !PlayerSession.Active(PlayerSession.LoginPanel)));
+        return player;
+    }
+
+    static string Sprite(string path)
+    {
+        return GameObject.Find(path).GetComponentInChildren<UISprite>().spriteName;
+    }
+
+    /// <summary>The texts of the floating tips shown now.</summary>
+    static string[] FloatingTips()
+    {
+        return GameObject.Find(Anchor).GetComponentsInChildren<UILabel>(true)
+            .Where(label => label.name == "FloatingTipPanel(Clone)").Select(label => label.text).ToArray();
+    }
+
+    static string ChooseTip()
+    {
+        // ChooseTipPanel2 is the one with a "don't ask again" box.
+        GameObject tip = GameObject.Find(Anchor + "/ChooseTipPanel(Clone)") ?? GameObject.Find(Anchor + "/ChooseTipPanel2(Clone)");
+        return tip.transform.Find("ChooseTipPanel_Label").GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheBagSortsUsesSellsAndOpensSlotsAndAGemIsNotUsedBeforeStrengtheningOpens()
+    {
+        using (PlayerSession player = EnterGame())
+        {
+            player.Run("send " + Anchor + " Main_BagBt_Event");
+            // The first item's tip: 小还丹 from the item table.
+            Assert.True(player.Until(() => PlayerSession.Active(Bag + "/Bag/ItemInfoPanel")
+                && PlayerSession.Label(Bag + "/Bag/ItemInfoPanel/TipPanel_name") == "[ffffff]小还丹[-]"));
+            Assert.Contains("出售价格：[ffe600]5[-]", PlayerSession.Label(Bag + "/Bag/ItemInfoPanel/Panel/TipPanel_Property"));
+
+            // A gem is used in the strengthening window, which the first tasks keep shut.
+            player.Run("send " + Anchor + " Bag_BagItem_Event 4");
+            Assert.Equal("[ffffff]一级武力宝石[-]", PlayerSession.Label(Bag + "/Bag/ItemInfoPanel/TipPanel_name"));
+            player.Run("send " + Anchor + " Bag_Use_Event 0");
+            Assert.Contains("强化界面解锁才能使用", FloatingTips());
+
+            // Sorted: 布衣 first, the gems close up from slots 5 and 6 to 3 and 4.
+            player.Run("send " + Anchor + " Bag_Sort_Event");
+            Assert.True(player.Until(() => Sprite("BagPage0/Item0") == "item_1002"));
+            Assert.Equal("5", PlayerSession.Label("BagPage0/Item1"));
+            Assert.Equal("item_40001", Sprite("BagPage0/Item2"));
+            Assert.Equal("icon_blank", Sprite("BagPage0/Item4"));
+
+            // The 小还丹, now in slot 2, used with its whole stack.
+            player.Run("send " + Anchor + " Bag_BagItem_Event 1");
+            player.Run("send " + Anchor + " Bag_Use_Event 0");
+            Assert.True(player.Until(() => Sprite("BagPage0/Item1") == "icon_blank"));
+            Assert.Equal("3/30", PlayerSession.Label(Bag + "/Bag/BagInfo/SizeCount"));
+
+            // The 布衣 sold, once confirmed, for 20 银两.
+            player.Run("send " + Anchor + " Bag_BagItem_Event 0");
+            player.Run("send " + Anchor + " Bag_Sell_Event 0");
+            Assert.Equal("是否确定要出售 布衣x1？", ChooseTip());
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => PlayerSession.Label(Bag + "/Bag/BagInfo/SilverCount") == "12020"));
+            Assert.Equal("icon_blank", Sprite("BagPage0/Item0"));
+            Assert.Equal("2/30", PlayerSession.Label(Bag + "/Bag/BagInfo/SizeCount"));
+
+            // On the second page (a drag turns it, and the page turned is told to the bag as the
+            // window's paging does) the first row is locked: 6 slots for 4 元宝.
+            UIMove move = GameObject.Find(Bag + "/BagMove").GetComponent<UIMove>();
+            move.SetState(3, 1000, true);
+            Assert.True(player.Until(() => !move.IsMoving()));
+            player.Run("send " + Anchor + " ShowBagPage 2");
+            Assert.Equal("icon_lock", Sprite("BagPage1/Item0"));
+            player.Run("send " + Anchor + " Bag_BagItem_Event 0");
+            Assert.Equal("是否花费" + GameColor.ColorStrYellow("4") + "元宝开启" + GameColor.ColorStrYellow("6个格子"), ChooseTip());
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => PlayerSession.Label(Bag + "/Bag/BagInfo/SizeCount") == "2/36"));
+            Assert.Equal("496", PlayerSession.Label(Bag + "/Bag/BagInfo/GoldCount"));
+            Assert.Equal("icon_blank", Sprite("BagPage1/Item5"));
+            Assert.Equal("icon_lock", Sprite("BagPage1/Item6"));
+        }
+    }
+}
