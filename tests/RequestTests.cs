@@ -191,8 +191,8 @@ public class RequestTests
     public void TheEggsStartAndASmashedEggShowsItsReward()
     {
         // A hammer (60011) in the bag; the round starts (32/1: 1) and egg 3 holds two 小还丹 (32/2).
-        string replies = PlayerSession.ShippedReplies().Replace("short 30\nshort 2 ", "short 30\nshort 3 ").Replace("string 布衣\nsend 15 7",
-            "string 布衣\nint 9001\nint 60011\nbyte 1\nshort 3\nbyte 3\nint 0\nstring 小金锤\nsend 15 7");
+        string replies = PlayerSession.ShippedReplies().Replace("short 30\nshort 4 ", "short 30\nshort 5 ").Replace("string 二级武力宝石\nsend 15 7",
+            "string 二级武力宝石\nint 9001\nint 60011\nbyte 1\nshort 3\nbyte 3\nint 0\nstring 小金锤\nsend 15 7");
         const string Eggs = "on game 32 1\nsend 32 1\nbyte 1\non game 32 2\nsend 32 2\nbyte 3\nint 1001\nbyte 2\n";
         using (PlayerSession player = new PlayerSession(replies + "\n" + Eggs))
         {

@@ -1,0 +1,123 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The jobs of the companions' and settings' windows (jobs.md 25-31), each from the main window
+/// of the player's scene against the server stand-in answering from the player's reply script.
+/// </summary>
+[Collection("Game")]
+public class SettingsAndSkillsTests
+{
+    const string Anchor = PlayerSession.Anchor;
+
+    static PlayerSession InGame()
+    {
+        PlayerSession player = new PlayerSession();
+        Assert.True(player.Login("tester", "123456"));
+        player.Run("send " + Anchor + " ClickServerIntoGame");
+        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel)));
+        return player;
+    }
+
+    [Fact]
+    public void TheMountWindowShowsTrainingJudgingAndAppearancesAndTrainingForGoldMovesTheBar()
+    {
+        const string Mount = Anchor + "/MountPanel(Clone)";
+        using (PlayerSession player = InGame())
+        {
+            player.Run("send " + Anchor + " OpenMountWindow_Event");
+            Assert.True(player.Until(() => PlayerSession.Label(Mount + "/Train/TrainList/TrainItem1/per") == "2/35"));
+            Assert.Equal("3/40", PlayerSession.Label(Mount + "/Train/TrainList/TrainItem0/per"));
+            Assert.Equal("0/5", PlayerSession.Label(Mount + "/Train/TrainList/TrainItem2/per"));
+            Assert.Equal("11[ffffff]级", PlayerSession.Label(Mount + "/Train/Des/Value"));
+            Assert.Equal("3级/10级", PlayerSession.Label(Mount + "/Soma/SomaListPanel/SomaItem0/Level"));
+            Assert.Equal("[ff3232]20", PlayerSession.Label(Mount + "/Soma/SomaListPanel/SomaItem1/RideValue"));
+            Assert.Equal("永久生效", PlayerSession.Label(Mount + "/Horse/HorseList/HorseItem1/TimeValue"));
+            Assert.Equal("\n[ffffff]体质 [ffe600]+5     [ffffff]武力 [ffe600]+10", PlayerSession.Label(Mount + "/Horse/Property/content"));
+
+            // No training item in the bag: a training costs 5 元宝, asked first.
+            player.Run("send " + Anchor + " Train_Event 1");
+            Assert.Equal("是否花费5元宝进行训练？", PlayerSession.Label(Anchor + "/MountChoosePanel(Clone)/Label"));
+            player.Run("send " + Anchor + " MountChooseYes 100");
+            Assert.True(player.Until(() => PlayerSession.Label(Mount + "/Train/TrainList/TrainItem0/per") == "4/40"));
+            Assert.Equal("[e0be61]领取", PlayerSession.Label(Mount + "/Soma/GetRewardButton"));
+            player.Run("send " + Anchor + " UpgradeSoma_Event 1");
+            Assert.True(player.Until(() => PlayerSession.Label(Mount + "/Soma/SomaListPanel/SomaItem0/Level") == "4级/10级"));
+            player.Run("send " + Anchor + " UseHorse_Event 1002");
+            Assert.True(player.Until(() => PlayerSession.Label(Mount + "/Train/Name") == "乌骓马"));
+
+            player.Run("send " + Anchor + " BatchTrain_Event 1");
+            Assert.Equal("VIP6以上才能使用\n批量训练", PlayerSession.Prompt());
+        }
+    }
+
+    [Fact]
+    public void TheMagicWindowShowsCittaSpiritAndPhysiqueAndEachTrainingMovesItsLevel()
+    {
+        const string Magic = Anchor + "/MagicPanel(Clone)";
+        const string Frame = Magic + "/MagicPanel_MagicMove/MagicPanel_AllFrame/MagicPanel_Frame1/MagicPanel_UISprite";
+        const string Spirit = Magic + "/MagicPanel_HuiGenPanel/HuiGenPanel_Variabel", Body = Magic + "/MagicPanel_TrainingPanel/TrainingPanel_Under";
+        const string Tab = Magic + "/MagicPanel_Button/MagicPanel_XinFaButton/bg";
+        using (PlayerSession player = InGame())
+        {
+            player.Run("send " + Anchor + " Main_MagicBt_Event");
+            Assert.True(player.Until(() => PlayerSession.Label(Body + "/TrainingPanel_Label/CurrentTrainCount") == "(第2重)"));
+            // Citta level 9: book 1 (督脉) stands at its second level, the first one done.
+            Assert.Equal("督\n脉", PlayerSession.Label(Frame + "/CurrentXinFaName"));
+            Assert.Equal("cir_03", GameObject.Find(Frame + "/Magic1Item1/Magic1ItemDot1").GetComponent<UISprite>().spriteName);
+            Assert.Equal("cir_01", GameObject.Find(Frame + "/Magic1Item2/Magic1ItemDot2").GetComponent<UISprite>().spriteName);
+            Assert.Equal("(第1重)", PlayerSession.Label(Spirit + "/CurrentGrade"));
+            Assert.Equal("[008000]花费银两: 400", PlayerSession.Label(Spirit + "/SpendSivler"));
+            Assert.Equal("2000", PlayerSession.Label(Magic + "/MagicPanelBg/CultureCount"));
+
+            player.Run("send " + Anchor + " Magic_XinFaBt_Event " + Tab);
+            Assert.Equal("消耗           修为:[ffe600]1000", PlayerSession.Label(Magic + "/MagicPanel_XinFaPanel/XinFaPanelLabel/ConsumeCount"));
+            player.Run("send " + Anchor + " Magic_XinFaTrainingBt_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Magic + "/MagicPanel_XinFaPanel/XinFaPanel_TrainingButton") == "马上完成"));
+            Assert.StartsWith("修炼时间: 00:00:", PlayerSession.Label(Magic + "/MagicPanel_XinFaPanel/Variable/ConsumeTime"));
+
+            player.Run("send " + Anchor + " Magic_HuiGenBt_Event " + Tab);
+            player.Run("send " + Anchor + " Magic_HuiGenTrainingBt_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Spirit + "/CurrentGrade") == "(第2重)"));
+            Assert.Equal("[008000]花费银两: 600", PlayerSession.Label(Spirit + "/SpendSivler"));
+            player.Run("send " + Anchor + " Magic_TraingingBt_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Body + "/TrainingPanel_Label/CurrentTrainCount") == "(第3重)"));
+
+            // No 九天碎片 in the bag to add to the refining.
+            player.Run("send " + Anchor + " Magic_PlusAndMinusBt_Event 1");
+            Assert.Equal("九天碎片不足", PlayerSession.Prompt());
+        }
+    }
+
+    [Fact]
+    public void TheSkillWindowListsTheTreesAndTheBarLearnsTheNextMoveAndUpgradesOne()
+    {
+        const string Skill = Anchor + "/SkillPanelNew(Clone)";
+        using (PlayerSession player = InGame())
+        {
+            player.Run("send " + Anchor + " Main_SkillBt_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Skill + "/SkillOrder/cost") == "内力消耗 ：[ffe600]20/100"));
+            // Two trees open, the rest locked; the window opens on the last open one, 两仪剑.
+            Assert.Equal("[e0be61]两仪剑", PlayerSession.Label(Skill + "/CoverSkill/CoverSkill2/name"));
+            Assert.Equal("[969696]四象剑", PlayerSession.Label(Skill + "/CoverSkill/CoverSkill3/name"));
+            Assert.Equal("[32b432]两仪起手", PlayerSession.Label(Skill + "/CurrentSkill/Name"));
+            Assert.Equal("[-]当前重数： [ffe600]1", PlayerSession.Label(Skill + "/Upgrade/Current"));
+
+            player.Run("send " + Anchor + " SkillClick_Event 2");
+            Assert.Equal("领悟", PlayerSession.Label(Skill + "/Understand/Button"));
+            player.Run("send " + Anchor + " Understand_Event");
+            Assert.True(player.Until(() => PlayerSession.Label(Skill + "/Understand/Button") == "装备"));
+            Assert.Equal("skill_10200201", GameObject.Find(Skill + "/Arts_skill2(Clone)/Arts2").GetComponent<UISprite>().spriteName);
+
+            player.Run("send " + Anchor + " Upgrade_Event 10200101");
+            Assert.True(player.Until(() => PlayerSession.Label(Skill + "/Upgrade/Current") == "[-]当前重数： [ffe600]2"));
+            Assert.Equal("tip_gn_02", GameObject.Find(Skill + "/SkillOrder/tip2").GetComponent<UISprite>().spriteName);
+
+            // 回风剑 asks 1000 阅历 of the 500 held.
+            player.Run("send " + Anchor + " Skill_Select_Event 1");
+            player.Run("send " + Anchor + " SkillClick_Event 3");
+            player.Run("send " + Anchor + " Understand_Event");
+            Assert.Equal("阅历不足，无法领悟招式！", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+        }
+    }
+}
