@@ -13,10 +13,12 @@ public class WorldTests : IDisposable
 {
     const string Anchor = PlayerSession.Anchor;
 
-    /// <summary>The login socket is static: the next test's login window starts without one.</summary>
+    /// <summary>The login socket and the battle's state are static: the next test starts without them.</summary>
     public void Dispose()
     {
         MainScript.m_LoginSocket = null;
+        BattleHandle.m_bBattleState = false;
+        BattleHandle.m_bEndBattle = false;
     }
 
     /// <summary>A session at the main window, in 新手村, on the shipped script or the one given.</summary>
@@ -53,6 +55,11 @@ public class WorldTests : IDisposable
     static string Labels(string path)
     {
         return string.Join(" ", GameObject.Find(path).GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray());
+    }
+
+    static string Sprite(string path)
+    {
+        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
     }
 
     static Vector2 Position(GameObject role)
@@ -162,6 +169,46 @@ public class WorldTests : IDisposable
             player.Run("send " + Anchor + " ClickMapNpc 1060001");
             Assert.Equal("接受[ff3232](不可接)", PlayerSession.Label(Npc + "/NpcPanel_Task/NpcPanel_NpcTask"));
             Assert.False(GameObject.Find(Npc + "/TaskBt").GetComponent<BoxCollider>().enabled);
+        }
+    }
+
+    [Fact]
+    public void ABattleWonShowsItsRewardsAndReturnsToTheSceneALostOneItsTipsAndASkippedOneEndsAtOnce()
+    {
+        const string Battle = Anchor + "/BattlePanel(Clone)";
+        using (PlayerSession player = Enter())
+        {
+            // 山贼 is the side task's monster: the battle (20/1) comes with its rounds and result.
+            player.Run("send " + Anchor + " ClickMapMonster 1050131");
+            Assert.True(player.Until(() => PlayerSession.Active(Battle) && PlayerSession.Label(Battle + "/B_TopRight/BattlePanel_1_lv") == "Lv.12"));
+            Assert.Equal("head_bandit", Sprite(Battle + "/B_TopLift/BattlePanelHead_0"));
+            Assert.Equal("Lv.3 Lv.12", PlayerSession.Label(Battle + "/B_TopLift/BattlePanel_0_lv") + " " + PlayerSession.Label(Battle + "/B_TopRight/BattlePanel_1_lv"));
+            Assert.Equal("skill_10100501 skill_10100502", Sprite(Battle + "/B_TopRight/BattlePanelSkill_1_0") + " " + Sprite(Battle + "/B_TopRight/BattlePanelSkill_1_1"));
+            // Skipping is refused for the battle's first ten seconds.
+            Assert.Equal("not clickable: " + Battle + "/B_ButtomRight/EndBattle", player.Run("click " + Battle + "/B_ButtomRight/EndBattle").Trim());
+            Assert.EndsWith("秒启用", PlayerSession.Label(Battle + "/B_ButtomRight/EndBattle/Label"));
+
+            // 少侠 wins the third round.
+            Assert.True(Walk(player, () => Sprite(Battle + "/B_Middle/BattlePanelClearing/BattlePanel_Clearing_WinIcon") == "wlw_01"));
+            Assert.Equal(new[] { "[ffffff]经验[-]30", "[ffffff]银两[-]20" }, GameObject.Find(Battle + "/B_Middle/BattlePanelClearing").GetComponentsInChildren<UILabel>()
+                .Where(l => l.name == "count" && l.text != "count").Select(l => l.text).ToArray());
+
+            // After the count-down the scene is back, with its NPCs and portal.
+            Assert.True(Walk(player, () => !PlayerSession.Active(Battle)));
+            Assert.False(BattleHandle.m_bBattleState);
+            Assert.NotNull(GameObject.Find("SceneRoot/1060002"));
+            Assert.NotNull(GameObject.Find("SceneRoot/Teleporter2001"));
+        }
+        // 山贼 wins: the lost view with its tips; skipped, the battle ends before its rounds are played.
+        using (PlayerSession player = Enter(PlayerSession.ShippedReplies().Replace("int 1                   # winner: 少侠", "int 1050131             # winner: 山贼")))
+        {
+            player.Run("send " + Anchor + " ClickMapMonster 1050131");
+            Assert.True(player.Until(() => PlayerSession.Active(Battle) && PlayerSession.Label(Battle + "/B_TopRight/BattlePanel_1_lv") == "Lv.12"));
+            player.Run("send " + Anchor + " BattleClick_EndBattle_Event");
+            Assert.True(player.Until(() => Sprite(Battle + "/B_Middle/BattlePanelClearing2/BattlePanel_Clearing_WinIcon") == "wlw_02"));
+            // No blow landed: 山贼's blood is full.
+            Assert.Equal(1f, GameObject.Find(Battle + "/B_TopLift/B_L_BattlePanelBlood0").GetComponent<UIFilledSprite>().fillAmount);
+            Assert.True(PlayerSession.Active(Battle + "/B_Middle/BattlePanelClearing2/FailTips"));
         }
     }
 }

@@ -131,6 +131,10 @@ namespace UnityEngine
         // Start by now.
         internal static void Grown(Component c)
         {
+            // Its serialized lists and arrays were read from the prefab: none is null.
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+                if (f.GetValue(c) == null && (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+                    f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null) return;
             Call(mb, "OnValidate");
