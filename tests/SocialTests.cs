@@ -108,4 +108,43 @@ public class SocialTests
             Assert.True(player.Until(() => Lines(Shape)[Lines(Shape).Length - 1] == "[32b432][门派]少侠:弟子领命[-]"));
         }
     }
+
+    [Fact]
+    public void FriendsListTheFriendsAndTheBlacklistChatWithAFriendAndTakeAStrangersRequest()
+    {
+        const string Friends = Anchor + "/FriendPanel(Clone)", Contact = Friends + "/ContactInterface";
+        const string Rows = Contact + "/ContactInterfacefriendList", Requests = Friends + "/FriendList/FriendListPanel";
+        using (PlayerSession player = InGame())
+        {
+            player.Run("send " + Anchor + " Main_FriendBt_Event");
+            Assert.True(player.Until(() => Children(Rows) == 2));
+            // Online friends first; an offline one greyed.
+            Assert.Equal(new[] { "路人甲", "刀客", "[969696]老王", "[969696]棍客" }, Lines(Rows));
+            Assert.Equal("[-]好友上限: [ffe600]2/50", PlayerSession.Label(Contact + "/ButtleEvent/Friend/Des"));
+            player.Run("send " + Anchor + " Click_BlackList_Event");
+            Assert.True(player.Until(() => System.Array.IndexOf(Lines(Rows), "恶人甲") == 0));
+            Assert.Equal("黑名单上限: [ffe600]2/20", PlayerSession.Label(Contact + "/ButtleEvent/Black/Des"));
+
+            player.Run("send " + Anchor + " Click_FriendList_Event");
+            player.Run("send " + Anchor + " Click_HaoyouLeftInfoList_Event 0");
+            Assert.Equal("路人甲", PlayerSession.Label(Contact + "/ContactInterfaceRoleInfo/info/name"));
+            Assert.Equal("15", PlayerSession.Label(Contact + "/ContactInterfaceRoleInfo/info/LevelValue"));
+            player.Run("send " + Anchor + " FriendStranger_Send_Event");
+            Assert.Equal("发送的内容不能为空！", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+            player.Run("type " + Contact + "/ContactInterfaceInput 你好");
+            player.Run("send " + Anchor + " FriendStranger_Send_Event");
+            Assert.True(player.Until(() => PlayerSession.Label(Contact + "/Panel/ContactInterfacePromptLabel")
+                == "[ffe600]少侠:[-]\n你好\n[ffe600]路人甲:[-]\n少侠好久不见\n"));
+
+            player.Run("send " + Anchor + " RandomFriend_Event");
+            Assert.True(player.Until(() => Children(Friends + "/AddFriendList/FriendListPanel") == 2));
+            Assert.Equal(new[] { "11", "李四", "13", "王五" }, Lines(Friends + "/AddFriendList/FriendListPanel"));
+            player.Run("send " + Anchor + " Click_RandomAddFriend_Event 0");
+            Assert.True(player.Until(() => Children(Requests) == 2));
+            Assert.Equal(new[] { "18[ffffff]级", "小师妹", "9[ffffff]级", "赵六" }, Lines(Requests));
+            player.Run("send " + Anchor + " Click_OkAddFriend_Event 1004");
+            player.Frames(1);
+            Assert.Equal(new[] { "9[ffffff]级", "赵六" }, Lines(Requests));
+        }
+    }
 }
