@@ -2,8 +2,7 @@
 // holds neither the objects that the code makes and names itself, nor the scripts that it adds
 // itself; and an asset the code casts to a texture is one. These are read once from the IL of the
 // class that makes the look-up (the first caller outside this stand-in, with its nested classes):
-// the names it gives with `name = "..."` (or "..." + a number) in a method that makes objects (a
-// method that makes none renames what the prefab carried), the scripts of its own assembly it
+// the names it gives with `name = "..."` (or "..." + a number), the scripts of its own assembly it
 // gives to AddComponent, and the paths it gives to Resources.Load(path) and casts to an asset type.
 using System;
 using System.Collections.Generic;
@@ -109,22 +108,34 @@ namespace UnityEngine
             string literal = null;
             bool joined = false;
             string loaded = null;
-            bool makes = false;
-            List<string> names = new List<string>(), prefixes = new List<string>();
+            // The locals and fields that hold an object the method made (Instantiate, new
+            // GameObject); the one loaded last before the literal is the object named.
+            HashSet<string> made = new HashSet<string>();
+            string slot = null, named = null;
+            bool making = false;
             for (int i = 0; i < il.Length; )
             {
                 short value = il[i] == 0xFE ? unchecked((short)(0xFE00 | il[i + 1])) : il[i];
                 i += il[i] == 0xFE ? 2 : 1;
                 OpCode op = s_OpCodes[value];
                 int operand = op.OperandType == OperandType.InlineNone ? 0 : BitConverter.ToInt32(il, Math.Min(i, il.Length - 4));
-                string pending = loaded;
+                string pending = loaded, local = Local(op, il, i);
+                bool wasMaking = making;
                 loaded = null;
-                if (op == OpCodes.Ldstr)
+                making = false;
+                if (local != null && op.Name.StartsWith("st") || op == OpCodes.Stfld)
                 {
-                    if (literal == null) { literal = module.ResolveString(operand); joined = false; }
+                    if (wasMaking) made.Add(local ?? "F" + operand);
+                }
+                else if (local != null || op == OpCodes.Ldfld)
+                    slot = local ?? "F" + operand;
+                else if (op == OpCodes.Ldstr)
+                {
+                    if (literal == null) { literal = module.ResolveString(operand); joined = false; named = slot; }
                 }
                 else if (op == OpCodes.Isinst || op == OpCodes.Castclass)
                 {
+                    making = wasMaking;
                     Type to = module.ResolveType(operand, typeArgs, methodArgs);
                     if (pending != null && typeof(Object).IsAssignableFrom(to) && to != typeof(GameObject) && !typeof(Component).IsAssignableFrom(to))
                         found.Loads.Add(new KeyValuePair<string, Type>(pending, to));
@@ -136,9 +147,10 @@ namespace UnityEngine
                         joined = true;
                     else
                     {
-                        if (called.Name == "set_name" && typeof(Object).IsAssignableFrom(called.DeclaringType) && literal != null)
+                        making = called.Name == "Instantiate" && called.DeclaringType == typeof(Object) || called.DeclaringType == typeof(GameObject) && op == OpCodes.Newobj;
+                        if (called.Name == "set_name" && typeof(Object).IsAssignableFrom(called.DeclaringType) && literal != null && named != null && made.Contains(named))
                         {
-                            if (joined) prefixes.Add(literal); else names.Add(literal);
+                            if (joined) found.NamePrefixes.Add(literal); else found.Names.Add(literal);
                         }
                         else if (called.Name == "AddComponent" && called.DeclaringType == typeof(GameObject))
                         {
@@ -150,16 +162,18 @@ namespace UnityEngine
                             loaded = literal;
                         literal = null;
                     }
-                    MethodInfo info = called as MethodInfo;
-                    if (called.Name == "Instantiate" || op == OpCodes.Newobj && called.DeclaringType == typeof(GameObject)
-                        || info != null && info.ReturnType == typeof(GameObject) && called.DeclaringType.Assembly == assembly)
-                        makes = true;
                 }
                 i += OperandSize(op, il, i);
             }
-            if (!makes) return;
-            found.Names.UnionWith(names);
-            found.NamePrefixes.AddRange(prefixes);
+        }
+
+        // "L" and the local's index for ldloc/stloc in any of their forms, else null.
+        static string Local(OpCode op, byte[] il, int at)
+        {
+            if (!op.Name.StartsWith("ldloc") && !op.Name.StartsWith("stloc") || op.Name.StartsWith("ldloca")) return null;
+            if (op.OperandType == OperandType.ShortInlineVar) return "L" + il[at];
+            if (op.OperandType == OperandType.InlineVar) return "L" + BitConverter.ToUInt16(il, at);
+            return "L" + op.Name.Substring(op.Name.Length - 1);
         }
 
         static int OperandSize(OpCode op, byte[] il, int at)

@@ -1,0 +1,215 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 12, from the player's start against the server stand-in: requests whose declared length is
+/// the length written, replies handed on to the windows that show them, the path grid of a scene,
+/// and the server stand-in answering by the request's leading fields.
+/// </summary>
+[Collection("Game")]
+public class RequestTests
+{
+    const string Anchor = PlayerSession.Anchor;
+
+    /// <summary>A session at the main window, the shipped script with the given sections added.</summary>
+    static PlayerSession Enter(string replies = "", float heartbeat = 600, int level = 12)
+    {
+        PlayerSession player = new PlayerSession(PlayerSession.ShippedReplies().Replace(Level(12), Level(level)) + "\n" + replies, heartbeat);
+        Assert.True(player.Login("tester", "123456"));
+        player.Run("send " + Anchor + " ClickServerIntoGame");
+        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel) && PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
+        return player;
+    }
+
+    static T Script<T>() where T : Component
+    {
+        return GameObject.Find(Anchor).GetComponent<T>();
+    }
+
+    /// <summary>The requests the server stand-in logged, as main/sub:length.</summary>
+    static string Requests(StringWriter log)
+    {
+        return string.Join(" ", Regex.Matches(log.ToString(), @"game: request main (\d+) sub (\d+) length (\d+)")
+            .Cast<Match>().Select(m => m.Groups[1] + "/" + m.Groups[2] + ":" + m.Groups[3]).ToArray());
+    }
+
+    [Fact]
+    public void MagicBagAndWelfareRequestsGoOutWithTheLengthTheyWriteAndTheNextRequestIsStillAnswered()
+    {
+        StringWriter log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(TextWriter.Synchronized(log));
+        try
+        {
+            using (PlayerSession player = Enter(heartbeat: 0.3f))
+            {
+                MagicHandle magic = Script<MagicHandle>();
+                magic.SendXinfaHandle(1);
+                magic.SendHuigenHandle(1, 2, 0, 0);
+                magic.SendLiantiHandle(1);
+                UIGameBagHandle bag = Script<UIGameBagHandle>();
+                bag.SendSellItem(3);
+                bag.SendAddBagSize(31);
+                UIGameWelfareHandle welfare = Script<UIGameWelfareHandle>();
+                typeof(UIGameWelfareHandle).GetField("showShareSDK", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(welfare, true);
+                welfare.Send_ShareMes_C2S(1, 1, 0, null);
+                welfare.Send_ShareMes_C2S(5, 2, 0, null);
+                welfare.SendTotalCostReward(2);
+                welfare.SendGetActiveReward(1);
+                // The next request, a heartbeat, is still read as one and answered.
+                string expected = "39/2:14 39/3:20 39/4:14 15/2:14 15/4:14 32/22:14 32/20:14 32/5:14 32/16:16 10/6:12";
+                Assert.True(player.Until(() => Requests(log).Contains(expected)), Requests(log));
+                Assert.Contains("game: reply main 10 sub 6", log.ToString().Substring(log.ToString().LastIndexOf("request main 32 sub 16")));
+            }
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+    }
+
+    /// <summary>The text of the floating tip shown last (it stays a second).</summary>
+    static string FloatingTip()
+    {
+        Transform tip = null;
+        foreach (Transform child in GameObject.Find(Anchor).transform)
+            if (child.name == "FloatingTipPanel(Clone)") tip = child;
+        return tip == null ? null : tip.GetComponent<UILabel>().text;
+    }
+
+    /// <summary>Whether the object has the child, without the look-up that makes a placeholder's missing child.</summary>
+    static bool Has(string path, string child)
+    {
+        GameObject parent = GameObject.Find(path);
+        if (parent == null) return false;
+        foreach (Transform t in parent.transform)
+            if (t.name == child) return true;
+        return false;
+    }
+
+    static string Level(int level)
+    {
+        return "short " + level + "                # level";
+    }
+
+    [Fact]
+    public void TheRaidListFillsTheRaidWindowAndAPlayerBelow35GetsTheTipAndNoWindow()
+    {
+        const string RaidList = "on game 29 3\nsend 29 3\nbyte 2\nint 24\nint 25\nbyte 3\nbyte 1\n";
+        using (PlayerSession player = Enter(RaidList))
+        {
+            player.Run("send " + Anchor + " OpenRaidWindow 1");
+            Assert.Equal("35级才能开启副本！", FloatingTip());
+            Assert.False(PlayerSession.Active(Anchor + "/RaidPanel(Clone)"));
+        }
+        using (PlayerSession player = Enter(RaidList, level: 36))
+        {
+            player.Run("send " + Anchor + " OpenRaidWindow 1");
+            const string Normal = Anchor + "/RaidPanel(Clone)/Normal/residue_value";
+            Assert.True(player.Until(() => PlayerSession.Active(Normal) && PlayerSession.Label(Normal) == "3"));
+        }
+    }
+
+    [Fact]
+    public void TheAntiAddictionAnswerToTheIdFormShowsItsPrompt()
+    {
+        // The answer depends on the name sent first in the form (19/2): 李四 is under age, any other is wrong.
+        const string Answers = "on game 19 2 string 李四\nsend 19 2\nshort 1\non game 19 2\nsend 19 2\nshort 0\n";
+        using (PlayerSession player = Enter(Answers))
+        {
+            const string Form = Anchor + "/AntiAddiction(Clone)/AntiAddictionWrite";
+            foreach (string[] entry in new[] { new[] { "李四", "未成年" }, new[] { "王五", "填写信息错误" } })
+            {
+                player.Run("send " + Anchor + " AntiAddiction_Event");
+                Assert.True(PlayerSession.Active(Form));
+                player.Run("type " + Form + "/Name " + entry[0]);
+                player.Run("type " + Form + "/IdentityCard 110101200801010000");
+                player.Run("send " + Anchor + " SendAntiAddictionInfo");
+                Assert.True(player.Until(() => PlayerSession.Prompt() == entry[1]));
+                player.Frames(2);
+                Assert.False(PlayerSession.Active(Form));
+            }
+        }
+    }
+
+    [Fact]
+    public void TwoRankingTypesEachShowTheirOwnRows()
+    {
+        // 22/1 asks for a ranking by its type (short): 1 levels, 3 wealth; each answer is the list of that type.
+        const string Rankings =
+            "on game 22 1 short 1\nsend 22 1\nshort 1\nint 0\nuint 36\nshort 2\n" +
+            "short 1\nint 101\nstring 甲\nshort 1\nshort 50\nuint 50\nshort 2\nint 102\nstring 乙\nshort 2\nshort 40\nuint 40\n" +
+            "on game 22 1 short 3\nsend 22 1\nshort 3\nint 1\nuint 99999\nshort 1\n" +
+            "short 1\nint 201\nstring 富翁\nshort 2\nshort 45\nuint 99999\n";
+        using (PlayerSession player = Enter(Rankings, level: 36))
+        {
+            const string Window = Anchor + "/RankListPanel(Clone)";
+            player.Run("send " + Anchor + " RankList_Beg_Event");
+            Assert.True(player.Until(() => Has(Window + "/GradePanel/GradeListPanel", "GradeList102")));
+            Assert.Contains("甲", PlayerSession.Label(Window + "/GradePanel/GradeListPanel/GradeList101/Name"));
+            Assert.Contains("乙", PlayerSession.Label(Window + "/GradePanel/GradeListPanel/GradeList102/Name"));
+            Assert.Equal("未进榜", PlayerSession.Label(Window + "/GradePanel/MyRankValue"));
+
+            player.Run("send " + Anchor + " Rich_Beg_Event 0");
+            Assert.True(player.Until(() => Has(Window + "/RichPanel/RichListPanel", "RichList201")));
+            Assert.Contains("富翁", PlayerSession.Label(Window + "/RichPanel/RichListPanel/RichList201/Name"));
+            Assert.Contains("99999", PlayerSession.Label(Window + "/RichPanel/RichListPanel/RichList201/Rich"));
+            Assert.Equal("1", PlayerSession.Label(Window + "/RichPanel/MyRankValue"));
+        }
+    }
+
+    [Fact]
+    public void AGroundPointAndAWorldMapTargetGetAPathOverTheScenesGrid()
+    {
+        using (PlayerSession player = Enter())
+        {
+            GameRoleInfoHandle roles = Script<GameRoleInfoHandle>();
+            Assert.True(player.Until(() => roles.PlayerMine != null));
+            // The shipped role stands at (10, 10), off the map; here it stands inside 新手村 (2 x 2 maps of 1024 below y 6144).
+            roles.PlayerMine.transform.localPosition = new Vector3(400, 5800, roles.PlayerMine.transform.localPosition.z);
+            Role me = roles.PlayerMine.GetComponent<Role>();
+
+            // A ground click, 13 tiles right and 8 down: tile waypoints, then the point itself.
+            roles.FunFindingPath(roles.PlayerMine, new Vector3(712, 5608, 0));
+            Assert.InRange(me.m_Path.Count, 13, 14);
+            Assert.Equal(new Vector2(712, 5608), me.m_Path[me.m_Path.Count - 1]);
+
+            // A world-map target in the role's scene, far down the map.
+            roles.ResetPrevPos();
+            roles.FunFindingPath(1, new Vector3(1900, 4300, 0));
+            Assert.True(player.Until(() => me.m_Path.Count > 60));
+            Assert.Equal(new Vector2(1900, 4300), me.m_Path[me.m_Path.Count - 1]);
+        }
+    }
+
+    [Fact]
+    public void TheEggsStartAndASmashedEggShowsItsReward()
+    {
+        // A hammer (60011) in the bag; the round starts (32/1: 1) and egg 3 holds two 小还丹 (32/2).
+        string replies = PlayerSession.ShippedReplies().Replace("short 30\nshort 2 ", "short 30\nshort 3 ").Replace("string 布衣\nsend 15 7",
+            "string 布衣\nint 9001\nint 60011\nbyte 1\nshort 3\nbyte 3\nint 0\nstring 小金锤\nsend 15 7");
+        const string Eggs = "on game 32 1\nsend 32 1\nbyte 1\non game 32 2\nsend 32 2\nbyte 3\nint 1001\nbyte 2\n";
+        using (PlayerSession player = new PlayerSession(replies + "\n" + Eggs))
+        {
+                Assert.True(player.Login("tester", "123456"));
+            player.Run("send " + Anchor + " ClickServerIntoGame");
+            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
+
+            const string Window = Anchor + "/SmashEggPanel(Clone)";
+            player.Run("send " + Anchor + " OpenSmashEggWindow");
+            Assert.True(GameObject.Find(Window).transform.FindChild("SlectStylePane").gameObject.activeSelf);
+            player.Run("send " + Anchor + " SlectSmashEggStyleHandle 1");
+            Assert.True(player.Until(() => !GameObject.Find(Window).transform.FindChild("SlectStylePane").gameObject.activeSelf));
+
+            player.Run("send " + Anchor + " EggClickHandle 3");
+            const string Reward = Window + "/eggsPanel/egg3/reward";
+            Assert.True(player.Until(() => PlayerSession.Active(Reward) && PlayerSession.Label(Reward + "/nameLabel") == "小还丹"));
+            Assert.Equal("2", PlayerSession.Label(Reward + "/num"));
+        }
+    }
+}
