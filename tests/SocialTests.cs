@@ -147,4 +147,45 @@ public class SocialTests
             Assert.Equal(new[] { "9[ffffff]级", "赵六" }, Lines(Requests));
         }
     }
+
+    [Fact]
+    public void RankingsOpenFromLevelTwentyAndShowTheSectAndLadderTabsAndTheRolesOwnRow()
+    {
+        const string Rank = Anchor + "/RankListPanel(Clone)";
+        using (PlayerSession player = InGame())
+        {
+            // The shipped role is level 12.
+            player.Run("send " + Anchor + " RankList_Beg_Event");
+            Assert.Equal("排行榜20级开放", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+            Assert.False(PlayerSession.Active(Rank));
+        }
+        // (Two ranking types each showing their own rows is RequestTests' test.)
+        string replies = PlayerSession.ShippedReplies().Replace("short 12                # level", "short 36                # level");
+        using (PlayerSession player = InGame(replies))
+        {
+            player.Run("send " + Anchor + " RankList_Beg_Event");
+            player.Run("send " + Anchor + " Sword_Beg_Event 0");
+            Assert.True(player.Until(() => Children(Rank + "/SwordPanel/SwordListPanel") == 2));
+            Assert.Equal("2", PlayerSession.Label(Rank + "/SwordPanel/MyRankValue"));
+            // The role's own row offers no look at itself.
+            Assert.False(PlayerSession.Active(Rank + "/SwordPanel/SwordListPanel/SwordList1/lookBtn"));
+            Assert.True(PlayerSession.Active(Rank + "/SwordPanel/SwordListPanel/SwordList2002/lookBtn"));
+
+            // One sect answer fills both sect tabs; a role in no sect has no rank there.
+            player.Run("send " + Anchor + " School_Battle_Event 0");
+            Assert.True(player.Until(() => Children(Rank + "/SchoolBattlePanel/SchoolBattlePanelList") == 2));
+            Assert.Equal("无门派", PlayerSession.Label(Rank + "/SchoolBattlePanel/MyRankValue"));
+            // Members against the room the sect's hall gives at its level (schoolBuilding).
+            Assert.Equal(new[] { "[ffe600]1[-]", "[ffe600]青城派[-]", "[ffe600]28/30[-]", "[ffe600]150000[-]",
+                "[ffe600]2[-]", "[ffe600]峨眉派[-]", "[ffe600]20/25[-]", "[ffe600]90000[-]" }, Lines(Rank + "/SchoolBattlePanel/SchoolBattlePanelList"));
+            player.Run("send " + Anchor + " School_All_Event 0");
+            Assert.Equal("[ffe600]静心[-]", PlayerSession.Label(Rank + "/SchoolAllPanel/SchoolAllPanelList/allList峨眉派/master"));
+
+            player.Run("send " + Anchor + " Tianti_Rank_Event 0");
+            Assert.True(player.Until(() => Children(Rank + "/TiantiPanel/TiantiListPanel") == 2));
+            Assert.Equal("[ffe600]75.0%[-]", PlayerSession.Label(Rank + "/TiantiPanel/TiantiListPanel/TiantiList2002/winRate"));
+            Assert.Equal("未进榜", PlayerSession.Label(Rank + "/TiantiPanel/MyRankValue"));
+            Assert.Equal("1200", PlayerSession.Label(Rank + "/TiantiPanel/ItemsValue"));
+        }
+    }
 }
