@@ -108,4 +108,84 @@ public class SocialTests
             Assert.True(player.Until(() => Lines(Shape)[Lines(Shape).Length - 1] == "[32b432][门派]少侠:弟子领命[-]"));
         }
     }
+
+    [Fact]
+    public void FriendsListTheFriendsAndTheBlacklistChatWithAFriendAndTakeAStrangersRequest()
+    {
+        const string Friends = Anchor + "/FriendPanel(Clone)", Contact = Friends + "/ContactInterface";
+        const string Rows = Contact + "/ContactInterfacefriendList", Requests = Friends + "/FriendList/FriendListPanel";
+        using (PlayerSession player = InGame())
+        {
+            player.Run("send " + Anchor + " Main_FriendBt_Event");
+            Assert.True(player.Until(() => Children(Rows) == 2));
+            // Online friends first; an offline one greyed.
+            Assert.Equal(new[] { "路人甲", "刀客", "[969696]老王", "[969696]棍客" }, Lines(Rows));
+            Assert.Equal("[-]好友上限: [ffe600]2/50", PlayerSession.Label(Contact + "/ButtleEvent/Friend/Des"));
+            player.Run("send " + Anchor + " Click_BlackList_Event");
+            Assert.True(player.Until(() => System.Array.IndexOf(Lines(Rows), "恶人甲") == 0));
+            Assert.Equal("黑名单上限: [ffe600]2/20", PlayerSession.Label(Contact + "/ButtleEvent/Black/Des"));
+
+            player.Run("send " + Anchor + " Click_FriendList_Event");
+            player.Run("send " + Anchor + " Click_HaoyouLeftInfoList_Event 0");
+            Assert.Equal("路人甲", PlayerSession.Label(Contact + "/ContactInterfaceRoleInfo/info/name"));
+            Assert.Equal("15", PlayerSession.Label(Contact + "/ContactInterfaceRoleInfo/info/LevelValue"));
+            player.Run("send " + Anchor + " FriendStranger_Send_Event");
+            Assert.Equal("发送的内容不能为空！", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+            player.Run("type " + Contact + "/ContactInterfaceInput 你好");
+            player.Run("send " + Anchor + " FriendStranger_Send_Event");
+            Assert.True(player.Until(() => PlayerSession.Label(Contact + "/Panel/ContactInterfacePromptLabel")
+                == "[ffe600]少侠:[-]\n你好\n[ffe600]路人甲:[-]\n少侠好久不见\n"));
+
+            player.Run("send " + Anchor + " RandomFriend_Event");
+            Assert.True(player.Until(() => Children(Friends + "/AddFriendList/FriendListPanel") == 2));
+            Assert.Equal(new[] { "11", "李四", "13", "王五" }, Lines(Friends + "/AddFriendList/FriendListPanel"));
+            player.Run("send " + Anchor + " Click_RandomAddFriend_Event 0");
+            Assert.True(player.Until(() => Children(Requests) == 2));
+            Assert.Equal(new[] { "18[ffffff]级", "小师妹", "9[ffffff]级", "赵六" }, Lines(Requests));
+            player.Run("send " + Anchor + " Click_OkAddFriend_Event 1004");
+            player.Frames(1);
+            Assert.Equal(new[] { "9[ffffff]级", "赵六" }, Lines(Requests));
+        }
+    }
+
+    [Fact]
+    public void RankingsOpenFromLevelTwentyAndShowTheSectAndLadderTabsAndTheRolesOwnRow()
+    {
+        const string Rank = Anchor + "/RankListPanel(Clone)";
+        using (PlayerSession player = InGame())
+        {
+            // The shipped role is level 12.
+            player.Run("send " + Anchor + " RankList_Beg_Event");
+            Assert.Equal("排行榜20级开放", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+            Assert.False(PlayerSession.Active(Rank));
+        }
+        // (Two ranking types each showing their own rows is RequestTests' test.)
+        string replies = PlayerSession.ShippedReplies().Replace("short 12                # level", "short 36                # level");
+        using (PlayerSession player = InGame(replies))
+        {
+            player.Run("send " + Anchor + " RankList_Beg_Event");
+            player.Run("send " + Anchor + " Sword_Beg_Event 0");
+            Assert.True(player.Until(() => Children(Rank + "/SwordPanel/SwordListPanel") == 2));
+            Assert.Equal("2", PlayerSession.Label(Rank + "/SwordPanel/MyRankValue"));
+            // The role's own row offers no look at itself.
+            Assert.False(PlayerSession.Active(Rank + "/SwordPanel/SwordListPanel/SwordList1/lookBtn"));
+            Assert.True(PlayerSession.Active(Rank + "/SwordPanel/SwordListPanel/SwordList2002/lookBtn"));
+
+            // One sect answer fills both sect tabs; a role in no sect has no rank there.
+            player.Run("send " + Anchor + " School_Battle_Event 0");
+            Assert.True(player.Until(() => Children(Rank + "/SchoolBattlePanel/SchoolBattlePanelList") == 2));
+            Assert.Equal("无门派", PlayerSession.Label(Rank + "/SchoolBattlePanel/MyRankValue"));
+            // Members against the room the sect's hall gives at its level (schoolBuilding).
+            Assert.Equal(new[] { "[ffe600]1[-]", "[ffe600]青城派[-]", "[ffe600]28/30[-]", "[ffe600]150000[-]",
+                "[ffe600]2[-]", "[ffe600]峨眉派[-]", "[ffe600]20/25[-]", "[ffe600]90000[-]" }, Lines(Rank + "/SchoolBattlePanel/SchoolBattlePanelList"));
+            player.Run("send " + Anchor + " School_All_Event 0");
+            Assert.Equal("[ffe600]静心[-]", PlayerSession.Label(Rank + "/SchoolAllPanel/SchoolAllPanelList/allList峨眉派/master"));
+
+            player.Run("send " + Anchor + " Tianti_Rank_Event 0");
+            Assert.True(player.Until(() => Children(Rank + "/TiantiPanel/TiantiListPanel") == 2));
+            Assert.Equal("[ffe600]75.0%[-]", PlayerSession.Label(Rank + "/TiantiPanel/TiantiListPanel/TiantiList2002/winRate"));
+            Assert.Equal("未进榜", PlayerSession.Label(Rank + "/TiantiPanel/MyRankValue"));
+            Assert.Equal("1200", PlayerSession.Label(Rank + "/TiantiPanel/ItemsValue"));
+        }
+    }
 }
