@@ -120,4 +120,39 @@ public class SettingsAndSkillsTests
             Assert.Equal("阅历不足，无法领悟招式！", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
         }
     }
+
+    [Fact]
+    public void TheUpdateNoticeShowsAtLoginAndInTheSettingsWhoseTogglesAreKeptAcrossOpenings()
+    {
+        const string Setting = Anchor + "/SettingPanel(Clone)", System = Setting + "/InfoSystem";
+        using (PlayerSession player = InGame())
+        {
+            // The login server sent the notice with the server list; its "\\n" are line breaks.
+            Assert.Equal("新版本上线\n1. 坐骑外观\n2. 内功筋骨", PlayerSession.Label(Anchor + "/UpdateAncPanel(Clone)/ContentPanel"));
+            player.Run("send " + Anchor + " UpdateAncOk");
+            player.Frames(2);
+            Assert.False(PlayerSession.Active(Anchor + "/UpdateAncPanel(Clone)"));
+
+            player.Run("send " + Anchor + " Main_MenuBt_Event");
+            Assert.Equal("btnl_01", GameObject.Find(Setting + "/LeftBtnPanel/SystemBtn").GetComponent<UISprite>().spriteName);
+            player.Run("send " + Anchor + " Menu_LeftBtn_Event 3");
+            Assert.Equal("btnl_01", GameObject.Find(Setting + "/LeftBtnPanel/UpdateAncBtn").GetComponent<UISprite>().spriteName);
+            Assert.Equal("btnl_02", GameObject.Find(Setting + "/LeftBtnPanel/SystemBtn").GetComponent<UISprite>().spriteName);
+            Assert.Equal("新版本上线\n1. 坐骑外观\n2. 内功筋骨", PlayerSession.Label(Setting + "/InfoUpdateAnc/ContentPanel"));
+
+            Assert.Equal("turn_on", GameObject.Find(System + "/MenuShowPlayerAround").GetComponent<UISprite>().spriteName);
+            player.Run("send " + Anchor + " Menu_PlayerAround_Event 0");
+            player.Run("send " + Anchor + " OnBgSliderChange 0.5");
+            player.Run("send " + Anchor + " Menu_CloseWnd_Event");
+            player.Frames(2);
+            player.Run("send " + Anchor + " Main_MenuBt_Event");
+            Assert.Equal("turn_off", GameObject.Find(System + "/MenuShowPlayerAround").GetComponent<UISprite>().spriteName);
+            Assert.Equal("turn_on", GameObject.Find(System + "/MenuShowPlayerName").GetComponent<UISprite>().spriteName);
+            Assert.Equal(0.5f, GameObject.Find(System + "/MusicBGSlider").GetComponent<UISlider>().sliderValue);
+            // Back as they were, for the next start.
+            player.Run("send " + Anchor + " Menu_PlayerAround_Event 0");
+            player.Run("send " + Anchor + " OnBgSliderChange 1");
+            Assert.Equal("turn_on", GameObject.Find(System + "/MenuShowPlayerAround").GetComponent<UISprite>().spriteName);
+        }
+    }
 }
