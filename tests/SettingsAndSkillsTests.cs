@@ -155,4 +155,34 @@ public class SettingsAndSkillsTests
             Assert.Equal("turn_on", GameObject.Find(System + "/MenuShowPlayerAround").GetComponent<UISprite>().spriteName);
         }
     }
+
+    [Fact]
+    public void TheRenameCardTakesATypedOrRandomChineseNameAndRefusesOthers()
+    {
+        const string Rename = Anchor + "/RenamePanel(Clone)";
+        using (PlayerSession player = InGame())
+        {
+            // What using the role's rename card (item 60015) in the bag calls.
+            player.Run("send " + Anchor + " OpenRenameWindow 1");
+            Assert.Equal("请输入2-6字的中文角色名称", PlayerSession.Label(Rename + "/Des"));
+            player.Run("type " + Rename + "/Input ab");
+            player.Run("send " + Anchor + " RenameOk_Event");
+            Assert.Equal("请输入2-6个汉字", PlayerSession.Prompt());
+
+            // A surname and a given name from the name table.
+            player.Run("send " + Anchor + " GetRandomName");
+            string random = GameObject.Find(Rename + "/Input").GetComponent<UIInput>().text;
+            Assert.InRange(random.Length, 2, 6);
+            Assert.True(((RenameHandle)GameObject.Find(Anchor).GetComponent("RenameHandle")).RenameIsChina(random));
+
+            player.Run("type " + Rename + "/Input 李逍遥");
+            player.Run("send " + Anchor + " RenameOk_Event");
+            Assert.True(player.Until(() => !PlayerSession.Active(Rename)));
+
+            // The sect's card is for the sect's head only.
+            player.Run("send " + Anchor + " OpenRenameWindow 2");
+            Assert.Equal("您不是掌门，无法使用帮会改名卡", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+            Assert.False(PlayerSession.Active(Rename));
+        }
+    }
 }
