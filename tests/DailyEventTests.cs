@@ -142,4 +142,36 @@ public class DailyEventTests
             Assert.Equal("剩余次数:[ffe600] 1", PlayerSession.Label(View + "/ShipCarryPanel_Label_SurplusTime"));
         }
     }
+
+    [Fact]
+    public void TheAuctionShowsItsLotsABidMakesTheRoleTheBidderAndABidAboveTheGoldIsCut()
+    {
+        using (PlayerSession player = InGame())
+        {
+            const string Panel = Anchor + "/VenduePanel(Clone)";
+            const string Lot = Panel + "/showWindow/publicVendue/PVItem/PVItem0";
+            player.Run("send " + Anchor + " ShowVenduePanelEvent");
+            Assert.True(player.Until(() => Shown(Lot)));
+            Assert.Equal("金锤", PlayerSession.Label(Lot + "/itemName"));
+            Assert.Equal("[ffff00]燕南天[-]", PlayerSession.Label(Lot + "/Bidder"));
+            Assert.Equal("暂无", PlayerSession.Label(Panel + "/showWindow/publicVendue/PVItem/PVItem1/Bidder"));
+            Assert.Equal("btns_02", GameObject.Find(Panel + "/showWindow/selfVendue/FVItem/FVItem1/pay/Background").GetComponent<UISprite>().spriteName);
+            Assert.Equal("1:2:5", PlayerSession.Label(Panel + "/showWindow/lastTime/time"));
+            Assert.Equal("500", PlayerSession.Label(Panel + "/showWindow/lastMoney/money"));
+
+            // The bid starts one above the price; more than the role's 500 元宝 is cut to them.
+            player.Run("send " + Anchor + " showPayPanelEvent " + Lot + "/pay");
+            Assert.Equal("101", PlayerSession.Label(Panel + "/payWindow/Input/inputNum"));
+            player.Run("type " + Panel + "/payWindow/Input 600");
+            player.Run("send " + Anchor + " PayPublicMaterialEvent " + Panel + "/payWindow/payBtn");
+            Assert.Equal("您仅剩500元宝!", FloatingTip());
+            Assert.Equal("500", PlayerSession.Label(Panel + "/payWindow/Input/inputNum"));
+
+            player.Run("type " + Panel + "/payWindow/Input 101");
+            player.Run("send " + Anchor + " PayPublicMaterialEvent " + Panel + "/payWindow/payBtn");
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => PlayerSession.Label(Lot + "/Bidder") == "少侠"));
+            Assert.Equal("101", PlayerSession.Label(Lot + "/currentPrice"));
+        }
+    }
 }
