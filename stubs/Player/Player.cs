@@ -165,10 +165,10 @@ public static class Player
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return 0;
-        // Only the commands that name an object look it up (a look-up grows what a placeholder lacks).
-        bool named = words.Length > 1 && words[0] != "frames" && words[0] != "key";
-        GameObject target = named ? GameObject.Find(words[1]) : null;
-        if (named && target == null)
+        // frames and key take a count or a key name, not a path: no look-up, which would grow it on a placeholder
+        bool path = words.Length > 1 && words[0] != "frames" && words[0] != "key";
+        GameObject target = path ? GameObject.Find(words[1]) : null;
+        if (path && target == null)
         {
             output.WriteLine("no active object " + words[1]);
             return 0;
