@@ -174,4 +174,32 @@ public class DailyEventTests
             Assert.Equal("101", PlayerSession.Label(Lot + "/currentPrice"));
         }
     }
+
+    [Fact]
+    public void TheTimedRewardShowsItsRewardsAndCountdownAndIsTakenOnlyOnceTheTimeIsUp()
+    {
+        using (PlayerSession player = InGame())
+        {
+            const string Items = Anchor + "/TimeRewardPanel(Clone)/showWindow/reward/Item/Item";
+            const string Button = Anchor + "/MainPanel(Clone)/M_TopRight/MainPanel_Top_btn_15";
+            player.Run("send " + Anchor + " TimeRewardEvent");
+            Assert.True(player.Until(() => Shown(Items + "4")));
+            Assert.Equal("x 2.5万", PlayerSession.Label(Items + "1/Num"));
+            Assert.Equal("icon_mon", GameObject.Find(Items + "1/Icon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("x 10", PlayerSession.Label(Items + "2/Num"));
+            Assert.Equal("item_1001", GameObject.Find(Items + "3/Icon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("x 3", PlayerSession.Label(Items + "3/Num"));
+            Assert.StartsWith("0:0:", PlayerSession.Label(Anchor + "/TimeRewardPanel(Clone)/showWindow/lastTime/time"));
+
+            // Before the time is up the button shows the countdown and nothing can be taken.
+            Assert.True(Shown(Button + "/Time_Label"));
+            Assert.False(Shown(Button + "/effect_40042"));
+            // At 0 the window closes and the button shines; a click then takes the reward.
+            Assert.True(player.Until(() => !Shown(Anchor + "/TimeRewardPanel(Clone)")));
+            Assert.True(player.Until(() => Shown(Button + "/effect_40042")));
+            player.Run("send " + Anchor + " TimeRewardEvent");
+            Assert.True(player.Until(() => !Shown(Button + "/effect_40042")));
+            Assert.False(Shown(Anchor + "/TimeRewardPanel(Clone)"));
+        }
+    }
 }
