@@ -95,4 +95,65 @@ public class ItemsTests
             Assert.Equal("icon_lock", Sprite("BagPage1/Item6"));
         }
     }
+
+    const string Strengthen = Anchor + "/StrengthenPanel(Clone)";
+
+    /// <summary>A gem of the list clicked: the touch on its cell, then the cell's message with its gem.</summary>
+    static void ClickGem(PlayerSession player, string list, int cell, int gem)
+    {
+        player.Run("click " + list + "/Item" + cell);
+        player.Run("send " + Anchor + " Gem_Click_Event " + gem);
+    }
+
+    [Fact]
+    public void StrengtheningRaisesTheSwordConvertsMixesAndInlaysGemsAndRefusesTenTimesWithoutTheSilver()
+    {
+        using (PlayerSession player = EnterGame())
+        {
+            player.Run("send " + Anchor + " Main_StrengthenBt_Event 0");
+            string current = Strengthen + "/EquipPanel/Strengthen/Strengthen/CurrentStrengthenEquip";
+            Assert.True(player.Until(() => PlayerSession.Active(current + "/NameStrengthenGrade")
+                && PlayerSession.Label(current + "/NameStrengthenGrade") == "[ffffff]铁剑 [ffe600]+3"));
+            Assert.Equal("[ffffff]布衣", PlayerSession.Label(Strengthen + "/EquipPanel/Equip/1/Label"));
+            // The price from the cost table of place 0 at rank 3, and ten times capped at level 12.
+            Assert.Equal("[ffe600]450", PlayerSession.Label(Strengthen + "/EquipPanel/Strengthen/Strengthen/StrengthenPriceValue"));
+
+            player.Run("send " + Anchor + " Strengthen_StrengthenBt_Event 1");
+            Assert.Equal("您银两不足! 需要银两:16416", PlayerSession.Prompt());
+
+            player.Run("send " + Anchor + " Strengthen_StrengthenBt_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Strengthen + "/EquipPanel/Equip/0/Label") == "[ffffff]铁剑+4"));
+            Assert.Equal("[ffe600]653", PlayerSession.Label(Strengthen + "/EquipPanel/Strengthen/Strengthen/StrengthenPriceValue"));
+
+            // Convert: the bag's gems listed by level, one 一级武力宝石 turned into a 一级根骨宝石.
+            string gems = Strengthen + "/GemPanel/GemMove", trans = Strengthen + "/GemPanel/GemTrans";
+            player.Run("send " + Anchor + " Gem_ConvertPanelBt_Event 1");
+            Assert.Equal("二级武力宝石", PlayerSession.Label(gems + "/Item0/name"));
+            Assert.Equal("6", PlayerSession.Label(gems + "/Item1/count"));
+            ClickGem(player, gems, 1, 40001);
+            Assert.Equal("300", PlayerSession.Label(trans + "/cost"));
+            player.Run("send " + Anchor + " Gem_TransBt_Event");
+            Assert.True(player.Until(() => PlayerSession.Label(trans + "/FinishConvertGem/Name") == "一级根骨宝石"));
+            Assert.Equal("5", PlayerSession.Label(gems + "/Item1/count"));
+
+            // Mix: a single gem is refused; five 一级 give a 二级.
+            player.Run("send " + Anchor + " Gem_MixPanelBt_Event 1");
+            Assert.Equal("一级根骨宝石", PlayerSession.Label(gems + "/Item2/name"));
+            ClickGem(player, gems, 2, 40101);
+            Assert.Contains("至少要两个宝石才能合成！", FloatingTips());
+            ClickGem(player, gems, 0, 40001);
+            Assert.Equal("[ffffff]合成至 2 几率: [-]90%", PlayerSession.Label(Strengthen + "/GemPanel/GemCompose/Probability/Add1Probability"));
+            player.Run("send " + Anchor + " Gem_ComposeBt_Event");
+            Assert.True(player.Until(() => PlayerSession.Label(Strengthen + "/GemPanel/GemCompose/Count") == "获得: 二级武力宝石X1"));
+            Assert.True(player.Until(() => PlayerSession.Label(gems + "/Item1/count") == "3"));
+
+            // Inlay: the 二级武力宝石 goes into the sword's empty hole.
+            string inlay = Strengthen + "/EquipPanel/Inlay";
+            player.Run("send " + Anchor + " Strengthen_MosaicPanelBt_Event 2");
+            Assert.Equal("可镶嵌", PlayerSession.Label(inlay + "/InlayEquip/Hole/1/Attribute"));
+            ClickGem(player, inlay + "/GemMove", 0, 40002);
+            Assert.True(player.Until(() => PlayerSession.Label(inlay + "/InlayEquip/Hole/1/Attribute") == "武力+10"));
+            Assert.Equal("2", PlayerSession.Label(inlay + "/GemMove/Item0/count"));
+        }
+    }
 }

@@ -85,7 +85,8 @@ namespace UnityEngine
 
         // A child by name, or by path "a/b/c". On an object that came from a placeholder prefab a
         // missing child is made on its first look-up, as the prefab would have carried it, unless
-        // the code makes an object of that name itself.
+        // the code makes an object of that name itself and has not already placed such objects
+        // under other parents (then this one is the prefab's own).
         public Transform Find(string name)
         {
             Transform t = this;
@@ -95,13 +96,18 @@ namespace UnityEngine
                 Transform next = null;
                 foreach (Transform child in t.m_Children)
                     if (child.name == part && !child.m_Destroyed) { next = child; break; }
-                if (next == null && t.gameObject.m_Placeholder && !CodeScan.Names(part)) next = t.Grow(part);
+                if (next == null && t.gameObject.m_Placeholder && (!CodeScan.Names(part) || MadeElsewhere(part, t))) next = t.Grow(part);
                 if (next == null) return null;
                 t = next;
             }
             return t;
         }
         public Transform FindChild(string name) { return Find(name); }
+
+        static bool MadeElsewhere(string name, Transform parent)
+        {
+            return System.Array.Exists(Engine.LiveObjects(), go => go.name == name && go.transform.parent != null && go.transform.parent != parent);
+        }
 
         Transform Grow(string name)
         {
