@@ -59,6 +59,7 @@ public class UILabel : UIWidget
 
 public class UITexture : UIWidget
 {
+	// A texture widget carries its material, as the prefab's did.
 	public Material material = new Material((Shader)null);
 	public Texture mainTexture;
 }

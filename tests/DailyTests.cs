@@ -1,0 +1,145 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The daily activities (jobs 32-38 of jobs.md), each opened from the main window's daily button
+/// and its entries, against the server stand-in answering from the player's reply script.
+/// </summary>
+[Collection("Game")]
+public class DailyTests
+{
+    const string Anchor = PlayerSession.Anchor;
+
+    /// <summary>Logged in on 测试服 as far as the main window.</summary>
+    static PlayerSession InGame(string replies = null)
+    {
+        PlayerSession player = new PlayerSession(replies);
+        Assert.True(player.Login("tester", "123456"));
+        player.Run("send " + Anchor + " ClickServerIntoGame");
+        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel)));
+        return player;
+    }
+
+    /// <summary>In the game, the daily window opened.</summary>
+    static PlayerSession OpenDaily(string replies = null)
+    {
+        PlayerSession player = InGame(replies);
+        player.Run("send " + Anchor + " Main_DayBt_Event 0");
+        return player;
+    }
+
+    /// <summary>The text of a floating tip that is showing, or null.</summary>
+    static string FloatingTip(string text)
+    {
+        return GameObject.Find(Anchor).GetComponentsInChildren<UILabel>(true)
+            .Where(l => l.name == "FloatingTipPanel(Clone)").Select(l => l.text).FirstOrDefault(t => t == text);
+    }
+
+    [Fact]
+    public void TheDailyWindowListsTheActivitiesAndPointsTakesAReachedChestAndOnlyPreviewsOneNotReached()
+    {
+        const string Day = Anchor + "/DayPanel(Clone)/", Move = Day + "DayPanemMove/DayPanelMove/", Rew = Day + "DayRew/";
+        using (PlayerSession player = OpenDaily())
+        {
+            Assert.True(player.Until(() => PlayerSession.Label(Rew + "Progress/ProgressNum") == "45/80"));
+            // The opened activities in the answer's order, then the locked ones by rank.
+            Assert.Equal("黄金屋  [ffe600]1/3", PlayerSession.Label(Move + "DayPanelTemplate(Clone)0/DayInfo0"));
+            Assert.Equal("江湖挑战  [ffe600]3/3", PlayerSession.Label(Move + "DayPanelTemplate(Clone)2/DayInfo2"));
+            Assert.Equal("LV.41[FFFFFF] 自动开启", PlayerSession.Label(Move + "DayPanelTemplate(Clone)3/WaitOpen3/Label3"));
+            Assert.Equal("45", PlayerSession.Label(Day + "activePin"));
+            Assert.Equal("box_03", GameObject.Find(Rew + "Reward1/RewIcon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("box_02", GameObject.Find(Rew + "Reward2/RewIcon").GetComponent<UISprite>().spriteName);
+
+            player.Run("send " + Anchor + " GetRew 2");
+            Assert.True(player.Until(() => GameObject.Find(Rew + "Reward2/RewIcon").GetComponent<UISprite>().spriteName == "box_03"));
+            Assert.False(GameObject.Find(Rew + "Reward2/RewIcon").GetComponent<BoxCollider>().enabled);
+
+            // Chest 3 needs 60 points: its rewards are shown, from the dailyBox table.
+            player.Run("send " + Anchor + " GetRew 3");
+            Assert.Equal("银两 x [ffe600]1500", PlayerSession.Label(Day + "DayRewTips/rewValue/rewValueLabel0"));
+            Assert.Equal("box_01", GameObject.Find(Rew + "Reward3/RewIcon").GetComponent<UISprite>().spriteName);
+        }
+    }
+
+    [Fact]
+    public void TheGoldHouseShowsTodaysExchangeAUseChangesThePurseAndNoUsesLeftIsTold()
+    {
+        const string Change = Anchor + "/HuangjinwuPanel(Clone)/HuangjinwuPanelChange/";
+        using (PlayerSession player = OpenDaily())
+        {
+            player.Run("send " + Anchor + " Day_EnterBt_Event 2");
+            Assert.True(player.Until(() => PlayerSession.Active(Change + "writecantNum") && PlayerSession.Label(Change + "writecantNum") == "1"));
+            Assert.Equal("5000", PlayerSession.Label(Change + "writeaccessNum"));
+            Assert.Equal("20", PlayerSession.Label(Change + "writeconsumptionNum"));
+            Assert.Equal("500", PlayerSession.Label(Change + "allGold"));
+            // VIP 0: the next level's uses come from the vip table.
+            Assert.Equal("VIP1", PlayerSession.Label(Change + "writeVip"));
+
+            player.Run("send " + Anchor + " Huangjinwu_Use_Event");
+            Assert.True(player.Until(() => PlayerSession.Label(Change + "writecantNum") == "2"));
+            Assert.Equal("480", PlayerSession.Label(Change + "allGold"));
+            Assert.Equal("17000", PlayerSession.Label(Change + "allSilver"));
+        }
+        string replies = PlayerSession.ShippedReplies().Replace("send 33 21\nshort 0", "send 33 21\nshort 1");
+        using (PlayerSession player = OpenDaily(replies))
+        {
+            player.Run("send " + Anchor + " Day_EnterBt_Event 2");
+            player.Run("send " + Anchor + " Huangjinwu_Use_Event");
+            Assert.True(player.Until(() => FloatingTip("已达到使用次数上限") != null));
+            Assert.Equal("1", PlayerSession.Label(Change + "writecantNum"));
+        }
+    }
+
+    [Fact]
+    public void HuaShanShowsTheOpponentsTopAndRecordTakingTheRewardEmptiesTheBoxAndVipZeroBuysNoAttempt()
+    {
+        const string View = Anchor + "/HuaShanPanel(Clone)/";
+        using (PlayerSession player = OpenDaily())
+        {
+            player.Run("send " + Anchor + " Day_EnterBt_Event 9");
+            Assert.True(player.Until(() => PlayerSession.Label(View + "HuaShanBg/HuaSHanMyRank") == "当前排名[eff000] 150"));
+            // The opponents come in reverse order of the answer.
+            Assert.Equal("青萍[eff600]LV.13", PlayerSession.Label(View + "HuaSHanRank/Rank1/RankName"));
+            Assert.Equal("[eff600]140[-]名", PlayerSession.Label(View + "HuaSHanRank/Rank2/RankLabel"));
+            Assert.Equal("刀王\n[eff600]LV.58", PlayerSession.Label(View + "HuaShanTop/topInfo1"));
+            Assert.Equal("[ffffff]你挑战[eff600]白衣客 ，[32b432]你战胜了! [ffffff]排名升至 150\n"
+                + "[ffffff][eff600]黑刀[ffffff]挑战你，[ff3232]你战败了! [ffffff]排名降至 160\n", PlayerSession.Label(View + "HuaShanPanel_Label_record"));
+            Assert.Equal("剩余挑战次数:[ffe000] 5", PlayerSession.Label(View + "HuaShanPanel_Label_Surplus"));
+            Assert.Equal("box_02", GameObject.Find(View + "RewLogo/rewBox").GetComponent<UISprite>().spriteName);
+
+            player.Run("send " + Anchor + " HuaShanPanel_GetRewardHandler");
+            Assert.True(player.Until(() => GameObject.Find(View + "RewLogo/rewBox").GetComponent<UISprite>().spriteName == "box_03"));
+            Assert.False(GameObject.Find(View + "RewLogo/rewBox").GetComponent<BoxCollider>().enabled);
+
+            player.Run("send " + Anchor + " HuaShanPanel_AddTImeHandler");
+            Assert.Equal("提升VIP等级获得\n更多次数", PlayerSession.Prompt());
+        }
+    }
+
+    [Fact]
+    public void IdlingAddsUpTheRewardTicksKeepsTheDailyWindowShutAndStopsOnConfirm()
+    {
+        const string Play = Anchor + "/MainPanel(Clone)/OnlinePanel(Clone)/OnlinePlay";
+        using (PlayerSession player = InGame())
+        {
+            player.Run("send " + Anchor + " OpenOnlineWindow");
+            player.Run("send " + Anchor + " OpenOnlinePlayWindow 1");
+            Assert.True(player.Until(() => PlayerSession.Label(Play + "/OnlinePlayRew/OnlinePlayRewExp") == "600"));
+            Assert.Equal("100", PlayerSession.Label(Play + "/OnlinePlayRew/OnlinePlayRewCul"));
+            Assert.Equal("2", PlayerSession.Label(Play + "/OnlinePlayTitlePanel/OnlinePlayTitleCount"));
+            Assert.Equal("普通惩奸", PlayerSession.Label(Play + "/OnlinePlayBg/OnlinePlayName"));
+            Assert.Equal("小还丹", PlayerSession.Label(Play + "/OnlinePlayRew/OnlineDrag/OnlineMove/OnlinePlayRewItem(Clone)"));
+
+            player.Run("send " + Anchor + " Main_DayBt_Event 0");
+            Assert.StartsWith("停止挂机才可进行", PlayerSession.Label(Anchor + "/ChooseTipPanel(Clone)/ChooseTipPanel_Label"));
+            Assert.False(PlayerSession.Active(Anchor + "/DayPanel(Clone)"));
+
+            player.Run("send " + Anchor + " OnlinePlayButtonHandle");
+            Assert.Equal("是否停止惩奸", PlayerSession.Label(Anchor + "/ChooseTipPanel(Clone)/ChooseTipPanel_Label"));
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => !PlayerSession.Active(Play)));
+            Assert.False(GameObject.Find(Anchor).GetComponent<UIOnline>().ifrun);
+        }
+    }
+}
