@@ -20,6 +20,7 @@ namespace UnityEngine
             public readonly List<string> NamePrefixes = new List<string>();
             public readonly HashSet<Type> Added = new HashSet<Type>();
             public readonly List<KeyValuePair<string, Type>> Loads = new List<KeyValuePair<string, Type>>();
+            public readonly HashSet<string> Texts = new HashSet<string>();
         }
 
         static readonly Dictionary<Type, Found> s_Scanned = new Dictionary<Type, Found>();
@@ -58,6 +59,9 @@ namespace UnityEngine
 
         /// <summary>The code adds this script of its own itself.</summary>
         public static bool Adds(Type type) { return Caller().Added.Contains(type); }
+
+        /// <summary>The code names this object (a text of its own ends with the name).</summary>
+        public static bool Mentions(string name) { return Caller().Texts.Contains(name); }
 
         /// <summary>The asset type the code casts what Resources.Load(path) gives to, or null.</summary>
         public static Type LoadedAs(string path)
@@ -131,7 +135,9 @@ namespace UnityEngine
                     slot = local ?? "F" + operand;
                 else if (op == OpCodes.Ldstr)
                 {
-                    if (literal == null) { literal = module.ResolveString(operand); joined = false; named = slot; }
+                    string text = module.ResolveString(operand);
+                    found.Texts.Add(text.Substring(text.LastIndexOf('/') + 1));
+                    if (literal == null) { literal = text; joined = false; named = slot; }
                 }
                 else if (op == OpCodes.Isinst || op == OpCodes.Castclass)
                 {

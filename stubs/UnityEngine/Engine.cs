@@ -139,16 +139,20 @@ namespace UnityEngine
             if (mb.m_Running && !mb.m_Started && top.gameObject.m_Frame < Time.frameCount) { mb.m_Started = true; Call(mb, "Start"); }
         }
 
-        // The placeholder copy placed last under an object of the scene, and active.
+        // The placeholder copy placed last under an object of the scene, and active: of those, the
+        // one the calling code names, if any.
         internal static GameObject NewestPlaceholderWindow()
         {
+            GameObject newest = null;
             for (int i = s_Objects.Count - 1; i >= 0; i--)
             {
                 GameObject go = s_Objects[i];
                 Transform parent = go.transform.m_Parent;
-                if (go.m_Placeholder && !go.m_Prefab && parent != null && !parent.gameObject.m_Placeholder && go.activeInHierarchy) return go;
+                if (!go.m_Placeholder || go.m_Prefab || parent == null || parent.gameObject.m_Placeholder || !go.activeInHierarchy) continue;
+                if (CodeScan.Mentions(go.name.Replace("(Clone)", ""))) return go;
+                if (newest == null) newest = go;
             }
-            return null;
+            return newest;
         }
 
         internal static void RefreshTree(GameObject go)
