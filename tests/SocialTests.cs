@@ -188,4 +188,37 @@ public class SocialTests
             Assert.Equal("1200", PlayerSession.Label(Rank + "/TiantiPanel/ItemsValue"));
         }
     }
+
+    [Fact]
+    public void AchievementsListTheReachedOnesAndATitleIsWornAndTheTitleTrackGoesUpALevel()
+    {
+        const string Window = Anchor + "/AchievePanel(Clone)", Titles = Window + "/TitlePanel/LeftPanel";
+        const string Levelup = Window + "/TitlePanel/ActionPanel/LevelupPanel";
+        using (PlayerSession player = InGame())
+        {
+            player.Run("send " + Anchor + " OpenAchieveWindow 0");
+            Assert.True(player.Until(() => Children(Titles) == 2));
+            // The first kind (成长) open on its first part (等级): one of its two reached.
+            Assert.Equal("(1/2)", PlayerSession.Label(Window + "/AchieveMoveLeft/AchieveSub0/LabelNum"));
+            Assert.True(PlayerSession.Active(Window + "/AchieveMoveRight/AchieveItem101/SpFinish"));
+            Assert.False(PlayerSession.Active(Window + "/AchieveMoveRight/AchieveItem102/SpFinish"));
+            Assert.Equal(new[] { "江湖新秀", "初出茅庐" }, new[] { PlayerSession.Label(Titles + "/TitleItem0/Label"), PlayerSession.Label(Titles + "/TitleItem1/Label") });
+            Assert.Equal("100", PlayerSession.Label(Levelup + "/LabelCost"));
+            Assert.Equal("生命[ffe600]+10[-]", PlayerSession.Label(Levelup + "/Label1"));
+
+            player.Run("send " + Anchor + " Achive_TitleBtn_Event 0");
+            player.Run("send " + Anchor + " Achive_Title_Event 21001");
+            player.Run("send " + Anchor + " Achive_EquipTitle_Event 0");
+            Assert.True(player.Until(() => MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode.nTitleID == 21001));
+            Assert.Equal("装备称号成功", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+            Assert.True(PlayerSession.Active(Titles + "/TitleItem1/SpEquiped"));
+            // The title worn cannot be worn again: its button is off.
+            Assert.False(GameObject.Find(Titles + "/TitleItem1/Equip").GetComponent<BoxCollider>().enabled);
+
+            player.Run("send " + Anchor + " Achive_LevelupTitle_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Titles + "/TitleItem0/Label") == "江湖好手"));
+            Assert.Equal("200", PlayerSession.Label(Levelup + "/LabelCost"));
+            Assert.Equal("生命[ffe600]+20[-]", PlayerSession.Label(Levelup + "/Label1"));
+        }
+    }
 }
