@@ -136,12 +136,9 @@ public class GameSceneHandle : MonoBehaviour
         // Resumes a task route that crossed maps and closes the loading view; it still sees
         // isFirstLoading for the scene entered at login.
         GetComponent<TaskHandle>().ChageSceneTaskFind();
-        if (isFirstLoading)
-        {
-            // 第一次进入场景时加载主界面
-            UIGameMainInterfaceHandle mainInterface = GetComponent<UIGameMainInterfaceHandle>();
-            mainInterface.StartCoroutine(mainInterface.loadMainPlane());
-        }
+        // 第一次进入场景时加载主界面; later scenes refresh it and switch its layout for the scene
+        UIGameMainInterfaceHandle mainInterface = GetComponent<UIGameMainInterfaceHandle>();
+        mainInterface.StartCoroutine(mainInterface.loadMainPlane());
         isFirstLoading = false;
     }
 

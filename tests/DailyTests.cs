@@ -47,7 +47,7 @@ public class DailyTests
             Assert.Equal("黄金屋  [ffe600]1/3", PlayerSession.Label(Move + "DayPanelTemplate(Clone)0/DayInfo0"));
             Assert.Equal("江湖挑战  [ffe600]3/3", PlayerSession.Label(Move + "DayPanelTemplate(Clone)2/DayInfo2"));
             Assert.Equal("LV.41[FFFFFF] 自动开启", PlayerSession.Label(Move + "DayPanelTemplate(Clone)3/WaitOpen3/Label3"));
-            Assert.Equal("45", PlayerSession.Label(Day + "activePin"));
+            Assert.Equal("45", GameObject.Find("activePin").GetComponent<UILabel>().text);
             Assert.Equal("box_03", GameObject.Find(Rew + "Reward1/RewIcon").GetComponent<UISprite>().spriteName);
             Assert.Equal("box_02", GameObject.Find(Rew + "Reward2/RewIcon").GetComponent<UISprite>().spriteName);
 
@@ -140,6 +140,30 @@ public class DailyTests
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
             Assert.True(player.Until(() => !PlayerSession.Active(Play)));
             Assert.False(GameObject.Find(Anchor).GetComponent<UIOnline>().ifrun);
+        }
+    }
+
+    [Fact]
+    public void BlackAndWhiteMovesTheRoleToItsMapShowsTheContestRefusesOtherWindowsAndLeavesBackToTown()
+    {
+        const string Info = Anchor + "/MainPanel(Clone)/BlackAndWhitePanel(Clone)/BlackAndWhiteInfoPanel/";
+        const string Map = Anchor + "/MainPanel(Clone)/M_TopRight/Map_Label";
+        using (PlayerSession player = OpenDaily())
+        {
+            player.Run("send " + Anchor + " Day_EnterBt_Event 11");
+            Assert.True(player.Until(() => PlayerSession.Label(Map) == "黑白道·黑"));
+            Assert.True(player.Until(() => PlayerSession.Label(Info + "BlackAndWhiteInfo/BlackJifen") == "120"));
+            Assert.Equal("90", PlayerSession.Label(Info + "BlackAndWhiteInfo/WhiteJifen"));
+            Assert.Equal("12", PlayerSession.Label(Info + "BlackAndWhiteInfo/BlackPlayerNum"));
+            Assert.Equal("3", PlayerSession.Label(Info + "BlackAndWhitemyInfo/myWin"));
+            Assert.Equal("黑方宣战高手", PlayerSession.Label(Anchor + "/MainPanel(Clone)/BlackAndWhitePanel(Clone)/BlackAndWhiteXuanZhanPanel/BlackAndWhiteXuanZhanTitle"));
+
+            player.Run("send " + Anchor + " Main_DayBt_Event 0");
+            Assert.NotNull(FloatingTip("您目前处于跨服状态，暂不能进行该操作"));
+
+            player.Run("send " + Anchor + " ExitBlackAndWhite");
+            Assert.True(player.Until(() => PlayerSession.Label(Map) == "新手村"));
+            Assert.Null(GameObject.Find(Anchor).GetComponent<UIBlackAndWhite>().m_blackAndWhitePanel);
         }
     }
 }
