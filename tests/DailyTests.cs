@@ -166,4 +166,35 @@ public class DailyTests
             Assert.Null(GameObject.Find(Anchor).GetComponent<UIBlackAndWhite>().m_blackAndWhitePanel);
         }
     }
+
+    [Fact]
+    public void TheWorldBossMapCountsDownShowsTheRankingAfterAFightSellsTheBuffAndRefusesDailies()
+    {
+        const string Up = Anchor + "/MainPanel(Clone)/M_MiddleRight/WorldBossCurrent(Clone)/UpRight/";
+        const string Adds = Anchor + "/MainPanel(Clone)/M_TopLeft/WorldBossAdds(Clone)/";
+        using (PlayerSession player = OpenDaily())
+        {
+            player.Run("send " + Anchor + " Day_EnterBt_Event 12");
+            Assert.True(player.Until(() => PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_TopRight/Map_Label") == "世界BOSS"));
+            Assert.True(player.Until(() => PlayerSession.Label(Up + "worldBossStage") == "准备阶段:"));
+
+            // A fight with the boss ends (BattleHandle sends it): the ranking and the role's share.
+            player.Run("send " + Anchor + " SendWorldBossBattleEnd");
+            Assert.True(player.Until(() => PlayerSession.Label(Up + "WorldBossHpLabel") == "85.00%"));
+            Assert.Equal("西门吹血", PlayerSession.Label(Up + "BOSSName"));
+            Assert.Equal("1  剑圣\n2  刀王\n", PlayerSession.Label(Adds + "Rank/Playinfo/pelyerInfo"));
+            Assert.Equal("12.00%\n3.00%\n", PlayerSession.Label(Adds + "Rank/Playinfo/percent"));
+            Assert.True(player.Until(() => PlayerSession.Label(Adds + "Rank/RankMy/MyValue") == "[-]0.60%[-]"));
+            Assert.Equal("[-]60000/100000[-]", PlayerSession.Label(Adds + "Rank/DownRight/HurtLabel"));
+
+            player.Run("send " + Anchor + " WorldBossNatureUp 0");
+            player.Run("send " + Anchor + " WorldBossNatureUpYes");
+            Assert.True(player.Until(() => PlayerSession.Label(Adds + "WorldBossAdd/WorldBossAdd_Label") == "全属性+1%"));
+            Assert.Equal("花费20元宝全属性+2%,是否购买？", PlayerSession.Label(Adds + "WorldBossAdd/BuffBuyInfo"));
+
+            player.Run("send " + Anchor + " Main_DayBt_Event 0");
+            player.Run("send " + Anchor + " Day_EnterBt_Event 13");
+            Assert.Equal("活动地图中无法进行日常玩法", PlayerSession.Prompt());
+        }
+    }
 }
