@@ -197,4 +197,28 @@ public class DailyTests
             Assert.Equal("活动地图中无法进行日常玩法", PlayerSession.Prompt());
         }
     }
+
+    [Fact]
+    public void JiangHuShowsTheFloorAndItsFirstKillSweepsOnceFreeThenNeedsVipAndAFightClosesTheWindow()
+    {
+        const string Panel = Anchor + "/JiangHuChallengePanel(Clone)/JiangHuChallengPanel/";
+        using (PlayerSession player = OpenDaily())
+        {
+            player.Run("send " + Anchor + " Day_EnterBt_Event 6");
+            Assert.True(player.Until(() => PlayerSession.Label(Panel + "CurrentPos") == "3"));
+            Assert.Equal("白衣客", PlayerSession.Label(Panel + "FirstKill"));
+            Assert.Equal("江湖第2层守关者", PlayerSession.Label(Panel + "Role2Name"));
+            Assert.Equal("[-]推荐战斗力：[ffe600]300", PlayerSession.Label(Anchor + "/JiangHuChallengePanel(Clone)/Varible/fightValue"));
+            Assert.Equal("本次扫荡免费", PlayerSession.Label(Panel + "ResetGold"));
+
+            // The free sweep; the next needs VIP 2, which the role (VIP 0) lacks.
+            player.Run("send " + Anchor + " JiangHuChallenge_Reset_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Panel + "ResetGold") == "VIP等级越高,扫荡次数越多"));
+            Assert.False(GameObject.Find(Panel + "ReSetButton").GetComponent<BoxCollider>().enabled);
+
+            player.Run("send " + Anchor + " JiangHuChallenge_ChallengeSweep_Event 0");
+            Assert.True(player.Until(() => GameObject.Find(Anchor).GetComponent<JiangHuChallengeHandle>() == null));
+            Assert.Equal(BattleComeFormType.JIANGHUTIAOZHAN, GameObject.Find(Anchor).GetComponent<BattleHandle>().m_BattleComeFormType);
+        }
+    }
 }
