@@ -156,4 +156,33 @@ public class ItemsTests
             Assert.Equal("2", PlayerSession.Label(inlay + "/GemMove/Item0/count"));
         }
     }
+
+    [Fact]
+    public void TheRoleViewShowsTheWornEquipmentAndClothesWearsOwnedClothesAndRefusesClothesAboveTheVipLevel()
+    {
+        using (PlayerSession player = EnterGame())
+        {
+            string role = Anchor + "/RolePanel(Clone)/RoleItem", clothes = role + "/RoleClothes/Clothes/ClothesPanel/ClothesItem";
+            player.Run("send " + Anchor + " Role_Event");
+            Assert.True(player.Until(() => PlayerSession.Active(role + "/RoleAction/EquipButton1")));
+            Assert.Equal("item_2001", Sprite(role + "/RoleAction/EquipButton0/Background"));
+            Assert.Equal("item_1002", Sprite(role + "/RoleAction/EquipButton1/Background"));
+
+            // 青衫 worn, 锦袍 owned, 侠客装 to buy.
+            player.Run("send " + Anchor + " Role_Clothes_Event 0");
+            Assert.True(PlayerSession.Active(clothes + "1001/Component/IsUseLabel"));
+            Assert.False(PlayerSession.Active(clothes + "1002/Component/IsUseLabel"));
+            Assert.Equal("使用", PlayerSession.Label(clothes + "1002/Component/Button/Label"));
+            Assert.Equal("购买", PlayerSession.Label(clothes + "1003/Component/Button/Label"));
+            Assert.Equal("已收集套数：[ffe600]1", PlayerSession.Label(role + "/RoleClothes/LeftVaul/Label"));
+
+            player.Run("send " + Anchor + " ClothesButtonHandle 1003");
+            Assert.Equal("抱歉,VIP2才可购买该时装", PlayerSession.Prompt());
+
+            player.Run("send " + Anchor + " ClothesButtonHandle 1002");
+            Assert.True(player.Until(() => PlayerSession.Active(clothes + "1002/Component/IsUseLabel")));
+            Assert.False(PlayerSession.Active(clothes + "1001/Component/IsUseLabel"));
+            Assert.Equal(1002, MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode.nClothID);
+        }
+    }
 }
