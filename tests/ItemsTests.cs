@@ -185,4 +185,63 @@ public class ItemsTests
             Assert.Equal(1002, MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode.nClothID);
         }
     }
+
+    [Fact]
+    public void TheShopListsDiscountedGoodsFirstBuysOneAndRefusesMoreThanThe元宝Cover()
+    {
+        using (PlayerSession player = EnterGame())
+        {
+            string shop = Anchor + "/ShopPanel(Clone)", popup = shop + "/PopupShopPanel(Clone)/PopupShop";
+            player.Run("send " + Anchor + " Main_ShopBt_Event");
+            // (Looked up before the window has made them, its goods would stand as its placeholder's.)
+            Assert.True(player.Until(() => MainScript.m_GameSocket.m_shopMessage.m_shopItemInfoNode.itemList.Count == 3));
+            player.Frames(3);
+            // The gem at 80% of 100 first, then 小还丹 and 改名卡 at full price.
+            Assert.Equal("[ffffff]一级武力宝石[-]", PlayerSession.Label(shop + "/Move/ShopPanelItem(Clone)0/Name"));
+            Assert.Equal("80", PlayerSession.Label(shop + "/Move/ShopPanelItem(Clone)0/Price"));
+            Assert.True(PlayerSession.Active(shop + "/Move/ShopPanelItem(Clone)0/State"));
+            Assert.Equal("300", PlayerSession.Label(shop + "/Move/ShopPanelItem(Clone)2/Price"));
+            Assert.Equal("500", PlayerSession.Label(shop + "/GoldCount"));
+
+            // Two 改名卡 cost 600 元宝 of the 500 held.
+            player.Run("send " + Anchor + " Shop_BuyStartBt_Event 2");
+            Assert.Equal("改名卡", PlayerSession.Label(popup + "/Name"));
+            player.Run("send " + Anchor + " Popup_AddIt_Event True");
+            Assert.Equal("元宝不足", PlayerSession.Prompt());
+            Assert.Equal("1", PlayerSession.Label(popup + "/NCount"));
+
+            // One 小还丹 bought: the sure button sends its goods' id.
+            player.Run("send " + Anchor + " Shop_BuyStartBt_Event 1");
+            Assert.Equal("10", PlayerSession.Label(popup + "/AllPrice"));
+            player.Run("send " + Anchor + " Popup_SureBuyBt_Event 1001");
+            Assert.True(player.Until(() => PlayerSession.Label(shop + "/GoldCount") == "490"));
+            Assert.Equal(6, MainScript.m_GameSocket.m_itemMessage.m_bagInfoNode.GetItemNumByTid(1001));
+        }
+    }
+
+    [Fact]
+    public void TheVipViewShowsTheLevelTheChargeTowardTheNextAndEachLevelsPrivileges()
+    {
+        using (PlayerSession player = EnterGame())
+        {
+            string vip = Anchor + "/VipViewPanel(Clone)", pages = vip + "/MaskPanel/AlternativeContent/AlternativeContent";
+            player.Run("send " + Anchor + " OpenVipView");
+            Assert.True(player.Until(() => PlayerSession.Active(vip + "/Prepaid") && PlayerSession.Label(vip + "/Prepaid") == "150/300"));
+            Assert.Equal("[b40000]vip1", PlayerSession.Label(vip + "/CurvipLevel"));
+            Assert.Equal(0.5f, GameObject.Find(vip + "/Progress Bar").GetComponent<UISlider>().sliderValue);
+            // VIP 2's page is shown and selected, with the privileges of the table.
+            Assert.Equal("可购买侠客装", PlayerSession.Label(pages + "1/Vip2/Label"));
+            Assert.Equal(0f, GameObject.Find(pages + "1").transform.localPosition.x);
+            Assert.True(PlayerSession.Active(vip + "/VipList/VipListPanel/UIGrid/VIP1/bg2"));
+
+            // VIP 3's button: its charge and its page.
+            player.Run("send " + Anchor + " VipButtonPressed 2");
+            Assert.Equal("150/1000", PlayerSession.Label(vip + "/Prepaid"));
+            Assert.Equal("金屋次数加三", PlayerSession.Label(pages + "2/Vip2/Label"));
+            Assert.Equal(0f, GameObject.Find(pages + "2").transform.localPosition.x);
+            Assert.Equal(3000f, GameObject.Find(pages + "1").transform.localPosition.x);
+            Assert.False(PlayerSession.Active(vip + "/VipList/VipListPanel/UIGrid/VIP1/bg2"));
+            Assert.Equal(1, MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode.sVipLevel);
+        }
+    }
 }
