@@ -185,4 +185,23 @@ public class SettingsAndSkillsTests
             Assert.False(PlayerSession.Active(Rename));
         }
     }
+
+    [Fact]
+    public void TheAntiAddictionMarkShowsUntilTheIdFormIsAcceptedAndThenGoes()
+    {
+        // The answers' prompts (wrong, under age) are RequestTests' test; this is the accepted one.
+        const string Form = Anchor + "/AntiAddiction(Clone)/AntiAddictionWrite";
+        using (PlayerSession player = InGame())
+        {
+            Transform mark = GameObject.Find(Anchor + "/MainPanel(Clone)/M_TopLeft").transform.FindChild("AntiAddiction");
+            Assert.True(player.Until(() => mark.gameObject.activeSelf));
+            player.Run("send " + Anchor + " AntiAddiction_Event");
+            Assert.True(PlayerSession.Active(Form));
+            player.Run("type " + Form + "/Name 张三");
+            player.Run("type " + Form + "/IdentityCard 110101199001010000");
+            player.Run("send " + Anchor + " SendAntiAddictionInfo");
+            Assert.True(player.Until(() => !mark.gameObject.activeSelf));
+            Assert.False(PlayerSession.Active(Form));
+        }
+    }
 }
