@@ -204,4 +204,25 @@ public class SettingsAndSkillsTests
             Assert.False(PlayerSession.Active(Form));
         }
     }
+
+    [Fact]
+    public void TheFunctionHelpShowsTheTablesTextForItsIndexAndOpensOneAtATime()
+    {
+        const string Help = Anchor + "/FunctionExplainPanel(Clone)", Text = Help + "/FunctionExplainContentPanel/FunctionExplainLabel";
+        using (PlayerSession player = InGame())
+        {
+            player.Run("send " + Anchor + " FuncitonExplain_Open_Event 2");
+            Assert.Equal("坐骑", GameObject.Find(Help + "/FunctionExplainTitle").GetComponent<UISprite>().spriteName);
+            Assert.Equal("训练骑术提升坐骑属性\n相马提升坐骑品阶", PlayerSession.Label(Text));
+            // One open already: another help button does nothing.
+            player.Run("send " + Anchor + " FuncitonExplain_Open_Event 3");
+            Assert.Equal("训练骑术提升坐骑属性\n相马提升坐骑品阶", PlayerSession.Label(Text));
+
+            player.Run("send " + Anchor + " FunctionExplain_Close_Event");
+            player.Frames(2);
+            Assert.False(PlayerSession.Active(Help));
+            player.Run("send " + Anchor + " FuncitonExplain_Open_Event 3");
+            Assert.Equal("修炼心法增加属性\n慧根提升心法加成", PlayerSession.Label(Text));
+        }
+    }
 }
