@@ -47,7 +47,7 @@ public class DailyTests
             Assert.Equal("黄金屋  [ffe600]1/3", PlayerSession.Label(Move + "DayPanelTemplate(Clone)0/DayInfo0"));
             Assert.Equal("江湖挑战  [ffe600]3/3", PlayerSession.Label(Move + "DayPanelTemplate(Clone)2/DayInfo2"));
             Assert.Equal("LV.41[FFFFFF] 自动开启", PlayerSession.Label(Move + "DayPanelTemplate(Clone)3/WaitOpen3/Label3"));
-            Assert.Equal("45", PlayerSession.Label(Day + "activePin"));
+            Assert.Equal("45", GameObject.Find("activePin").GetComponent<UILabel>().text);
             Assert.Equal("box_03", GameObject.Find(Rew + "Reward1/RewIcon").GetComponent<UISprite>().spriteName);
             Assert.Equal("box_02", GameObject.Find(Rew + "Reward2/RewIcon").GetComponent<UISprite>().spriteName);
 
@@ -140,6 +140,85 @@ public class DailyTests
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
             Assert.True(player.Until(() => !PlayerSession.Active(Play)));
             Assert.False(GameObject.Find(Anchor).GetComponent<UIOnline>().ifrun);
+        }
+    }
+
+    [Fact]
+    public void BlackAndWhiteMovesTheRoleToItsMapShowsTheContestRefusesOtherWindowsAndLeavesBackToTown()
+    {
+        const string Info = Anchor + "/MainPanel(Clone)/BlackAndWhitePanel(Clone)/BlackAndWhiteInfoPanel/";
+        const string Map = Anchor + "/MainPanel(Clone)/M_TopRight/Map_Label";
+        using (PlayerSession player = OpenDaily())
+        {
+            player.Run("send " + Anchor + " Day_EnterBt_Event 11");
+            Assert.True(player.Until(() => PlayerSession.Label(Map) == "黑白道·黑"));
+            Assert.True(player.Until(() => PlayerSession.Label(Info + "BlackAndWhiteInfo/BlackJifen") == "120"));
+            Assert.Equal("90", PlayerSession.Label(Info + "BlackAndWhiteInfo/WhiteJifen"));
+            Assert.Equal("12", PlayerSession.Label(Info + "BlackAndWhiteInfo/BlackPlayerNum"));
+            Assert.Equal("3", PlayerSession.Label(Info + "BlackAndWhitemyInfo/myWin"));
+            Assert.Equal("黑方宣战高手", PlayerSession.Label(Anchor + "/MainPanel(Clone)/BlackAndWhitePanel(Clone)/BlackAndWhiteXuanZhanPanel/BlackAndWhiteXuanZhanTitle"));
+
+            player.Run("send " + Anchor + " Main_DayBt_Event 0");
+            Assert.NotNull(FloatingTip("您目前处于跨服状态，暂不能进行该操作"));
+
+            player.Run("send " + Anchor + " ExitBlackAndWhite");
+            Assert.True(player.Until(() => PlayerSession.Label(Map) == "新手村"));
+            Assert.Null(GameObject.Find(Anchor).GetComponent<UIBlackAndWhite>().m_blackAndWhitePanel);
+        }
+    }
+
+    [Fact]
+    public void TheWorldBossMapCountsDownShowsTheRankingAfterAFightSellsTheBuffAndRefusesDailies()
+    {
+        const string Up = Anchor + "/MainPanel(Clone)/M_MiddleRight/WorldBossCurrent(Clone)/UpRight/";
+        const string Adds = Anchor + "/MainPanel(Clone)/M_TopLeft/WorldBossAdds(Clone)/";
+        using (PlayerSession player = OpenDaily())
+        {
+            player.Run("send " + Anchor + " Day_EnterBt_Event 12");
+            Assert.True(player.Until(() => PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_TopRight/Map_Label") == "世界BOSS"));
+            Assert.True(player.Until(() => PlayerSession.Label(Up + "worldBossStage") == "准备阶段:"));
+
+            // A fight with the boss ends (BattleHandle sends it): the ranking and the role's share.
+            player.Run("send " + Anchor + " SendWorldBossBattleEnd");
+            Assert.True(player.Until(() => PlayerSession.Label(Up + "WorldBossHpLabel") == "85.00%"));
+            Assert.Equal("西门吹血", PlayerSession.Label(Up + "BOSSName"));
+            Assert.Equal("1  剑圣\n2  刀王\n", PlayerSession.Label(Adds + "Rank/Playinfo/pelyerInfo"));
+            Assert.Equal("12.00%\n3.00%\n", PlayerSession.Label(Adds + "Rank/Playinfo/percent"));
+            Assert.True(player.Until(() => PlayerSession.Label(Adds + "Rank/RankMy/MyValue") == "[-]0.60%[-]"));
+            Assert.Equal("[-]60000/100000[-]", PlayerSession.Label(Adds + "Rank/DownRight/HurtLabel"));
+
+            player.Run("send " + Anchor + " WorldBossNatureUp 0");
+            player.Run("send " + Anchor + " WorldBossNatureUpYes");
+            Assert.True(player.Until(() => PlayerSession.Label(Adds + "WorldBossAdd/WorldBossAdd_Label") == "全属性+1%"));
+            Assert.Equal("花费20元宝全属性+2%,是否购买？", PlayerSession.Label(Adds + "WorldBossAdd/BuffBuyInfo"));
+
+            player.Run("send " + Anchor + " Main_DayBt_Event 0");
+            player.Run("send " + Anchor + " Day_EnterBt_Event 13");
+            Assert.Equal("活动地图中无法进行日常玩法", PlayerSession.Prompt());
+        }
+    }
+
+    [Fact]
+    public void JiangHuShowsTheFloorAndItsFirstKillSweepsOnceFreeThenNeedsVipAndAFightClosesTheWindow()
+    {
+        const string Panel = Anchor + "/JiangHuChallengePanel(Clone)/JiangHuChallengPanel/";
+        using (PlayerSession player = OpenDaily())
+        {
+            player.Run("send " + Anchor + " Day_EnterBt_Event 6");
+            Assert.True(player.Until(() => PlayerSession.Label(Panel + "CurrentPos") == "3"));
+            Assert.Equal("白衣客", PlayerSession.Label(Panel + "FirstKill"));
+            Assert.Equal("江湖第2层守关者", PlayerSession.Label(Panel + "Role2Name"));
+            Assert.Equal("[-]推荐战斗力：[ffe600]300", PlayerSession.Label(Anchor + "/JiangHuChallengePanel(Clone)/Varible/fightValue"));
+            Assert.Equal("本次扫荡免费", PlayerSession.Label(Panel + "ResetGold"));
+
+            // The free sweep; the next needs VIP 2, which the role (VIP 0) lacks.
+            player.Run("send " + Anchor + " JiangHuChallenge_Reset_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Panel + "ResetGold") == "VIP等级越高,扫荡次数越多"));
+            Assert.False(GameObject.Find(Panel + "ReSetButton").GetComponent<BoxCollider>().enabled);
+
+            player.Run("send " + Anchor + " JiangHuChallenge_ChallengeSweep_Event 0");
+            Assert.True(player.Until(() => GameObject.Find(Anchor).GetComponent<JiangHuChallengeHandle>() == null));
+            Assert.Equal(BattleComeFormType.JIANGHUTIAOZHAN, GameObject.Find(Anchor).GetComponent<BattleHandle>().m_BattleComeFormType);
         }
     }
 }
