@@ -185,4 +185,44 @@ public class SettingsAndSkillsTests
             Assert.False(PlayerSession.Active(Rename));
         }
     }
+
+    [Fact]
+    public void TheAntiAddictionMarkShowsUntilTheIdFormIsAcceptedAndThenGoes()
+    {
+        // The answers' prompts (wrong, under age) are RequestTests' test; this is the accepted one.
+        const string Form = Anchor + "/AntiAddiction(Clone)/AntiAddictionWrite";
+        using (PlayerSession player = InGame())
+        {
+            Transform mark = GameObject.Find(Anchor + "/MainPanel(Clone)/M_TopLeft").transform.FindChild("AntiAddiction");
+            Assert.True(player.Until(() => mark.gameObject.activeSelf));
+            player.Run("send " + Anchor + " AntiAddiction_Event");
+            Assert.True(PlayerSession.Active(Form));
+            player.Run("type " + Form + "/Name 张三");
+            player.Run("type " + Form + "/IdentityCard 110101199001010000");
+            player.Run("send " + Anchor + " SendAntiAddictionInfo");
+            Assert.True(player.Until(() => !mark.gameObject.activeSelf));
+            Assert.False(PlayerSession.Active(Form));
+        }
+    }
+
+    [Fact]
+    public void TheFunctionHelpShowsTheTablesTextForItsIndexAndOpensOneAtATime()
+    {
+        const string Help = Anchor + "/FunctionExplainPanel(Clone)", Text = Help + "/FunctionExplainContentPanel/FunctionExplainLabel";
+        using (PlayerSession player = InGame())
+        {
+            player.Run("send " + Anchor + " FuncitonExplain_Open_Event 2");
+            Assert.Equal("坐骑", GameObject.Find(Help + "/FunctionExplainTitle").GetComponent<UISprite>().spriteName);
+            Assert.Equal("训练骑术提升坐骑属性\n相马提升坐骑品阶", PlayerSession.Label(Text));
+            // One open already: another help button does nothing.
+            player.Run("send " + Anchor + " FuncitonExplain_Open_Event 3");
+            Assert.Equal("训练骑术提升坐骑属性\n相马提升坐骑品阶", PlayerSession.Label(Text));
+
+            player.Run("send " + Anchor + " FunctionExplain_Close_Event");
+            player.Frames(2);
+            Assert.False(PlayerSession.Active(Help));
+            player.Run("send " + Anchor + " FuncitonExplain_Open_Event 3");
+            Assert.Equal("修炼心法增加属性\n慧根提升心法加成", PlayerSession.Label(Text));
+        }
+    }
 }
