@@ -142,4 +142,64 @@ public class DailyEventTests
             Assert.Equal("剩余次数:[ffe600] 1", PlayerSession.Label(View + "/ShipCarryPanel_Label_SurplusTime"));
         }
     }
+
+    [Fact]
+    public void TheAuctionShowsItsLotsABidMakesTheRoleTheBidderAndABidAboveTheGoldIsCut()
+    {
+        using (PlayerSession player = InGame())
+        {
+            const string Panel = Anchor + "/VenduePanel(Clone)";
+            const string Lot = Panel + "/showWindow/publicVendue/PVItem/PVItem0";
+            player.Run("send " + Anchor + " ShowVenduePanelEvent");
+            Assert.True(player.Until(() => Shown(Lot)));
+            Assert.Equal("金锤", PlayerSession.Label(Lot + "/itemName"));
+            Assert.Equal("[ffff00]燕南天[-]", PlayerSession.Label(Lot + "/Bidder"));
+            Assert.Equal("暂无", PlayerSession.Label(Panel + "/showWindow/publicVendue/PVItem/PVItem1/Bidder"));
+            Assert.Equal("btns_02", GameObject.Find(Panel + "/showWindow/selfVendue/FVItem/FVItem1/pay/Background").GetComponent<UISprite>().spriteName);
+            Assert.Equal("1:2:5", PlayerSession.Label(Panel + "/showWindow/lastTime/time"));
+            Assert.Equal("500", PlayerSession.Label(Panel + "/showWindow/lastMoney/money"));
+
+            // The bid starts one above the price; more than the role's 500 元宝 is cut to them.
+            player.Run("send " + Anchor + " showPayPanelEvent " + Lot + "/pay");
+            Assert.Equal("101", PlayerSession.Label(Panel + "/payWindow/Input/inputNum"));
+            player.Run("type " + Panel + "/payWindow/Input 600");
+            player.Run("send " + Anchor + " PayPublicMaterialEvent " + Panel + "/payWindow/payBtn");
+            Assert.Equal("您仅剩500元宝!", FloatingTip());
+            Assert.Equal("500", PlayerSession.Label(Panel + "/payWindow/Input/inputNum"));
+
+            player.Run("type " + Panel + "/payWindow/Input 101");
+            player.Run("send " + Anchor + " PayPublicMaterialEvent " + Panel + "/payWindow/payBtn");
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => PlayerSession.Label(Lot + "/Bidder") == "少侠"));
+            Assert.Equal("101", PlayerSession.Label(Lot + "/currentPrice"));
+        }
+    }
+
+    [Fact]
+    public void TheTimedRewardShowsItsRewardsAndCountdownAndIsTakenOnlyOnceTheTimeIsUp()
+    {
+        using (PlayerSession player = InGame())
+        {
+            const string Items = Anchor + "/TimeRewardPanel(Clone)/showWindow/reward/Item/Item";
+            const string Button = Anchor + "/MainPanel(Clone)/M_TopRight/MainPanel_Top_btn_15";
+            player.Run("send " + Anchor + " TimeRewardEvent");
+            Assert.True(player.Until(() => Shown(Items + "4")));
+            Assert.Equal("x 2.5万", PlayerSession.Label(Items + "1/Num"));
+            Assert.Equal("icon_mon", GameObject.Find(Items + "1/Icon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("x 10", PlayerSession.Label(Items + "2/Num"));
+            Assert.Equal("item_1001", GameObject.Find(Items + "3/Icon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("x 3", PlayerSession.Label(Items + "3/Num"));
+            Assert.StartsWith("0:0:", PlayerSession.Label(Anchor + "/TimeRewardPanel(Clone)/showWindow/lastTime/time"));
+
+            // Before the time is up the button shows the countdown and nothing can be taken.
+            Assert.True(Shown(Button + "/Time_Label"));
+            Assert.False(Shown(Button + "/effect_40042"));
+            // At 0 the window closes and the button shines; a click then takes the reward.
+            Assert.True(player.Until(() => !Shown(Anchor + "/TimeRewardPanel(Clone)")));
+            Assert.True(player.Until(() => Shown(Button + "/effect_40042")));
+            player.Run("send " + Anchor + " TimeRewardEvent");
+            Assert.True(player.Until(() => !Shown(Button + "/effect_40042")));
+            Assert.False(Shown(Anchor + "/TimeRewardPanel(Clone)"));
+        }
+    }
 }

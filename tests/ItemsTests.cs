@@ -95,4 +95,153 @@ public class ItemsTests
             Assert.Equal("icon_lock", Sprite("BagPage1/Item6"));
         }
     }
+
+    const string Strengthen = Anchor + "/StrengthenPanel(Clone)";
+
+    /// <summary>A gem of the list clicked: the touch on its cell, then the cell's message with its gem.</summary>
+    static void ClickGem(PlayerSession player, string list, int cell, int gem)
+    {
+        player.Run("click " + list + "/Item" + cell);
+        player.Run("send " + Anchor + " Gem_Click_Event " + gem);
+    }
+
+    [Fact]
+    public void StrengtheningRaisesTheSwordConvertsMixesAndInlaysGemsAndRefusesTenTimesWithoutTheSilver()
+    {
+        using (PlayerSession player = EnterGame())
+        {
+            player.Run("send " + Anchor + " Main_StrengthenBt_Event 0");
+            string current = Strengthen + "/EquipPanel/Strengthen/Strengthen/CurrentStrengthenEquip";
+            Assert.True(player.Until(() => PlayerSession.Active(current + "/NameStrengthenGrade")
+                && PlayerSession.Label(current + "/NameStrengthenGrade") == "[ffffff]铁剑 [ffe600]+3"));
+            Assert.Equal("[ffffff]布衣", PlayerSession.Label(Strengthen + "/EquipPanel/Equip/1/Label"));
+            // The price from the cost table of place 0 at rank 3, and ten times capped at level 12.
+            Assert.Equal("[ffe600]450", PlayerSession.Label(Strengthen + "/EquipPanel/Strengthen/Strengthen/StrengthenPriceValue"));
+
+            player.Run("send " + Anchor + " Strengthen_StrengthenBt_Event 1");
+            Assert.Equal("您银两不足! 需要银两:16416", PlayerSession.Prompt());
+
+            player.Run("send " + Anchor + " Strengthen_StrengthenBt_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Strengthen + "/EquipPanel/Equip/0/Label") == "[ffffff]铁剑+4"));
+            Assert.Equal("[ffe600]653", PlayerSession.Label(Strengthen + "/EquipPanel/Strengthen/Strengthen/StrengthenPriceValue"));
+
+            // Convert: the bag's gems listed by level, one 一级武力宝石 turned into a 一级根骨宝石.
+            string gems = Strengthen + "/GemPanel/GemMove", trans = Strengthen + "/GemPanel/GemTrans";
+            player.Run("send " + Anchor + " Gem_ConvertPanelBt_Event 1");
+            Assert.Equal("二级武力宝石", PlayerSession.Label(gems + "/Item0/name"));
+            Assert.Equal("6", PlayerSession.Label(gems + "/Item1/count"));
+            ClickGem(player, gems, 1, 40001);
+            Assert.Equal("300", PlayerSession.Label(trans + "/cost"));
+            player.Run("send " + Anchor + " Gem_TransBt_Event");
+            Assert.True(player.Until(() => PlayerSession.Label(trans + "/FinishConvertGem/Name") == "一级根骨宝石"));
+            Assert.Equal("5", PlayerSession.Label(gems + "/Item1/count"));
+
+            // Mix: a single gem is refused; five 一级 give a 二级.
+            player.Run("send " + Anchor + " Gem_MixPanelBt_Event 1");
+            Assert.Equal("一级根骨宝石", PlayerSession.Label(gems + "/Item2/name"));
+            ClickGem(player, gems, 2, 40101);
+            Assert.Contains("至少要两个宝石才能合成！", FloatingTips());
+            ClickGem(player, gems, 0, 40001);
+            Assert.Equal("[ffffff]合成至 2 几率: [-]90%", PlayerSession.Label(Strengthen + "/GemPanel/GemCompose/Probability/Add1Probability"));
+            player.Run("send " + Anchor + " Gem_ComposeBt_Event");
+            Assert.True(player.Until(() => PlayerSession.Label(Strengthen + "/GemPanel/GemCompose/Count") == "获得: 二级武力宝石X1"));
+            Assert.True(player.Until(() => PlayerSession.Label(gems + "/Item1/count") == "3"));
+
+            // Inlay: the 二级武力宝石 goes into the sword's empty hole.
+            string inlay = Strengthen + "/EquipPanel/Inlay";
+            player.Run("send " + Anchor + " Strengthen_MosaicPanelBt_Event 2");
+            Assert.Equal("可镶嵌", PlayerSession.Label(inlay + "/InlayEquip/Hole/1/Attribute"));
+            ClickGem(player, inlay + "/GemMove", 0, 40002);
+            Assert.True(player.Until(() => PlayerSession.Label(inlay + "/InlayEquip/Hole/1/Attribute") == "武力+10"));
+            Assert.Equal("2", PlayerSession.Label(inlay + "/GemMove/Item0/count"));
+        }
+    }
+
+    [Fact]
+    public void TheRoleViewShowsTheWornEquipmentAndClothesWearsOwnedClothesAndRefusesClothesAboveTheVipLevel()
+    {
+        using (PlayerSession player = EnterGame())
+        {
+            string role = Anchor + "/RolePanel(Clone)/RoleItem", clothes = role + "/RoleClothes/Clothes/ClothesPanel/ClothesItem";
+            player.Run("send " + Anchor + " Role_Event");
+            Assert.True(player.Until(() => PlayerSession.Active(role + "/RoleAction/EquipButton1")));
+            Assert.Equal("item_2001", Sprite(role + "/RoleAction/EquipButton0/Background"));
+            Assert.Equal("item_1002", Sprite(role + "/RoleAction/EquipButton1/Background"));
+
+            // 青衫 worn, 锦袍 owned, 侠客装 to buy.
+            player.Run("send " + Anchor + " Role_Clothes_Event 0");
+            Assert.True(PlayerSession.Active(clothes + "1001/Component/IsUseLabel"));
+            Assert.False(PlayerSession.Active(clothes + "1002/Component/IsUseLabel"));
+            Assert.Equal("使用", PlayerSession.Label(clothes + "1002/Component/Button/Label"));
+            Assert.Equal("购买", PlayerSession.Label(clothes + "1003/Component/Button/Label"));
+            Assert.Equal("已收集套数：[ffe600]1", PlayerSession.Label(role + "/RoleClothes/LeftVaul/Label"));
+
+            player.Run("send " + Anchor + " ClothesButtonHandle 1003");
+            Assert.Equal("抱歉,VIP2才可购买该时装", PlayerSession.Prompt());
+
+            player.Run("send " + Anchor + " ClothesButtonHandle 1002");
+            Assert.True(player.Until(() => PlayerSession.Active(clothes + "1002/Component/IsUseLabel")));
+            Assert.False(PlayerSession.Active(clothes + "1001/Component/IsUseLabel"));
+            Assert.Equal(1002, MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode.nClothID);
+        }
+    }
+
+    [Fact]
+    public void TheShopListsDiscountedGoodsFirstBuysOneAndRefusesMoreThanThe元宝Cover()
+    {
+        using (PlayerSession player = EnterGame())
+        {
+            string shop = Anchor + "/ShopPanel(Clone)", popup = shop + "/PopupShopPanel(Clone)/PopupShop";
+            player.Run("send " + Anchor + " Main_ShopBt_Event");
+            // (Looked up before the window has made them, its goods would stand as its placeholder's.)
+            Assert.True(player.Until(() => MainScript.m_GameSocket.m_shopMessage.m_shopItemInfoNode.itemList.Count == 3));
+            player.Frames(3);
+            // The gem at 80% of 100 first, then 小还丹 and 改名卡 at full price.
+            Assert.Equal("[ffffff]一级武力宝石[-]", PlayerSession.Label(shop + "/Move/ShopPanelItem(Clone)0/Name"));
+            Assert.Equal("80", PlayerSession.Label(shop + "/Move/ShopPanelItem(Clone)0/Price"));
+            Assert.True(PlayerSession.Active(shop + "/Move/ShopPanelItem(Clone)0/State"));
+            Assert.Equal("300", PlayerSession.Label(shop + "/Move/ShopPanelItem(Clone)2/Price"));
+            Assert.Equal("500", PlayerSession.Label(shop + "/GoldCount"));
+
+            // Two 改名卡 cost 600 元宝 of the 500 held.
+            player.Run("send " + Anchor + " Shop_BuyStartBt_Event 2");
+            Assert.Equal("改名卡", PlayerSession.Label(popup + "/Name"));
+            player.Run("send " + Anchor + " Popup_AddIt_Event True");
+            Assert.Equal("元宝不足", PlayerSession.Prompt());
+            Assert.Equal("1", PlayerSession.Label(popup + "/NCount"));
+
+            // One 小还丹 bought: the sure button sends its goods' id.
+            player.Run("send " + Anchor + " Shop_BuyStartBt_Event 1");
+            Assert.Equal("10", PlayerSession.Label(popup + "/AllPrice"));
+            player.Run("send " + Anchor + " Popup_SureBuyBt_Event 1001");
+            Assert.True(player.Until(() => PlayerSession.Label(shop + "/GoldCount") == "490"));
+            Assert.Equal(6, MainScript.m_GameSocket.m_itemMessage.m_bagInfoNode.GetItemNumByTid(1001));
+        }
+    }
+
+    [Fact]
+    public void TheVipViewShowsTheLevelTheChargeTowardTheNextAndEachLevelsPrivileges()
+    {
+        using (PlayerSession player = EnterGame())
+        {
+            string vip = Anchor + "/VipViewPanel(Clone)", pages = vip + "/MaskPanel/AlternativeContent/AlternativeContent";
+            player.Run("send " + Anchor + " OpenVipView");
+            Assert.True(player.Until(() => PlayerSession.Active(vip + "/Prepaid") && PlayerSession.Label(vip + "/Prepaid") == "150/300"));
+            Assert.Equal("[b40000]vip1", PlayerSession.Label(vip + "/CurvipLevel"));
+            Assert.Equal(0.5f, GameObject.Find(vip + "/Progress Bar").GetComponent<UISlider>().sliderValue);
+            // VIP 2's page is shown and selected, with the privileges of the table.
+            Assert.Equal("可购买侠客装", PlayerSession.Label(pages + "1/Vip2/Label"));
+            Assert.Equal(0f, GameObject.Find(pages + "1").transform.localPosition.x);
+            Assert.True(PlayerSession.Active(vip + "/VipList/VipListPanel/UIGrid/VIP1/bg2"));
+
+            // VIP 3's button: its charge and its page.
+            player.Run("send " + Anchor + " VipButtonPressed 2");
+            Assert.Equal("150/1000", PlayerSession.Label(vip + "/Prepaid"));
+            Assert.Equal("金屋次数加三", PlayerSession.Label(pages + "2/Vip2/Label"));
+            Assert.Equal(0f, GameObject.Find(pages + "2").transform.localPosition.x);
+            Assert.Equal(3000f, GameObject.Find(pages + "1").transform.localPosition.x);
+            Assert.False(PlayerSession.Active(vip + "/VipList/VipListPanel/UIGrid/VIP1/bg2"));
+            Assert.Equal(1, MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode.sVipLevel);
+        }
+    }
 }
