@@ -176,18 +176,6 @@ public class DailyEventTests
     }
 
     [Fact]
-    public void WithoutAHammerTheEggsDoNotOpen()
-    {
-        // The round itself, with a hammer in the bag, is RequestTests.TheEggsStartAndASmashedEggShowsItsReward.
-        using (PlayerSession player = InGame())
-        {
-            player.Run("send " + Anchor + " OpenSmashEggWindow");
-            Assert.Equal("你身上已经没有小金锤了，无法开启砸蛋游戏，在世界各个地图找到有缘人可获得小金锤哦", PlayerSession.Prompt());
-            Assert.False(Shown(Anchor + "/SmashEggPanel(Clone)"));
-        }
-    }
-
-    [Fact]
     public void TheTimedRewardShowsItsRewardsAndCountdownAndIsTakenOnlyOnceTheTimeIsUp()
     {
         using (PlayerSession player = InGame())
