@@ -19,6 +19,15 @@ public class SchoolAndPartnersTests
         return player;
     }
 
+    /// <summary>Whether a floating tip shows the text (other tips may float at the same time).</summary>
+    static bool FloatingTip(string text)
+    {
+        Transform anchor = GameObject.Find(Anchor).transform;
+        for (int i = 0; i < anchor.childCount; i++)
+            if (anchor.GetChild(i).name == "FloatingTipPanel(Clone)" && anchor.GetChild(i).GetComponent<UILabel>().text == text) return true;
+        return false;
+    }
+
     /// <summary>The shipped role at level 36, where the school opens.</summary>
     static string Level36()
     {
@@ -45,8 +54,54 @@ public class SchoolAndPartnersTests
             Assert.Equal("取消", PlayerSession.Label(list + "OtherSchoolPane/11/addSchoolButton/Label"));
 
             player.Run("click " + list + "OtherSchoolPane/12/addSchoolButton");
-            Assert.Equal("最多可同时向5个门派发出申请。", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+            Assert.True(FloatingTip("最多可同时向5个门派发出申请。"));
             Assert.Equal("加入", PlayerSession.Label(list + "OtherSchoolPane/12/addSchoolButton/Label"));
+        }
+    }
+
+    [Fact]
+    public void ThePartnersListShowsBothAnInvitedOneCannotBeInvitedAgainAndOneGoesToBattle()
+    {
+        using (PlayerSession player = InGame())
+        {
+            player.Run("send " + Anchor + " Main_PartnerBt_Event");
+            string list = Anchor + "/PartnerPanel_New(Clone)/PartnerInviteBackground/";
+            Assert.True(player.Until(() => MainScript.m_GameSocket.m_partnerMessage.m_partnerInfoNode.sPartnerNum == 2));
+            player.Frames(5);
+            Assert.Equal("阿青", PlayerSession.Label(list + "PartnerPanel/PartnerItem0/InfoButton/LabelName"));
+            Assert.Equal("石虎", PlayerSession.Label(list + "PartnerPanel/PartnerItem1/InfoButton/LabelName"));
+            Assert.Equal("出战伙伴:[ffe600]0/5[-]", PlayerSession.Label(list + "BG/Label2"));
+
+            // 阿青, chosen first, is invited already.
+            player.Run("send " + Anchor + " PartnerInvite_Event 0");
+            Assert.True(FloatingTip("没达到邀请条件！"));
+
+            player.Run("send " + Anchor + " Partner_InvitListRemark_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(list + "BG/Label2") == "出战伙伴:[ffe600]1/5[-]"));
+            Assert.True(PlayerSession.Active(list + "PartnerPanel/PartnerItem0/InfoButton/SpBattle"));
+            Assert.Equal("partner_sl_yes", GameObject.Find(Anchor + "/PartnerPanel_New(Clone)/PartnerMain/BattleCheckBox/Background").GetComponent<UISprite>().spriteName);
+        }
+    }
+
+    [Fact]
+    public void TheSecretPartnersTaskShowsItsProgressItsRewardIsClaimedOnceOnly()
+    {
+        using (PlayerSession player = InGame())
+        {
+            string panel = Anchor + "/SecretPartnerPanel(Clone)/Infor/";
+            // The task comes at login, of the server's own accord.
+            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
+            player.Frames(10);
+            player.Run("send " + Anchor + " SPH_OpenEvent_BtnEvent 0");
+            Assert.Equal("2/10", PlayerSession.Label(panel + "TaskInfor/TaskProgress/ProgressInfo/Progress"));
+            Assert.Equal("找到铁匠交谈", PlayerSession.Label(panel + "TaskInfor/CurrentTask/TaskInfor"));
+            Assert.Equal("item_1001", GameObject.Find(panel + "TaskInfor/CurrentTask/RewardInfor/RewardIcon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("[E0BE61]立即领取[-]", PlayerSession.Label(panel + "FuctionButton/Label"));
+
+            player.Run("click " + panel + "FuctionButton");
+            Assert.True(player.Until(() => PlayerSession.Label(panel + "FuctionButton/Label") == "[969696]已经领取[-]"));
+            Assert.Equal("3/10", PlayerSession.Label(panel + "TaskInfor/TaskProgress/ProgressInfo/Progress"));
+            Assert.StartsWith("not clickable", player.Run("click " + panel + "FuctionButton"));
         }
     }
 }
