@@ -2,8 +2,9 @@
 // holds neither the objects that the code makes and names itself, nor the scripts that it adds
 // itself; and an asset the code casts to a texture is one. These are read once from the IL of the
 // class that makes the look-up (the first caller outside this stand-in, with its nested classes):
-// the names it gives with `name = "..."` (or "..." + a number), the scripts of its own assembly it
-// gives to AddComponent, and the paths it gives to Resources.Load(path) and casts to an asset type.
+// the names it gives with `name = "..."` (or "..." + a number) and those of the copies of prefabs it
+// loads by a path ("<last part>(Clone)"), the scripts of its own assembly it gives to AddComponent,
+// and the paths it gives to Resources.Load(path) and casts to an asset type.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -108,6 +109,8 @@ namespace UnityEngine
             string literal = null;
             bool joined = false;
             string loaded = null;
+            // The last text literal, which a call taking a path may take after other calls.
+            string path = null;
             // The locals and fields that hold an object the method made (Instantiate, new
             // GameObject); the one loaded last before the literal is the object named.
             HashSet<string> made = new HashSet<string>();
@@ -131,6 +134,7 @@ namespace UnityEngine
                     slot = local ?? "F" + operand;
                 else if (op == OpCodes.Ldstr)
                 {
+                    path = module.ResolveString(operand);
                     if (literal == null) { literal = module.ResolveString(operand); joined = false; named = slot; }
                 }
                 else if (op == OpCodes.Isinst || op == OpCodes.Castclass)
@@ -160,6 +164,9 @@ namespace UnityEngine
                         }
                         else if (called.Name == "Load" && called.DeclaringType == typeof(Resources) && called.GetParameters().Length == 1 && literal != null)
                             loaded = literal;
+                        // A prefab the code loads by its path: its copies are named after it.
+                        if (path != null && !path.EndsWith("/") && called.GetParameters().Length > 0 && called.GetParameters()[0].Name == "path")
+                            found.Names.Add(path.Substring(path.LastIndexOf('/') + 1) + "(Clone)");
                         literal = null;
                     }
                 }
