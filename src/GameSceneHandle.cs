@@ -126,6 +126,12 @@ public class GameSceneHandle : MonoBehaviour
         roleHandle.StartCoroutine(roleHandle.LoadPlayer());
         roleHandle.StartCoroutine(roleHandle.LoadNpc());
         ConversionState.setSceneCamera();
+        // 副本地图: the raid's boss panel; a raid's template id is its scene id
+        UIGameRaidHandle raid = GetComponent<UIGameRaidHandle>();
+        if (raid.IsRiadMap())
+        {
+            raid.StartCoroutine(raid.CreateBossPanel(sceneId));
+        }
 
         // Cleared first: the handlers below may route the player on across the new map.
         s_isLoadingMap = false;

@@ -100,14 +100,14 @@ public class RequestTests
     [Fact]
     public void TheRaidListFillsTheRaidWindowAndAPlayerBelow35GetsTheTipAndNoWindow()
     {
-        const string RaidList = "on game 29 3\nsend 29 3\nbyte 2\nint 24\nint 25\nbyte 3\nbyte 1\n";
-        using (PlayerSession player = Enter(RaidList))
+        // The raid list (29/3) is the shipped script's: raids 24 and 25 open, 3 normal entries left.
+        using (PlayerSession player = Enter())
         {
             player.Run("send " + Anchor + " OpenRaidWindow 1");
             Assert.Equal("35级才能开启副本！", FloatingTip());
             Assert.False(PlayerSession.Active(Anchor + "/RaidPanel(Clone)"));
         }
-        using (PlayerSession player = Enter(RaidList, level: 36))
+        using (PlayerSession player = Enter(level: 36))
         {
             player.Run("send " + Anchor + " OpenRaidWindow 1");
             const string Normal = Anchor + "/RaidPanel(Clone)/Normal/residue_value";

@@ -1,0 +1,92 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Raids, the ladder, the knife game and the welfare windows, each from the player's start against
+/// the server stand-in's shipped reply script.
+/// </summary>
+[Collection("Game")]
+public class RaidsAndWelfareTests
+{
+    const string Anchor = PlayerSession.Anchor;
+
+    /// <summary>Into the game with the shipped script, the role at the given level, until the main window stands.</summary>
+    static PlayerSession InGame(int level = 12)
+    {
+        string replies = PlayerSession.ShippedReplies().Replace("short 12                # level", "short " + level + "                # level");
+        PlayerSession player = new PlayerSession(replies);
+        Assert.True(player.Login("tester", "123456"));
+        player.Run("send " + Anchor + " ClickServerIntoGame");
+        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel) && PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
+        return player;
+    }
+
+    static T Script<T>() where T : Component
+    {
+        return GameObject.Find(Anchor).GetComponent<T>();
+    }
+
+    static bool Shows(string path, string text)
+    {
+        return PlayerSession.Active(path) && PlayerSession.Label(path) == text;
+    }
+
+    /// <summary>Whether the object has the child, without the look-up that makes a placeholder's missing child.</summary>
+    static bool Has(string path, string child)
+    {
+        GameObject parent = GameObject.Find(path);
+        if (parent == null) return false;
+        foreach (Transform t in parent.transform)
+            if (t.name == child) return true;
+        return false;
+    }
+
+    /// <summary>The text of the floating tip shown last (it stays a second).</summary>
+    static string FloatingTip()
+    {
+        Transform tip = null;
+        foreach (Transform child in GameObject.Find(Anchor).transform)
+            if (child.name == "FloatingTipPanel(Clone)") tip = child;
+        return tip == null ? null : tip.GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void ARaidTeamIsMadeTheRaidEnteredItsBossFallsAndTheScoreAndCardsShow()
+    {
+        using (PlayerSession player = InGame(36))
+        {
+            const string Raid = Anchor + "/RaidPanel(Clone)";
+            // The hard raid: a team is made and both members show, the leader's start waiting for 阿青.
+            player.Run("send " + Anchor + " OpenRaidWindow 2");
+            Assert.True(player.Until(() => Shows(Raid + "/Hard/residue_value", "1")));
+            player.Run("send " + Anchor + " CreateTeam_Event");
+            Assert.True(player.Until(() => Shows(Raid + "/Team/Role2/Name", "阿青")));
+            Assert.Equal("少侠", PlayerSession.Label(Raid + "/Team/Role1/Name"));
+            Assert.Equal("Lv.[ffe600]38", PlayerSession.Label(Raid + "/Team/Role2/Level"));
+            Assert.True(PlayerSession.Active(Raid + "/Team/Role3/LockIcon"));
+            Assert.Equal("btn_02", GameObject.Find(Raid + "/Team/StartButton").GetComponent<UISprite>().spriteName);
+
+            // The normal raid of level 40 is refused at 36; 山贼营寨 (35) is entered and its boss shows.
+            player.Run("send " + Anchor + " ClickNormalButton");
+            player.Frames(2);
+            player.Run("send " + Anchor + " SelectRaid 26");
+            player.Frames(2);
+            player.Run("send " + Anchor + " EnterRaid_Event");
+            Assert.Equal("等级不足无法进入副本", FloatingTip());
+            player.Run("send " + Anchor + " SelectRaid 24");
+            player.Frames(2);
+            player.Run("send " + Anchor + " EnterRaid_Event");
+            Assert.True(player.Until(() => Has(Anchor + "/MainPanel(Clone)/M_MiddleRight", "BossHeadPanel(Clone)")));
+            Assert.Equal("山贼头目", PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_MiddleRight/BossHeadPanel(Clone)/BOSSName"));
+
+            // The boss falls: grade s doubles nothing but the exp, 3500 x 1.5; a turned card shows its reward.
+            Script<BattleHandle>().SendRaidBattleRequest(1050132, BattleComeFormType.RAID);
+            const string Account = Anchor + "/AccountPanel(Clone)";
+            Assert.True(player.Until(() => Has(Anchor, "AccountPanel(Clone)") && Shows(Account + "/Exp/value", "5250")));
+            Assert.Equal("s", GameObject.Find(Account + "/Score").GetComponentInChildren<UISprite>().spriteName);
+            player.Run("send " + Anchor + " ClickCard_Event 1");
+            Assert.True(player.Until(() => Shows(Account + "/Select/Item1/Label", "小还丹") && Shows(Account + "/Other/Item5/Label", "布衣")));
+            Assert.Equal("2", PlayerSession.Label(Account + "/Select/Item1/count"));
+        }
+    }
+}
