@@ -1,0 +1,67 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The rebate, first charge and opening events windows, from the player's start against the server
+/// stand-in's shipped reply script (all three open on the opening events' answer, 40/0).
+/// </summary>
+[Collection("Game")]
+public class RebateTests
+{
+    const string Anchor = PlayerSession.Anchor;
+
+    static PlayerSession InGame()
+    {
+        PlayerSession player = new PlayerSession();
+        Assert.True(player.Login("tester", "123456"));
+        player.Run("send " + Anchor + " ClickServerIntoGame");
+        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel) && PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
+        return player;
+    }
+
+    static bool Shows(string path, string text)
+    {
+        return PlayerSession.Active(path) && PlayerSession.Label(path) == text;
+    }
+
+    static string Sprite(string path)
+    {
+        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
+    }
+
+    [Fact]
+    public void TheRebateFirstChargeAndOpeningWindowsShowTheAnswerAndTheLevelRewardIsTaken()
+    {
+        using (PlayerSession player = InGame())
+        {
+            // The fixed charge, not charged: step 6, power 3 gives 3 x 6 x 10 = 180, less the 60 gold.
+            const string Rebate = Anchor + "/RebatePanel(Clone)/RightPanel/RebateFirstCharge";
+            player.Run("send " + Anchor + " SendGetRebateInfo");
+            Assert.True(player.Until(() => Shows(Rebate + "/InfoPanel/TotalGet/Item1/Num", "180")));
+            Assert.Equal("6元", PlayerSession.Label(Rebate + "/InfoPanel/ItemPanel/Item1/Num"));
+            Assert.Equal("120", PlayerSession.Label(Rebate + "/InfoPanel/ItemPanel/Item3/Num"));
+            Assert.True(PlayerSession.Active(Rebate + "/BtnCharge"));
+            Assert.False(PlayerSession.Active(Anchor + "/RebatePanel(Clone)/LeftPanel/FirstCharge"));
+
+            // The first charge's reward is there to take.
+            const string First = Anchor + "/FirstRechargePanel(Clone)/RightPanel/FirstCharge";
+            player.Run("send " + Anchor + " SendFirstCharge");
+            Assert.True(player.Until(() => PlayerSession.Active(First + "/BtnReward") && Sprite(First + "/BtnReward") == "new_btn_rec1"));
+            Assert.False(PlayerSession.Active(First + "/BtnCharge"));
+
+            // The opening events open on the level reward (the first to take): 100 gold, 20000 silver, 3 x 1001.
+            const string Level = Anchor + "/BeginPanel(Clone)/RightPanel/LevelupPanel";
+            player.Run("send " + Anchor + " BeginServe_Event");
+            Assert.True(player.Until(() => Shows(Level + "/ItemPanel/Item2", "2W")));
+            Assert.Equal("100", PlayerSession.Label(Level + "/ItemPanel/Item1"));
+            Assert.Equal("3", PlayerSession.Label(Level + "/ItemPanel/Item3"));
+            Assert.False(PlayerSession.Active(Anchor + "/BeginPanel(Clone)/LeftPanel/6SkillBtn"));
+            Assert.Equal("new_btn_rec1", Sprite(Level + "/Btn"));
+
+            // Taken: the button greys and stops taking clicks.
+            player.Run("send " + Anchor + " Begin_RewardLevelup_Event 1");
+            Assert.True(player.Until(() => Sprite(Level + "/Btn") == "new_btn_rec2"));
+            Assert.False(GameObject.Find(Level + "/Btn").GetComponent<BoxCollider>().enabled);
+        }
+    }
+}
