@@ -15,10 +15,7 @@ public class DailyEventTests
     /// <summary>Logged in as far as the main window, with the daily window asked for.</summary>
     static PlayerSession InGame()
     {
-        PlayerSession player = new PlayerSession();
-        Assert.True(player.Login("tester", "123456"));
-        player.Run("send " + Anchor + " ClickServerIntoGame");
-        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel)));
+        PlayerSession player = PlayerSession.InGame();
         player.Run("send " + Anchor + " Main_DayBt_Event 0");
         return player;
     }

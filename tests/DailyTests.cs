@@ -11,20 +11,10 @@ public class DailyTests
 {
     const string Anchor = PlayerSession.Anchor;
 
-    /// <summary>Logged in on 测试服 as far as the main window.</summary>
-    static PlayerSession InGame(string replies = null)
-    {
-        PlayerSession player = new PlayerSession(replies);
-        Assert.True(player.Login("tester", "123456"));
-        player.Run("send " + Anchor + " ClickServerIntoGame");
-        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel)));
-        return player;
-    }
-
     /// <summary>In the game, the daily window opened.</summary>
     static PlayerSession OpenDaily(string replies = null)
     {
-        PlayerSession player = InGame(replies);
+        PlayerSession player = PlayerSession.InGame(replies);
         player.Run("send " + Anchor + " Main_DayBt_Event 0");
         return player;
     }
@@ -121,7 +111,7 @@ public class DailyTests
     public void IdlingAddsUpTheRewardTicksKeepsTheDailyWindowShutAndStopsOnConfirm()
     {
         const string Play = Anchor + "/MainPanel(Clone)/OnlinePanel(Clone)/OnlinePlay";
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             player.Run("send " + Anchor + " OpenOnlineWindow");
             player.Run("send " + Anchor + " OpenOnlinePlayWindow 1");

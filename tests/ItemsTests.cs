@@ -12,15 +12,6 @@ public class ItemsTests
     const string Anchor = PlayerSession.Anchor;
     const string Bag = Anchor + "/BagPanel(Clone)";
 
-    static PlayerSession EnterGame()
-    {
-        PlayerSession player = new PlayerSession();
-        Assert.True(player.Login("tester", "123456"));
-        player.Run("send " + Anchor + " ClickServerIntoGame");
-        Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/MainPanel(Clone)") && !PlayerSession.Active(PlayerSession.LoginPanel)));
-        return player;
-    }
-
     static string Sprite(string path)
     {
         return GameObject.Find(path).GetComponentInChildren<UISprite>().spriteName;
@@ -43,7 +34,7 @@ public class ItemsTests
     [Fact]
     public void TheBagSortsUsesSellsAndOpensSlotsAndAGemIsNotUsedBeforeStrengtheningOpens()
     {
-        using (PlayerSession player = EnterGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             player.Run("send " + Anchor + " Main_BagBt_Event");
             // The first item's tip: 小还丹 from the item table.
@@ -108,7 +99,7 @@ public class ItemsTests
     [Fact]
     public void StrengtheningRaisesTheSwordConvertsMixesAndInlaysGemsAndRefusesTenTimesWithoutTheSilver()
     {
-        using (PlayerSession player = EnterGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             player.Run("send " + Anchor + " Main_StrengthenBt_Event 0");
             string current = Strengthen + "/EquipPanel/Strengthen/Strengthen/CurrentStrengthenEquip";
@@ -160,7 +151,7 @@ public class ItemsTests
     [Fact]
     public void TheRoleViewShowsTheWornEquipmentAndClothesWearsOwnedClothesAndRefusesClothesAboveTheVipLevel()
     {
-        using (PlayerSession player = EnterGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             string role = Anchor + "/RolePanel(Clone)/RoleItem", clothes = role + "/RoleClothes/Clothes/ClothesPanel/ClothesItem";
             player.Run("send " + Anchor + " Role_Event");
@@ -189,7 +180,7 @@ public class ItemsTests
     [Fact]
     public void TheShopListsDiscountedGoodsFirstBuysOneAndRefusesMoreThanThe元宝Cover()
     {
-        using (PlayerSession player = EnterGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             string shop = Anchor + "/ShopPanel(Clone)", popup = shop + "/PopupShopPanel(Clone)/PopupShop";
             player.Run("send " + Anchor + " Main_ShopBt_Event");
@@ -222,7 +213,7 @@ public class ItemsTests
     [Fact]
     public void TheVipViewShowsTheLevelTheChargeTowardTheNextAndEachLevelsPrivileges()
     {
-        using (PlayerSession player = EnterGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             string vip = Anchor + "/VipViewPanel(Clone)", pages = vip + "/MaskPanel/AlternativeContent/AlternativeContent";
             player.Run("send " + Anchor + " OpenVipView");

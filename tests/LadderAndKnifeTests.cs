@@ -11,16 +11,6 @@ public class LadderAndKnifeTests
 {
     const string Anchor = PlayerSession.Anchor;
 
-    /// <summary>Logged in on 测试服 as far as the main window.</summary>
-    static PlayerSession InGame(string replies = null)
-    {
-        PlayerSession player = new PlayerSession(replies);
-        Assert.True(player.Login("tester", "123456"));
-        player.Run("send " + Anchor + " ClickServerIntoGame");
-        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel)));
-        return player;
-    }
-
     /// <summary>The text of a floating tip that is showing, or null.</summary>
     static string FloatingTip(string text)
     {
@@ -32,7 +22,7 @@ public class LadderAndKnifeTests
     public void TheKnifeWindowShowsTheStoredRewardsAStartTakesAUseAndVipZeroAddsNone()
     {
         const string Knife = Anchor + "/KnifePanel(Clone)/";
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             player.Run("send " + Anchor + " Main_DayBt_Event 0");
             player.Run("send " + Anchor + " Day_EnterBt_Event 8");

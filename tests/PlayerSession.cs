@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using GameServer::GameServerStandIn;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// The player's start on loopback: the server stand-in on free ports answering from a reply script
@@ -73,6 +74,16 @@ public sealed class PlayerSession : IDisposable
         Run("type " + LoginPanel + "/Login_Register/Pass_Input " + password);
         Run("send " + Anchor + " ClickLoginPC");
         return wait ? Until(() => Active(LoginPanel + "/ChooseServer")) : Active(LoginPanel + "/ChooseServer");
+    }
+
+    /// <summary>A session logged in on 测试服 as far as the main window, on the shipped script or the one given.</summary>
+    public static PlayerSession InGame(string replies = null)
+    {
+        PlayerSession player = new PlayerSession(replies);
+        Assert.True(player.Login("tester", "123456"));
+        player.Run("send " + Anchor + " ClickServerIntoGame");
+        Assert.True(player.Until(() => !Active(LoginPanel) && Active(Anchor + "/MainPanel(Clone)")));
+        return player;
     }
 
     public static bool Active(string path)

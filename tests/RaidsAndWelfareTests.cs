@@ -13,12 +13,7 @@ public class RaidsAndWelfareTests
     /// <summary>Into the game with the shipped script, the role at the given level, until the main window stands.</summary>
     static PlayerSession InGame(int level = 12)
     {
-        string replies = PlayerSession.ShippedReplies().Replace("short 12                # level", "short " + level + "                # level");
-        PlayerSession player = new PlayerSession(replies);
-        Assert.True(player.Login("tester", "123456"));
-        player.Run("send " + Anchor + " ClickServerIntoGame");
-        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel) && PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
-        return player;
+        return PlayerSession.InGame(PlayerSession.ShippedReplies().Replace("short 12                # level", "short " + level + "                # level"));
     }
 
     static T Script<T>() where T : Component

@@ -10,15 +10,6 @@ public class RebateTests
 {
     const string Anchor = PlayerSession.Anchor;
 
-    static PlayerSession InGame()
-    {
-        PlayerSession player = new PlayerSession();
-        Assert.True(player.Login("tester", "123456"));
-        player.Run("send " + Anchor + " ClickServerIntoGame");
-        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel) && PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
-        return player;
-    }
-
     static bool Shows(string path, string text)
     {
         return PlayerSession.Active(path) && PlayerSession.Label(path) == text;
@@ -32,7 +23,7 @@ public class RebateTests
     [Fact]
     public void TheRebateFirstChargeAndOpeningWindowsShowTheAnswerAndTheLevelRewardIsTaken()
     {
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             // The fixed charge, not charged: step 6, power 3 gives 3 x 6 x 10 = 180, less the 60 gold.
             const string Rebate = Anchor + "/RebatePanel(Clone)/RightPanel/RebateFirstCharge";

@@ -10,15 +10,6 @@ public class SchoolAndPartnersTests
 {
     const string Anchor = PlayerSession.Anchor;
 
-    static PlayerSession InGame(string replies = null)
-    {
-        PlayerSession player = new PlayerSession(replies);
-        Assert.True(player.Login("tester", "123456"));
-        player.Run("send " + Anchor + " ClickServerIntoGame");
-        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel)));
-        return player;
-    }
-
     /// <summary>Whether a floating tip shows the text (other tips may float at the same time).</summary>
     static bool FloatingTip(string text)
     {
@@ -37,7 +28,7 @@ public class SchoolAndPartnersTests
     [Fact]
     public void WithoutASchoolTheListShowsTheSchoolsAJoinCountsAndTheSixthApplicationIsRefused()
     {
-        using (PlayerSession player = InGame(Level36()))
+        using (PlayerSession player = PlayerSession.InGame(Level36()))
         {
             player.Run("send " + Anchor + " OpenSchoolView 0");
             string list = Anchor + "/SchoolMainPanel(Clone)/NoSchoolPanel/";
@@ -62,7 +53,7 @@ public class SchoolAndPartnersTests
     [Fact]
     public void ThePartnersListShowsBothAnInvitedOneCannotBeInvitedAgainAndOneGoesToBattle()
     {
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             player.Run("send " + Anchor + " Main_PartnerBt_Event");
             string list = Anchor + "/PartnerPanel_New(Clone)/PartnerInviteBackground/";
@@ -86,7 +77,7 @@ public class SchoolAndPartnersTests
     [Fact]
     public void TheSecretPartnersTaskShowsItsProgressItsRewardIsClaimedOnceOnly()
     {
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             string panel = Anchor + "/SecretPartnerPanel(Clone)/Infor/";
             // The task comes at login, of the server's own accord.
@@ -119,7 +110,7 @@ public class SchoolAndPartnersTests
             + "short 0\nshort 0\nshort 0\n"
             // the festival boss (26/8: boss, blood, all blood, seconds left), its own view closed, the beast's blood
             + "send 26 8\nint 1059001\nint 9000\nint 10000\nint 1800\nsend 26 10\nsend 26 11\nint 9000\nint 10000\nint 1800\n";
-        using (PlayerSession player = InGame(replies))
+        using (PlayerSession player = PlayerSession.InGame(replies))
         {
             // The beast comes with the scene's monsters; the handler checks it once a second.
             Assert.True(player.Until(() => MainScript.GetAnchor.GetComponent<ChristmasBossHeadHandle>().IsBossHeadShow()));

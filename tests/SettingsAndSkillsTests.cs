@@ -10,20 +10,11 @@ public class SettingsAndSkillsTests
 {
     const string Anchor = PlayerSession.Anchor;
 
-    static PlayerSession InGame()
-    {
-        PlayerSession player = new PlayerSession();
-        Assert.True(player.Login("tester", "123456"));
-        player.Run("send " + Anchor + " ClickServerIntoGame");
-        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel)));
-        return player;
-    }
-
     [Fact]
     public void TheMountWindowShowsTrainingJudgingAndAppearancesAndTrainingForGoldMovesTheBar()
     {
         const string Mount = Anchor + "/MountPanel(Clone)";
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             player.Run("send " + Anchor + " OpenMountWindow_Event");
             Assert.True(player.Until(() => PlayerSession.Label(Mount + "/Train/TrainList/TrainItem1/per") == "2/35"));
@@ -58,7 +49,7 @@ public class SettingsAndSkillsTests
         const string Frame = Magic + "/MagicPanel_MagicMove/MagicPanel_AllFrame/MagicPanel_Frame1/MagicPanel_UISprite";
         const string Spirit = Magic + "/MagicPanel_HuiGenPanel/HuiGenPanel_Variabel", Body = Magic + "/MagicPanel_TrainingPanel/TrainingPanel_Under";
         const string Tab = Magic + "/MagicPanel_Button/MagicPanel_XinFaButton/bg";
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             player.Run("send " + Anchor + " Main_MagicBt_Event");
             Assert.True(player.Until(() => PlayerSession.Label(Body + "/TrainingPanel_Label/CurrentTrainCount") == "(第2重)"));
@@ -93,7 +84,7 @@ public class SettingsAndSkillsTests
     public void TheSkillWindowListsTheTreesAndTheBarLearnsTheNextMoveAndUpgradesOne()
     {
         const string Skill = Anchor + "/SkillPanelNew(Clone)";
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             player.Run("send " + Anchor + " Main_SkillBt_Event 0");
             Assert.True(player.Until(() => PlayerSession.Label(Skill + "/SkillOrder/cost") == "内力消耗 ：[ffe600]20/100"));
@@ -125,7 +116,7 @@ public class SettingsAndSkillsTests
     public void TheUpdateNoticeShowsAtLoginAndInTheSettingsWhoseTogglesAreKeptAcrossOpenings()
     {
         const string Setting = Anchor + "/SettingPanel(Clone)", System = Setting + "/InfoSystem";
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             // The login server sent the notice with the server list; its "\\n" are line breaks.
             Assert.Equal("新版本上线\n1. 坐骑外观\n2. 内功筋骨", PlayerSession.Label(Anchor + "/UpdateAncPanel(Clone)/ContentPanel"));
@@ -160,7 +151,7 @@ public class SettingsAndSkillsTests
     public void TheRenameCardTakesATypedOrRandomChineseNameAndRefusesOthers()
     {
         const string Rename = Anchor + "/RenamePanel(Clone)";
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             // What using the role's rename card (item 60015) in the bag calls.
             player.Run("send " + Anchor + " OpenRenameWindow 1");
@@ -191,7 +182,7 @@ public class SettingsAndSkillsTests
     {
         // The answers' prompts (wrong, under age) are RequestTests' test; this is the accepted one.
         const string Form = Anchor + "/AntiAddiction(Clone)/AntiAddictionWrite";
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             Transform mark = GameObject.Find(Anchor + "/MainPanel(Clone)/M_TopLeft").transform.FindChild("AntiAddiction");
             Assert.True(player.Until(() => mark.gameObject.activeSelf));
@@ -209,7 +200,7 @@ public class SettingsAndSkillsTests
     public void TheFunctionHelpShowsTheTablesTextForItsIndexAndOpensOneAtATime()
     {
         const string Help = Anchor + "/FunctionExplainPanel(Clone)", Text = Help + "/FunctionExplainContentPanel/FunctionExplainLabel";
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             player.Run("send " + Anchor + " FuncitonExplain_Open_Event 2");
             Assert.Equal("坐骑", GameObject.Find(Help + "/FunctionExplainTitle").GetComponent<UISprite>().spriteName);

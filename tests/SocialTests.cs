@@ -10,17 +10,6 @@ public class SocialTests
 {
     const string Anchor = PlayerSession.Anchor;
 
-    /// <summary>Login with the shipped account, into the game, until the main window stands.</summary>
-    static PlayerSession InGame(string replies = null)
-    {
-        PlayerSession player = new PlayerSession(replies);
-        Assert.True(player.Login("tester", "123456"));
-        player.Run("send " + Anchor + " ClickServerIntoGame");
-        Assert.True(player.Until(() => GameObject.Find(Anchor).GetComponent<UIGameMainInterfaceHandle>() != null
-            && !PlayerSession.Active(PlayerSession.LoginPanel)));
-        return player;
-    }
-
     /// <summary>The children under a path; placeholder windows grow any child a path names, so
     /// rows are counted, not looked up, where they may be gone.</summary>
     static int Children(string path)
@@ -39,7 +28,7 @@ public class SocialTests
     {
         const string Mail = Anchor + "/EmailPanel(Clone)", List = Mail + "/Main/Content/MainList", Row = List + "/EmailPanelMainShow";
         const string Matter = Mail + "/Content/Matter";
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             player.Run("send " + Anchor + " Main_Email_Event");
             Assert.True(player.Until(() => Children(List) == 2));
@@ -80,7 +69,7 @@ public class SocialTests
         const string Chat = Anchor + "/MainPanel(Clone)/ChatPanel(Clone)", Shape = Chat + "/Interface/ChatShape";
         // A role in a sect, so that the sect channel can be chosen.
         string replies = PlayerSession.ShippedReplies().Replace("string                  # school name", "string 青城派");
-        using (PlayerSession player = InGame(replies))
+        using (PlayerSession player = PlayerSession.InGame(replies))
         {
             player.Run("send " + Anchor + " Chat_Open_Event");
             Assert.Equal("世  界", PlayerSession.Label(Chat + "/Interface/ChooseButton/Label"));
@@ -114,7 +103,7 @@ public class SocialTests
     {
         const string Friends = Anchor + "/FriendPanel(Clone)", Contact = Friends + "/ContactInterface";
         const string Rows = Contact + "/ContactInterfacefriendList", Requests = Friends + "/FriendList/FriendListPanel";
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             player.Run("send " + Anchor + " Main_FriendBt_Event");
             Assert.True(player.Until(() => Children(Rows) == 2));
@@ -152,7 +141,7 @@ public class SocialTests
     public void RankingsOpenFromLevelTwentyAndShowTheSectAndLadderTabsAndTheRolesOwnRow()
     {
         const string Rank = Anchor + "/RankListPanel(Clone)";
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             // The shipped role is level 12.
             player.Run("send " + Anchor + " RankList_Beg_Event");
@@ -161,7 +150,7 @@ public class SocialTests
         }
         // (Two ranking types each showing their own rows is RequestTests' test.)
         string replies = PlayerSession.ShippedReplies().Replace("short 12                # level", "short 36                # level");
-        using (PlayerSession player = InGame(replies))
+        using (PlayerSession player = PlayerSession.InGame(replies))
         {
             player.Run("send " + Anchor + " RankList_Beg_Event");
             player.Run("send " + Anchor + " Sword_Beg_Event 0");
@@ -194,7 +183,7 @@ public class SocialTests
     {
         const string Window = Anchor + "/AchievePanel(Clone)", Titles = Window + "/TitlePanel/LeftPanel";
         const string Levelup = Window + "/TitlePanel/ActionPanel/LevelupPanel";
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             player.Run("send " + Anchor + " OpenAchieveWindow 0");
             Assert.True(player.Until(() => Children(Titles) == 2));

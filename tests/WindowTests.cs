@@ -12,20 +12,11 @@ public class WindowTests
 {
     const string Anchor = PlayerSession.Anchor;
 
-    static PlayerSession InGame(string replies = null)
-    {
-        PlayerSession player = new PlayerSession(replies);
-        Assert.True(player.Login("tester", "123456"));
-        player.Run("send " + Anchor + " ClickServerIntoGame");
-        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel)));
-        return player;
-    }
-
     [Fact]
     public void TheMainWindowsEventsOpenTheirWindowsTheBagShowsItsItemsAndTheRoleViewItsValues()
     {
         List<string> exceptions = new List<string>();
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text + "\n" + stack); });
             try
@@ -74,7 +65,7 @@ public class WindowTests
         string replies = PlayerSession.ShippedReplies()
             .Replace("short 12                # level", "short 36                # level")
             .Replace("string                  # school name", "string 青城派");
-        using (PlayerSession player = InGame(replies))
+        using (PlayerSession player = PlayerSession.InGame(replies))
         {
             player.Run("send " + Anchor + " OpenSchoolView 0");
             player.Run("send " + Anchor + " showSchoolMemberHandle");
@@ -91,7 +82,7 @@ public class WindowTests
     [Fact]
     public void AMountForAWhileCountsDownItsTimeEverySecond()
     {
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             player.Run("send " + Anchor + " OpenMountWindow_Event");
             string time = Anchor + "/MountPanel(Clone)/Horse/HorseList/HorseItem0/TimeValue";

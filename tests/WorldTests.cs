@@ -21,16 +21,6 @@ public class WorldTests : IDisposable
         BattleHandle.m_bEndBattle = false;
     }
 
-    /// <summary>A session at the main window, in 新手村, on the shipped script or the one given.</summary>
-    static PlayerSession Enter(string replies = null)
-    {
-        PlayerSession player = new PlayerSession(replies);
-        Assert.True(player.Login("tester", "123456"));
-        player.Run("send " + Anchor + " ClickServerIntoGame");
-        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel) && PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
-        return player;
-    }
-
     static T Script<T>() where T : Component
     {
         return GameObject.Find(Anchor).GetComponent<T>();
@@ -70,7 +60,7 @@ public class WorldTests : IDisposable
     [Fact]
     public void TheMapShowsTheScenesPortalAndNpcsAndTheWorldMapWalksThroughThePortalIntoTheNextScene()
     {
-        using (PlayerSession player = Enter())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             const string Map = Anchor + "/MapPanel(Clone)";
             player.Run("send " + Anchor + " Main_MapBt_Event");
@@ -100,7 +90,7 @@ public class WorldTests : IDisposable
     [Fact]
     public void WalkingToAnNpcOpensItsTalkOnArrivalAndOtherRolesEnterWalkAndLeave()
     {
-        using (PlayerSession player = Enter())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             GameRoleInfoHandle roles = Script<GameRoleInfoHandle>();
             // Two others came with the scene; the player's own role in that list is not made twice.
@@ -132,7 +122,7 @@ public class WorldTests : IDisposable
     public void AMainTaskIsTakenAtItsNpcWithTheGuideWalkedToDoneHandedInAndTheNextOneOffered()
     {
         const string Npc = Anchor + "/NpcPanel(Clone)/NpcQuestTemplate";
-        using (PlayerSession player = Enter())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             // The main task waits at 村长; the side task taken is the window's one row.
             Assert.Equal("[主]初入江湖\n当前可接取", QuestBar());
@@ -164,7 +154,7 @@ public class WorldTests : IDisposable
             Assert.Equal(100002, MainScript.m_GameSocket.taskCon.taskList[0].nid);
         }
         // Below the task's level the task is shown and can't be taken.
-        using (PlayerSession player = Enter(PlayerSession.ShippedReplies().Replace("short 12                # level", "short 0                 # level")))
+        using (PlayerSession player = PlayerSession.InGame(PlayerSession.ShippedReplies().Replace("short 12                # level", "short 0                 # level")))
         {
             player.Run("send " + Anchor + " ClickMapNpc 1060001");
             Assert.Equal("接受[ff3232](不可接)", PlayerSession.Label(Npc + "/NpcPanel_Task/NpcPanel_NpcTask"));
@@ -176,7 +166,7 @@ public class WorldTests : IDisposable
     public void ABattleWonShowsItsRewardsAndReturnsToTheSceneALostOneItsTipsAndASkippedOneEndsAtOnce()
     {
         const string Battle = Anchor + "/BattlePanel(Clone)";
-        using (PlayerSession player = Enter())
+        using (PlayerSession player = PlayerSession.InGame())
         {
             // 山贼 is the side task's monster: the battle (20/1) comes with its rounds and result.
             player.Run("send " + Anchor + " ClickMapMonster 1050131");
@@ -200,7 +190,7 @@ public class WorldTests : IDisposable
             Assert.NotNull(GameObject.Find("SceneRoot/Teleporter2001"));
         }
         // 山贼 wins: the lost view with its tips; skipped, the battle ends before its rounds are played.
-        using (PlayerSession player = Enter(PlayerSession.ShippedReplies().Replace("int 1                   # winner: 少侠", "int 1050131             # winner: 山贼")))
+        using (PlayerSession player = PlayerSession.InGame(PlayerSession.ShippedReplies().Replace("int 1                   # winner: 少侠", "int 1050131             # winner: 山贼")))
         {
             player.Run("send " + Anchor + " ClickMapMonster 1050131");
             Assert.True(player.Until(() => PlayerSession.Active(Battle) && PlayerSession.Label(Battle + "/B_TopRight/BattlePanel_1_lv") == "Lv.12"));
