@@ -1,0 +1,95 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The welfare window (growth fund, activities and their consumption totals, the daily share) from
+/// the player's start against the server stand-in's shipped reply script.
+/// </summary>
+[Collection("Game")]
+public class WelfareTests
+{
+    const string Anchor = PlayerSession.Anchor;
+    const string Welfare = Anchor + "/WelfarePanel(Clone)";
+
+    /// <summary>Into the game with the shipped script, the welfare window opened.</summary>
+    static PlayerSession WelfareOpen()
+    {
+        PlayerSession player = new PlayerSession(PlayerSession.ShippedReplies());
+        Assert.True(player.Login("tester", "123456"));
+        player.Run("send " + Anchor + " ClickServerIntoGame");
+        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel) && PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
+        player.Run("send " + Anchor + " SendGetWelfareInfo");
+        Assert.True(player.Until(() => Activity("RightPanel") != null));
+        return player;
+    }
+
+    static T Script<T>() where T : Component
+    {
+        return GameObject.Find(Anchor).GetComponent<T>();
+    }
+
+    static bool Shows(string path, string text)
+    {
+        return GameObject.Find(path) != null && PlayerSession.Label(path) == text;
+    }
+
+    /// <summary>The text of the floating tip shown last (it stays a second).</summary>
+    static string FloatingTip()
+    {
+        Transform tip = null;
+        foreach (Transform child in GameObject.Find(Anchor).transform)
+            if (child.name == "FloatingTipPanel(Clone)") tip = child;
+        return tip == null ? null : tip.GetComponent<UILabel>().text;
+    }
+
+    /// <summary>The activity's left button or page, found without the look-up that grows a placeholder of
+    /// a missing child.</summary>
+    static Transform Activity(string side)
+    {
+        Transform found = null;
+        foreach (Transform t in GameObject.Find(Welfare + "/" + side).transform)
+            if (t.name == "PanelStyle411") found = t;
+        return found;
+    }
+
+    /// <summary>The label's text under the activity's page.</summary>
+    static string PageLabel(string path)
+    {
+        Transform t = Activity("RightPanel").Find(path);
+        return t == null ? null : t.GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheGrowthFundAndASpendingActivityShowTheirLevelsAndTotalsAndAClaimMarksTheRowTaken()
+    {
+        using (PlayerSession player = WelfareOpen())
+        {
+            // The fund's two levels: 10 to take, 20 not reached.
+            const string Fund = Welfare + "/RightPanel/HeroRoad/InfoPanel";
+            Assert.Equal("10级成长基金", PlayerSession.Label(Fund + "/HeroRoadItem0/InfoPanel/Label"));
+            Assert.Equal("达到[ffe600]20[-]即可领取[ffe600]200元宝[-]", PlayerSession.Label(Fund + "/HeroRoadItem1/LabelDetail"));
+            Assert.True(player.Until(() => Shows(Fund + "/HeroRoadItem0/Btn/Label", "领取奖励")));
+            Assert.Equal("未领取", PlayerSession.Label(Fund + "/HeroRoadItem1/Btn/Label"));
+
+            // The spending activity: its button, its tiers and 300 spent of the next tier's 500.
+            Assert.Equal("消费有礼", Activity("LeftPanel").Find("Panel/Label").GetComponent<UILabel>().text);
+            Assert.Equal("累计消费100元宝", PageLabel("InfoPanel/CostItem0/LabelName"));
+            Assert.Equal("累计消费500元宝", PageLabel("InfoPanel/CostItem1/LabelName"));
+            Assert.Equal("300/500", PageLabel("GoldInfo/LabelGold"));
+            Assert.Equal("领取奖励", PageLabel("InfoPanel/CostItem0/Reward/Label"));
+
+            // Level 10's fund is taken; level 20's is refused.
+            player.Run("send " + Anchor + " HeroRoadGetReward_Event 10");
+            Assert.True(player.Until(() => Shows(Fund + "/HeroRoadItem0/Btn/Label", "已领取")));
+            player.Run("send " + Anchor + " HeroRoadGetReward_Event 20");
+            Assert.True(player.Until(() => FloatingTip() == "领取失败"));
+            Assert.Equal("未领取", PlayerSession.Label(Fund + "/HeroRoadItem1/Btn/Label"));
+
+            // The activity's first tier is taken from its page.
+            Script<UIGameWelfareHandle>().Welfare_LeftBtn_Event(Activity("LeftPanel").gameObject);
+            player.Run("send " + Anchor + " SendGetActiveReward 1");
+            Assert.True(player.Until(() => PageLabel("InfoPanel/CostItem0/Reward/Label") == "已领取"));
+            Assert.Equal("未领取", PageLabel("InfoPanel/CostItem1/Reward/Label"));
+        }
+    }
+}
