@@ -92,4 +92,20 @@ public class WelfareTests
             Assert.Equal("未领取", PageLabel("InfoPanel/CostItem1/Reward/Label"));
         }
     }
+
+    [Fact]
+    public void TheDailySharesRewardShowsAndAShareTheSdkAnswersFailedIsToldSo()
+    {
+        using (PlayerSession player = WelfareOpen())
+        {
+            // The share page holds the daily share's reward from the share table: 5 item 1001.
+            const string Share = Welfare + "/RightPanel/Share/ItemPanel/Item1";
+            Assert.Equal("item_1001", GameObject.Find(Share + "/Icon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("5", PlayerSession.Label(Share + "/Num"));
+
+            // The share goes to the SDK, which answers it failed: no reward is asked for.
+            player.Run("send " + Anchor + " Begin_ShareButton_Event");
+            Assert.True(player.Until(() => FloatingTip() == "分享失败！"));
+        }
+    }
 }
