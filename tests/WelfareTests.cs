@@ -14,10 +14,7 @@ public class WelfareTests
     /// <summary>Into the game with the shipped script, the welfare window opened.</summary>
     static PlayerSession WelfareOpen()
     {
-        PlayerSession player = new PlayerSession(PlayerSession.ShippedReplies());
-        Assert.True(player.Login("tester", "123456"));
-        player.Run("send " + Anchor + " ClickServerIntoGame");
-        Assert.True(player.Until(() => !PlayerSession.Active(PlayerSession.LoginPanel) && PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
+        PlayerSession player = PlayerSession.InGame();
         player.Run("send " + Anchor + " SendGetWelfareInfo");
         Assert.True(player.Until(() => Activity("RightPanel") != null));
         return player;
