@@ -96,6 +96,15 @@ public sealed class PlayerSession : IDisposable
         return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
+    /// <summary>The text of the floating tip shown last (it stays a second).</summary>
+    public static string FloatingTip()
+    {
+        Transform tip = null;
+        foreach (Transform child in GameObject.Find(Anchor).transform)
+            if (child.name == "FloatingTipPanel(Clone)") tip = child;
+        return tip == null ? null : tip.GetComponent<UILabel>().text;
+    }
+
     /// <summary>The text the prompt window shows.</summary>
     public static string Prompt()
     {

@@ -36,15 +36,6 @@ public class RaidsAndWelfareTests
         return false;
     }
 
-    /// <summary>The text of the floating tip shown last (it stays a second).</summary>
-    static string FloatingTip()
-    {
-        Transform tip = null;
-        foreach (Transform child in GameObject.Find(Anchor).transform)
-            if (child.name == "FloatingTipPanel(Clone)") tip = child;
-        return tip == null ? null : tip.GetComponent<UILabel>().text;
-    }
-
     [Fact]
     public void ARaidTeamIsMadeTheRaidEnteredItsBossFallsAndTheScoreAndCardsShow()
     {
@@ -67,7 +58,7 @@ public class RaidsAndWelfareTests
             player.Run("send " + Anchor + " SelectRaid 26");
             player.Frames(2);
             player.Run("send " + Anchor + " EnterRaid_Event");
-            Assert.Equal("等级不足无法进入副本", FloatingTip());
+            Assert.Equal("等级不足无法进入副本", PlayerSession.FloatingTip());
             player.Run("send " + Anchor + " SelectRaid 24");
             player.Frames(2);
             player.Run("send " + Anchor + " EnterRaid_Event");

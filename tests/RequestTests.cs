@@ -73,15 +73,6 @@ public class RequestTests
         }
     }
 
-    /// <summary>The text of the floating tip shown last (it stays a second).</summary>
-    static string FloatingTip()
-    {
-        Transform tip = null;
-        foreach (Transform child in GameObject.Find(Anchor).transform)
-            if (child.name == "FloatingTipPanel(Clone)") tip = child;
-        return tip == null ? null : tip.GetComponent<UILabel>().text;
-    }
-
     /// <summary>Whether the object has the child, without the look-up that makes a placeholder's missing child.</summary>
     static bool Has(string path, string child)
     {
@@ -104,7 +95,7 @@ public class RequestTests
         using (PlayerSession player = Enter())
         {
             player.Run("send " + Anchor + " OpenRaidWindow 1");
-            Assert.Equal("35级才能开启副本！", FloatingTip());
+            Assert.Equal("35级才能开启副本！", PlayerSession.FloatingTip());
             Assert.False(PlayerSession.Active(Anchor + "/RaidPanel(Clone)"));
         }
         using (PlayerSession player = Enter(level: 36))

@@ -108,7 +108,7 @@ public class SettingsAndSkillsTests
             player.Run("send " + Anchor + " Skill_Select_Event 1");
             player.Run("send " + Anchor + " SkillClick_Event 3");
             player.Run("send " + Anchor + " Understand_Event");
-            Assert.Equal("阅历不足，无法领悟招式！", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+            Assert.Equal("阅历不足，无法领悟招式！", PlayerSession.FloatingTip());
         }
     }
 
@@ -172,7 +172,7 @@ public class SettingsAndSkillsTests
 
             // The sect's card is for the sect's head only.
             player.Run("send " + Anchor + " OpenRenameWindow 2");
-            Assert.Equal("您不是掌门，无法使用帮会改名卡", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+            Assert.Equal("您不是掌门，无法使用帮会改名卡", PlayerSession.FloatingTip());
             Assert.False(PlayerSession.Active(Rename));
         }
     }

@@ -75,7 +75,7 @@ public class SocialTests
             Assert.Equal("世  界", PlayerSession.Label(Chat + "/Interface/ChooseButton/Label"));
             player.Run("type " + Chat + "/Interface/Input");
             player.Run("send " + Anchor + " Chat_Send_Event");
-            Assert.Equal("输入内容不能为空", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+            Assert.Equal("输入内容不能为空", PlayerSession.FloatingTip());
 
             player.Run("type " + Chat + "/Interface/Input 大家好");
             player.Run("send " + Anchor + " Chat_Send_Event");
@@ -119,7 +119,7 @@ public class SocialTests
             Assert.Equal("路人甲", PlayerSession.Label(Contact + "/ContactInterfaceRoleInfo/info/name"));
             Assert.Equal("15", PlayerSession.Label(Contact + "/ContactInterfaceRoleInfo/info/LevelValue"));
             player.Run("send " + Anchor + " FriendStranger_Send_Event");
-            Assert.Equal("发送的内容不能为空！", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+            Assert.Equal("发送的内容不能为空！", PlayerSession.FloatingTip());
             player.Run("type " + Contact + "/ContactInterfaceInput 你好");
             player.Run("send " + Anchor + " FriendStranger_Send_Event");
             Assert.True(player.Until(() => PlayerSession.Label(Contact + "/Panel/ContactInterfacePromptLabel")
@@ -145,7 +145,7 @@ public class SocialTests
         {
             // The shipped role is level 12.
             player.Run("send " + Anchor + " RankList_Beg_Event");
-            Assert.Equal("排行榜20级开放", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+            Assert.Equal("排行榜20级开放", PlayerSession.FloatingTip());
             Assert.False(PlayerSession.Active(Rank));
         }
         // (Two ranking types each showing their own rows is RequestTests' test.)
@@ -199,7 +199,7 @@ public class SocialTests
             player.Run("send " + Anchor + " Achive_Title_Event 21001");
             player.Run("send " + Anchor + " Achive_EquipTitle_Event 0");
             Assert.True(player.Until(() => MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode.nTitleID == 21001));
-            Assert.Equal("装备称号成功", PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)"));
+            Assert.Equal("装备称号成功", PlayerSession.FloatingTip());
             Assert.True(PlayerSession.Active(Titles + "/TitleItem1/SpEquiped"));
             // The title worn cannot be worn again: its button is off.
             Assert.False(GameObject.Find(Titles + "/TitleItem1/Equip").GetComponent<BoxCollider>().enabled);

@@ -30,15 +30,6 @@ public class WelfareTests
         return GameObject.Find(path) != null && PlayerSession.Label(path) == text;
     }
 
-    /// <summary>The text of the floating tip shown last (it stays a second).</summary>
-    static string FloatingTip()
-    {
-        Transform tip = null;
-        foreach (Transform child in GameObject.Find(Anchor).transform)
-            if (child.name == "FloatingTipPanel(Clone)") tip = child;
-        return tip == null ? null : tip.GetComponent<UILabel>().text;
-    }
-
     /// <summary>The activity's left button or page, found without the look-up that grows a placeholder of
     /// a missing child.</summary>
     static Transform Activity(string side)
@@ -79,7 +70,7 @@ public class WelfareTests
             player.Run("send " + Anchor + " HeroRoadGetReward_Event 10");
             Assert.True(player.Until(() => Shows(Fund + "/HeroRoadItem0/Btn/Label", "已领取")));
             player.Run("send " + Anchor + " HeroRoadGetReward_Event 20");
-            Assert.True(player.Until(() => FloatingTip() == "领取失败"));
+            Assert.True(player.Until(() => PlayerSession.FloatingTip() == "领取失败"));
             Assert.Equal("未领取", PlayerSession.Label(Fund + "/HeroRoadItem1/Btn/Label"));
 
             // The activity's first tier is taken from its page.
@@ -102,7 +93,7 @@ public class WelfareTests
 
             // The share goes to the SDK, which answers it failed: no reward is asked for.
             player.Run("send " + Anchor + " Begin_ShareButton_Event");
-            Assert.True(player.Until(() => FloatingTip() == "分享失败！"));
+            Assert.True(player.Until(() => PlayerSession.FloatingTip() == "分享失败！"));
         }
     }
 }

@@ -33,15 +33,6 @@ public class WorldTests : IDisposable
         return done();
     }
 
-    /// <summary>The text of the floating tip shown last.</summary>
-    static string FloatingTip()
-    {
-        Transform tip = null;
-        foreach (Transform child in GameObject.Find(Anchor).transform)
-            if (child.name == "FloatingTipPanel(Clone)") tip = child;
-        return tip == null ? null : tip.GetComponent<UILabel>().text;
-    }
-
     static string Labels(string path)
     {
         return string.Join(" ", GameObject.Find(path).GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray());
@@ -73,7 +64,7 @@ public class WorldTests : IDisposable
             Assert.Equal("mbtnbg_01", GameObject.Find(Map + "/MapPanel_world_btn").GetComponent<UISprite>().spriteName);
             Assert.Equal("", PlayerSession.Label(Map + "/MapPanel_name"));
             player.Run("send " + Anchor + " ClickMapWorld 1");
-            Assert.Equal("您已在该地图", FloatingTip());
+            Assert.Equal("您已在该地图", PlayerSession.FloatingTip());
 
             // 城外山道: the player walks to the portal (2001), which asks for the switch; the new
             // scene stands where the server put the player and its name is shown.
