@@ -115,13 +115,21 @@ public class SchoolAndPartnersTests
             // The beast comes with the scene's monsters; the handler checks it once a second.
             Assert.True(player.Until(() => MainScript.GetAnchor.GetComponent<ChristmasBossHeadHandle>().IsBossHeadShow()));
             Assert.True(PlayerSession.Active(Anchor + "/MainPanel(Clone)/M_TopLeft/ActiveBossPanel(Clone)"));
+            // The boss's head (26/8) names the beast and shows its blood.
+            string head = Anchor + "/MainPanel(Clone)/M_MiddleRight/BossHeadPanel(Clone)/";
+            Assert.Equal("年兽", PlayerSession.Label(head + "BOSSName"));
+            Assert.Equal("40", PlayerSession.Label(head + "BOSSLevel"));
+            Assert.Equal("9000/10000", PlayerSession.Label(head + "BossHpLabel"));
 
+            // A medium attack's cooldown counts from the game's start: 3 s.
+            Assert.True(player.Until(() => Time.time > 3));
             player.Run("send " + Anchor + " AttackNianshou 2");
             Assert.True(FloatingTip("大侠，您的银两不足"));
 
             // The light attack goes out after its 2 s of animation and the hit comes back.
             player.Run("send " + Anchor + " AttackNianshou 1");
             Assert.True(player.Until(() => FloatingTip("年兽血量 -1")));
+            Assert.True(player.Until(() => PlayerSession.Label(head + "BossHpLabel") == "8999/10000"));
         }
     }
 }
