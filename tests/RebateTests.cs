@@ -53,6 +53,21 @@ public class RebateTests
             player.Run("send " + Anchor + " Begin_RewardLevelup_Event 1");
             Assert.True(player.Until(() => Sprite(Level + "/Btn") == "new_btn_rec2"));
             Assert.False(GameObject.Find(Level + "/Btn").GetComponent<BoxCollider>().enabled);
+
+            // The ranking days (32/23): day 1 ended with its top three and a reward to take, day 2
+            // runs and can't be taken yet, day 3 is previewed.
+            const string Begin = Anchor + "/BeginPanel(Clone)/";
+            Assert.True(PlayerSession.Active(Begin + "LeftPanel/9RankingThreeBtn"));
+            Assert.False(PlayerSession.Active(Begin + "LeftPanel/10RankingFourBtn"));
+            player.Run("send " + Anchor + " Begin_LeftBtn_Event 8");
+            Assert.Equal("未满足", PlayerSession.Label(Begin + "RightPanel/RankingTwoPanel/LeadListPanel/Btn/LLBtnLabel"));
+            const string Day1 = Begin + "RightPanel/RankingOnePanel/LeadListPanel/";
+            player.Run("send " + Anchor + " Begin_LeftBtn_Event 7");
+            Assert.Equal("[ffe600]1、独孤求败 9800", PlayerSession.Label(Day1 + "LLLabel2"));
+            Assert.Equal("[ffe600]目前：500", PlayerSession.Label(Day1 + "LLLabel5"));
+            Assert.Equal("领取奖励", PlayerSession.Label(Day1 + "Btn/LLBtnLabel"));
+            player.Run("send " + Anchor + " SendGetRankingReword 7");
+            Assert.True(player.Until(() => PlayerSession.Label(Day1 + "Btn/LLBtnLabel") == "已领取"));
         }
     }
 }
