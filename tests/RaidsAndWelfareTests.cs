@@ -93,6 +93,8 @@ public class RaidsAndWelfareTests
             player.Run("send " + Anchor + " SendGetRewardInfo");
             Assert.True(player.Until(() => Has(Anchor, "RewardPanel(Clone)")));
             player.Frames(5);
+            // The first page, the charge totals, lists the table's steps (begin.csv 4-10, 27-29).
+            Assert.Equal("累计充值100 元宝", PlayerSession.Label(Anchor + "/RewardPanel(Clone)/RightPanel/TotalCharge/InfoPanel/CostItem0/LabelName"));
             player.Run("send " + Anchor + " Reward_LeftBtn_Event " + Anchor + "/RewardPanel(Clone)/LeftPanel/LoginDaily");
             // Three days running: the cards are still face down, today's row is day 3's (3 小还丹).
             Assert.True(player.Until(() => Shows(Login + "/ReWardItem/Item1/DayShow", "连续登录[ffe600]3[-]天")));
