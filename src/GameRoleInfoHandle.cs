@@ -1131,10 +1131,12 @@ public class GameRoleInfoHandle : MonoBehaviour
 		if(m_otherList.ContainsKey(playId)){
 			role = m_otherList[playId];
 		}
-		// For the local player, a non-empty position name is also written into the cached role
-		// info, so later rebuilds keep it.
+		// For the local player, the school, the position and a non-empty position name are also
+		// written into the cached role info, so later rebuilds and the school window keep them.
 		if(playId==play.m_nID){
 			role = play;
+			m_GameSocket.m_roleMessage.m_roleInfoNode.schoolName = temSchool.schoolName;
+			m_GameSocket.m_roleMessage.m_roleInfoNode.schoolPosition = temSchool.positon;
 			if(!string.IsNullOrEmpty(temSchool.positionName)){
 				m_GameSocket.m_roleMessage.m_roleInfoNode.positionName = temSchool.positionName;
 			}

@@ -25,6 +25,21 @@ public class SchoolAndPartnersTests
         return PlayerSession.ShippedReplies().Replace("short 12                # level", "short 36                # level");
     }
 
+    /// <summary>The shipped role at level 36 in 青城派, its 掌门 (position 1).</summary>
+    static string InSchool()
+    {
+        return Level36().Replace("string                  # school name\nshort 0                 # school level\nshort 0                 # school position",
+            "string 青城派\nshort 3                 # school level\nshort 1                 # school position");
+    }
+
+    /// <summary>The child of that name the code made there, or null (a look-up by path would make it in a placeholder).</summary>
+    static Transform Made(string parent, string name)
+    {
+        foreach (Transform child in GameObject.Find(parent).transform)
+            if (child.name == name) return child;
+        return null;
+    }
+
     [Fact]
     public void WithoutASchoolTheListShowsTheSchoolsAJoinCountsAndTheSixthApplicationIsRefused()
     {
@@ -47,6 +62,125 @@ public class SchoolAndPartnersTests
             player.Run("click " + list + "OtherSchoolPane/12/addSchoolButton");
             Assert.True(FloatingTip("最多可同时向5个门派发出申请。"));
             Assert.Equal("加入", PlayerSession.Label(list + "OtherSchoolPane/12/addSchoolButton/Label"));
+        }
+    }
+
+    [Fact]
+    public void ASchoolNamedTwoToFourHanCharactersIsCreatedAndItsWindowOpensOnIt()
+    {
+        // A school costs 100000 银两: the purse holds 120000.
+        using (PlayerSession player = PlayerSession.InGame(Level36().Replace("short 2\nint 12000", "short 2\nint 120000")))
+        {
+            player.Run("send " + Anchor + " OpenSchoolView 0");
+            Assert.True(player.Until(() => MainScript.m_GameSocket.m_SchoolMessage.m_OtherSchools != null));
+            player.Run("send " + Anchor + " createNewSchoolHandle");
+            string input = Anchor + "/CreateSchoolPane(Clone)/Contents/Create_Input";
+            player.Run("type " + input + " 天");
+            player.Run("send " + Anchor + " OKCreateClickHandle");
+            Assert.True(FloatingTip("您所输入的名字不可使用，请更换其他名字。"));
+
+            player.Run("type " + input + " 天山派");
+            player.Run("send " + Anchor + " OKCreateClickHandle");
+            string school = Anchor + "/SchoolMainPanel(Clone)/";
+            Assert.True(player.Until(() => PlayerSession.Label(school + "bgSprite/TitleName/schoolName") == "天山派"));
+            Assert.False(PlayerSession.Active(Anchor + "/CreateSchoolPane(Clone)"));
+            Assert.True(player.Until(() => PlayerSession.Label(school + "HasSchoolPanel/buildingView/handles/SchoolMoneyValue") == "52000"));
+        }
+    }
+
+    [Fact]
+    public void InASchoolItsFundsPositionsSkillsAndWorshipShowAndEachAnswersItsAction()
+    {
+        using (PlayerSession player = PlayerSession.InGame(InSchool()))
+        {
+            player.Run("send " + Anchor + " OpenSchoolView 0");
+            string school = Anchor + "/SchoolMainPanel(Clone)/HasSchoolPanel/";
+            string funds = school + "buildingView/handles/";
+            Assert.True(player.Until(() => PlayerSession.Label(funds + "SchoolMoneyValue") == "52000"));
+            Assert.Equal("800", PlayerSession.Label(funds + "MyMoneyValue"));
+            Assert.Equal("Lv.5", PlayerSession.Label(funds + "Buildings/Builiding0/lv"));
+
+            // The amount still shows its placeholder caption, no number: refused and set to 1000.
+            player.Run("send " + Anchor + " OpenDonateView");
+            player.Run("send " + Anchor + " donateMoneyHandle 0");
+            Assert.True(FloatingTip("输入1~999999的金额！"));
+            player.Run("send " + Anchor + " donateMoneyHandle 0");
+            Assert.True(player.Until(() => PlayerSession.Label(funds + "SchoolMoneyValue") == "53000"));
+            Assert.Equal("1800", PlayerSession.Label(funds + "MyMoneyValue"));
+            player.Run("send " + Anchor + " DonateSchool_Close_Event");
+
+            player.Run("send " + Anchor + " showSchoolPositionHandle");
+            string positions = school + "PositionView/handles/positions/positions";
+            Assert.True(player.Until(() => PlayerSession.Label(positions + "1/name") == "少侠"));
+            Assert.Equal("暂缺", PlayerSession.Label(positions + "5/name"));
+            player.Run("send " + Anchor + " changeSchoolPosition 5");
+            Assert.True(player.Until(() => Made(Anchor + "/SetPositionPanel(Clone)/positionPanel", "3") != null));
+            player.Run("send " + Anchor + " slectPositionMemberHandle 3");
+            Assert.Equal("是否确定将[阿青]任命为[左护法]?", PlayerSession.Label(Anchor + "/ChooseTipPanel(Clone)/ChooseTipPanel_Label"));
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => PlayerSession.Label(positions + "5/name") == "阿青"));
+            player.Run("send " + Anchor + " setPositionPaneClose");
+
+            // The skill rows are named by the level each would learn; 心法堂 at 2 caps them at 2.
+            player.Run("send " + Anchor + " enterBuildingHandle 5");
+            string skills = Anchor + "/GuildSkillPanel(Clone)/GuildSkillContent";
+            Assert.True(player.Until(() => Made(skills, "20002") != null));
+            Assert.Equal("[969696]升 级", Made(skills, "10003").Find("UpgradeButton").GetComponentInChildren<UILabel>().text);
+            player.Run("send " + Anchor + " UpgradeGuildSkill 20002");
+            Assert.True(player.Until(() => Made(skills, "20003") != null));
+            Assert.Equal("LV.3", Made(skills, "20003").Find("BuffLevel").GetComponent<UILabel>().text);
+            player.Run("send " + Anchor + " UpgradeGuildSkill 30001");
+            Assert.True(player.Until(() => FloatingTip("贡献不足")));
+            player.Run("send " + Anchor + " CloseGuildSkillWindow");
+
+            player.Run("send " + Anchor + " enterBuildingHandle 1");
+            string worship = Anchor + "/GuildWorshipPanel(Clone)/Start/";
+            Assert.True(player.Until(() => PlayerSession.Label(worship + "value1") == "2/5"));
+            Assert.Equal("11", PlayerSession.Label(worship + "value3"));
+            player.Run("send " + Anchor + " ClickWorship_Event");
+            Assert.True(player.Until(() => PlayerSession.Label(worship + "value1") == "3/5"));
+        }
+    }
+
+    [Fact]
+    public void TheSchoolsActivitiesRunTheLessonTheBossOnceItsHallIsUpgradedAndTheFightsFighters()
+    {
+        using (PlayerSession player = PlayerSession.InGame(InSchool()))
+        {
+            player.Run("send " + Anchor + " OpenSchoolView 0");
+            Assert.True(player.Until(() => MainScript.m_GameSocket.m_SchoolMessage.m_MySchoolInfo != null));
+            player.Run("send " + Anchor + " showSchoolActivityHandle");
+            string school = Anchor + "/SchoolMainPanel(Clone)/HasSchoolPanel/";
+            Assert.Equal("门派闯关", PlayerSession.Label(school + "activityView/btns/activityObject0/Label"));
+            Assert.Equal("养心课", PlayerSession.Label(school + "activityView/btns/activityObject1/Label"));
+
+            player.Run("send " + Anchor + " OpenActivity 2");
+            Assert.Equal("开启养心课需要消耗资金：[ffe600]3000", PlayerSession.Label(Anchor + "/ChooseTipPanel(Clone)/ChooseTipPanel_Label"));
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => Made(Anchor + "/MainPanel(Clone)/M_MiddleRight", "SchoolLessonTime(Clone)") != null));
+            Assert.True(player.Until(() => PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_MiddleRight/SchoolLessonTime(Clone)/surtime").StartsWith(" 倒计时：[ffe600]09:")));
+
+            // 试剑台 at 3: the boss is refused until the upgrade to 4.
+            player.Run("send " + Anchor + " OpenActivity 1");
+            Assert.True(FloatingTip("试炼堂等级不足4级，无法开启boss"));
+            player.Run("send " + Anchor + " UpdateBuildingHandle 5");
+            Assert.True(player.Until(() => MainScript.m_GameSocket.m_SchoolMessage.m_MySchoolInfo.buildingLvList[4] == 4));
+            player.Run("send " + Anchor + " OpenActivity 1");
+            Assert.Equal("开启门派BOSS需要消耗资金：\n[ffe600]1250", PlayerSession.Label(Anchor + "/ChooseTipPanel(Clone)/ChooseTipPanel_Label"));
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => FloatingTip("开启成功")));
+
+            // The fight's contributions by rank, then who fights: 阿青 is sent too.
+            player.Run("send " + Anchor + " ShowSchoolFightHandle");
+            Transform develop = null;
+            Assert.True(player.Until(() => (develop = Made(school + "FightInfoPanel(Clone)/RightPanel/DevelopPanel", "ListPanel")) != null && develop.childCount == 2));
+            Assert.Equal("少侠", develop.GetChild(0).Find("Label2").GetComponent<UILabel>().text);
+            Assert.Equal("80", develop.GetChild(1).Find("Label3").GetComponent<UILabel>().text);
+            player.Run("send " + Anchor + " FightNameList_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/FighterList(Clone)") && PlayerSession.Label(Anchor + "/FighterList(Clone)/LabelNum") == "1/15"));
+            player.Run("send " + Anchor + " SetFightMember 3");
+            Assert.True(player.Until(() => PlayerSession.Label(Anchor + "/FighterList(Clone)/LabelNum") == "2/15"));
+            Assert.True(FloatingTip("设置成员成功"));
         }
     }
 
