@@ -83,6 +83,7 @@ public class PartnersTests
             player.Frames(5);
             player.Run("send " + Anchor + " Bag_BagItem_Event 6");
             player.Run("send " + Anchor + " Bag_Use_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/BagPanel(Clone)/PartnerDan(Clone)")));
             Assert.Equal("侠义丹残页", PlayerSession.Label(Dan + "Item1/Name"));
             Assert.Equal(GameColor.ColorStrRed("(2/3)"), PlayerSession.Label(Dan + "Item1/Num"));
             player.Run("send " + Anchor + " PartnerDan_Make 0");
