@@ -39,12 +39,6 @@ public class DailyEventTests
         return at != null;
     }
 
-    /// <summary>The text of the floating tip the prompt handler shows last, while it floats.</summary>
-    static string FloatingTip()
-    {
-        return Shown(Anchor + "/FloatingTipPanel(Clone)") ? PlayerSession.Label(Anchor + "/FloatingTipPanel(Clone)") : null;
-    }
-
     [Fact]
     public void HuntingShowsItsTipsEntersTheGroundsRowsRefreshesThemAndRefusesHealthOnAShortScore()
     {
@@ -75,7 +69,7 @@ public class DailyEventTests
 
             player.Run("send " + Anchor + " HuntingAddHealth_Event 0");
             player.Run("send " + Anchor + " HuntingComfirmAddHealth_Event");
-            Assert.True(player.Until(() => FloatingTip() == "大侠，您的积分不足"));
+            Assert.True(player.Until(() => PlayerSession.FloatingTip() == "大侠，您的积分不足"));
         }
     }
 
@@ -161,7 +155,7 @@ public class DailyEventTests
             Assert.Equal("101", PlayerSession.Label(Panel + "/payWindow/Input/inputNum"));
             player.Run("type " + Panel + "/payWindow/Input 600");
             player.Run("send " + Anchor + " PayPublicMaterialEvent " + Panel + "/payWindow/payBtn");
-            Assert.Equal("您仅剩500元宝!", FloatingTip());
+            Assert.Equal("您仅剩500元宝!", PlayerSession.FloatingTip());
             Assert.Equal("500", PlayerSession.Label(Panel + "/payWindow/Input/inputNum"));
 
             player.Run("type " + Panel + "/payWindow/Input 101");

@@ -19,13 +19,6 @@ public class DailyTests
         return player;
     }
 
-    /// <summary>The text of a floating tip that is showing, or null.</summary>
-    static string FloatingTip(string text)
-    {
-        return GameObject.Find(Anchor).GetComponentsInChildren<UILabel>(true)
-            .Where(l => l.name == "FloatingTipPanel(Clone)").Select(l => l.text).FirstOrDefault(t => t == text);
-    }
-
     [Fact]
     public void TheDailyWindowListsTheActivitiesAndPointsTakesAReachedChestAndOnlyPreviewsOneNotReached()
     {
@@ -76,7 +69,7 @@ public class DailyTests
         {
             player.Run("send " + Anchor + " Day_EnterBt_Event 2");
             player.Run("send " + Anchor + " Huangjinwu_Use_Event");
-            Assert.True(player.Until(() => FloatingTip("已达到使用次数上限") != null));
+            Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("已达到使用次数上限")));
             Assert.Equal("1", PlayerSession.Label(Change + "writecantNum"));
         }
     }
@@ -149,7 +142,7 @@ public class DailyTests
             Assert.Equal("黑方宣战高手", PlayerSession.Label(Anchor + "/MainPanel(Clone)/BlackAndWhitePanel(Clone)/BlackAndWhiteXuanZhanPanel/BlackAndWhiteXuanZhanTitle"));
 
             player.Run("send " + Anchor + " Main_DayBt_Event 0");
-            Assert.NotNull(FloatingTip("您目前处于跨服状态，暂不能进行该操作"));
+            Assert.Contains("您目前处于跨服状态，暂不能进行该操作", PlayerSession.FloatingTips());
 
             player.Run("send " + Anchor + " ExitBlackAndWhite");
             Assert.True(player.Until(() => PlayerSession.Label(Map) == "新手村"));

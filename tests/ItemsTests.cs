@@ -17,13 +17,6 @@ public class ItemsTests
         return GameObject.Find(path).GetComponentInChildren<UISprite>().spriteName;
     }
 
-    /// <summary>The texts of the floating tips shown now.</summary>
-    static string[] FloatingTips()
-    {
-        return GameObject.Find(Anchor).GetComponentsInChildren<UILabel>(true)
-            .Where(label => label.name == "FloatingTipPanel(Clone)").Select(label => label.text).ToArray();
-    }
-
     static string ChooseTip()
     {
         // ChooseTipPanel2 is the one with a "don't ask again" box.
@@ -46,7 +39,7 @@ public class ItemsTests
             player.Run("send " + Anchor + " Bag_BagItem_Event 4");
             Assert.Equal("[ffffff]一级武力宝石[-]", PlayerSession.Label(Bag + "/Bag/ItemInfoPanel/TipPanel_name"));
             player.Run("send " + Anchor + " Bag_Use_Event 0");
-            Assert.Contains("强化界面解锁才能使用", FloatingTips());
+            Assert.Contains("强化界面解锁才能使用", PlayerSession.FloatingTips());
 
             // Sorted: 布衣 first, the gems close up from slots 5 and 6 to 3 and 4.
             player.Run("send " + Anchor + " Bag_Sort_Event");
@@ -131,7 +124,7 @@ public class ItemsTests
             player.Run("send " + Anchor + " Gem_MixPanelBt_Event 1");
             Assert.Equal("一级根骨宝石", PlayerSession.Label(gems + "/Item2/name"));
             ClickGem(player, gems, 2, 40101);
-            Assert.Contains("至少要两个宝石才能合成！", FloatingTips());
+            Assert.Contains("至少要两个宝石才能合成！", PlayerSession.FloatingTips());
             ClickGem(player, gems, 0, 40001);
             Assert.Equal("[ffffff]合成至 2 几率: [-]90%", PlayerSession.Label(Strengthen + "/GemPanel/GemCompose/Probability/Add1Probability"));
             player.Run("send " + Anchor + " Gem_ComposeBt_Event");

@@ -105,6 +105,13 @@ public sealed class PlayerSession : IDisposable
         return tip == null ? null : tip.GetComponent<UILabel>().text;
     }
 
+    /// <summary>The texts of the floating tips shown now.</summary>
+    public static string[] FloatingTips()
+    {
+        return GameObject.Find(Anchor).GetComponentsInChildren<UILabel>(true)
+            .Where(label => label.name == "FloatingTipPanel(Clone)").Select(label => label.text).ToArray();
+    }
+
     /// <summary>The text the prompt window shows.</summary>
     public static string Prompt()
     {

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,15 +10,6 @@ using Xunit;
 public class SchoolAndPartnersTests
 {
     const string Anchor = PlayerSession.Anchor;
-
-    /// <summary>Whether a floating tip shows the text (other tips may float at the same time).</summary>
-    static bool FloatingTip(string text)
-    {
-        Transform anchor = GameObject.Find(Anchor).transform;
-        for (int i = 0; i < anchor.childCount; i++)
-            if (anchor.GetChild(i).name == "FloatingTipPanel(Clone)" && anchor.GetChild(i).GetComponent<UILabel>().text == text) return true;
-        return false;
-    }
 
     /// <summary>The shipped role at level 36, where the school opens.</summary>
     static string Level36()
@@ -60,7 +52,7 @@ public class SchoolAndPartnersTests
             Assert.Equal("取消", PlayerSession.Label(list + "OtherSchoolPane/11/addSchoolButton/Label"));
 
             player.Run("click " + list + "OtherSchoolPane/12/addSchoolButton");
-            Assert.True(FloatingTip("最多可同时向5个门派发出申请。"));
+            Assert.Contains("最多可同时向5个门派发出申请。", PlayerSession.FloatingTips());
             Assert.Equal("加入", PlayerSession.Label(list + "OtherSchoolPane/12/addSchoolButton/Label"));
         }
     }
@@ -77,7 +69,7 @@ public class SchoolAndPartnersTests
             string input = Anchor + "/CreateSchoolPane(Clone)/Contents/Create_Input";
             player.Run("type " + input + " 天");
             player.Run("send " + Anchor + " OKCreateClickHandle");
-            Assert.True(FloatingTip("您所输入的名字不可使用，请更换其他名字。"));
+            Assert.Contains("您所输入的名字不可使用，请更换其他名字。", PlayerSession.FloatingTips());
 
             player.Run("type " + input + " 天山派");
             player.Run("send " + Anchor + " OKCreateClickHandle");
@@ -103,7 +95,7 @@ public class SchoolAndPartnersTests
             // The amount still shows its placeholder caption, no number: refused and set to 1000.
             player.Run("send " + Anchor + " OpenDonateView");
             player.Run("send " + Anchor + " donateMoneyHandle 0");
-            Assert.True(FloatingTip("输入1~999999的金额！"));
+            Assert.Contains("输入1~999999的金额！", PlayerSession.FloatingTips());
             player.Run("send " + Anchor + " donateMoneyHandle 0");
             Assert.True(player.Until(() => PlayerSession.Label(funds + "SchoolMoneyValue") == "53000"));
             Assert.Equal("1800", PlayerSession.Label(funds + "MyMoneyValue"));
@@ -130,7 +122,7 @@ public class SchoolAndPartnersTests
             Assert.True(player.Until(() => Made(skills, "20003") != null));
             Assert.Equal("LV.3", Made(skills, "20003").Find("BuffLevel").GetComponent<UILabel>().text);
             player.Run("send " + Anchor + " UpgradeGuildSkill 30001");
-            Assert.True(player.Until(() => FloatingTip("贡献不足")));
+            Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("贡献不足")));
             player.Run("send " + Anchor + " CloseGuildSkillWindow");
 
             player.Run("send " + Anchor + " enterBuildingHandle 1");
@@ -162,13 +154,13 @@ public class SchoolAndPartnersTests
 
             // 试剑台 at 3: the boss is refused until the upgrade to 4.
             player.Run("send " + Anchor + " OpenActivity 1");
-            Assert.True(FloatingTip("试炼堂等级不足4级，无法开启boss"));
+            Assert.Contains("试炼堂等级不足4级，无法开启boss", PlayerSession.FloatingTips());
             player.Run("send " + Anchor + " UpdateBuildingHandle 5");
             Assert.True(player.Until(() => MainScript.m_GameSocket.m_SchoolMessage.m_MySchoolInfo.buildingLvList[4] == 4));
             player.Run("send " + Anchor + " OpenActivity 1");
             Assert.Equal("开启门派BOSS需要消耗资金：\n[ffe600]1250", PlayerSession.Label(Anchor + "/ChooseTipPanel(Clone)/ChooseTipPanel_Label"));
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
-            Assert.True(player.Until(() => FloatingTip("开启成功")));
+            Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("开启成功")));
 
             // The fight's contributions by rank, then who fights: 阿青 is sent too.
             player.Run("send " + Anchor + " ShowSchoolFightHandle");
@@ -180,7 +172,7 @@ public class SchoolAndPartnersTests
             Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/FighterList(Clone)") && PlayerSession.Label(Anchor + "/FighterList(Clone)/LabelNum") == "1/15"));
             player.Run("send " + Anchor + " SetFightMember 3");
             Assert.True(player.Until(() => PlayerSession.Label(Anchor + "/FighterList(Clone)/LabelNum") == "2/15"));
-            Assert.True(FloatingTip("设置成员成功"));
+            Assert.Contains("设置成员成功", PlayerSession.FloatingTips());
         }
     }
 
@@ -199,7 +191,7 @@ public class SchoolAndPartnersTests
 
             // 阿青, chosen first, is invited already.
             player.Run("send " + Anchor + " PartnerInvite_Event 0");
-            Assert.True(FloatingTip("没达到邀请条件！"));
+            Assert.Contains("没达到邀请条件！", PlayerSession.FloatingTips());
 
             player.Run("send " + Anchor + " Partner_InvitListRemark_Event 0");
             Assert.True(player.Until(() => PlayerSession.Label(list + "BG/Label2") == "出战伙伴:[ffe600]1/5[-]"));
@@ -258,11 +250,11 @@ public class SchoolAndPartnersTests
             // A medium attack's cooldown counts from the game's start: 3 s.
             Assert.True(player.Until(() => Time.time > 3));
             player.Run("send " + Anchor + " AttackNianshou 2");
-            Assert.True(FloatingTip("大侠，您的银两不足"));
+            Assert.Contains("大侠，您的银两不足", PlayerSession.FloatingTips());
 
             // The light attack goes out after its 2 s of animation and the hit comes back.
             player.Run("send " + Anchor + " AttackNianshou 1");
-            Assert.True(player.Until(() => FloatingTip("年兽血量 -1")));
+            Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("年兽血量 -1")));
             Assert.True(player.Until(() => PlayerSession.Label(head + "BossHpLabel") == "8999/10000"));
         }
     }
