@@ -211,8 +211,17 @@ public class SchoolAndPartnersTests
             player.Frames(10);
             player.Run("send " + Anchor + " SPH_OpenEvent_BtnEvent 0");
             Assert.Equal("2/10", PlayerSession.Label(panel + "TaskInfor/TaskProgress/ProgressInfo/Progress"));
-            Assert.Equal("找到铁匠交谈", PlayerSession.Label(panel + "TaskInfor/CurrentTask/TaskInfor"));
+            Assert.Equal("找到老铁匠交谈", PlayerSession.Label(panel + "TaskInfor/CurrentTask/TaskInfor"));
             Assert.Equal("item_1001", GameObject.Find(panel + "TaskInfor/CurrentTask/RewardInfor/RewardIcon").GetComponent<UISprite>().spriteName);
+            const string Mark = "SceneRoot/1060321/shadow(Clone)/logo";
+            Assert.True(PlayerSession.Active(Mark));
+
+            // Under way: the button walks to 老铁匠, whose talk completes the task (30/20).
+            Assert.Equal("[E0BE61]立即进行[-]", PlayerSession.Label(panel + "FuctionButton/Label"));
+            player.Run("click " + panel + "FuctionButton");
+            for (int i = 0; i < 3 && PlayerSession.Active(Mark); i++) player.Until(() => !PlayerSession.Active(Mark));
+            Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("寻访老铁匠任务完成成功！")));
+            player.Run("send " + Anchor + " SPH_OpenEvent_BtnEvent 0");
             Assert.Equal("[E0BE61]立即领取[-]", PlayerSession.Label(panel + "FuctionButton/Label"));
 
             player.Run("click " + panel + "FuctionButton");

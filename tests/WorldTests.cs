@@ -58,7 +58,7 @@ public class WorldTests : IDisposable
             Assert.Equal("新手村", PlayerSession.Label(Map + "/MapPanel_name"));
             // The portal is named for the scene it leads to; the NPCs come half a second later.
             Assert.Equal("城外山道", Labels(Map + "/pids"));
-            Assert.True(player.Until(() => Labels(Map + "/mapNpc") == "村长 铁匠 引路人"));
+            Assert.True(player.Until(() => Labels(Map + "/mapNpc") == "村长 铁匠 引路人 老铁匠"));
 
             player.Run("send " + Anchor + " ChooseWorldMapHandler");
             Assert.Equal("mbtnbg_01", GameObject.Find(Map + "/MapPanel_world_btn").GetComponent<UISprite>().spriteName);
