@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -16,6 +17,81 @@ public class LadderAndKnifeTests
     {
         return GameObject.Find(Anchor).GetComponentsInChildren<UILabel>(true)
             .Where(l => l.name == "FloatingTipPanel(Clone)").Select(l => l.text).FirstOrDefault(t => t == text);
+    }
+
+    static string Sprite(string path)
+    {
+        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
+    }
+
+    [Fact]
+    public void TheLadderGoesFromEnteringThroughSkillsPartnersAndGemsToAMatchAndItsResult()
+    {
+        const string Ladder = Anchor + "/MainPanel(Clone)/Tianti_UIManager(Clone)/";
+        const string Skills = Ladder + "Tianti_SkillPanel(Clone)/", Partners = Ladder + "Tianti_PartnerPanel(Clone)/";
+        const string Gems = Ladder + "Tianti_GemPanel(Clone)/", Match = Ladder + "Tianti_MacthPanel(Clone)/";
+        // A window is looked up once the code has made it (a look-up before would make it in the placeholder).
+        Func<Tianti_UIManager> ui = () => Tianti_UITiantiHandle.instance.m_UIManager;
+        using (PlayerSession player = PlayerSession.InGame())
+        {
+            // The ladder has started (49/0, with the scene): its button opens the enter window (49/2: step 0).
+            Assert.True(player.Until(() => MainScript.m_GameSocket.m_TiantiMessage.m_Start.IsStart));
+            player.Run("send " + Anchor + " ClickTiantiButton");
+            Assert.True(player.Until(() => ui() != null && ui().enterUI != null));
+            player.Run("send " + Ladder + "Tianti_Enter(Clone) ClickEnterButton");
+            Assert.Equal("是否花费20元宝进入王者竞技？", PlayerSession.Label(Anchor + "/ChooseTipPanel2(Clone)/ChooseTipPanel_Label"));
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => ui().selectRoleUI != null));
+            player.Run("send " + Ladder + "Tianti_SelectRole(Clone) ClickNextStepButton");
+
+            // Nine skills kept, three offered; the first offer is described.
+            Assert.True(player.Until(() => ui().skillPanelUI != null && Sprite(Skills + "randomSkillsTrans/RandomSkill3") == "skill_9012"));
+            Assert.Equal("skill_9009", Sprite(Skills + "propreSkillsTrans/PropreSkill9"));
+            Assert.Equal("金钟罩 消耗: [ffe600]20 [-]内力", PlayerSession.Label(Skills + "skillDescribeTrans/CurrentSkill/Name") + " " + PlayerSession.Label(Skills + "skillDescribeTrans/SkillCostLabel"));
+            player.Run("send " + Skills + " ClickPropreSkill 0");
+            player.Run("send " + Skills + " ClickConfirmButton");
+            Assert.Equal("请选择一个随机技能！", PlayerSession.FloatingTip());
+            player.Run("send " + Skills + " ClickRandomSkill 0");
+            player.Run("send " + Skills + " ClickConfirmButton");
+            Assert.True(player.Until(() => Sprite(Skills + "propreSkillsTrans/PropreSkill10") == "skill_9010"));
+            for (int i = 0; i < 10; i++)
+            {
+                player.Run("send " + Skills + " ClickPropreSkill " + i);
+                player.Run("send " + Skills + " ClickEquipButton");
+            }
+            Assert.Equal("skill_9010", Sprite(Skills + "SkillOrder/order10"));
+            Assert.Equal("内力消耗：110/150", PlayerSession.Label(Skills + "costAllMPlabel"));
+            player.Run("send " + Skills + " ClickNextStepButton");
+
+            // The team of five; a partner chosen shows its stats and skill.
+            Assert.True(player.Until(() => ui().selectPartnerUI != null && PlayerSession.Label(Partners + "PartnerList/BG/Count") == "出战伙伴:5/5"));
+            Assert.Equal("白鹤", PlayerSession.Label(Partners + "PartnerList/PartnerPanel/PartnerItem_2/InfoButton/LabelName"));
+            player.Run("send " + Partners + " SetButtonOnFocus " + Partners + "PartnerList/PartnerPanel/PartnerItem_2");
+            Assert.Equal("悟性： + 44 横扫千军", PlayerSession.Label(Partners + "PartnerProperty/PropertyValue/Child4") + " " + PlayerSession.Label(Partners + "PartnerProperty/Skill/SkillName"));
+            player.Run("send " + Partners + " ConfigOver 0");
+
+            // 铁剑's gems taken out, a 八级闪避宝石 set in its first hole, then the recommended ones again.
+            Assert.True(player.Until(() => ui().gemUI != null && PlayerSession.Label(Gems + "EquipPanel/Equip/0/Name") == "铁剑 +100"));
+            Assert.Equal("7 8", PlayerSession.Label(Gems + "EquipPanel/GemList/Item0/Count") + " " + PlayerSession.Label(Gems + "EquipPanel/GemList/Item8/Count"));
+            player.Run("send " + Gems + " RevertGemButtonOnclick 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Gems + "EquipPanel/UsedGemList/Item_0/Label_1") == ""));
+            player.Run("send " + Gems + " GemOnclick 48008");
+            Assert.True(player.Until(() => PlayerSession.Label(Gems + "EquipPanel/UsedGemList/Item_0/Label_1") == "闪避+40"));
+            Assert.Equal("7", PlayerSession.Label(Gems + "EquipPanel/GemList/Item8/Count"));
+            player.Run("send " + Gems + " UseRecommendGemButtonOnclick 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Gems + "EquipPanel/UsedGemList/Item_0/Label_1") == "武力+40"));
+            player.Run("send " + Gems + " NextButtonOnclick 0");
+
+            // The role's record and reward; matching finds 燕南飞, the battle is skipped and won.
+            Assert.True(player.Until(() => ui().matchUI != null && PlayerSession.Label(Match + "selfInforTrans") == "角色名：少侠\n本周积分：1200\n周参战数：10\n本周胜率：60.0%\n当前战绩：2胜1负"));
+            Assert.Equal("积分1500可以获得", PlayerSession.Label(Match + "rewardInforTrans"));
+            player.Run("send " + Match + " ClickMatchButton");
+            Assert.True(player.Until(() => PlayerSession.Label(Match + "opponentInforTrans") == "角色名：燕南飞\n本周积分：1180\n周参战数：12\n本周胜率：41.7%"));
+            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/BattlePanel(Clone)") && PlayerSession.Label(Anchor + "/BattlePanel(Clone)/B_TopLift/BattlePanel_0_lv") == "Lv.14"));
+            player.Run("send " + Anchor + " BattleClick_EndBattle_Event");
+            for (int i = 0; i < 4 && ui().resultUI == null; i++) player.Until(() => ui().resultUI != null);
+            Assert.Equal("胜利+1 目前胜利：4+1 积分：+25", string.Join(" ", new[] { "currentResultLabel", "totalResultLabel", "scoreLabel" }.Select(l => PlayerSession.Label(Ladder + "Tianti_Result(Clone)/" + l))));
+        }
     }
 
     [Fact]

@@ -87,8 +87,8 @@ using UnityEngine;
 		// one.
 		case 18:
 			Tianti_TypeInlayGem newInlayGem = new Tianti_TypeInlayGem();
-			TiantiEvent(newInlayGem, ReceiveState.TiantiInlayGem);
 			Tianti_UITiantiHandle.instance.inlayGemQueue.Enqueue(newInlayGem);
+			TiantiEvent(newInlayGem, ReceiveState.TiantiInlayGem);
 			break;
 		case 19: TiantiEvent(m_DischargeGem, ReceiveState.TiantiDisChargeGem); break;
 		case 20: TiantiEvent(m_GemList, ReceiveState.TiantiGemList); break;

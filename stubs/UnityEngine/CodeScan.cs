@@ -4,7 +4,8 @@
 // class that makes the look-up (the first caller outside this stand-in, with its nested classes):
 // the names it gives with `name = "..."` (or "..." + a number) and those of the copies of prefabs it
 // loads by a path ("<last part>(Clone)"), the scripts of its own assembly it gives to AddComponent,
-// and the paths it gives to Resources.Load(path) and casts to an asset type.
+// and the paths it gives to Resources.Load(path) and casts to an asset type. Also the fields a class
+// sets itself outside its constructors, which a prefab therefore did not wire.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -22,10 +23,21 @@ namespace UnityEngine
             public readonly HashSet<Type> Added = new HashSet<Type>();
             public readonly List<KeyValuePair<string, Type>> Loads = new List<KeyValuePair<string, Type>>();
             public readonly HashSet<string> Texts = new HashSet<string>();
+            public readonly HashSet<int> Stored = new HashSet<int>();
+            public Assembly Assembly;
         }
 
         static readonly Dictionary<Type, Found> s_Scanned = new Dictionary<Type, Found>();
         static Dictionary<short, OpCode> s_OpCodes;
+
+        // What a class (with its nested classes) holds, read once.
+        static Found Of(Type type)
+        {
+            while (type.DeclaringType != null) type = type.DeclaringType;
+            Found found;
+            if (!s_Scanned.TryGetValue(type, out found)) s_Scanned[type] = found = Scan(type);
+            return found;
+        }
 
         // The code that made the look-up.
         static Found Caller()
@@ -36,10 +48,7 @@ namespace UnityEngine
                 MethodBase m = frame.GetMethod();
                 Type type = m == null ? null : m.DeclaringType;
                 if (type == null || type.Assembly == engine) continue;
-                while (type.DeclaringType != null) type = type.DeclaringType;
-                Found found;
-                if (!s_Scanned.TryGetValue(type, out found)) s_Scanned[type] = found = Scan(type);
-                return found;
+                return Of(type);
             }
             return new Found();
         }
@@ -64,6 +73,13 @@ namespace UnityEngine
         /// <summary>The code names this object (a text of its own ends with the name).</summary>
         public static bool Mentions(string name) { return Caller().Texts.Contains(name); }
 
+        /// <summary>The field is one of the calling code's own scripts (its assembly's), and no class
+        /// of the stand-ins, and that class does not set it itself (outside its constructors).</summary>
+        public static bool Wired(FieldInfo field)
+        {
+            return Caller().Assembly == field.DeclaringType.Assembly && !Of(field.DeclaringType).Stored.Contains(field.MetadataToken);
+        }
+
         /// <summary>The asset type the code casts what Resources.Load(path) gives to, or null.</summary>
         public static Type LoadedAs(string path)
         {
@@ -75,7 +91,7 @@ namespace UnityEngine
         static Found Scan(Type scanned)
         {
             Assembly assembly = scanned.Assembly;
-            Found found = new Found();
+            Found found = new Found { Assembly = assembly };
             if (s_OpCodes == null)
             {
                 s_OpCodes = new Dictionary<short, OpCode>();
@@ -133,6 +149,7 @@ namespace UnityEngine
                 if (local != null && op.Name.StartsWith("st") || op == OpCodes.Stfld)
                 {
                     if (wasMaking) made.Add(local ?? "F" + operand);
+                    if (op == OpCodes.Stfld && !method.IsConstructor) found.Stored.Add(module.ResolveField(operand, typeArgs, methodArgs).MetadataToken);
                 }
                 else if (local != null || op == OpCodes.Ldfld)
                     slot = local ?? "F" + operand;

@@ -126,15 +126,32 @@ namespace UnityEngine
             if (!mb.gameObject.activeInHierarchy) StopCoroutines(mb, co => true);
         }
 
+        // A component grown on a placeholder has the values the prefab gave it before it wakes: its
+        // serialized lists and arrays, none null; and a script of the calling code on the prefab's
+        // root has its public fields of an object's or a component's type (not hidden from the
+        // inspector, not set by the class itself) pointing at the root's child named after the
+        // field, as the editor wired a window's parts.
+        internal static void Serialized(Component c)
+        {
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                Type t = f.FieldType;
+                if (f.GetValue(c) != null) continue;
+                if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+                    f.SetValue(c, t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : Activator.CreateInstance(t));
+                else if (c.gameObject.m_Root && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && !f.IsNotSerialized && !f.IsDefined(typeof(HideInInspector), true) && CodeScan.Wired(f))
+                {
+                    GameObject child = c.transform.Grown(f.Name).gameObject;
+                    f.SetValue(c, t == typeof(GameObject) ? child : (object)child.GetComponent(t));
+                }
+            }
+        }
+
         // A component grown on a placeholder had its values set in the prefab (OnValidate, as the
         // editor calls it then); a script grown after the placeholder's first frame has had its
         // Start by now.
         internal static void Grown(Component c)
         {
-            // Its serialized lists and arrays were read from the prefab: none is null.
-            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-                if (f.GetValue(c) == null && (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
-                    f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null) return;
             Call(mb, "OnValidate");
@@ -446,6 +463,7 @@ namespace UnityEngine
             copy.tag = source.tag;
             copy.layer = source.layer;
             copy.m_Placeholder = source.m_Placeholder;
+            copy.m_Root = source.m_Root;
             Transform from = source.transform, to = copy.transform;
             to.localPosition = from.localPosition;
             to.localRotation = from.localRotation;

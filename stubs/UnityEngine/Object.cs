@@ -92,6 +92,7 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_Prefab;        // an asset (Resources.Load): in no scene, never runs
         internal bool m_Placeholder;   // made by Resources.Load: grows looked-up children and components
+        internal bool m_Root;          // the root of a placeholder prefab or of a copy of one
         internal bool m_DontDestroyOnLoad;
         internal readonly int m_Frame = Time.frameCount;   // the frame it was made in
         Transform m_Transform;
@@ -148,12 +149,15 @@ namespace UnityEngine
             if (t == null) { Debug.LogError("AddComponent: no script named " + className); return null; }
             return AddComponent(t);
         }
-        public Component AddComponent(Type componentType)
+        public Component AddComponent(Type componentType) { return AddComponent(componentType, false); }
+        // grown: a component of the placeholder's prefab, with the prefab's values before Awake.
+        internal Component AddComponent(Type componentType, bool grown)
         {
             if (componentType == typeof(Transform)) return m_Transform;
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             m_Components.Add(c);
+            if (grown) Engine.Serialized(c);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null) Engine.Refresh(mb);
             return c;
@@ -165,7 +169,7 @@ namespace UnityEngine
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
             if (m_Placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !CodeScan.Adds(type))
             {
-                Component grown = AddComponent(type);
+                Component grown = AddComponent(type, true);
                 Engine.Grown(grown);
                 return grown;
             }

@@ -169,6 +169,7 @@ namespace UnityEngine
                 GameObject prefab = new GameObject(name);
                 prefab.m_Prefab = true;
                 prefab.m_Placeholder = true;
+                prefab.m_Root = true;
                 found = prefab;
                 if (systemTypeInstance != typeof(GameObject) && systemTypeInstance != typeof(Object)) found = prefab.GetComponent(systemTypeInstance);
             }

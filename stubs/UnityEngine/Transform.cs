@@ -109,6 +109,14 @@ namespace UnityEngine
             return System.Array.Exists(Engine.LiveObjects(), go => go.name == name && go.transform.parent != null && go.transform.parent != parent);
         }
 
+        // The child of that name, made if missing (the placeholder's prefab held it).
+        internal Transform Grown(string name)
+        {
+            foreach (Transform child in m_Children)
+                if (child.name == name && !child.m_Destroyed) return child;
+            return Grow(name);
+        }
+
         Transform Grow(string name)
         {
             GameObject made = new GameObject(name);
