@@ -12,13 +12,6 @@ public class LadderAndKnifeTests
 {
     const string Anchor = PlayerSession.Anchor;
 
-    /// <summary>The text of a floating tip that is showing, or null.</summary>
-    static string FloatingTip(string text)
-    {
-        return GameObject.Find(Anchor).GetComponentsInChildren<UILabel>(true)
-            .Where(l => l.name == "FloatingTipPanel(Clone)").Select(l => l.text).FirstOrDefault(t => t == text);
-    }
-
     static string Sprite(string path)
     {
         return GameObject.Find(path).GetComponent<UISprite>().spriteName;
@@ -111,7 +104,7 @@ public class LadderAndKnifeTests
 
             // The role is VIP 0: no use can be bought.
             player.Run("send " + Anchor + " AddCountKnife_Request");
-            Assert.True(player.Until(() => FloatingTip("VIP5才能增加次数") != null));
+            Assert.True(player.Until(() => PlayerSession.FloatingTip() == "VIP5才能增加次数"));
 
             player.Run("send " + Anchor + " StartKnife_Request");
             Assert.True(player.Until(() => PlayerSession.Label(Knife + "KnifeAddNm") == "1"));
