@@ -113,7 +113,7 @@ public class Tianti_PartnerConfig : MonoBehaviour
     {
         // On failure the tip is shown, but the list is refetched either way so the screen matches
         // server state.
-        if (!m_GameSocket.m_TiantiMessage.m_SelectRole.IsSuccess)
+        if (!m_GameSocket.m_TiantiMessage.m_ConfirmPartner.IsSuccess)
         {
             MainScript.GetAnchor.GetComponent<UIGamePromptHandle>().ShowFloatingTipWindow("伙伴确认失败！", new Vector3(0f, 0f, -1));
         }

@@ -63,7 +63,7 @@ public class LadderAndKnifeTests
             Assert.Equal("悟性： + 44 横扫千军", PlayerSession.Label(Partners + "PartnerProperty/PropertyValue/Child4") + " " + PlayerSession.Label(Partners + "PartnerProperty/Skill/SkillName"));
             player.Run("send " + Partners + " ConfigOver 0");
 
-            // 铁剑's gems taken out, a 八级闪避宝石 set in its first hole, then the recommended ones again.
+            // 铁剑's gems taken out, a 八级闪避宝石 set in its first hole (a second one refused), then the recommended ones again.
             Assert.True(player.Until(() => ui().gemUI != null && PlayerSession.Label(Gems + "EquipPanel/Equip/0/Name") == "铁剑 +100"));
             Assert.Equal("7 8", PlayerSession.Label(Gems + "EquipPanel/GemList/Item0/Count") + " " + PlayerSession.Label(Gems + "EquipPanel/GemList/Item8/Count"));
             player.Run("send " + Gems + " RevertGemButtonOnclick 0");
@@ -71,6 +71,8 @@ public class LadderAndKnifeTests
             player.Run("send " + Gems + " GemOnclick 48008");
             Assert.True(player.Until(() => PlayerSession.Label(Gems + "EquipPanel/UsedGemList/Item_0/Label_1") == "闪避+40"));
             Assert.Equal("7", PlayerSession.Label(Gems + "EquipPanel/GemList/Item8/Count"));
+            player.Run("send " + Gems + " GemOnclick 48008");
+            Assert.Equal("不可镶嵌同类宝石！", PlayerSession.FloatingTip());
             player.Run("send " + Gems + " UseRecommendGemButtonOnclick 0");
             Assert.True(player.Until(() => PlayerSession.Label(Gems + "EquipPanel/UsedGemList/Item_0/Label_1") == "武力+40"));
             player.Run("send " + Gems + " NextButtonOnclick 0");
