@@ -1359,8 +1359,8 @@ public class UIGameAchievementHandle : MonoBehaviour
 		// The server expects the ID of the level being bought, which is one higher than the
 		// current one.
 		int nReadyTitleID = titleID + 1;
-		// IDs at or above 11021 are refused locally with a "max level" tip and nothing is sent.
-		if(titleID >= (START_LEVELUP_ID + MAX_ACHIEVE_LEVEL))
+		// The last level (11020) and above are refused locally with a "max level" tip and nothing is sent.
+		if(titleID >= (START_LEVELUP_ID + MAX_ACHIEVE_LEVEL - 1))
 		{
 			MainScript.GetAnchor.GetComponent<UIGamePromptHandle>().ShowFloatingTipWindow("称号已升至最高级", new Vector3(0f, 0f, -0.1f));
 			return;

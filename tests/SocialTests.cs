@@ -179,7 +179,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void AchievementsListTheReachedOnesAndATitleIsWornAndTheTitleTrackGoesUpALevel()
+    public void AchievementsListTheReachedOnesAndATitleIsWornAndTheTitleTrackGoesUpALevelButNotPastItsLast()
     {
         const string Window = Anchor + "/AchievePanel(Clone)", Titles = Window + "/TitlePanel/LeftPanel";
         const string Levelup = Window + "/TitlePanel/ActionPanel/LevelupPanel";
@@ -208,6 +208,16 @@ public class SocialTests
             Assert.True(player.Until(() => PlayerSession.Label(Titles + "/TitleItem0/Label") == "江湖好手"));
             Assert.Equal("200", PlayerSession.Label(Levelup + "/LabelCost"));
             Assert.Equal("生命[ffe600]+20[-]", PlayerSession.Label(Levelup + "/Label1"));
+        }
+        // On the track's last title (11020) the button says so, and a level-up is refused with the code's tip.
+        using (PlayerSession player = PlayerSession.InGame(PlayerSession.ShippedReplies().Replace("int 11001", "int 11020")))
+        {
+            player.Run("send " + Anchor + " OpenAchieveWindow 0");
+            Assert.True(player.Until(() => Children(Titles) == 2));
+            Assert.Equal("武林至尊", PlayerSession.Label(Titles + "/TitleItem0/Label"));
+            Assert.Equal("已满级", PlayerSession.Label(Levelup + "/LevelupBtn/Label"));
+            player.Run("send " + Anchor + " Achive_LevelupTitle_Event 0");
+            Assert.Equal("称号已升至最高级", PlayerSession.FloatingTip());
         }
     }
 }
