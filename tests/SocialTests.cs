@@ -138,7 +138,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void RankingsOpenFromLevelTwentyAndShowTheSectAndLadderTabsAndTheRolesOwnRow()
+    public void RankingsOpenFromLevelTwentyAndShowTheSectAndLadderTabsTheRolesOwnRowAndAnothersRole()
     {
         const string Rank = Anchor + "/RankListPanel(Clone)";
         using (PlayerSession player = PlayerSession.InGame())
@@ -159,6 +159,14 @@ public class SocialTests
             // The role's own row offers no look at itself.
             Assert.False(PlayerSession.Active(Rank + "/SwordPanel/SwordListPanel/SwordList1/lookBtn"));
             Assert.True(PlayerSession.Active(Rank + "/SwordPanel/SwordListPanel/SwordList2002/lookBtn"));
+            // A row's look: the row is marked and 刀王's role view opens on his level, equipment and 气血.
+            player.Run("send " + Anchor + " showPlayerDetail 2002");
+            Assert.True(PlayerSession.Active(Rank + "/SwordPanel/SwordListPanel/SwordList2002/selectBg"));
+            const string Role = Anchor + "/RolePanel(Clone)/RoleItem";
+            Assert.True(player.Until(() => PlayerSession.Active(Role + "/RoleAction/RoleLevel")));
+            Assert.Equal("Lv.55", PlayerSession.Label(Role + "/RoleAction/RoleLevel"));
+            Assert.Equal("item_2001", GameObject.Find(Role + "/RoleAction/EquipButton0/Background").GetComponent<UISprite>().spriteName);
+            Assert.EndsWith(": [ffe600]900[-]", PlayerSession.Label(Role + "/RoleProperty/ValuePanel/Label5"));
 
             // One sect answer fills both sect tabs; a role in no sect has no rank there.
             player.Run("send " + Anchor + " School_Battle_Event 0");
