@@ -14,10 +14,13 @@ namespace GameServerStandIn
         public string Value;
     }
 
-    /// <summary>The frames that answer a request whose body starts with the fields of Match (none: any body).</summary>
+    /// <summary>The frames that answer a request whose body starts with the fields of Match (none: any body);
+    /// with After, only once the connection has sent a request (AfterKey: "main sub") whose body starts with its fields.</summary>
     public class ReplyRule
     {
         public List<ReplyField> Match = new List<ReplyField>();
+        public string AfterKey;
+        public List<ReplyField> After = new List<ReplyField>();
         public List<ReplyFrame> Frames = new List<ReplyFrame>();
     }
 
@@ -67,24 +70,22 @@ namespace GameServerStandIn
                     {
                         if (args[0] != "login" && args[0] != "game" && args[0] != "any") throw new FormatException("server must be login, game or any");
                         string key = Key(args[0], int.Parse(args[1]), int.Parse(args[2]));
-                        if ((args.Length - 3) % 2 != 0) throw new FormatException("a request field is a type and a value");
-                        List<ReplyField> match = new List<ReplyField>();
-                        for (int a = 3; a < args.Length; a += 2)
-                        {
-                            if (Array.IndexOf(s_types, args[a]) < 0) throw new FormatException("unknown type '" + args[a] + "'");
-                            match.Add(new ReplyField { Type = args[a], Value = args[a + 1] });
-                        }
+                        int after = Array.IndexOf(args, "after");
+                        List<ReplyField> match = Fields(args, 3, after < 0 ? args.Length : after);
+                        string afterKey = after < 0 ? null : int.Parse(args[after + 1]) + " " + int.Parse(args[after + 2]);
+                        List<ReplyField> afterFields = after < 0 ? new List<ReplyField>() : Fields(args, after + 3, args.Length);
                         List<ReplyRule> rules;
                         if (!script.m_replies.TryGetValue(key, out rules))
                         {
                             rules = new List<ReplyRule>();
                             script.m_replies[key] = rules;
                         }
-                        ReplyRule rule = rules.Find(r => Same(r.Match, match));
+                        ReplyRule rule = rules.Find(r => Same(r.Match, match) && r.AfterKey == afterKey && Same(r.After, afterFields));
                         if (rule == null)
                         {
-                            rule = new ReplyRule { Match = match };
+                            rule = new ReplyRule { Match = match, AfterKey = afterKey, After = afterFields };
                             Encode(new ReplyFrame { Fields = match }, v => v); // a value that does not parse fails here
+                            Encode(new ReplyFrame { Fields = afterFields }, v => v);
                             rules.Add(rule);
                         }
                         request = rule.Frames;
@@ -134,6 +135,19 @@ namespace GameServerStandIn
             return line;
         }
 
+        /// <summary>The type and value pairs of an on line's args from start to end.</summary>
+        static List<ReplyField> Fields(string[] args, int start, int end)
+        {
+            if ((end - start) % 2 != 0) throw new FormatException("a request field is a type and a value");
+            List<ReplyField> fields = new List<ReplyField>();
+            for (int a = start; a < end; a += 2)
+            {
+                if (Array.IndexOf(s_types, args[a]) < 0) throw new FormatException("unknown type '" + args[a] + "'");
+                fields.Add(new ReplyField { Type = args[a], Value = args[a + 1] });
+            }
+            return fields;
+        }
+
         static string Key(string server, int main, int sub)
         {
             return server + " " + main + " " + sub;
@@ -150,17 +164,30 @@ namespace GameServerStandIn
         /// <summary>
         /// The frames that answer a request to this server with this body (the bytes after the header): of the
         /// requests listed for it whose named fields the body starts with, the one naming the most; none when no
-        /// request listed matches. Requests listed for this server come before those listed for any.
+        /// request listed matches. Requests listed for this server come before those listed for any. A request
+        /// listed "after" another answers only once the connection has sent that one (sent: its earlier requests,
+        /// "main sub" and body), and then before the same request listed without it or after one sent earlier.
         /// </summary>
-        public List<ReplyFrame> Replies(string server, int main, int sub, byte[] body, Func<string, string> substitute)
+        public List<ReplyFrame> Replies(string server, int main, int sub, byte[] body, Func<string, string> substitute,
+            List<KeyValuePair<string, byte[]>> sent = null)
         {
             foreach (string key in new[] { Key(server, main, sub), Key("any", main, sub) })
             {
                 List<ReplyRule> rules;
                 if (!m_replies.TryGetValue(key, out rules)) continue;
                 ReplyRule best = null;
+                int bestAfter = -1;
                 foreach (ReplyRule rule in rules)
-                    if ((best == null || rule.Match.Count > best.Match.Count) && StartsWith(body, rule.Match, substitute)) best = rule;
+                {
+                    int after = rule.AfterKey == null ? -1 : (sent ?? new List<KeyValuePair<string, byte[]>>()).FindLastIndex(
+                        r => r.Key == rule.AfterKey && StartsWith(r.Value, rule.After, substitute));
+                    if (rule.AfterKey != null && after < 0) continue;
+                    if ((best == null || after > bestAfter || after == bestAfter && rule.Match.Count > best.Match.Count) && StartsWith(body, rule.Match, substitute))
+                    {
+                        best = rule;
+                        bestAfter = after;
+                    }
+                }
                 if (best != null) return best.Frames;
             }
             return new List<ReplyFrame>();

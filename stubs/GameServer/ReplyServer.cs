@@ -85,6 +85,7 @@ namespace GameServerStandIn
             {
                 NetworkStream stream = client.GetStream();
                 byte[] head = new byte[4];
+                List<KeyValuePair<string, byte[]>> sent = new List<KeyValuePair<string, byte[]>>();
                 while (m_running && ReadFully(stream, head, 0, 4))
                 {
                     int length = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(head, 0));
@@ -102,7 +103,8 @@ namespace GameServerStandIn
                     cache.BeginRead(out main, out sub, out len);
                     byte[] body = new byte[length - HEAD_LENGTH];
                     Array.Copy(cache.m_Buffer, HEAD_LENGTH, body, 0, body.Length);
-                    List<ReplyFrame> replies = m_script.Replies(server, main, sub, body, Substitute);
+                    List<ReplyFrame> replies = m_script.Replies(server, main, sub, body, Substitute, sent);
+                    sent.Add(new KeyValuePair<string, byte[]>(main + " " + sub, body));
                     Log(server + ": request main " + main + " sub " + sub + " length " + len + ", " + replies.Count + " reply frame(s)");
                     foreach (ReplyFrame frame in replies)
                     {
