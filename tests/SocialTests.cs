@@ -24,7 +24,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void MailListsReadsTakesAttachmentsAndDeletesAndWarnsBeforeDeletingAnUnreadMail()
+    public void MailListsReadsTakesAttachmentsOneAndAllAndDeletesAndWarnsBeforeDeletingAnUnreadMail()
     {
         const string Mail = Anchor + "/EmailPanel(Clone)", List = Mail + "/Main/Content/MainList", Row = List + "/EmailPanelMainShow";
         const string Matter = Mail + "/Content/Matter";
@@ -55,6 +55,13 @@ public class SocialTests
             Assert.True(player.Until(() => MainScript.m_GameSocket.m_itemMessage.m_moneyInfoNode.moneyMap[MoneyType.MT_GOLD] == 550));
 
             player.Run("send " + Anchor + " Email_ContentClose_Event");
+            // Taking all takes mail 1's 1000 银两 too: the list asked again shows nothing left to take.
+            Assert.True(GameObject.Find(Row + "1/Affix1").GetComponent<UISprite>().enabled);
+            player.Run("send " + Anchor + " Email_GetAll_Event");
+            Assert.True(player.Until(() => !GameObject.Find(Row + "1/Affix1").GetComponent<UISprite>().enabled));
+            Assert.Equal(2, Children(List));
+            Assert.Equal(13000, MainScript.m_GameSocket.m_itemMessage.m_moneyInfoNode.moneyMap[MoneyType.MT_COIN]);
+
             player.Run("send " + Anchor + " Email_Choose_Event 0");
             player.Run("send " + Anchor + " Email_Choose_Event 1");
             player.Run("send " + Anchor + " Email_Del_Event");
@@ -134,6 +141,42 @@ public class SocialTests
             player.Run("send " + Anchor + " Click_OkAddFriend_Event 1004");
             player.Frames(1);
             Assert.Equal(new[] { "9[ffffff]级", "赵六" }, Lines(Requests));
+        }
+    }
+
+    [Fact]
+    public void FriendsDeleteOneBlacklistAnotherAndTakeOneOutOfTheBlacklistEachAfterItsPrompt()
+    {
+        const string Contact = Anchor + "/FriendPanel(Clone)/ContactInterface", Rows = Contact + "/ContactInterfacefriendList";
+        const string Tip = Anchor + "/ChooseTipPanel(Clone)/ChooseTipPanel_Label";
+        using (PlayerSession player = PlayerSession.InGame())
+        {
+            player.Run("send " + Anchor + " Main_FriendBt_Event");
+            Assert.True(player.Until(() => Children(Rows) == 2));
+            player.Run("send " + Anchor + " Click_HaoyouLeftInfoList_Event 1");
+            Assert.Equal("老王", PlayerSession.Label(Contact + "/ContactInterfaceRoleInfo/info/name"));
+            player.Run("send " + Anchor + " DeleteBlack_Event");
+            Assert.Equal("是否要将好友删除！", PlayerSession.Label(Tip));
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => Children(Rows) == 1));
+            Assert.Equal(new[] { "路人甲", "刀客" }, Lines(Rows));
+            Assert.Equal("[-]好友上限: [ffe600]1/50", PlayerSession.Label(Contact + "/ButtleEvent/Friend/Des"));
+
+            player.Run("send " + Anchor + " Click_HaoyouLeftInfoList_Event 0");
+            player.Run("send " + Anchor + " IntoBlack_Event");
+            Assert.Equal("是否要将好友拉黑！", PlayerSession.Label(Tip));
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => Children(Rows) == 0));
+            Assert.Equal("[-]好友上限: [ffe600]0/50", PlayerSession.Label(Contact + "/ButtleEvent/Friend/Des"));
+            player.Run("send " + Anchor + " Click_BlackList_Event");
+            Assert.True(player.Until(() => Children(Rows) == 3));
+            Assert.Equal(new[] { "路人甲", "刀客", "恶人甲", "剑士", "[969696]恶人乙", "[969696]侠客" }, Lines(Rows));
+
+            player.Run("send " + Anchor + " Click_HaoyouLeftInfoList_Event 1");
+            player.Run("send " + Anchor + " RemoveBlack_Event");
+            Assert.True(player.Until(() => Children(Rows) == 2));
+            Assert.Equal(new[] { "路人甲", "刀客", "[969696]恶人乙", "[969696]侠客" }, Lines(Rows));
+            Assert.Equal("黑名单上限: [ffe600]2/20", PlayerSession.Label(Contact + "/ButtleEvent/Black/Des"));
         }
     }
 
