@@ -145,7 +145,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void FriendsDeleteOneBlacklistAnotherAndTakeOneOutOfTheBlacklistEachAfterItsPrompt()
+    public void FriendsRefreshDeleteOneBlacklistAnotherTakeOneOutAndEmptyTheBlacklist()
     {
         const string Contact = Anchor + "/FriendPanel(Clone)/ContactInterface", Rows = Contact + "/ContactInterfacefriendList";
         const string Tip = Anchor + "/ChooseTipPanel(Clone)/ChooseTipPanel_Label";
@@ -153,7 +153,11 @@ public class SocialTests
         {
             player.Run("send " + Anchor + " Main_FriendBt_Event");
             Assert.True(player.Until(() => Children(Rows) == 2));
+            // A refresh reads the list again: 老王 has come online.
+            player.Run("send " + Anchor + " RefreshHaoYou_Request");
+            Assert.True(player.Until(() => Lines(Rows)[2] == "老王"));
             player.Run("send " + Anchor + " Click_HaoyouLeftInfoList_Event 1");
+            Assert.Equal("21", PlayerSession.Label(Contact + "/ContactInterfaceRoleInfo/info/LevelValue"));
             Assert.Equal("老王", PlayerSession.Label(Contact + "/ContactInterfaceRoleInfo/info/name"));
             player.Run("send " + Anchor + " DeleteBlack_Event");
             Assert.Equal("是否要将好友删除！", PlayerSession.Label(Tip));
@@ -177,6 +181,9 @@ public class SocialTests
             Assert.True(player.Until(() => Children(Rows) == 2));
             Assert.Equal(new[] { "路人甲", "刀客", "[969696]恶人乙", "[969696]侠客" }, Lines(Rows));
             Assert.Equal("黑名单上限: [ffe600]2/20", PlayerSession.Label(Contact + "/ButtleEvent/Black/Des"));
+            player.Run("send " + Anchor + " AllOutBlackList_Request");
+            Assert.True(player.Until(() => Children(Rows) == 0));
+            Assert.Equal("黑名单上限: [ffe600]0/20", PlayerSession.Label(Contact + "/ButtleEvent/Black/Des"));
         }
     }
 
