@@ -24,7 +24,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void MailListsReadsTakesAttachmentsAndDeletesAndWarnsBeforeDeletingAnUnreadMail()
+    public void MailListsReadsTakesAttachmentsOneAndAllAndDeletesAndWarnsBeforeDeletingAnUnreadMail()
     {
         const string Mail = Anchor + "/EmailPanel(Clone)", List = Mail + "/Main/Content/MainList", Row = List + "/EmailPanelMainShow";
         const string Matter = Mail + "/Content/Matter";
@@ -55,6 +55,13 @@ public class SocialTests
             Assert.True(player.Until(() => MainScript.m_GameSocket.m_itemMessage.m_moneyInfoNode.moneyMap[MoneyType.MT_GOLD] == 550));
 
             player.Run("send " + Anchor + " Email_ContentClose_Event");
+            // Taking all takes mail 1's 1000 银两 too: the list asked again shows nothing left to take.
+            Assert.True(GameObject.Find(Row + "1/Affix1").GetComponent<UISprite>().enabled);
+            player.Run("send " + Anchor + " Email_GetAll_Event");
+            Assert.True(player.Until(() => !GameObject.Find(Row + "1/Affix1").GetComponent<UISprite>().enabled));
+            Assert.Equal(2, Children(List));
+            Assert.Equal(13000, MainScript.m_GameSocket.m_itemMessage.m_moneyInfoNode.moneyMap[MoneyType.MT_COIN]);
+
             player.Run("send " + Anchor + " Email_Choose_Event 0");
             player.Run("send " + Anchor + " Email_Choose_Event 1");
             player.Run("send " + Anchor + " Email_Del_Event");
@@ -138,7 +145,50 @@ public class SocialTests
     }
 
     [Fact]
-    public void RankingsOpenFromLevelTwentyAndShowTheSectAndLadderTabsAndTheRolesOwnRow()
+    public void FriendsRefreshDeleteOneBlacklistAnotherTakeOneOutAndEmptyTheBlacklist()
+    {
+        const string Contact = Anchor + "/FriendPanel(Clone)/ContactInterface", Rows = Contact + "/ContactInterfacefriendList";
+        const string Tip = Anchor + "/ChooseTipPanel(Clone)/ChooseTipPanel_Label";
+        using (PlayerSession player = PlayerSession.InGame())
+        {
+            player.Run("send " + Anchor + " Main_FriendBt_Event");
+            Assert.True(player.Until(() => Children(Rows) == 2));
+            // A refresh reads the list again: 老王 has come online.
+            player.Run("send " + Anchor + " RefreshHaoYou_Request");
+            Assert.True(player.Until(() => Lines(Rows)[2] == "老王"));
+            player.Run("send " + Anchor + " Click_HaoyouLeftInfoList_Event 1");
+            Assert.Equal("21", PlayerSession.Label(Contact + "/ContactInterfaceRoleInfo/info/LevelValue"));
+            Assert.Equal("老王", PlayerSession.Label(Contact + "/ContactInterfaceRoleInfo/info/name"));
+            player.Run("send " + Anchor + " DeleteBlack_Event");
+            Assert.Equal("是否要将好友删除！", PlayerSession.Label(Tip));
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => Children(Rows) == 1));
+            Assert.Equal(new[] { "路人甲", "刀客" }, Lines(Rows));
+            Assert.Equal("[-]好友上限: [ffe600]1/50", PlayerSession.Label(Contact + "/ButtleEvent/Friend/Des"));
+
+            player.Run("send " + Anchor + " Click_HaoyouLeftInfoList_Event 0");
+            player.Run("send " + Anchor + " IntoBlack_Event");
+            Assert.Equal("是否要将好友拉黑！", PlayerSession.Label(Tip));
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => Children(Rows) == 0));
+            Assert.Equal("[-]好友上限: [ffe600]0/50", PlayerSession.Label(Contact + "/ButtleEvent/Friend/Des"));
+            player.Run("send " + Anchor + " Click_BlackList_Event");
+            Assert.True(player.Until(() => Children(Rows) == 3));
+            Assert.Equal(new[] { "路人甲", "刀客", "恶人甲", "剑士", "[969696]恶人乙", "[969696]侠客" }, Lines(Rows));
+
+            player.Run("send " + Anchor + " Click_HaoyouLeftInfoList_Event 1");
+            player.Run("send " + Anchor + " RemoveBlack_Event");
+            Assert.True(player.Until(() => Children(Rows) == 2));
+            Assert.Equal(new[] { "路人甲", "刀客", "[969696]恶人乙", "[969696]侠客" }, Lines(Rows));
+            Assert.Equal("黑名单上限: [ffe600]2/20", PlayerSession.Label(Contact + "/ButtleEvent/Black/Des"));
+            player.Run("send " + Anchor + " AllOutBlackList_Request");
+            Assert.True(player.Until(() => Children(Rows) == 0));
+            Assert.Equal("黑名单上限: [ffe600]0/20", PlayerSession.Label(Contact + "/ButtleEvent/Black/Des"));
+        }
+    }
+
+    [Fact]
+    public void RankingsOpenFromLevelTwentyAndShowTheSectAndLadderTabsTheRolesOwnRowAndAnothersRole()
     {
         const string Rank = Anchor + "/RankListPanel(Clone)";
         using (PlayerSession player = PlayerSession.InGame())
@@ -159,6 +209,14 @@ public class SocialTests
             // The role's own row offers no look at itself.
             Assert.False(PlayerSession.Active(Rank + "/SwordPanel/SwordListPanel/SwordList1/lookBtn"));
             Assert.True(PlayerSession.Active(Rank + "/SwordPanel/SwordListPanel/SwordList2002/lookBtn"));
+            // A row's look: the row is marked and 刀王's role view opens on his level, equipment and 气血.
+            player.Run("send " + Anchor + " showPlayerDetail 2002");
+            Assert.True(PlayerSession.Active(Rank + "/SwordPanel/SwordListPanel/SwordList2002/selectBg"));
+            const string Role = Anchor + "/RolePanel(Clone)/RoleItem";
+            Assert.True(player.Until(() => PlayerSession.Active(Role + "/RoleAction/RoleLevel")));
+            Assert.Equal("Lv.55", PlayerSession.Label(Role + "/RoleAction/RoleLevel"));
+            Assert.Equal("item_2001", GameObject.Find(Role + "/RoleAction/EquipButton0/Background").GetComponent<UISprite>().spriteName);
+            Assert.EndsWith(": [ffe600]900[-]", PlayerSession.Label(Role + "/RoleProperty/ValuePanel/Label5"));
 
             // One sect answer fills both sect tabs; a role in no sect has no rank there.
             player.Run("send " + Anchor + " School_Battle_Event 0");
@@ -179,7 +237,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void AchievementsListTheReachedOnesAndATitleIsWornAndTheTitleTrackGoesUpALevel()
+    public void AchievementsListTheReachedOnesAndATitleIsWornAndTheTitleTrackGoesUpALevelButNotPastItsLast()
     {
         const string Window = Anchor + "/AchievePanel(Clone)", Titles = Window + "/TitlePanel/LeftPanel";
         const string Levelup = Window + "/TitlePanel/ActionPanel/LevelupPanel";
@@ -208,6 +266,16 @@ public class SocialTests
             Assert.True(player.Until(() => PlayerSession.Label(Titles + "/TitleItem0/Label") == "江湖好手"));
             Assert.Equal("200", PlayerSession.Label(Levelup + "/LabelCost"));
             Assert.Equal("生命[ffe600]+20[-]", PlayerSession.Label(Levelup + "/Label1"));
+        }
+        // On the track's last title (11020) the button says so, and a level-up is refused with the code's tip.
+        using (PlayerSession player = PlayerSession.InGame(PlayerSession.ShippedReplies().Replace("int 11001", "int 11020")))
+        {
+            player.Run("send " + Anchor + " OpenAchieveWindow 0");
+            Assert.True(player.Until(() => Children(Titles) == 2));
+            Assert.Equal("武林至尊", PlayerSession.Label(Titles + "/TitleItem0/Label"));
+            Assert.Equal("已满级", PlayerSession.Label(Levelup + "/LevelupBtn/Label"));
+            player.Run("send " + Anchor + " Achive_LevelupTitle_Event 0");
+            Assert.Equal("称号已升至最高级", PlayerSession.FloatingTip());
         }
     }
 }
