@@ -192,7 +192,7 @@ public class CollectRewardHandle : MonoBehaviour
 	
 	public void SendGetReward()
 	{
-		m_GameSocket.m_SendCache.BeginWrite((int)MAIN_T.RAID_S_MESSAGE,(int)Raid_MessageType.ACTIVE_REWARD,(int)SUB_T_GC_RAID_ACTIVE.SUB_GC_GET_SUCCESS);
+		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(),(int)MAIN_T.RAID_S_MESSAGE,(int)SUB_T_GC_RAID_ACTIVE.SUB_GC_GET_SUCCESS);
 		m_GameSocket.m_SendCache.EndWrite();
 		m_GameSocket.Send();
 	}
