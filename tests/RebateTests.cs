@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -25,20 +26,28 @@ public class RebateTests
     {
         using (PlayerSession player = PlayerSession.InGame())
         {
-            // The fixed charge, not charged: step 6, power 3 gives 3 x 6 x 10 = 180, less the 60 gold.
+            // The fixed charge, made before: step 6, power 3 gives 3 x 6 x 10 = 180, less the 60 gold.
             const string Rebate = Anchor + "/RebatePanel(Clone)/RightPanel/RebateFirstCharge";
             player.Run("send " + Anchor + " SendGetRebateInfo");
             Assert.True(player.Until(() => Shows(Rebate + "/InfoPanel/TotalGet/Item1/Num", "180")));
             Assert.Equal("6元", PlayerSession.Label(Rebate + "/InfoPanel/ItemPanel/Item1/Num"));
             Assert.Equal("120", PlayerSession.Label(Rebate + "/InfoPanel/ItemPanel/Item3/Num"));
-            Assert.True(PlayerSession.Active(Rebate + "/BtnCharge"));
+            Assert.True(PlayerSession.Active(Rebate + "/BtnGetReward"));
+            Assert.False(PlayerSession.Active(Rebate + "/BtnCharge"));
             Assert.False(PlayerSession.Active(Anchor + "/RebatePanel(Clone)/LeftPanel/FirstCharge"));
+
+            // Its reward taken (40/10): the page shows it taken.
+            player.Run("send " + Anchor + " GetFixChargeReward 0");
+            Assert.True(player.Until(() => PlayerSession.Active(Rebate + "/HasGotReward")));
+            Assert.False(PlayerSession.Active(Rebate + "/BtnGetReward"));
 
             // The first charge's reward is there to take.
             const string First = Anchor + "/FirstRechargePanel(Clone)/RightPanel/FirstCharge";
             player.Run("send " + Anchor + " SendFirstCharge");
             Assert.True(player.Until(() => PlayerSession.Active(First + "/BtnReward") && Sprite(First + "/BtnReward") == "new_btn_rec1"));
             Assert.False(PlayerSession.Active(First + "/BtnCharge"));
+            player.Run("send " + Anchor + " FirstCharge_Reward_Event 0");
+            Assert.True(player.Until(() => Sprite(First + "/BtnReward") == "new_btn_rec2"));
 
             // The opening events open on the level reward (the first to take): 100 gold, 20000 silver, 3 x 1001.
             const string Level = Anchor + "/BeginPanel(Clone)/RightPanel/LevelupPanel";
@@ -68,6 +77,16 @@ public class RebateTests
             Assert.Equal("领取奖励", PlayerSession.Label(Day1 + "Btn/LLBtnLabel"));
             player.Run("send " + Anchor + " SendGetRankingReword 7");
             Assert.True(player.Until(() => PlayerSession.Label(Day1 + "Btn/LLBtnLabel") == "已领取"));
+        }
+
+        // The fixed charge not made: its page offers the charge, which is closed (billing stays unpaid).
+        string notCharged = PlayerSession.ShippedReplies().Replace("short 1                 # fixed charge state", "short 0                 # fixed charge state");
+        using (PlayerSession player = PlayerSession.InGame(notCharged))
+        {
+            player.Run("send " + Anchor + " SendGetRebateInfo");
+            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/RebatePanel(Clone)/RightPanel/RebateFirstCharge/BtnCharge")));
+            player.Run("send " + Anchor + " Rebate_Charge_Event 0");
+            Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("封测期间暂不开放充值，敬请期待")));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -11,11 +12,12 @@ public class WelfareTests
     const string Anchor = PlayerSession.Anchor;
     const string Welfare = Anchor + "/WelfarePanel(Clone)";
 
-    /// <summary>Into the game with the shipped script, the welfare window opened.</summary>
+    /// <summary>Into the game with the shipped script, the welfare window opened by the main window's
+    /// welfare button.</summary>
     static PlayerSession WelfareOpen()
     {
         PlayerSession player = PlayerSession.InGame();
-        player.Run("send " + Anchor + " SendGetWelfareInfo");
+        player.Run("send " + Anchor + " OpenStartServerReq");
         Assert.True(player.Until(() => Activity("RightPanel") != null));
         return player;
     }
@@ -73,11 +75,22 @@ public class WelfareTests
             Assert.True(player.Until(() => PlayerSession.FloatingTip() == "领取失败"));
             Assert.Equal("未领取", PlayerSession.Label(Fund + "/HeroRoadItem1/Btn/Label"));
 
+            // Buying the fund is asked first; the server (48/2) answers the role short of VIP 3.
+            player.Run("send " + Anchor + " HeroRoadBuy_Event 0");
+            Assert.Equal("购买需要1000元宝，是否购买？", PlayerSession.Label(Anchor + "/ChooseTipPanel2(Clone)/ChooseTipPanel_Label"));
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => Shows(Anchor + "/ChooseTipPanel(Clone)/ChooseTipPanel_Label", "需要达到VIP3，是否跳转至VIP界面?")));
+            player.Run("send " + Anchor + " ChooseTipWindow_No");
+
             // The activity's first tier is taken from its page.
             Script<UIGameWelfareHandle>().Welfare_LeftBtn_Event(Activity("LeftPanel").gameObject);
             player.Run("send " + Anchor + " SendGetActiveReward 1");
             Assert.True(player.Until(() => PageLabel("InfoPanel/CostItem0/Reward/Label") == "已领取"));
             Assert.Equal("未领取", PageLabel("InfoPanel/CostItem1/Reward/Label"));
+
+            // The consumption total's reward 1 (32/5) brings its 小还丹.
+            player.Run("send " + Anchor + " SendTotalCostReward 1");
+            Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("小还丹  x  1")));
         }
     }
 
@@ -95,5 +108,37 @@ public class WelfareTests
             player.Run("send " + Anchor + " Begin_ShareButton_Event");
             Assert.True(player.Until(() => PlayerSession.FloatingTip() == "分享失败！"));
         }
+    }
+
+    [Fact]
+    public void AMisformedActivationCodeIsRefusedAndAGatheredSteleBringsItsReward()
+    {
+        using (PlayerSession player = PlayerSession.InGame())
+        {
+            // The reward window's activation code page: a code of other than letters and digits.
+            player.Run("send " + Anchor + " SendGetRewardInfo");
+            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/RewardPanel(Clone)")));
+            player.Run("send " + Anchor + " Reward_LeftBtn_Event " + Anchor + "/RewardPanel(Clone)/LeftPanel/ActivitionCode");
+            GameObject.Find("ActivationCodePanelLabel").GetComponent<UILabel>().text = "VIP-666";
+            player.Run("send " + Anchor + " ActivationCode_Ok_Event 0");
+            Assert.True(player.Until(() => PlayerSession.FloatingTip() == "激活码格式错误！"));
+
+            // A stele (monster 100001) is gathered: the bar's placeholder starts full (NGUI's
+            // default), so the gather ends at once and its reward (29/10) is two 一级武力宝石.
+            const string Collect = Anchor + "/CollectItemPanel(Clone)";
+            player.Run("send " + Anchor + " ClickMapMonster 100001");
+            Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("一级武力宝石  x  2")));
+            Assert.False(PlayerSession.Active(Collect));
+
+            // Gathered again, the bar starts empty and fills a hundredth a tick.
+            player.Run("send " + Anchor + " ClickMapMonster 100001");
+            Assert.True(player.Until(() => PlayerSession.Active(Collect) && Fill(Collect) >= 0.05f));
+            Assert.True(Fill(Collect) < 1f);
+        }
+    }
+
+    static float Fill(string collect)
+    {
+        return GameObject.Find(collect + "/CollectItemPanel_Bar").GetComponent<UIFilledSprite>().fillAmount;
     }
 }
