@@ -132,6 +132,11 @@ public class GameSceneHandle : MonoBehaviour
         {
             raid.StartCoroutine(raid.CreateBossPanel(sceneId));
         }
+        // 门派驻地: the school boss's head when the boss is preparing or on
+        if (sceneId == 17)
+        {
+            GetComponent<GuildbossHandle>().CheckGuildBossStatus();
+        }
 
         // Cleared first: the handlers below may route the player on across the new map.
         s_isLoadingMap = false;
