@@ -32,6 +32,13 @@ public class SchoolAndPartnersTests
         return null;
     }
 
+    /// <summary>Until done, for at most about fifteen seconds (a scene change, a battle's end).</summary>
+    static bool Long(PlayerSession player, System.Func<bool> done)
+    {
+        for (int i = 0; i < 3 && !done(); i++) player.Until(done);
+        return done();
+    }
+
     [Fact]
     public void WithoutASchoolTheListShowsTheSchoolsAJoinCountsAndTheSixthApplicationIsRefused()
     {
@@ -256,6 +263,77 @@ public class SchoolAndPartnersTests
             player.Run("send " + Anchor + " AttackNianshou 1");
             Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("年兽血量 -1")));
             Assert.True(player.Until(() => PlayerSession.Label(head + "BossHpLabel") == "8999/10000"));
+        }
+    }
+
+    [Fact]
+    public void OnTheSchoolsGroundsTheBossIsFoughtTheLessonsMasterSpeaksItsBuffComesAndItsChestIsRefused()
+    {
+        using (PlayerSession player = PlayerSession.InGame(InSchool()))
+        {
+            player.Run("send " + Anchor + " OpenSchoolView 0");
+            Assert.True(player.Until(() => MainScript.m_GameSocket.m_SchoolMessage.m_MySchoolInfo != null));
+            // 藏经阁 leads to the grounds, where the boss is on: its head shows it from the table.
+            player.Run("send " + Anchor + " enterBuildingHandle 0");
+            string middle = Anchor + "/MainPanel(Clone)/M_MiddleRight";
+            Assert.True(Long(player, () => Made(middle, "GuildBossHeadPanel(Clone)") != null));
+            Assert.Equal("镇派石兽", PlayerSession.Label(middle + "/GuildBossHeadPanel(Clone)/BOSSName"));
+            Assert.Equal("45", PlayerSession.Label(middle + "/GuildBossHeadPanel(Clone)/BOSSLevel"));
+            Assert.Equal("剩余时间:", PlayerSession.Label(middle + "/GuildBossHeadPanel(Clone)/LastTimeDes"));
+
+            // The role stands by the boss, so the fight starts; skipped, its end brings the damage ranks.
+            string battle = Anchor + "/BattlePanel(Clone)";
+            Assert.True(Long(player, () => PlayerSession.Active(battle) && PlayerSession.Label(battle + "/B_TopRight/BattlePanel_1_lv") == "Lv.36"));
+            player.Run("send " + Anchor + " BattleClick_EndBattle_Event");
+            string rank = Anchor + "/MainPanel(Clone)/M_TopLeft/GuildBossRank(Clone)/";
+            Assert.True(Long(player, () => PlayerSession.Label(rank + "My/MyValue") == "25.00%"));
+            Assert.Equal("1  少侠\n2  阿青\n", PlayerSession.Label(rank + "GuildBossCurrentPlayinfo/pelyerInfo"));
+            Assert.Equal("25.00%\n5.00%\n", PlayerSession.Label(rank + "GuildBossCurrentPlayinfo/percent"));
+            Assert.Equal(0.8f, GameObject.Find(middle + "/GuildBossHeadPanel(Clone)/Current_BloodValue2").GetComponent<UIFilledSprite>().fillAmount, 3);
+
+            // Put back in the lesson's ring, the lesson opened: the master speaks, the buff comes.
+            player.Run("send " + Anchor + " OpenSchoolView 0");
+            player.Run("send " + Anchor + " showSchoolActivityHandle");
+            player.Run("send " + Anchor + " OpenActivity 2");
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            UILabel master = null;
+            Assert.True(player.Until(() => (master = GameObject.Find("SceneRoot").GetComponentsInChildren<UILabel>()
+                .FirstOrDefault(l => l.name == "Label" && l.transform.parent.name == "schoolLesson")) != null));
+            Assert.Equal("英雄帖", master.text);
+            Assert.True(player.Until(() => master.transform.parent.parent.Find("name").GetComponent<UILabel>().text == "[f39800]余沧海[-]"));
+            GameObject me = MainScript.GetAnchor.GetComponent<GameRoleInfoHandle>().PlayerMine;
+            Assert.True(player.Until(() => me.transform.Find("effect_16001(Clone)") != null));
+
+            player.Run("send " + Anchor + " ClickMapNpc 1702");
+            Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("采集失败")));
+        }
+    }
+
+    [Fact]
+    public void OnTheFightMapTheSidesShowAFlagStoodByFallsAWeaponCollectedScoresAndATakenOneIsRefused()
+    {
+        using (PlayerSession player = PlayerSession.InGame(InSchool()))
+        {
+            player.Run("send " + Anchor + " SchoolFight_Event");
+            string fight = Anchor + "/MainPanel(Clone)/FightMainPanel(Clone)/";
+            Assert.True(Long(player, () => Made(Anchor + "/MainPanel(Clone)", "FightMainPanel(Clone)") != null
+                && PlayerSession.Label(fight + "RightPanel/Panel1/LabelName2") == "峨眉派"));
+            Assert.Equal("300", PlayerSession.Label(fight + "RightPanel/Panel1/LabelRes1"));
+            Assert.Equal("80", PlayerSession.Label(fight + "RightPanel/Panel1/LabelDevelop2"));
+
+            // By 峨眉派's flag 3 the role attacks it: it falls, its bar goes, the others stand full.
+            Assert.True(player.Until(() => Made("SceneRoot", "HealthBar2") != null && !Made("SceneRoot", "HealthBar2").gameObject.activeSelf));
+            Assert.Equal("100.00%", Made("SceneRoot", "HealthBar0").Find("Label").GetComponent<UILabel>().text);
+            Assert.Equal("攻击旗阵中。。。", PlayerSession.Label(Anchor + "/CollectItemPanel(Clone)/CollectItemPanel_Label"));
+            Assert.True(Long(player, () => !Made(Anchor, "CollectItemPanel(Clone)").gameObject.activeSelf));
+
+            player.Run("send " + Anchor + " ClickMapNpc 1801");
+            Assert.True(player.Until(() => PlayerSession.Label(fight + "LeftPanel/Panel/InfoPanel/LabelScore") == "70"));
+            Assert.Equal("2", PlayerSession.Label(fight + "LeftPanel/Panel/InfoPanel/LabelRank"));
+            Assert.Equal("采集中。。。", PlayerSession.Label(Anchor + "/CollectItemPanel(Clone)/CollectItemPanel_Label"));
+
+            player.Run("send " + Anchor + " ClickMapNpc 1802");
+            Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("采集失败")));
         }
     }
 }
