@@ -334,6 +334,11 @@ public class SchoolAndPartnersTests
 
             player.Run("send " + Anchor + " ClickMapNpc 1802");
             Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("采集失败")));
+
+            // Left, back in 新手村: the fight's panel and flags go.
+            player.Run("send " + Anchor + " FightExit_Event 0");
+            Assert.True(Long(player, () => Made(Anchor + "/MainPanel(Clone)", "FightMainPanel(Clone)") == null));
+            Assert.Null(Made("SceneRoot", "HealthBar0"));
         }
     }
 }
