@@ -79,7 +79,7 @@ public class LadderAndKnifeTests
 
             // The role's record and reward; matching finds 燕南飞, the battle is skipped and won.
             Assert.True(player.Until(() => ui().matchUI != null && PlayerSession.Label(Match + "selfInforTrans") == "角色名：少侠\n本周积分：1200\n周参战数：10\n本周胜率：60.0%\n当前战绩：2胜1负"));
-            Assert.Equal("积分1500可以获得", PlayerSession.Label(Match + "rewardInforTrans"));
+            Assert.True(player.Until(() => PlayerSession.Label(Match + "rewardInforTrans") == "积分1500可以获得"));
             player.Run("send " + Match + " ClickMatchButton");
             Assert.True(player.Until(() => PlayerSession.Label(Match + "opponentInforTrans") == "角色名：燕南飞\n本周积分：1180\n周参战数：12\n本周胜率：41.7%"));
             Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/BattlePanel(Clone)") && PlayerSession.Label(Anchor + "/BattlePanel(Clone)/B_TopLift/BattlePanel_0_lv") == "Lv.14"));

@@ -24,7 +24,11 @@ public class RebateTests
     [Fact]
     public void TheRebateFirstChargeAndOpeningWindowsShowTheAnswerAndTheLevelRewardIsTaken()
     {
-        using (PlayerSession player = PlayerSession.InGame())
+        // The role made the first and the fixed charge before (the test's own copy of the script;
+        // billing stays unpaid).
+        string charged = PlayerSession.ShippedReplies().Replace("short 0                 # first charge", "short 1                 # first charge")
+            .Replace("short 0                 # fixed charge state", "short 1                 # fixed charge state");
+        using (PlayerSession player = PlayerSession.InGame(charged))
         {
             // The fixed charge, made before: step 6, power 3 gives 3 x 6 x 10 = 180, less the 60 gold.
             const string Rebate = Anchor + "/RebatePanel(Clone)/RightPanel/RebateFirstCharge";
@@ -80,8 +84,7 @@ public class RebateTests
         }
 
         // The fixed charge not made: its page offers the charge, which is closed (billing stays unpaid).
-        string notCharged = PlayerSession.ShippedReplies().Replace("short 1                 # fixed charge state", "short 0                 # fixed charge state");
-        using (PlayerSession player = PlayerSession.InGame(notCharged))
+        using (PlayerSession player = PlayerSession.InGame())
         {
             player.Run("send " + Anchor + " SendGetRebateInfo");
             Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/RebatePanel(Clone)/RightPanel/RebateFirstCharge/BtnCharge")));

@@ -91,8 +91,8 @@ public class SocialTests
             Assert.Equal(new[] { "[32b432][门派]掌门:明日午时议事[-]", "[00dfff][世界]少侠:大家好[-]", "[00dfff][世界]路人甲:少侠好[-]" },
                 new System.ArraySegment<string>(world, world.Length - 3, 3));
             Assert.StartsWith("[b3b3b3]输  出(", PlayerSession.Label(Chat + "/Interface/OutputButton"));
-            string strip = PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_BottomLeft/ChatContent/Info");
-            Assert.EndsWith("[00dfff][世界]少侠:大家好[-]\n[00dfff][世界]路人甲:少侠好[-]\n", strip);
+            const string Strip = Anchor + "/MainPanel(Clone)/M_BottomLeft/ChatContent/Info";
+            Assert.True(player.Until(() => PlayerSession.Label(Strip).EndsWith("[00dfff][世界]少侠:大家好[-]\n[00dfff][世界]路人甲:少侠好[-]\n")));
 
             player.Run("send " + Anchor + " Chat_Button_Event");
             Assert.True(PlayerSession.Active(Chat + "/ChatChoosePane(Clone)"));
