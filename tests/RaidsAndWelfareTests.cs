@@ -52,6 +52,31 @@ public class RaidsAndWelfareTests
             Assert.True(PlayerSession.Active(Raid + "/Team/Role3/LockIcon"));
             Assert.Equal("btn_02", GameObject.Find(Raid + "/Team/StartButton").GetComponent<UISprite>().spriteName);
 
+            // 阿青 is kicked and her slot stands empty; invited from the friends' list, she joins
+            // ready, and the leader's start is open.
+            player.Run("send " + Anchor + " KickOut_Event 2");
+            Assert.True(player.Until(() => PlayerSession.Active(Raid + "/Team/Role2/none") && !PlayerSession.Active(Raid + "/Team/Role2/Name")));
+            player.Run("send " + Anchor + " FriendInviteRequest");
+            Assert.True(player.Until(() => Has(Raid + "/Invite/FriendList", "FriendPrefab1")));
+            Assert.Equal("燕南天", PlayerSession.Label(Raid + "/Invite/FriendList/FriendPrefab1/name"));
+            player.Run("send " + Anchor + " FriendClick 0");
+            Assert.True(player.Until(() => Shows(Raid + "/Team/Role2/Name", "阿青") && PlayerSession.Active(Raid + "/Team/Role2/Prepare")));
+            Assert.Equal("btn_01", GameObject.Find(Raid + "/Team/StartButton").GetComponent<UISprite>().spriteName);
+
+            // The team is left; a team found at once is 阿青's, where 少侠 gets ready.
+            player.Run("send " + Anchor + " CloseFriendList");
+            player.Run("send " + Anchor + " CloseTeamPanel");
+            Assert.True(player.Until(() => GameObject.Find(Raid + "/Team").transform.localPosition.y == 2000f));
+            player.Run("send " + Anchor + " FastFindTeam_Event");
+            Assert.True(player.Until(() => Shows(Raid + "/Team/Role2/Name", "少侠") && PlayerSession.Active(Raid + "/Team/Role1/Leader")));
+            Assert.Equal("准备", GameObject.Find(Raid + "/Team/PrepareButton").GetComponentInChildren<UILabel>().text);
+            Assert.False(PlayerSession.Active(Raid + "/Team/Role2/Prepare"));
+            player.Run("send " + Anchor + " Prepare_Event 1");
+            Assert.True(player.Until(() => PlayerSession.Active(Raid + "/Team/Role2/Prepare")));
+            Assert.Equal("撤销", GameObject.Find(Raid + "/Team/PrepareButton").GetComponentInChildren<UILabel>().text);
+            player.Run("send " + Anchor + " CloseTeamPanel");
+            Assert.True(player.Until(() => GameObject.Find(Raid + "/Team").transform.localPosition.y == 2000f));
+
             // The normal raid of level 40 is refused at 36; 山贼营寨 (35) is entered and its boss shows.
             player.Run("send " + Anchor + " ClickNormalButton");
             player.Frames(2);
