@@ -40,7 +40,7 @@ public class DailyEventTests
     }
 
     [Fact]
-    public void HuntingShowsItsTipsEntersTheGroundsRowsRefreshesThemAndRefusesHealthOnAShortScore()
+    public void HuntingShowsItsTipsEntersTheGroundsRowsPicksTheBoxRefreshesRefusesHealthAndAChallengeLosesRebornsAndLeaves()
     {
         using (PlayerSession player = InGame())
         {
@@ -63,6 +63,11 @@ public class DailyEventTests
             Assert.Equal("150", PlayerSession.Label(Panel + "/RightPanel/RewardPanel/LabelScoreNum"));
             Assert.StartsWith("[ffffff]剩余时间：[-]09:", PlayerSession.Label(Panel + "/LeftPanel/ChallengePanel/LabelTime"));
 
+            // The box is picked: the picking bar stands.
+            player.Run("send " + Anchor + " CollectBox 9001");
+            Assert.True(player.Until(() => Shown(Anchor + "/CollectItemPanel(Clone)")));
+            Assert.Equal("努力采集中。。。", PlayerSession.FloatingTip());
+
             player.Run("send " + Anchor + " HuntingRefresh_Event 0");
             Assert.True(player.Until(() => PlayerSession.Label(Rows + "0/LabelName") == "燕南天"));
             Assert.Equal("小鱼儿", PlayerSession.Label(Rows + "2/LabelName"));
@@ -70,6 +75,23 @@ public class DailyEventTests
             player.Run("send " + Anchor + " HuntingAddHealth_Event 0");
             player.Run("send " + Anchor + " HuntingComfirmAddHealth_Event");
             Assert.True(player.Until(() => PlayerSession.FloatingTip() == "大侠，您的积分不足"));
+
+            // 花无缺 (row 1) is in battle; a lost battle shows the death's panel and the new score.
+            player.Run("send " + Anchor + " HuntingChallengePlayer_Event 1");
+            Assert.True(player.Until(() => PlayerSession.FloatingTip() == "该玩家暂时不能接受挑战"));
+            player.Run("send " + Anchor + " SendHuntingBattleEnd");
+            Assert.True(player.Until(() => PlayerSession.Label(Panel + "/RightPanel/RewardPanel/LabelScoreNum") == "120"));
+            Assert.Equal("0/0", PlayerSession.Label(Panel + "/DeadTipsPanel/ToyNum"));
+            Assert.Equal("17", PlayerSession.Label(Panel + "/RightPanel/RewardPanel/LabelLiveNum"));
+            Assert.Equal(-10f, GameObject.Find(Panel + "/DeadTipsPanel").transform.localPosition.z);
+            player.Run("send " + Anchor + " HuntingReborn_Event 0");
+            Assert.Equal(-10000f, GameObject.Find(Panel + "/DeadTipsPanel").transform.localPosition.x);
+
+            // Leaving: the ground's window goes and the role is back in 新手村.
+            player.Run("send " + Anchor + " HuntingExit_Event 0");
+            player.Run("send " + Anchor + " HuntingExitTrue_Event 0");
+            Assert.True(player.Until(() => MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode.nSceneID == 1));
+            Assert.False(Shown(Panel));
         }
     }
 
