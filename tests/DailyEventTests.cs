@@ -121,6 +121,15 @@ public class DailyEventTests
             player.Run("send " + Anchor + " HoleAdventure_UseEdisonButton_Event " + Window + "/BG");
             Assert.True(player.Until(() => Shown(Window + "/GonsWords(Clone)")));
             Assert.Equal("Vip大于等于2才能使用凌波微步", PlayerSession.Label(Window + "/GonsWords(Clone)"));
+
+            // The cooldown's end adds a throw; passing square 0 resets the map to route 2 (square 1 a
+            // treasure room there); clearing the cooldown for 元宝 needs VIP 4.
+            player.Run("send " + Anchor + " TimeEnd_Request");
+            Assert.True(player.Until(() => PlayerSession.Label("HoldAdventureUseNum") == "5"));
+            player.Run("send " + Anchor + " ResetMapRequest");
+            Assert.True(player.Until(() => GameObject.Find(Window + "/Event/1").GetComponent<UISprite>().spriteName == "goods_04"));
+            player.Run("send " + Anchor + " ClickRemoveTime_Event");
+            Assert.Equal("VIP4以上才能花费元宝\n消除冷却时间", PlayerSession.Prompt());
         }
     }
 
@@ -153,6 +162,12 @@ public class DailyEventTests
             player.Run("send " + Anchor + " ShipCarryStartHandler");
             Assert.True(player.Until(() => PlayerSession.Label(View + "/ShipCarryPanel_btn03/Label") == "马上完成"));
             Assert.Equal("剩余次数:[ffe600] 1", PlayerSession.Label(View + "/ShipCarryPanel_Label_SurplusTime"));
+
+            // Finished at once for 元宝: no run under way, the next run's dice 1 rewards.
+            player.Run("send " + Anchor + " ShipCarryStartHandler");
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => PlayerSession.Label(View + "/ShipCarryPanel_btn03/Label") == "开始漕运"));
+            Assert.Equal("2000", PlayerSession.Label(View + "/ShipCarryPanel_Label_exp_01"));
         }
     }
 
@@ -189,6 +204,14 @@ public class DailyEventTests
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
             Assert.True(player.Until(() => PlayerSession.Label(Lot + "/Bidder") == "少侠"));
             Assert.Equal("101", PlayerSession.Label(Lot + "/currentPrice"));
+
+            // Refreshed, 燕南天 outbids at 120; a lot at a fixed price is refused at VIP 0's limit of none a day.
+            player.Run("send " + Anchor + " RefreshPublicVenduePanelEvent");
+            Assert.True(player.Until(() => PlayerSession.Label(Lot + "/currentPrice") == "120"));
+            Assert.Equal("[ffff00]花无缺[-]", PlayerSession.Label(Panel + "/showWindow/publicVendue/PVItem/PVItem1/Bidder"));
+            player.Run("send " + Anchor + " PayFixedMaterialEvent " + Panel + "/showWindow/selfVendue/FVItem/FVItem0/pay");
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/PromptPanel(Clone)") && PlayerSession.Prompt() == "亲, 已经达到今日购买次数上限!"));
         }
     }
 
