@@ -10,8 +10,16 @@ public class SettingsAndSkillsTests
 {
     const string Anchor = PlayerSession.Anchor;
 
+    /// <summary>Whether the role's own model carries a horse, without the look-up that makes a placeholder's missing child.</summary>
+    static bool Rides()
+    {
+        foreach (Transform t in GameObject.Find(Anchor).GetComponent<GameRoleInfoHandle>().PlayerMine.transform)
+            if (t.name == "horse") return true;
+        return false;
+    }
+
     [Fact]
-    public void TheMountWindowShowsTrainingJudgingAndAppearancesAndTrainingForGoldMovesTheBar()
+    public void TheMountWindowShowsTrainingJudgingAndAppearancesTrainingForGoldMovesTheBarTheRewardIsTakenAndTheRoleRides()
     {
         const string Mount = Anchor + "/MountPanel(Clone)";
         using (PlayerSession player = PlayerSession.InGame())
@@ -32,10 +40,21 @@ public class SettingsAndSkillsTests
             player.Run("send " + Anchor + " MountChooseYes 100");
             Assert.True(player.Until(() => PlayerSession.Label(Mount + "/Train/TrainList/TrainItem0/per") == "4/40"));
             Assert.Equal("[e0be61]领取", PlayerSession.Label(Mount + "/Soma/GetRewardButton"));
+            player.Run("send " + Anchor + " MountGetReward_Event");
+            Assert.True(player.Until(() => PlayerSession.Label(Mount + "/Soma/GetRewardButton") == "[969696]领取"));
             player.Run("send " + Anchor + " UpgradeSoma_Event 1");
             Assert.True(player.Until(() => PlayerSession.Label(Mount + "/Soma/SomaListPanel/SomaItem0/Level") == "4级/10级"));
             player.Run("send " + Anchor + " UseHorse_Event 1002");
             Assert.True(player.Until(() => PlayerSession.Label(Mount + "/Train/Name") == "乌骓马"));
+
+            // Riding: the role comes back on 黄骠马 and its model carries the horse; getting off drops it.
+            RoleInfoNode role = MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode;
+            player.Run("send " + Anchor + " RideTheHorse");
+            Assert.True(player.Until(() => role.HorseId == 1001 && Rides()));
+            Assert.Equal("取消骑乘", PlayerSession.Label(Mount + "/Train/RideButton"));
+            player.Run("send " + Anchor + " RideTheHorse");
+            Assert.True(player.Until(() => role.HorseId == 0 && !Rides()));
+            Assert.Equal("骑乘", PlayerSession.Label(Mount + "/Train/RideButton"));
 
             player.Run("send " + Anchor + " BatchTrain_Event 1");
             Assert.Equal("VIP6以上才能使用\n批量训练", PlayerSession.Prompt());
