@@ -37,7 +37,7 @@ public class RaidsAndWelfareTests
     }
 
     [Fact]
-    public void ARaidTeamIsMadeTheRaidEnteredItsBossFallsAndTheScoreAndCardsShow()
+    public void ARaidTeamIsMadeKicksInvitesLocksIsLeftAnInviteJoinedAndReadyTheRaidEnteredItsBossFallsAndTheScoreAndCardsShow()
     {
         using (PlayerSession player = InGame(36))
         {
@@ -63,12 +63,24 @@ public class RaidsAndWelfareTests
             Assert.True(player.Until(() => Shows(Raid + "/Team/Role2/Name", "阿青") && PlayerSession.Active(Raid + "/Team/Role2/Prepare")));
             Assert.Equal("btn_01", GameObject.Find(Raid + "/Team/StartButton").GetComponent<UISprite>().spriteName);
 
-            // The team is left; a team found at once is 阿青's, where 少侠 gets ready.
+            // The leader locks slot 4 and opens slot 3.
+            player.Run("send " + Anchor + " LockPlace 4");
+            Assert.True(player.Until(() => PlayerSession.Active(Raid + "/Team/Role4/LockIcon")));
+            player.Run("send " + Anchor + " UnLockPlace 3");
+            Assert.True(player.Until(() => !PlayerSession.Active(Raid + "/Team/Role3/LockIcon") && PlayerSession.Active(Raid + "/Team/Role3/none")));
+
+            // The team is left; 阿青 invites 少侠 to hers, who joins from the invites and gets ready.
             player.Run("send " + Anchor + " CloseFriendList");
             player.Run("send " + Anchor + " CloseTeamPanel");
-            Assert.True(player.Until(() => GameObject.Find(Raid + "/Team").transform.localPosition.y == 2000f));
-            player.Run("send " + Anchor + " FastFindTeam_Event");
+            Assert.Equal(2000f, GameObject.Find(Raid + "/Team").transform.localPosition.y);
+            // The invite's icon stands from the start here (a placeholder's child), so the invite is waited for.
+            player.Frames(20);
+            player.Run("send " + Anchor + " ClickInviteObj");
+            Assert.True(player.Until(() => Has(Anchor, "JoinPanel(Clone)")));
+            Assert.Equal("你的好友[ffe600]阿青[-]邀请你加入副本[ffe600]山贼营寨", PlayerSession.Label(Anchor + "/JoinPanel(Clone)/ChooseTipPanel_Label"));
+            player.Run("send " + Anchor + " JoinEvent 1");
             Assert.True(player.Until(() => Shows(Raid + "/Team/Role2/Name", "少侠") && PlayerSession.Active(Raid + "/Team/Role1/Leader")));
+            Assert.Equal("阿青", PlayerSession.Label(Raid + "/Team/Role1/Name"));
             Assert.Equal("准备", GameObject.Find(Raid + "/Team/PrepareButton").GetComponentInChildren<UILabel>().text);
             Assert.False(PlayerSession.Active(Raid + "/Team/Role2/Prepare"));
             player.Run("send " + Anchor + " Prepare_Event 1");
