@@ -77,6 +77,7 @@ public class RaidsAndWelfareTests
             player.Frames(20);
             player.Run("send " + Anchor + " ClickInviteObj");
             Assert.True(player.Until(() => Has(Anchor, "JoinPanel(Clone)")));
+            player.Frames(2);
             Assert.Equal("你的好友[ffe600]阿青[-]邀请你加入副本[ffe600]山贼营寨", PlayerSession.Label(Anchor + "/JoinPanel(Clone)/ChooseTipPanel_Label"));
             player.Run("send " + Anchor + " JoinEvent 1");
             Assert.True(player.Until(() => Shows(Raid + "/Team/Role2/Name", "少侠") && PlayerSession.Active(Raid + "/Team/Role1/Leader")));
@@ -101,6 +102,9 @@ public class RaidsAndWelfareTests
             player.Run("send " + Anchor + " EnterRaid_Event");
             Assert.True(player.Until(() => Has(Anchor + "/MainPanel(Clone)/M_MiddleRight", "BossHeadPanel(Clone)")));
             Assert.Equal("山贼头目", PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_MiddleRight/BossHeadPanel(Clone)/BOSSName"));
+            // A box of the raid opened: two 小还丹 more float up.
+            player.Run("send " + Anchor + " ClickRaidBox_Event 9001");
+            Assert.True(player.Until(() => System.Array.IndexOf(PlayerSession.FloatingTips(), "小还丹  x  2") >= 0));
 
             // The boss falls: grade s doubles nothing but the exp, 3500 x 1.5; a turned card shows its reward.
             Script<BattleHandle>().SendRaidBattleRequest(1050132, BattleComeFormType.RAID);
