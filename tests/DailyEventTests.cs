@@ -40,7 +40,7 @@ public class DailyEventTests
     }
 
     [Fact]
-    public void HuntingShowsItsTipsEntersTheGroundsRowsRefreshesThemAndRefusesHealthOnAShortScore()
+    public void HuntingShowsItsTipsEntersTheGroundsRowsPicksTheBoxRefreshesRefusesHealthAndAChallengeLosesRebornsAndLeaves()
     {
         using (PlayerSession player = InGame())
         {
@@ -63,6 +63,11 @@ public class DailyEventTests
             Assert.Equal("150", PlayerSession.Label(Panel + "/RightPanel/RewardPanel/LabelScoreNum"));
             Assert.StartsWith("[ffffff]剩余时间：[-]09:", PlayerSession.Label(Panel + "/LeftPanel/ChallengePanel/LabelTime"));
 
+            // The box is picked: the picking bar stands.
+            player.Run("send " + Anchor + " CollectBox 9001");
+            Assert.True(player.Until(() => Shown(Anchor + "/CollectItemPanel(Clone)")));
+            Assert.Equal("努力采集中。。。", PlayerSession.FloatingTip());
+
             player.Run("send " + Anchor + " HuntingRefresh_Event 0");
             Assert.True(player.Until(() => PlayerSession.Label(Rows + "0/LabelName") == "燕南天"));
             Assert.Equal("小鱼儿", PlayerSession.Label(Rows + "2/LabelName"));
@@ -70,6 +75,23 @@ public class DailyEventTests
             player.Run("send " + Anchor + " HuntingAddHealth_Event 0");
             player.Run("send " + Anchor + " HuntingComfirmAddHealth_Event");
             Assert.True(player.Until(() => PlayerSession.FloatingTip() == "大侠，您的积分不足"));
+
+            // 花无缺 (row 1) is in battle; a lost battle shows the death's panel and the new score.
+            player.Run("send " + Anchor + " HuntingChallengePlayer_Event 1");
+            Assert.True(player.Until(() => PlayerSession.FloatingTip() == "该玩家暂时不能接受挑战"));
+            player.Run("send " + Anchor + " SendHuntingBattleEnd");
+            Assert.True(player.Until(() => PlayerSession.Label(Panel + "/RightPanel/RewardPanel/LabelScoreNum") == "120"));
+            Assert.Equal("0/0", PlayerSession.Label(Panel + "/DeadTipsPanel/ToyNum"));
+            Assert.Equal("17", PlayerSession.Label(Panel + "/RightPanel/RewardPanel/LabelLiveNum"));
+            Assert.Equal(-10f, GameObject.Find(Panel + "/DeadTipsPanel").transform.localPosition.z);
+            player.Run("send " + Anchor + " HuntingReborn_Event 0");
+            Assert.Equal(-10000f, GameObject.Find(Panel + "/DeadTipsPanel").transform.localPosition.x);
+
+            // Leaving: the ground's window goes and the role is back in 新手村.
+            player.Run("send " + Anchor + " HuntingExit_Event 0");
+            player.Run("send " + Anchor + " HuntingExitTrue_Event 0");
+            Assert.True(player.Until(() => MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode.nSceneID == 1));
+            Assert.False(Shown(Panel));
         }
     }
 
@@ -99,6 +121,15 @@ public class DailyEventTests
             player.Run("send " + Anchor + " HoleAdventure_UseEdisonButton_Event " + Window + "/BG");
             Assert.True(player.Until(() => Shown(Window + "/GonsWords(Clone)")));
             Assert.Equal("Vip大于等于2才能使用凌波微步", PlayerSession.Label(Window + "/GonsWords(Clone)"));
+
+            // The cooldown's end adds a throw; passing square 0 resets the map to route 2 (square 1 a
+            // treasure room there); clearing the cooldown for 元宝 needs VIP 4.
+            player.Run("send " + Anchor + " TimeEnd_Request");
+            Assert.True(player.Until(() => PlayerSession.Label("HoldAdventureUseNum") == "5"));
+            player.Run("send " + Anchor + " ResetMapRequest");
+            Assert.True(player.Until(() => GameObject.Find(Window + "/Event/1").GetComponent<UISprite>().spriteName == "goods_04"));
+            player.Run("send " + Anchor + " ClickRemoveTime_Event");
+            Assert.Equal("VIP4以上才能花费元宝\n消除冷却时间", PlayerSession.Prompt());
         }
     }
 
@@ -131,6 +162,12 @@ public class DailyEventTests
             player.Run("send " + Anchor + " ShipCarryStartHandler");
             Assert.True(player.Until(() => PlayerSession.Label(View + "/ShipCarryPanel_btn03/Label") == "马上完成"));
             Assert.Equal("剩余次数:[ffe600] 1", PlayerSession.Label(View + "/ShipCarryPanel_Label_SurplusTime"));
+
+            // Finished at once for 元宝: no run under way, the next run's dice 1 rewards.
+            player.Run("send " + Anchor + " ShipCarryStartHandler");
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => PlayerSession.Label(View + "/ShipCarryPanel_btn03/Label") == "开始漕运"));
+            Assert.Equal("2000", PlayerSession.Label(View + "/ShipCarryPanel_Label_exp_01"));
         }
     }
 
@@ -141,6 +178,10 @@ public class DailyEventTests
         {
             const string Panel = Anchor + "/VenduePanel(Clone)";
             const string Lot = Panel + "/showWindow/publicVendue/PVItem/PVItem0";
+            // The shipped bag holds no 小金锤: the eggs don't open, their prompt says so.
+            player.Run("send " + Anchor + " OpenSmashEggWindow");
+            Assert.Equal("你身上已经没有小金锤了，无法开启砸蛋游戏，在世界各个地图找到有缘人可获得小金锤哦", PlayerSession.Prompt());
+            Assert.False(Shown(Anchor + "/SmashEggPanel(Clone)"));
             player.Run("send " + Anchor + " ShowVenduePanelEvent");
             Assert.True(player.Until(() => Shown(Lot)));
             Assert.Equal("金锤", PlayerSession.Label(Lot + "/itemName"));
@@ -163,6 +204,14 @@ public class DailyEventTests
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
             Assert.True(player.Until(() => PlayerSession.Label(Lot + "/Bidder") == "少侠"));
             Assert.Equal("101", PlayerSession.Label(Lot + "/currentPrice"));
+
+            // Refreshed, 燕南天 outbids at 120; a lot at a fixed price is refused at VIP 0's limit of none a day.
+            player.Run("send " + Anchor + " RefreshPublicVenduePanelEvent");
+            Assert.True(player.Until(() => PlayerSession.Label(Lot + "/currentPrice") == "120"));
+            Assert.Equal("[ffff00]花无缺[-]", PlayerSession.Label(Panel + "/showWindow/publicVendue/PVItem/PVItem1/Bidder"));
+            player.Run("send " + Anchor + " PayFixedMaterialEvent " + Panel + "/showWindow/selfVendue/FVItem/FVItem0/pay");
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/PromptPanel(Clone)") && PlayerSession.Prompt() == "亲, 已经达到今日购买次数上限!"));
         }
     }
 

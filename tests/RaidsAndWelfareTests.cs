@@ -37,7 +37,7 @@ public class RaidsAndWelfareTests
     }
 
     [Fact]
-    public void ARaidTeamIsMadeTheRaidEnteredItsBossFallsAndTheScoreAndCardsShow()
+    public void ARaidTeamIsMadeKicksInvitesLocksIsLeftAnInviteJoinedAndReadyTheRaidEnteredItsBossFallsAndTheScoreAndCardsShow()
     {
         using (PlayerSession player = InGame(36))
         {
@@ -52,6 +52,44 @@ public class RaidsAndWelfareTests
             Assert.True(PlayerSession.Active(Raid + "/Team/Role3/LockIcon"));
             Assert.Equal("btn_02", GameObject.Find(Raid + "/Team/StartButton").GetComponent<UISprite>().spriteName);
 
+            // 阿青 is kicked and her slot stands empty; invited from the friends' list, she joins
+            // ready, and the leader's start is open.
+            player.Run("send " + Anchor + " KickOut_Event 2");
+            Assert.True(player.Until(() => PlayerSession.Active(Raid + "/Team/Role2/none") && !PlayerSession.Active(Raid + "/Team/Role2/Name")));
+            player.Run("send " + Anchor + " FriendInviteRequest");
+            Assert.True(player.Until(() => Has(Raid + "/Invite/FriendList", "FriendPrefab1")));
+            Assert.Equal("燕南天", PlayerSession.Label(Raid + "/Invite/FriendList/FriendPrefab1/name"));
+            player.Run("send " + Anchor + " FriendClick 0");
+            Assert.True(player.Until(() => Shows(Raid + "/Team/Role2/Name", "阿青") && PlayerSession.Active(Raid + "/Team/Role2/Prepare")));
+            Assert.Equal("btn_01", GameObject.Find(Raid + "/Team/StartButton").GetComponent<UISprite>().spriteName);
+
+            // The leader locks slot 4 and opens slot 3.
+            player.Run("send " + Anchor + " LockPlace 4");
+            Assert.True(player.Until(() => PlayerSession.Active(Raid + "/Team/Role4/LockIcon")));
+            player.Run("send " + Anchor + " UnLockPlace 3");
+            Assert.True(player.Until(() => !PlayerSession.Active(Raid + "/Team/Role3/LockIcon") && PlayerSession.Active(Raid + "/Team/Role3/none")));
+
+            // The team is left; 阿青 invites 少侠 to hers, who joins from the invites and gets ready.
+            player.Run("send " + Anchor + " CloseFriendList");
+            player.Run("send " + Anchor + " CloseTeamPanel");
+            Assert.Equal(2000f, GameObject.Find(Raid + "/Team").transform.localPosition.y);
+            // The invite's icon stands from the start here (a placeholder's child), so the invite is waited for.
+            player.Frames(20);
+            player.Run("send " + Anchor + " ClickInviteObj");
+            Assert.True(player.Until(() => Has(Anchor, "JoinPanel(Clone)")));
+            player.Frames(2);
+            Assert.Equal("你的好友[ffe600]阿青[-]邀请你加入副本[ffe600]山贼营寨", PlayerSession.Label(Anchor + "/JoinPanel(Clone)/ChooseTipPanel_Label"));
+            player.Run("send " + Anchor + " JoinEvent 1");
+            Assert.True(player.Until(() => Shows(Raid + "/Team/Role2/Name", "少侠") && PlayerSession.Active(Raid + "/Team/Role1/Leader")));
+            Assert.Equal("阿青", PlayerSession.Label(Raid + "/Team/Role1/Name"));
+            Assert.Equal("准备", GameObject.Find(Raid + "/Team/PrepareButton").GetComponentInChildren<UILabel>().text);
+            Assert.False(PlayerSession.Active(Raid + "/Team/Role2/Prepare"));
+            player.Run("send " + Anchor + " Prepare_Event 1");
+            Assert.True(player.Until(() => PlayerSession.Active(Raid + "/Team/Role2/Prepare")));
+            Assert.Equal("撤销", GameObject.Find(Raid + "/Team/PrepareButton").GetComponentInChildren<UILabel>().text);
+            player.Run("send " + Anchor + " CloseTeamPanel");
+            Assert.True(player.Until(() => GameObject.Find(Raid + "/Team").transform.localPosition.y == 2000f));
+
             // The normal raid of level 40 is refused at 36; 山贼营寨 (35) is entered and its boss shows.
             player.Run("send " + Anchor + " ClickNormalButton");
             player.Frames(2);
@@ -64,6 +102,9 @@ public class RaidsAndWelfareTests
             player.Run("send " + Anchor + " EnterRaid_Event");
             Assert.True(player.Until(() => Has(Anchor + "/MainPanel(Clone)/M_MiddleRight", "BossHeadPanel(Clone)")));
             Assert.Equal("山贼头目", PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_MiddleRight/BossHeadPanel(Clone)/BOSSName"));
+            // A box of the raid opened: two 小还丹 more float up.
+            player.Run("send " + Anchor + " ClickRaidBox_Event 9001");
+            Assert.True(player.Until(() => System.Array.IndexOf(PlayerSession.FloatingTips(), "小还丹  x  2") >= 0));
 
             // The boss falls: grade s doubles nothing but the exp, 3500 x 1.5; a turned card shows its reward.
             Script<BattleHandle>().SendRaidBattleRequest(1050132, BattleComeFormType.RAID);
