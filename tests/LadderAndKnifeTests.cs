@@ -56,11 +56,16 @@ public class LadderAndKnifeTests
             Assert.Equal("内力消耗：110/150", PlayerSession.Label(Skills + "costAllMPlabel"));
             player.Run("send " + Skills + " ClickNextStepButton");
 
-            // The team of five; a partner chosen shows its stats and skill.
-            Assert.True(player.Until(() => ui().selectPartnerUI != null && PlayerSession.Label(Partners + "PartnerList/BG/Count") == "出战伙伴:5/5"));
-            Assert.Equal("白鹤", PlayerSession.Label(Partners + "PartnerList/PartnerPanel/PartnerItem_2/InfoButton/LabelName"));
+            // The team of four and two candidates; a partner chosen shows its stats and skill; 铁牛 picked joins the team.
+            Assert.True(player.Until(() => ui().selectPartnerUI != null && PlayerSession.Label(Partners + "PartnerList/ChoosePartnerPanel/PartnerItem_1/InfoButton/LabelName") == "燕七"));
+            Assert.Equal("出战伙伴:4/5 白鹤", PlayerSession.Label(Partners + "PartnerList/BG/Count") + " " + PlayerSession.Label(Partners + "PartnerList/PartnerPanel/PartnerItem_2/InfoButton/LabelName"));
             player.Run("send " + Partners + " SetButtonOnFocus " + Partners + "PartnerList/PartnerPanel/PartnerItem_2");
             Assert.Equal("悟性： + 44 横扫千军", PlayerSession.Label(Partners + "PartnerProperty/PropertyValue/Child4") + " " + PlayerSession.Label(Partners + "PartnerProperty/Skill/SkillName"));
+            player.Run("send " + Partners + " SetButtonOnFocus " + Partners + "PartnerList/ChoosePartnerPanel/PartnerItem_0");
+            Assert.Equal("悟性： + 15", PlayerSession.Label(Partners + "PartnerProperty/PropertyValue/Child4"));
+            player.Run("send " + Partners + " SendConfig 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Partners + "PartnerList/BG/Count") == "出战伙伴:5/5"));
+            Assert.Equal("铁牛", PlayerSession.Label(Partners + "PartnerList/PartnerPanel/PartnerItem_4/InfoButton/LabelName"));
             player.Run("send " + Partners + " ConfigOver 0");
 
             // 铁剑's gems taken out, a 八级闪避宝石 set in its first hole (a second one refused), then the recommended ones again.
@@ -77,15 +82,19 @@ public class LadderAndKnifeTests
             Assert.True(player.Until(() => PlayerSession.Label(Gems + "EquipPanel/UsedGemList/Item_0/Label_1") == "武力+40"));
             player.Run("send " + Gems + " NextButtonOnclick 0");
 
-            // The role's record and reward; matching finds 燕南飞, the battle is skipped and won.
+            // The role's record and reward; matching finds 燕南飞, whose ladder battle shows his role and skills, plays its rounds (少侠 left with 310 of 400) and is won; the run's summary follows.
             Assert.True(player.Until(() => ui().matchUI != null && PlayerSession.Label(Match + "selfInforTrans") == "角色名：少侠\n本周积分：1200\n周参战数：10\n本周胜率：60.0%\n当前战绩：2胜1负"));
             Assert.True(player.Until(() => PlayerSession.Label(Match + "rewardInforTrans") == "积分1500可以获得"));
             player.Run("send " + Match + " ClickMatchButton");
             Assert.True(player.Until(() => PlayerSession.Label(Match + "opponentInforTrans") == "角色名：燕南飞\n本周积分：1180\n周参战数：12\n本周胜率：41.7%"));
-            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/BattlePanel(Clone)") && PlayerSession.Label(Anchor + "/BattlePanel(Clone)/B_TopLift/BattlePanel_0_lv") == "Lv.14"));
-            player.Run("send " + Anchor + " BattleClick_EndBattle_Event");
+            const string Battle = Anchor + "/BattlePanel(Clone)/";
+            Assert.True(player.Until(() => PlayerSession.Active(Battle) && PlayerSession.Label(Battle + "B_TopLift/BattlePanel_0_lv") == "Lv.14"));
+            Assert.Equal("head2001 skill_9002 skill_9005 skill_9001 skill_9004", string.Join(" ", new[] { "B_TopLift/BattlePanelHead_0", "B_TopLift/BattlePanelSkill_0_0", "B_TopLift/BattlePanelSkill_0_1", "B_TopRight/BattlePanelSkill_1_0", "B_TopRight/BattlePanelSkill_1_1" }.Select(s => Sprite(Battle + s))));
+            for (int i = 0; i < 4 && Sprite(Battle + "B_Middle/BattlePanelClearing/BattlePanel_Clearing_WinIcon") != "wlw_01"; i++) player.Until(() => Sprite(Battle + "B_Middle/BattlePanelClearing/BattlePanel_Clearing_WinIcon") == "wlw_01");
+            Assert.True(player.Until(() => Math.Abs(GameObject.Find(Battle + "B_TopRight/B_R_BattlePanelBlood").GetComponent<UIFilledSprite>().fillAmount - 310f / 400) < 0.01f));
             for (int i = 0; i < 4 && ui().resultUI == null; i++) player.Until(() => ui().resultUI != null);
-            Assert.Equal("胜利+1 目前胜利：4+1 积分：+25", string.Join(" ", new[] { "currentResultLabel", "totalResultLabel", "scoreLabel" }.Select(l => PlayerSession.Label(Ladder + "Tianti_Result(Clone)/" + l))));
+            Assert.Equal("胜利+1 目前胜利：2+1 积分：+25", string.Join(" ", new[] { "currentResultLabel", "totalResultLabel", "scoreLabel" }.Select(l => PlayerSession.Label(Ladder + "Tianti_Result(Clone)/" + l))));
+            Assert.Equal("胜利：3 失败：1 500 800 item_1001", string.Join(" ", new[] { "sucessCountLabel", "failCountLabel", "rewardMoneyLabel", "rewardExpLabel" }.Select(l => PlayerSession.Label(Ladder + "Tianti_TotalResult(Clone)/" + l))) + " " + Sprite(Ladder + "Tianti_TotalResult(Clone)/rewardPropSprite"));
         }
     }
 
