@@ -122,6 +122,9 @@ public class WelfareTests
             GameObject.Find("ActivationCodePanelLabel").GetComponent<UILabel>().text = "VIP-666";
             player.Run("send " + Anchor + " ActivationCode_Ok_Event 0");
             Assert.True(player.Until(() => PlayerSession.FloatingTip() == "激活码格式错误！"));
+            GameObject.Find("ActivationCodePanelLabel").GetComponent<UILabel>().text = "VIP666";
+            player.Run("send " + Anchor + " ActivationCode_Ok_Event 0");
+            Assert.True(player.Until(() => PlayerSession.FloatingTip() == "礼包已发放，请客官查看背包"));
 
             // A stele (monster 100001) is gathered: the bar's placeholder starts full (NGUI's
             // default), so the gather ends at once and its reward (29/10) is two 一级武力宝石.
