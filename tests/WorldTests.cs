@@ -157,7 +157,8 @@ public class WorldTests : IDisposable
     public void ABattleWonShowsItsRewardsAndReturnsToTheSceneALostOneItsTipsAndASkippedOneEndsAtOnce()
     {
         const string Battle = Anchor + "/BattlePanel(Clone)";
-        using (PlayerSession player = PlayerSession.InGame())
+        // 阿青 (1070021) fights beside 少侠 in this battle.
+        using (PlayerSession player = PlayerSession.InGame(PlayerSession.ShippedReplies().Replace("short 0                 # partners", "short 1                 # partners\nint 1070021")))
         {
             // 山贼 is the side task's monster: the battle (20/1) comes with its rounds and result.
             player.Run("send " + Anchor + " ClickMapMonster 1050131");
@@ -168,6 +169,13 @@ public class WorldTests : IDisposable
             // Skipping is refused for the battle's first ten seconds.
             Assert.Equal("not clickable: " + Battle + "/B_ButtomRight/EndBattle", player.Run("click " + Battle + "/B_ButtomRight/EndBattle").Trim());
             Assert.EndsWith("秒启用", PlayerSession.Label(Battle + "/B_ButtomRight/EndBattle/Label"));
+            // 阿青 chosen waits to strike (20/6 taken); the auto switch (20/10) folds the partners' column.
+            player.Run("send " + Battle + " Click_Partner 0");
+            Assert.Equal("wait2fight", Sprite(Battle + "/B_MiddleRight/Parnter/PartnerItem0/StateLabel"));
+            Assert.True(player.Until(() => MainScript.m_GameSocket.m_battleMessage.m_BattleParentNode.m_sOk == 1));
+            player.Run("send " + Battle + " partnerAutoContorl");
+            Assert.True(player.Until(() => MainScript.m_GameSocket.m_battleMessage.partnerAutoNode.m_Auto == 0));
+            Assert.Equal("txt_03", Sprite(Battle + "/B_TopRight/autoTipe"));
 
             // 少侠 wins the third round.
             Assert.True(Walk(player, () => Sprite(Battle + "/B_Middle/BattlePanelClearing/BattlePanel_Clearing_WinIcon") == "wlw_01"));
