@@ -141,6 +141,20 @@ public class DailyTests
             Assert.Equal("3", PlayerSession.Label(Info + "BlackAndWhitemyInfo/myWin"));
             Assert.Equal("黑方宣战高手", PlayerSession.Label(Anchor + "/MainPanel(Clone)/BlackAndWhitePanel(Clone)/BlackAndWhiteXuanZhanPanel/BlackAndWhiteXuanZhanTitle"));
 
+            // Placed in the arena's zone, the role asks to be matched (23/3): the white side's players on a run
+            // can be challenged; 白衣客's row challenges him (23/5), the battle won, its end (23/12) adds a win.
+            const string Rows = Anchor + "/MainPanel(Clone)/BlackAndWhitePanel(Clone)/BlackAndWhiteXuanZhanPanel/BlackAndWhiteXuanZhanMove/BlackAndWhiteXuanZhanDrag";
+            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/MainPanel(Clone)/BlackAndWhitePanel(Clone)/mappingLabel") && GameObject.Find(Rows) != null
+                && GameObject.Find(Rows).GetComponentsInChildren<UIGameButtonMessage>().Length == 2));
+            Assert.Equal(new[] { "白衣客 LV.14", "白无常 LV.15" }, GameObject.Find(Rows).GetComponentsInChildren<UILabel>().Where(l => l.name == "PlayerName")
+                .Select(l => l.text + " " + l.transform.parent.Find("PlayerLv").GetComponent<UILabel>().text).ToArray());
+            Assert.Equal(31, GameObject.Find(Rows).GetComponentsInChildren<UIGameButtonMessage>()[0].index);
+            player.Run("send " + Anchor + " SendBlackAndWhiteXuanzhan 31");
+            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/BattlePanel(Clone)")));
+            for (int i = 0; i < 3 && PlayerSession.Label(Info + "BlackAndWhitemyInfo/myWin") != "4"; i++) player.Until(() => PlayerSession.Label(Info + "BlackAndWhitemyInfo/myWin") == "4");
+            Assert.Equal("4", PlayerSession.Label(Info + "BlackAndWhitemyInfo/myWin"));
+            Assert.True(player.Until(() => PlayerSession.Label(Info + "BlackAndWhiteInfo/BlackJifen") == "130"));
+
             player.Run("send " + Anchor + " Main_DayBt_Event 0");
             Assert.Contains("您目前处于跨服状态，暂不能进行该操作", PlayerSession.FloatingTips());
 
