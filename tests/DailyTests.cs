@@ -151,8 +151,9 @@ public class DailyTests
             Assert.Equal(31, GameObject.Find(Rows).GetComponentsInChildren<UIGameButtonMessage>()[0].index);
             player.Run("send " + Anchor + " SendBlackAndWhiteXuanzhan 31");
             Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/BattlePanel(Clone)")));
-            for (int i = 0; i < 3 && PlayerSession.Label(Info + "BlackAndWhitemyInfo/myWin") != "4"; i++) player.Until(() => PlayerSession.Label(Info + "BlackAndWhitemyInfo/myWin") == "4");
-            Assert.Equal("4", PlayerSession.Label(Info + "BlackAndWhitemyInfo/myWin"));
+            for (int i = 0; i < 4 && PlayerSession.Active(Anchor + "/BattlePanel(Clone)"); i++) player.Until(() => !PlayerSession.Active(Anchor + "/BattlePanel(Clone)"));
+            Assert.False(PlayerSession.Active(Anchor + "/BattlePanel(Clone)"));
+            Assert.True(player.Until(() => PlayerSession.Label(Info + "BlackAndWhitemyInfo/myWin") == "4"));
             Assert.True(player.Until(() => PlayerSession.Label(Info + "BlackAndWhiteInfo/BlackJifen") == "130"));
 
             player.Run("send " + Anchor + " Main_DayBt_Event 0");

@@ -272,6 +272,14 @@ public class SchoolAndPartnersTests
             player.Run("send " + Anchor + " AttackNianshou 1");
             Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("年兽血量 -1")));
             Assert.True(player.Until(() => PlayerSession.Label(head + "BossHpLabel") == "8999/10000"));
+
+            // The panel's boxes (26/15): one gathered floats its items up, one gone is told; the big box (26/13) too.
+            player.Run("send " + Anchor + " SendNianshouGetBox 1");
+            Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("小还丹  x  3")));
+            player.Run("send " + Anchor + " SendNianshouGetBox 2");
+            Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("采集失败")));
+            player.Run("send " + Anchor + " SendNianshouGetBigBox");
+            Assert.True(player.Until(() => PlayerSession.FloatingTips().Contains("一级武力宝石  x  2")));
         }
     }
 
