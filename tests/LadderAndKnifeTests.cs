@@ -12,11 +12,6 @@ public class LadderAndKnifeTests
 {
     const string Anchor = PlayerSession.Anchor;
 
-    static string Sprite(string path)
-    {
-        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
-    }
-
     [Fact]
     public void TheLadderGoesFromEnteringThroughSkillsPartnersAndGemsToAMatchAndItsResult()
     {
@@ -38,21 +33,21 @@ public class LadderAndKnifeTests
             player.Run("send " + Ladder + "Tianti_SelectRole(Clone) ClickNextStepButton");
 
             // Nine skills kept, three offered; the first offer is described.
-            Assert.True(player.Until(() => ui().skillPanelUI != null && Sprite(Skills + "randomSkillsTrans/RandomSkill3") == "skill_9012"));
-            Assert.Equal("skill_9009", Sprite(Skills + "propreSkillsTrans/PropreSkill9"));
+            Assert.True(player.Until(() => ui().skillPanelUI != null && PlayerSession.Sprite(Skills + "randomSkillsTrans/RandomSkill3") == "skill_9012"));
+            Assert.Equal("skill_9009", PlayerSession.Sprite(Skills + "propreSkillsTrans/PropreSkill9"));
             Assert.Equal("金钟罩 消耗: [ffe600]20 [-]内力", PlayerSession.Label(Skills + "skillDescribeTrans/CurrentSkill/Name") + " " + PlayerSession.Label(Skills + "skillDescribeTrans/SkillCostLabel"));
             player.Run("send " + Skills + " ClickPropreSkill 0");
             player.Run("send " + Skills + " ClickConfirmButton");
             Assert.Equal("请选择一个随机技能！", PlayerSession.FloatingTip());
             player.Run("send " + Skills + " ClickRandomSkill 0");
             player.Run("send " + Skills + " ClickConfirmButton");
-            Assert.True(player.Until(() => Sprite(Skills + "propreSkillsTrans/PropreSkill10") == "skill_9010"));
+            Assert.True(player.Until(() => PlayerSession.Sprite(Skills + "propreSkillsTrans/PropreSkill10") == "skill_9010"));
             for (int i = 0; i < 10; i++)
             {
                 player.Run("send " + Skills + " ClickPropreSkill " + i);
                 player.Run("send " + Skills + " ClickEquipButton");
             }
-            Assert.Equal("skill_9010", Sprite(Skills + "SkillOrder/order10"));
+            Assert.Equal("skill_9010", PlayerSession.Sprite(Skills + "SkillOrder/order10"));
             Assert.Equal("内力消耗：110/150", PlayerSession.Label(Skills + "costAllMPlabel"));
             player.Run("send " + Skills + " ClickNextStepButton");
 
@@ -89,12 +84,12 @@ public class LadderAndKnifeTests
             Assert.True(player.Until(() => PlayerSession.Label(Match + "opponentInforTrans") == "角色名：燕南飞\n本周积分：1180\n周参战数：12\n本周胜率：41.7%"));
             const string Battle = Anchor + "/BattlePanel(Clone)/";
             Assert.True(player.Until(() => PlayerSession.Active(Battle) && PlayerSession.Label(Battle + "B_TopLift/BattlePanel_0_lv") == "Lv.14"));
-            Assert.Equal("head2001 skill_9002 skill_9005 skill_9001 skill_9004", string.Join(" ", new[] { "B_TopLift/BattlePanelHead_0", "B_TopLift/BattlePanelSkill_0_0", "B_TopLift/BattlePanelSkill_0_1", "B_TopRight/BattlePanelSkill_1_0", "B_TopRight/BattlePanelSkill_1_1" }.Select(s => Sprite(Battle + s))));
-            for (int i = 0; i < 4 && Sprite(Battle + "B_Middle/BattlePanelClearing/BattlePanel_Clearing_WinIcon") != "wlw_01"; i++) player.Until(() => Sprite(Battle + "B_Middle/BattlePanelClearing/BattlePanel_Clearing_WinIcon") == "wlw_01");
+            Assert.Equal("head2001 skill_9002 skill_9005 skill_9001 skill_9004", string.Join(" ", new[] { "B_TopLift/BattlePanelHead_0", "B_TopLift/BattlePanelSkill_0_0", "B_TopLift/BattlePanelSkill_0_1", "B_TopRight/BattlePanelSkill_1_0", "B_TopRight/BattlePanelSkill_1_1" }.Select(s => PlayerSession.Sprite(Battle + s))));
+            for (int i = 0; i < 4 && PlayerSession.Sprite(Battle + "B_Middle/BattlePanelClearing/BattlePanel_Clearing_WinIcon") != "wlw_01"; i++) player.Until(() => PlayerSession.Sprite(Battle + "B_Middle/BattlePanelClearing/BattlePanel_Clearing_WinIcon") == "wlw_01");
             Assert.True(player.Until(() => Math.Abs(GameObject.Find(Battle + "B_TopRight/B_R_BattlePanelBlood").GetComponent<UIFilledSprite>().fillAmount - 310f / 400) < 0.01f));
             for (int i = 0; i < 4 && ui().resultUI == null; i++) player.Until(() => ui().resultUI != null);
             Assert.Equal("胜利+1 目前胜利：2+1 积分：+25", string.Join(" ", new[] { "currentResultLabel", "totalResultLabel", "scoreLabel" }.Select(l => PlayerSession.Label(Ladder + "Tianti_Result(Clone)/" + l))));
-            Assert.Equal("胜利：3 失败：1 500 800 item_1001", string.Join(" ", new[] { "sucessCountLabel", "failCountLabel", "rewardMoneyLabel", "rewardExpLabel" }.Select(l => PlayerSession.Label(Ladder + "Tianti_TotalResult(Clone)/" + l))) + " " + Sprite(Ladder + "Tianti_TotalResult(Clone)/rewardPropSprite"));
+            Assert.Equal("胜利：3 失败：1 500 800 item_1001", string.Join(" ", new[] { "sucessCountLabel", "failCountLabel", "rewardMoneyLabel", "rewardExpLabel" }.Select(l => PlayerSession.Label(Ladder + "Tianti_TotalResult(Clone)/" + l))) + " " + PlayerSession.Sprite(Ladder + "Tianti_TotalResult(Clone)/rewardPropSprite"));
         }
     }
 

@@ -21,19 +21,6 @@ public class PartnersTests
         return player;
     }
 
-    /// <summary>Whether the object has the child, without the look-up that makes a placeholder's missing child.</summary>
-    static bool Has(string path, string child)
-    {
-        foreach (Transform t in GameObject.Find(path).transform)
-            if (t.name == child) return true;
-        return false;
-    }
-
-    static string Sprite(string path)
-    {
-        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
-    }
-
     [Fact]
     public void IntimacyRisesALevelTrainingIsKeptAndA侠义丹NeedsItsPages()
     {
@@ -88,7 +75,7 @@ public class PartnersTests
             Assert.Equal(GameColor.ColorStrRed("(2/3)"), PlayerSession.Label(Dan + "Item1/Num"));
             player.Run("send " + Anchor + " PartnerDan_Make 0");
             Assert.True(player.Until(() => PlayerSession.FloatingTip() == "材料不足，合成失败"));
-            Assert.False(Has(Anchor + "/BagPanel(Clone)", "PartnerDan(Clone)"));
+            Assert.False(PlayerSession.Has(Anchor + "/BagPanel(Clone)", "PartnerDan(Clone)"));
         }
     }
 
@@ -122,15 +109,15 @@ public class PartnersTests
             Assert.Equal("[ff3232]2500[-]", PlayerSession.Label(Window + "PartnerMove/MoveExperienceActivateValue"));
             player.Run("send " + Anchor + " Partner_Move_Event 0");
             Assert.True(player.Until(() => PlayerSession.Label(Window + "PartnerMove/PartnerMoveName") == "横扫千军"));
-            Assert.Equal("cir_03", Sprite("Move/Button/Background2"));
-            Assert.Equal("cir_01", Sprite("Move/Button/Background3"));
+            Assert.Equal("cir_03", PlayerSession.Sprite("Move/Button/Background2"));
+            Assert.Equal("cir_01", PlayerSession.Sprite("Move/Button/Background3"));
 
             // To battle and back to rest.
             player.Run("send " + Anchor + " Partner_InvitListRemark_Event 0");
             Assert.True(player.Until(() => PlayerSession.Label(Window + "PartnerInviteBackground/BG/Label2") == "出战伙伴:[ffe600]1/5[-]"));
             player.Run("send " + Anchor + " Partner_InvitListRemark_Event 0");
             Assert.True(player.Until(() => PlayerSession.Label(Window + "PartnerInviteBackground/BG/Label2") == "出战伙伴:[ffe600]0/5[-]"));
-            Assert.Equal("partner_sl_not", Sprite(Window + "PartnerMain/BattleCheckBox/Background"));
+            Assert.Equal("partner_sl_not", PlayerSession.Sprite(Window + "PartnerMain/BattleCheckBox/Background"));
         }
     }
 
@@ -144,11 +131,11 @@ public class PartnersTests
             Assert.True(player.Until(() => MainScript.m_GameSocket.m_beginMsg.m_beginAllInfo.beginInfoList.Count > 0));
             player.Frames(5);
             player.Run("send " + Anchor + " Reward_LeftBtn_Event " + Anchor + "/RewardPanel(Clone)/LeftPanel/SecretPanel");
-            Assert.True(player.Until(() => Has(Orders.TrimEnd('/'), "3")));
+            Assert.True(player.Until(() => PlayerSession.Has(Orders.TrimEnd('/'), "3")));
             Assert.Equal("行侠仗义", PlayerSession.Label(Orders + "2/Des"));
             Assert.Equal("1/3", PlayerSession.Label(Orders + "2/planDes"));
-            Assert.Equal("icn_yueli", Sprite(Orders + "2/rewardIcon"));
-            Assert.Equal("item_1001", Sprite(Orders + "3/rewardIcon"));
+            Assert.Equal("icn_yueli", PlayerSession.Sprite(Orders + "2/rewardIcon"));
+            Assert.Equal("item_1001", PlayerSession.Sprite(Orders + "3/rewardIcon"));
             Assert.Equal("[E0BE61]领取奖励[-]", PlayerSession.Label(Orders + "1/Button/Label"));
 
             // An order not done yet sends nothing; the done one is claimed.

@@ -105,6 +105,28 @@ public sealed class PlayerSession : IDisposable
         return tip == null ? null : tip.GetComponent<UILabel>().text;
     }
 
+    /// <summary>Whether the object is active and its label shows the text.</summary>
+    public static bool Shows(string path, string text)
+    {
+        return Active(path) && Label(path) == text;
+    }
+
+    /// <summary>The sprite's name on the object.</summary>
+    public static string Sprite(string path)
+    {
+        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
+    }
+
+    /// <summary>Whether the object has the child, without the look-up that makes a placeholder's missing child.</summary>
+    public static bool Has(string path, string child)
+    {
+        GameObject parent = GameObject.Find(path);
+        if (parent == null) return false;
+        foreach (Transform t in parent.transform)
+            if (t.name == child) return true;
+        return false;
+    }
+
     /// <summary>The texts of the floating tips shown now.</summary>
     public static string[] FloatingTips()
     {

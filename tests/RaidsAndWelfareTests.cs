@@ -21,21 +21,6 @@ public class RaidsAndWelfareTests
         return GameObject.Find(Anchor).GetComponent<T>();
     }
 
-    static bool Shows(string path, string text)
-    {
-        return PlayerSession.Active(path) && PlayerSession.Label(path) == text;
-    }
-
-    /// <summary>Whether the object has the child, without the look-up that makes a placeholder's missing child.</summary>
-    static bool Has(string path, string child)
-    {
-        GameObject parent = GameObject.Find(path);
-        if (parent == null) return false;
-        foreach (Transform t in parent.transform)
-            if (t.name == child) return true;
-        return false;
-    }
-
     [Fact]
     public void ARaidTeamIsMadeKicksInvitesLocksIsLeftAnInviteJoinedAndReadyTheRaidEnteredItsBossFallsAndTheScoreAndCardsShow()
     {
@@ -44,9 +29,9 @@ public class RaidsAndWelfareTests
             const string Raid = Anchor + "/RaidPanel(Clone)";
             // The hard raid: a team is made and both members show, the leader's start waiting for 阿青.
             player.Run("send " + Anchor + " OpenRaidWindow 2");
-            Assert.True(player.Until(() => Shows(Raid + "/Hard/residue_value", "1")));
+            Assert.True(player.Until(() => PlayerSession.Shows(Raid + "/Hard/residue_value", "1")));
             player.Run("send " + Anchor + " CreateTeam_Event");
-            Assert.True(player.Until(() => Shows(Raid + "/Team/Role2/Name", "阿青")));
+            Assert.True(player.Until(() => PlayerSession.Shows(Raid + "/Team/Role2/Name", "阿青")));
             Assert.Equal("少侠", PlayerSession.Label(Raid + "/Team/Role1/Name"));
             Assert.Equal("Lv.[ffe600]38", PlayerSession.Label(Raid + "/Team/Role2/Level"));
             Assert.True(PlayerSession.Active(Raid + "/Team/Role3/LockIcon"));
@@ -57,10 +42,10 @@ public class RaidsAndWelfareTests
             player.Run("send " + Anchor + " KickOut_Event 2");
             Assert.True(player.Until(() => PlayerSession.Active(Raid + "/Team/Role2/none") && !PlayerSession.Active(Raid + "/Team/Role2/Name")));
             player.Run("send " + Anchor + " FriendInviteRequest");
-            Assert.True(player.Until(() => Has(Raid + "/Invite/FriendList", "FriendPrefab1")));
+            Assert.True(player.Until(() => PlayerSession.Has(Raid + "/Invite/FriendList", "FriendPrefab1")));
             Assert.Equal("燕南天", PlayerSession.Label(Raid + "/Invite/FriendList/FriendPrefab1/name"));
             player.Run("send " + Anchor + " FriendClick 0");
-            Assert.True(player.Until(() => Shows(Raid + "/Team/Role2/Name", "阿青") && PlayerSession.Active(Raid + "/Team/Role2/Prepare")));
+            Assert.True(player.Until(() => PlayerSession.Shows(Raid + "/Team/Role2/Name", "阿青") && PlayerSession.Active(Raid + "/Team/Role2/Prepare")));
             Assert.Equal("btn_01", GameObject.Find(Raid + "/Team/StartButton").GetComponent<UISprite>().spriteName);
 
             // The leader locks slot 4 and opens slot 3.
@@ -76,11 +61,11 @@ public class RaidsAndWelfareTests
             // The invite's icon stands from the start here (a placeholder's child), so the invite is waited for.
             player.Frames(20);
             player.Run("send " + Anchor + " ClickInviteObj");
-            Assert.True(player.Until(() => Has(Anchor, "JoinPanel(Clone)")));
+            Assert.True(player.Until(() => PlayerSession.Has(Anchor, "JoinPanel(Clone)")));
             player.Frames(2);
             Assert.Equal("你的好友[ffe600]阿青[-]邀请你加入副本[ffe600]山贼营寨", PlayerSession.Label(Anchor + "/JoinPanel(Clone)/ChooseTipPanel_Label"));
             player.Run("send " + Anchor + " JoinEvent 1");
-            Assert.True(player.Until(() => Shows(Raid + "/Team/Role2/Name", "少侠") && PlayerSession.Active(Raid + "/Team/Role1/Leader")));
+            Assert.True(player.Until(() => PlayerSession.Shows(Raid + "/Team/Role2/Name", "少侠") && PlayerSession.Active(Raid + "/Team/Role1/Leader")));
             Assert.Equal("阿青", PlayerSession.Label(Raid + "/Team/Role1/Name"));
             Assert.Equal("准备", GameObject.Find(Raid + "/Team/PrepareButton").GetComponentInChildren<UILabel>().text);
             Assert.False(PlayerSession.Active(Raid + "/Team/Role2/Prepare"));
@@ -100,7 +85,7 @@ public class RaidsAndWelfareTests
             player.Run("send " + Anchor + " SelectRaid 24");
             player.Frames(2);
             player.Run("send " + Anchor + " EnterRaid_Event");
-            Assert.True(player.Until(() => Has(Anchor + "/MainPanel(Clone)/M_MiddleRight", "BossHeadPanel(Clone)")));
+            Assert.True(player.Until(() => PlayerSession.Has(Anchor + "/MainPanel(Clone)/M_MiddleRight", "BossHeadPanel(Clone)")));
             Assert.Equal("山贼头目", PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_MiddleRight/BossHeadPanel(Clone)/BOSSName"));
             // A box of the raid opened: two 小还丹 more float up.
             player.Run("send " + Anchor + " ClickRaidBox_Event 9001");
@@ -109,10 +94,10 @@ public class RaidsAndWelfareTests
             // The boss falls: grade s doubles nothing but the exp, 3500 x 1.5; a turned card shows its reward.
             Script<BattleHandle>().SendRaidBattleRequest(1050132, BattleComeFormType.RAID);
             const string Account = Anchor + "/AccountPanel(Clone)";
-            Assert.True(player.Until(() => Has(Anchor, "AccountPanel(Clone)") && Shows(Account + "/Exp/value", "5250")));
+            Assert.True(player.Until(() => PlayerSession.Has(Anchor, "AccountPanel(Clone)") && PlayerSession.Shows(Account + "/Exp/value", "5250")));
             Assert.Equal("s", GameObject.Find(Account + "/Score").GetComponentInChildren<UISprite>().spriteName);
             player.Run("send " + Anchor + " ClickCard_Event 1");
-            Assert.True(player.Until(() => Shows(Account + "/Select/Item1/Label", "小还丹") && Shows(Account + "/Other/Item5/Label", "布衣")));
+            Assert.True(player.Until(() => PlayerSession.Shows(Account + "/Select/Item1/Label", "小还丹") && PlayerSession.Shows(Account + "/Other/Item5/Label", "布衣")));
             Assert.Equal("2", PlayerSession.Label(Account + "/Select/Item1/count"));
         }
     }
@@ -132,13 +117,13 @@ public class RaidsAndWelfareTests
         {
             const string Login = Anchor + "/RewardPanel(Clone)/RightPanel/LoginDaily";
             player.Run("send " + Anchor + " SendGetRewardInfo");
-            Assert.True(player.Until(() => Has(Anchor, "RewardPanel(Clone)")));
+            Assert.True(player.Until(() => PlayerSession.Has(Anchor, "RewardPanel(Clone)")));
             player.Frames(5);
             // The first page, the charge totals, lists the table's steps (begin.csv 4-10, 27-29).
             Assert.Equal("累计充值100 元宝", PlayerSession.Label(Anchor + "/RewardPanel(Clone)/RightPanel/TotalCharge/InfoPanel/CostItem0/LabelName"));
             player.Run("send " + Anchor + " Reward_LeftBtn_Event " + Anchor + "/RewardPanel(Clone)/LeftPanel/LoginDaily");
             // Three days running: the cards are still face down, today's row is day 3's (3 小还丹).
-            Assert.True(player.Until(() => Shows(Login + "/ReWardItem/Item1/DayShow", "连续登录[ffe600]3[-]天")));
+            Assert.True(player.Until(() => PlayerSession.Shows(Login + "/ReWardItem/Item1/DayShow", "连续登录[ffe600]3[-]天")));
             Assert.True(Shown(Login + "/ReWardItem/Item2", "UnknowMark"));
             Assert.Equal("3", PlayerSession.Label(Login + "/Infor/Today/ItemPanel/Item1/Num"));
 

@@ -11,16 +11,6 @@ public class RebateTests
 {
     const string Anchor = PlayerSession.Anchor;
 
-    static bool Shows(string path, string text)
-    {
-        return PlayerSession.Active(path) && PlayerSession.Label(path) == text;
-    }
-
-    static string Sprite(string path)
-    {
-        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
-    }
-
     [Fact]
     public void TheRebateFirstChargeAndOpeningWindowsShowTheAnswerAndTheLevelRewardIsTaken()
     {
@@ -33,7 +23,7 @@ public class RebateTests
             // The fixed charge, made before: step 6, power 3 gives 3 x 6 x 10 = 180, less the 60 gold.
             const string Rebate = Anchor + "/RebatePanel(Clone)/RightPanel/RebateFirstCharge";
             player.Run("send " + Anchor + " SendGetRebateInfo");
-            Assert.True(player.Until(() => Shows(Rebate + "/InfoPanel/TotalGet/Item1/Num", "180")));
+            Assert.True(player.Until(() => PlayerSession.Shows(Rebate + "/InfoPanel/TotalGet/Item1/Num", "180")));
             Assert.Equal("6元", PlayerSession.Label(Rebate + "/InfoPanel/ItemPanel/Item1/Num"));
             Assert.Equal("120", PlayerSession.Label(Rebate + "/InfoPanel/ItemPanel/Item3/Num"));
             Assert.True(PlayerSession.Active(Rebate + "/BtnGetReward"));
@@ -48,23 +38,23 @@ public class RebateTests
             // The first charge's reward is there to take.
             const string First = Anchor + "/FirstRechargePanel(Clone)/RightPanel/FirstCharge";
             player.Run("send " + Anchor + " SendFirstCharge");
-            Assert.True(player.Until(() => PlayerSession.Active(First + "/BtnReward") && Sprite(First + "/BtnReward") == "new_btn_rec1"));
+            Assert.True(player.Until(() => PlayerSession.Active(First + "/BtnReward") && PlayerSession.Sprite(First + "/BtnReward") == "new_btn_rec1"));
             Assert.False(PlayerSession.Active(First + "/BtnCharge"));
             player.Run("send " + Anchor + " FirstCharge_Reward_Event 0");
-            Assert.True(player.Until(() => Sprite(First + "/BtnReward") == "new_btn_rec2"));
+            Assert.True(player.Until(() => PlayerSession.Sprite(First + "/BtnReward") == "new_btn_rec2"));
 
             // The opening events open on the level reward (the first to take): 100 gold, 20000 silver, 3 x 1001.
             const string Level = Anchor + "/BeginPanel(Clone)/RightPanel/LevelupPanel";
             player.Run("send " + Anchor + " BeginServe_Event");
-            Assert.True(player.Until(() => Shows(Level + "/ItemPanel/Item2", "2W")));
+            Assert.True(player.Until(() => PlayerSession.Shows(Level + "/ItemPanel/Item2", "2W")));
             Assert.Equal("100", PlayerSession.Label(Level + "/ItemPanel/Item1"));
             Assert.Equal("3", PlayerSession.Label(Level + "/ItemPanel/Item3"));
             Assert.False(PlayerSession.Active(Anchor + "/BeginPanel(Clone)/LeftPanel/6SkillBtn"));
-            Assert.Equal("new_btn_rec1", Sprite(Level + "/Btn"));
+            Assert.Equal("new_btn_rec1", PlayerSession.Sprite(Level + "/Btn"));
 
             // Taken: the button greys and stops taking clicks.
             player.Run("send " + Anchor + " Begin_RewardLevelup_Event 1");
-            Assert.True(player.Until(() => Sprite(Level + "/Btn") == "new_btn_rec2"));
+            Assert.True(player.Until(() => PlayerSession.Sprite(Level + "/Btn") == "new_btn_rec2"));
             Assert.False(GameObject.Find(Level + "/Btn").GetComponent<BoxCollider>().enabled);
 
             // The ranking days (32/23): day 1 ended with its top three and a reward to take, day 2

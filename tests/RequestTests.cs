@@ -73,16 +73,6 @@ public class RequestTests
         }
     }
 
-    /// <summary>Whether the object has the child, without the look-up that makes a placeholder's missing child.</summary>
-    static bool Has(string path, string child)
-    {
-        GameObject parent = GameObject.Find(path);
-        if (parent == null) return false;
-        foreach (Transform t in parent.transform)
-            if (t.name == child) return true;
-        return false;
-    }
-
     static string Level(int level)
     {
         return "short " + level + "                # level";
@@ -141,13 +131,13 @@ public class RequestTests
         {
             const string Window = Anchor + "/RankListPanel(Clone)";
             player.Run("send " + Anchor + " RankList_Beg_Event");
-            Assert.True(player.Until(() => Has(Window + "/GradePanel/GradeListPanel", "GradeList102")));
+            Assert.True(player.Until(() => PlayerSession.Has(Window + "/GradePanel/GradeListPanel", "GradeList102")));
             Assert.Contains("甲", PlayerSession.Label(Window + "/GradePanel/GradeListPanel/GradeList101/Name"));
             Assert.Contains("乙", PlayerSession.Label(Window + "/GradePanel/GradeListPanel/GradeList102/Name"));
             Assert.Equal("未进榜", PlayerSession.Label(Window + "/GradePanel/MyRankValue"));
 
             player.Run("send " + Anchor + " Rich_Beg_Event 0");
-            Assert.True(player.Until(() => Has(Window + "/RichPanel/RichListPanel", "RichList201")));
+            Assert.True(player.Until(() => PlayerSession.Has(Window + "/RichPanel/RichListPanel", "RichList201")));
             Assert.Contains("富翁", PlayerSession.Label(Window + "/RichPanel/RichListPanel/RichList201/Name"));
             Assert.Contains("99999", PlayerSession.Label(Window + "/RichPanel/RichListPanel/RichList201/Rich"));
             Assert.Equal("1", PlayerSession.Label(Window + "/RichPanel/MyRankValue"));

@@ -38,11 +38,6 @@ public class WorldTests : IDisposable
         return string.Join(" ", GameObject.Find(path).GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray());
     }
 
-    static string Sprite(string path)
-    {
-        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
-    }
-
     static Vector2 Position(GameObject role)
     {
         return role.transform.localPosition;
@@ -163,22 +158,22 @@ public class WorldTests : IDisposable
             // 山贼 is the side task's monster: the battle (20/1) comes with its rounds and result.
             player.Run("send " + Anchor + " ClickMapMonster 1050131");
             Assert.True(player.Until(() => PlayerSession.Active(Battle) && PlayerSession.Label(Battle + "/B_TopRight/BattlePanel_1_lv") == "Lv.12"));
-            Assert.Equal("head_bandit", Sprite(Battle + "/B_TopLift/BattlePanelHead_0"));
+            Assert.Equal("head_bandit", PlayerSession.Sprite(Battle + "/B_TopLift/BattlePanelHead_0"));
             Assert.Equal("Lv.3 Lv.12", PlayerSession.Label(Battle + "/B_TopLift/BattlePanel_0_lv") + " " + PlayerSession.Label(Battle + "/B_TopRight/BattlePanel_1_lv"));
-            Assert.Equal("skill_10100501 skill_10100502", Sprite(Battle + "/B_TopRight/BattlePanelSkill_1_0") + " " + Sprite(Battle + "/B_TopRight/BattlePanelSkill_1_1"));
+            Assert.Equal("skill_10100501 skill_10100502", PlayerSession.Sprite(Battle + "/B_TopRight/BattlePanelSkill_1_0") + " " + PlayerSession.Sprite(Battle + "/B_TopRight/BattlePanelSkill_1_1"));
             // Skipping is refused for the battle's first ten seconds.
             Assert.Equal("not clickable: " + Battle + "/B_ButtomRight/EndBattle", player.Run("click " + Battle + "/B_ButtomRight/EndBattle").Trim());
             Assert.EndsWith("秒启用", PlayerSession.Label(Battle + "/B_ButtomRight/EndBattle/Label"));
             // 阿青 chosen waits to strike (20/6 taken); the auto switch (20/10) folds the partners' column.
             player.Run("send " + Battle + " Click_Partner 0");
-            Assert.Equal("wait2fight", Sprite(Battle + "/B_MiddleRight/Parnter/PartnerItem0/StateLabel"));
+            Assert.Equal("wait2fight", PlayerSession.Sprite(Battle + "/B_MiddleRight/Parnter/PartnerItem0/StateLabel"));
             Assert.True(player.Until(() => MainScript.m_GameSocket.m_battleMessage.m_BattleParentNode.m_sOk == 1));
             player.Run("send " + Battle + " partnerAutoContorl");
             Assert.True(player.Until(() => MainScript.m_GameSocket.m_battleMessage.partnerAutoNode.m_Auto == 0));
-            Assert.Equal("txt_03", Sprite(Battle + "/B_TopRight/autoTipe"));
+            Assert.Equal("txt_03", PlayerSession.Sprite(Battle + "/B_TopRight/autoTipe"));
 
             // 少侠 wins the third round.
-            Assert.True(Walk(player, () => Sprite(Battle + "/B_Middle/BattlePanelClearing/BattlePanel_Clearing_WinIcon") == "wlw_01"));
+            Assert.True(Walk(player, () => PlayerSession.Sprite(Battle + "/B_Middle/BattlePanelClearing/BattlePanel_Clearing_WinIcon") == "wlw_01"));
             Assert.Equal(new[] { "[ffffff]经验[-]30", "[ffffff]银两[-]20" }, GameObject.Find(Battle + "/B_Middle/BattlePanelClearing").GetComponentsInChildren<UILabel>()
                 .Where(l => l.name == "count" && l.text != "count").Select(l => l.text).ToArray());
 
@@ -194,7 +189,7 @@ public class WorldTests : IDisposable
             player.Run("send " + Anchor + " ClickMapMonster 1050131");
             Assert.True(player.Until(() => PlayerSession.Active(Battle) && PlayerSession.Label(Battle + "/B_TopRight/BattlePanel_1_lv") == "Lv.12"));
             player.Run("send " + Anchor + " BattleClick_EndBattle_Event");
-            Assert.True(player.Until(() => Sprite(Battle + "/B_Middle/BattlePanelClearing2/BattlePanel_Clearing_WinIcon") == "wlw_02"));
+            Assert.True(player.Until(() => PlayerSession.Sprite(Battle + "/B_Middle/BattlePanelClearing2/BattlePanel_Clearing_WinIcon") == "wlw_02"));
             // No blow landed: 山贼's blood is full.
             Assert.Equal(1f, GameObject.Find(Battle + "/B_TopLift/B_L_BattlePanelBlood0").GetComponent<UIFilledSprite>().fillAmount);
             Assert.True(PlayerSession.Active(Battle + "/B_Middle/BattlePanelClearing2/FailTips"));
