@@ -9,7 +9,6 @@ public static class BaseCmd { public const int AchievementCmd = 27; }          /
 public enum CommandModule { CMD_MODULE_ITEM = 15 }                             //背包物品
 public enum MODULECMD { CMD_RAID = 28 }                                        //秘境队伍
 public enum MAIN_T { RAID_S_MESSAGE = 29 }                                     //秘境场景
-public enum Raid_MessageType { ACTIVE_REWARD = 29 }
 public enum MESSAGE { CLIENT_WORLDBOSS = 26 }                                  //世界BOSS
 public enum ModuleID { TASK = 30 }                                             //任务
 public enum MsgID { BEGIN_INFO_INFO_MSG = 40 }                                 //开服活动
