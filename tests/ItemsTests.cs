@@ -151,6 +151,9 @@ public class ItemsTests
             Assert.True(player.Until(() => PlayerSession.Active(role + "/RoleAction/EquipButton1")));
             Assert.Equal("item_2001", Sprite(role + "/RoleAction/EquipButton0/Background"));
             Assert.Equal("item_1002", Sprite(role + "/RoleAction/EquipButton1/Background"));
+            // The role's name, fighting value and model stand in the role window's own RoleAction.
+            Assert.Equal("少侠 3250", PlayerSession.Label(role + "/RoleAction/Name") + " " + PlayerSession.Label(role + "/RoleAction/Value"));
+            Assert.True(PlayerSession.Has(role + "/RoleAction/Show", "role1001(Clone)"));
 
             // 青衫 worn, 锦袍 owned, 侠客装 to buy.
             player.Run("send " + Anchor + " Role_Clothes_Event 0");

@@ -116,6 +116,9 @@ public class LadderAndKnifeTests
             Assert.True(player.Until(() => PlayerSession.Label(Knife + "KnifeAddNm") == "1"));
             Assert.False(PlayerSession.Active(Knife + "KnifeStartGame"));
             Assert.False(PlayerSession.Active(Knife + "KnifeAdd"));
+            // The monsters come out 1.2 seconds apart, each from a side, and walk across.
+            Transform second = Player.Find(Knife + "KnifeHeadList/HeadInfo1").transform;
+            Assert.True(player.Until(() => second.localPosition.x != 0 && Mathf.Abs(second.localPosition.x) < 600));
         }
     }
 }

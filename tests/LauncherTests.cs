@@ -82,7 +82,7 @@ public class LauncherTests : IDisposable
             Assert.Equal(500, MainScript.m_GameSocket.m_itemMessage.m_moneyInfoNode.moneyMap[MoneyType.MT_GOLD]);
 
             // A typed amount above 99999 is refused before any request: the range hint, nothing stored.
-            player.Run("type ChosePayInputLabel 100000");
+            player.Run("type " + Anchor + "/MainPanel(Clone)/ChosePayInputLabel 100000");
             player.Run("send " + Anchor + " Choose_pay_Yes_Event 0");
             Assert.Equal("输入1~99999的金额！", PlayerSession.FloatingTip());
             Assert.Equal(30.0, pay.price);

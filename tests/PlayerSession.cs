@@ -86,14 +86,22 @@ public sealed class PlayerSession : IDisposable
         return player;
     }
 
+    // The helpers look as the player does: they find what the code made and grow nothing.
     public static bool Active(string path)
     {
-        return GameObject.Find(path) != null;
+        return Player.Find(path) != null;
     }
 
+    /// <summary>The text of the label there; null while the code has made none.</summary>
     public static string Label(string path)
     {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
+        return Part<UILabel>(path)?.text;
+    }
+
+    /// <summary>The component on the object at the path, null while either is not there.</summary>
+    public static T Part<T>(string path) where T : Component
+    {
+        return Engine.Look(() => { GameObject go = GameObject.Find(path); return go != null ? go.GetComponent<T>() : null; });
     }
 
     /// <summary>The text of the floating tip shown last (it stays a second).</summary>
@@ -102,7 +110,7 @@ public sealed class PlayerSession : IDisposable
         Transform tip = null;
         foreach (Transform child in GameObject.Find(Anchor).transform)
             if (child.name == "FloatingTipPanel(Clone)") tip = child;
-        return tip == null ? null : tip.GetComponent<UILabel>().text;
+        return tip == null ? null : Engine.Look(() => tip.GetComponent<UILabel>())?.text;
     }
 
     /// <summary>Whether the object is active and its label shows the text.</summary>
@@ -114,13 +122,13 @@ public sealed class PlayerSession : IDisposable
     /// <summary>The sprite's name on the object.</summary>
     public static string Sprite(string path)
     {
-        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
+        return Part<UISprite>(path)?.spriteName;
     }
 
-    /// <summary>Whether the object has the child, without the look-up that makes a placeholder's missing child.</summary>
+    /// <summary>Whether the object has the child, the child active or not.</summary>
     public static bool Has(string path, string child)
     {
-        GameObject parent = GameObject.Find(path);
+        GameObject parent = Player.Find(path);
         if (parent == null) return false;
         foreach (Transform t in parent.transform)
             if (t.name == child) return true;
@@ -137,7 +145,7 @@ public sealed class PlayerSession : IDisposable
     /// <summary>The text the prompt window shows.</summary>
     public static string Prompt()
     {
-        foreach (UILabel label in GameObject.Find(Anchor + "/PromptPanel(Clone)").GetComponentsInChildren<UILabel>(true))
+        foreach (UILabel label in Player.Find(Anchor + "/PromptPanel(Clone)").GetComponentsInChildren<UILabel>(true))
             if (label.name == "Label") return label.text;
         return null;
     }

@@ -119,10 +119,11 @@ public class WelfareTests
             player.Run("send " + Anchor + " SendGetRewardInfo");
             Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/RewardPanel(Clone)")));
             player.Run("send " + Anchor + " Reward_LeftBtn_Event " + Anchor + "/RewardPanel(Clone)/LeftPanel/ActivitionCode");
-            GameObject.Find("ActivationCodePanelLabel").GetComponent<UILabel>().text = "VIP-666";
+            // Typed into the page's input, whose label the prefab carries.
+            GameObject.Find(Anchor + "/RewardPanel(Clone)/ActivationCodePanelLabel").GetComponent<UILabel>().text = "VIP-666";
             player.Run("send " + Anchor + " ActivationCode_Ok_Event 0");
             Assert.True(player.Until(() => PlayerSession.FloatingTip() == "激活码格式错误！"));
-            GameObject.Find("ActivationCodePanelLabel").GetComponent<UILabel>().text = "VIP666";
+            GameObject.Find(Anchor + "/RewardPanel(Clone)/ActivationCodePanelLabel").GetComponent<UILabel>().text = "VIP666";
             player.Run("send " + Anchor + " ActivationCode_Ok_Event 0");
             Assert.True(player.Until(() => PlayerSession.FloatingTip() == "礼包已发放，请客官查看背包"));
 

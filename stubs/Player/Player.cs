@@ -32,15 +32,17 @@ public static class Player
         Engine.LevelLoader = index => { if (index == 0) BuildLauncherScene(); else BuildGameScene(); };
         // The provider of the separated model packages is made before the game scene and kept
         // across loads (sdk37Login loads level 2 when it exists); the NPCs are loaded through it.
-        if (GameObject.Find("AssetProvider") == null)
+        if (Find("AssetProvider") == null)
         {
             GameObject assets = new GameObject("AssetProvider");
             assets.AddComponent<AssetProvider>();
             UnityEngine.Object.DontDestroyOnLoad(assets);
         }
         // As the engine starts, level 0 is loaded: the first frame ends with the launcher built,
-        // the second, in which the launcher starts, with the game scene built.
+        // the second, in which the launcher starts, with the game scene built, the third, in which
+        // the game scene's scripts start, with the login window standing.
         Application.LoadLevel(0);
+        Engine.RunFrame();
         Engine.RunFrame();
         Engine.RunFrame();
     }
@@ -165,9 +167,21 @@ public static class Player
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return 0;
-        // frames and key take a count or a key name, not a path: no look-up, which would grow it on a placeholder
+        if (words[0] == "wait" && words.Length > 1)
+        {
+            // Frames until the object stands, ten seconds at the most.
+            for (int i = 0; i < 600 && Find(words[1]) == null; i++)
+            {
+                Engine.RunFrame();
+                Thread.Sleep(FrameSleep);
+            }
+            output.WriteLine(Find(words[1]) != null ? "shown " + words[1] : "no active object " + words[1]);
+            return 0;
+        }
+        // frames and key take a count or a key name, not a path: no look-up, which would grow it on a
+        // placeholder; show only looks, while an action reaches the part the prefab carried
         bool path = words.Length > 1 && words[0] != "frames" && words[0] != "key";
-        GameObject target = path ? GameObject.Find(words[1]) : null;
+        GameObject target = !path ? null : words[0] == "show" ? Find(words[1]) : GameObject.Find(words[1]);
         if (path && target == null)
         {
             output.WriteLine("no active object " + words[1]);
@@ -205,8 +219,15 @@ public static class Player
                 Quit();
                 return 0;
         }
-        output.WriteLine("commands: click <path> | type <path> <text> | send <path> <method> [arg] | show [path] | frames N | key <KeyCode> | quit");
+        output.WriteLine("commands: click <path> | type <path> <text> | send <path> <method> [arg] | show [path] | frames N | wait <path> | key <KeyCode> | quit");
         return 0;
+    }
+
+    /// <summary>The active object at the path, as GameObject.Find takes it; the player's look-up
+    /// finds what is there and grows no placeholder's part.</summary>
+    public static GameObject Find(string path)
+    {
+        return Engine.Look(() => GameObject.Find(path));
     }
 
     // A message's argument in the type its receiver takes: an object by its path, a number, a text.

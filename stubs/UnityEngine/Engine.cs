@@ -160,20 +160,30 @@ namespace UnityEngine
             if (mb.m_Running && !mb.m_Started && top.gameObject.m_Frame < Time.frameCount) { mb.m_Started = true; Call(mb, "Start"); }
         }
 
-        // The placeholder copy placed last under an object of the scene, and active: of those, the
-        // one the calling code names, if any.
+        // The placeholder copy placed last under an object of the scene, and active, of a prefab
+        // that the calling code loads; none while no such window is open, as in the engine.
         internal static GameObject NewestPlaceholderWindow()
         {
-            GameObject newest = null;
             for (int i = s_Objects.Count - 1; i >= 0; i--)
             {
                 GameObject go = s_Objects[i];
                 Transform parent = go.transform.m_Parent;
                 if (!go.m_Placeholder || go.m_Prefab || parent == null || parent.gameObject.m_Placeholder || !go.activeInHierarchy) continue;
-                if (CodeScan.Mentions(go.name.Replace("(Clone)", ""))) return go;
-                if (newest == null) newest = go;
+                if (CodeScan.Loads(go.name)) return go;
             }
-            return newest;
+            return null;
+        }
+
+        // Set while the player or a test looks: a look-up then finds what is there and grows nothing.
+        internal static bool Looking { get; private set; }
+
+        /// <summary>Runs a look-up of the player's or a test's: only the game's own code grows a
+        /// placeholder's parts, as the prefab carried them.</summary>
+        public static T Look<T>(Func<T> look)
+        {
+            Looking = true;
+            try { return look(); }
+            finally { Looking = false; }
         }
 
         internal static void RefreshTree(GameObject go)

@@ -167,7 +167,7 @@ namespace UnityEngine
         {
             foreach (Component c in m_Components)
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
-            if (m_Placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !CodeScan.Adds(type))
+            if (m_Placeholder && !Engine.Looking && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !CodeScan.Adds(type))
             {
                 Component grown = AddComponent(type, true);
                 Engine.Grown(grown);
@@ -217,8 +217,8 @@ namespace UnityEngine
 
         // Find by name, or by path ("a/b"; a leading '/' starts at a root). Active objects only.
         // An object whose own name holds a '/' is matched by that name. A bare name or a path
-        // whose first part names no object is what the newest open placeholder window carries,
-        // unless the code makes such an object itself.
+        // whose first part names no object is what the newest open placeholder window that the
+        // calling code loads carries, unless the code makes such an object itself.
         public static GameObject Find(string name)
         {
             if (name == null) return null;
@@ -237,7 +237,7 @@ namespace UnityEngine
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }
             if (fromRoot || first.EndsWith("(Clone)") || Array.Exists(Engine.LiveObjects(), go => go.name == first || go.name == first + "(Clone)")) return null;
-            GameObject window = Engine.NewestPlaceholderWindow();
+            GameObject window = Engine.Looking ? null : Engine.NewestPlaceholderWindow();
             if (window == null || CodeScan.Names(path)) return null;
             return window.transform.Find(path).gameObject;
         }

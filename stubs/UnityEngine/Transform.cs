@@ -55,7 +55,7 @@ namespace UnityEngine
         // A placeholder's prefab had the children asked for by index.
         public Transform GetChild(int index)
         {
-            while (index >= m_Children.Count && gameObject.m_Placeholder) Grow("Child" + m_Children.Count);
+            while (index >= m_Children.Count && gameObject.m_Placeholder && !Engine.Looking) Grow("Child" + m_Children.Count);
             return m_Children[index];
         }
         public bool IsChildOf(Transform parent)
@@ -96,7 +96,7 @@ namespace UnityEngine
                 Transform next = null;
                 foreach (Transform child in t.m_Children)
                     if (child.name == part && !child.m_Destroyed) { next = child; break; }
-                if (next == null && t.gameObject.m_Placeholder && (!CodeScan.Names(part) || MadeElsewhere(part, t))) next = t.Grow(part);
+                if (next == null && t.gameObject.m_Placeholder && !Engine.Looking && (!CodeScan.Names(part) || MadeElsewhere(part, t))) next = t.Grow(part);
                 if (next == null) return null;
                 t = next;
             }

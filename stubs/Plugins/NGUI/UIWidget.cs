@@ -17,7 +17,7 @@ public class UIWidget : MonoBehaviour
 	public virtual void MakePixelPerfect () { }
 }
 
-// With no art shipped, an atlas holds no sprites.
+// With no art shipped, an atlas's sprites are blank, one unit in size.
 public class UIAtlas : MonoBehaviour
 {
 	public class Sprite
@@ -33,8 +33,13 @@ public class UISprite : UIWidget
 	// The part of the sprite shown, 0 to 1 (a filled sprite: bars and cool-downs).
 	public float fillAmount = 1f;
 
-	// The atlas holds no sprites: there is none to find.
-	public UIAtlas.Sprite GetAtlasSprite () { return null; }
+	// A sprite of a prefab finds its blank atlas sprite, as a loaded atlas would give it; one that
+	// the code adds has no atlas, and finds none.
+	UIAtlas.Sprite mAtlasSprite;
+
+	public UIAtlas.Sprite GetAtlasSprite () { return mAtlasSprite; }
+
+	void OnValidate () { mAtlasSprite = new UIAtlas.Sprite(); }
 }
 
 public class UISlicedSprite : UISprite { }
