@@ -252,6 +252,10 @@ public class SocialTests
             Assert.Equal(new[] { "江湖新秀", "初出茅庐" }, new[] { PlayerSession.Label(Titles + "/TitleItem0/Label"), PlayerSession.Label(Titles + "/TitleItem1/Label") });
             Assert.Equal("100", PlayerSession.Label(Levelup + "/LabelCost"));
             Assert.Equal("生命[ffe600]+10[-]", PlayerSession.Label(Levelup + "/Label1"));
+            // The track names each of its twenty levels, one character a line.
+            const string Track = Window + "/TitlePanel/TitlePanelFrames/";
+            Assert.Equal("江\n湖\n豪\n客\n", PlayerSession.Label(Track + "Frame0/Title4/LabelName"));
+            Assert.Equal("天\n下\n无\n双\n", PlayerSession.Label(Track + "Frame1/Title19/LabelName"));
 
             player.Run("send " + Anchor + " Achive_TitleBtn_Event 0");
             player.Run("send " + Anchor + " Achive_Title_Event 21001");
