@@ -205,10 +205,16 @@ public class DailyEventTests
             Assert.True(player.Until(() => PlayerSession.Label(Lot + "/Bidder") == "少侠"));
             Assert.Equal("101", PlayerSession.Label(Lot + "/currentPrice"));
 
-            // Refreshed, 燕南天 outbids at 120; a lot at a fixed price is refused at VIP 0's limit of none a day.
+            // Refreshed, 燕南天 outbids at 120; the lots at a fixed price refreshed for 5 元宝 reach VIP 0's
+            // limit of one a day, and a lot bought then is refused.
             player.Run("send " + Anchor + " RefreshPublicVenduePanelEvent");
             Assert.True(player.Until(() => PlayerSession.Label(Lot + "/currentPrice") == "120"));
             Assert.Equal("[ffff00]花无缺[-]", PlayerSession.Label(Panel + "/showWindow/publicVendue/PVItem/PVItem1/Bidder"));
+            Assert.Equal("0/1", PlayerSession.Label(Panel + "/showWindow/selfVendue/buyTimes"));
+            player.Run("send " + Anchor + " RefreshFixedVenduePanelEvent");
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => PlayerSession.Label(Panel + "/showWindow/selfVendue/buyTimes") == "1/1"));
+            Assert.False(GameObject.Find(Panel + "/showWindow/selfVendue/Refresh").GetComponent<BoxCollider>().enabled);
             player.Run("send " + Anchor + " PayFixedMaterialEvent " + Panel + "/showWindow/selfVendue/FVItem/FVItem0/pay");
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
             Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/PromptPanel(Clone)") && PlayerSession.Prompt() == "亲, 已经达到今日购买次数上限!"));

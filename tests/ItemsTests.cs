@@ -226,6 +226,11 @@ public class ItemsTests
             Assert.Equal(3000f, GameObject.Find(pages + "1").transform.localPosition.x);
             Assert.False(PlayerSession.Active(vip + "/VipList/VipListPanel/UIGrid/VIP1/bg2"));
             Assert.Equal(1, MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode.sVipLevel);
+
+            // VIP 4's charge, and the last tier's page.
+            player.Run("send " + Anchor + " VipButtonPressed 3");
+            Assert.Equal("150/2000", PlayerSession.Label(vip + "/Prepaid"));
+            Assert.Equal("挑战次数加二十一", PlayerSession.Label(pages + "9/Vip1/Label"));
         }
     }
 }
