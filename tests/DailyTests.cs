@@ -170,16 +170,25 @@ public class DailyTests
     {
         const string Up = Anchor + "/MainPanel(Clone)/M_MiddleRight/WorldBossCurrent(Clone)/UpRight/";
         const string Adds = Anchor + "/MainPanel(Clone)/M_TopLeft/WorldBossAdds(Clone)/";
-        using (PlayerSession player = OpenDaily())
+        // A second buff bought brings the count to 9 (26/7 after 26/7).
+        using (PlayerSession player = OpenDaily(PlayerSession.ShippedReplies() + "\non game 26 7 after 26 7\nsend 26 7\nbyte 0\nbyte 9\n"))
         {
             player.Run("send " + Anchor + " Day_EnterBt_Event 12");
             Assert.True(player.Until(() => PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_TopRight/Map_Label") == "世界BOSS"));
             Assert.True(player.Until(() => PlayerSession.Label(Up + "worldBossStage") == "准备阶段:"));
+            // The boss placed (12/7) shows its head.
+            Assert.True(player.Until(() => PlayerSession.Label(Up + "BOSSName") == "西门吹血"));
+            Assert.Equal("60", PlayerSession.Label(Up + "LvLabel"));
 
-            // A fight with the boss ends (BattleHandle sends it): the ranking and the role's share.
-            player.Run("send " + Anchor + " SendWorldBossBattleEnd");
-            Assert.True(player.Until(() => PlayerSession.Label(Up + "WorldBossHpLabel") == "85.00%"));
-            Assert.Equal("西门吹血", PlayerSession.Label(Up + "BOSSName"));
+            // The boss fought; the battle skipped, its end (26/6) brings the ranking and the role's share.
+            const string Battle = Anchor + "/BattlePanel(Clone)";
+            player.Run("send " + Anchor + " ClickMapMonster 1054001");
+            Assert.True(player.Until(() => PlayerSession.Active(Battle) && PlayerSession.Label(Battle + "/B_TopLift/BattlePanel_0_lv") == "Lv.60"));
+            Assert.Equal("bhead0015", PlayerSession.Sprite(Battle + "/B_TopLift/BattlePanelHead_0"));
+            player.Run("send " + Anchor + " BattleClick_EndBattle_Event");
+            for (int i = 0; i < 3 && PlayerSession.Label(Up + "WorldBossHpLabel") != "85.00%"; i++)
+                player.Until(() => PlayerSession.Label(Up + "WorldBossHpLabel") == "85.00%");
+            Assert.Equal("85.00%", PlayerSession.Label(Up + "WorldBossHpLabel"));
             Assert.Equal("1  剑圣\n2  刀王\n", PlayerSession.Label(Adds + "Rank/Playinfo/pelyerInfo"));
             Assert.Equal("12.00%\n3.00%\n", PlayerSession.Label(Adds + "Rank/Playinfo/percent"));
             Assert.True(player.Until(() => PlayerSession.Label(Adds + "Rank/RankMy/MyValue") == "[-]0.60%[-]"));
@@ -189,6 +198,9 @@ public class DailyTests
             player.Run("send " + Anchor + " WorldBossNatureUpYes");
             Assert.True(player.Until(() => PlayerSession.Label(Adds + "WorldBossAdd/WorldBossAdd_Label") == "全属性+1%"));
             Assert.Equal("花费20元宝全属性+2%,是否购买？", PlayerSession.Label(Adds + "WorldBossAdd/BuffBuyInfo"));
+            player.Run("send " + Anchor + " WorldBossNatureUpYes");
+            Assert.True(player.Until(() => PlayerSession.Label(Adds + "WorldBossAdd/WorldBossAdd_Label") == "全属性+9%"));
+            Assert.Equal("花费100元宝全属性+10%,是否购买？", PlayerSession.Label(Adds + "WorldBossAdd/BuffBuyInfo"));
 
             player.Run("send " + Anchor + " Main_DayBt_Event 0");
             player.Run("send " + Anchor + " Day_EnterBt_Event 13");
