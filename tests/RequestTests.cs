@@ -186,6 +186,9 @@ public class RequestTests
             Assert.True(GameObject.Find(Window).transform.FindChild("SlectStylePane").gameObject.activeSelf);
             player.Run("send " + Anchor + " SlectSmashEggStyleHandle 1");
             Assert.True(player.Until(() => !GameObject.Find(Window).transform.FindChild("SlectStylePane").gameObject.activeSelf));
+            // The board shows the ten prizes of the christmas table on the eggs, shuffled.
+            Assert.Equal(new[] { "一级根骨宝石", "一级武力宝石", "三级武力宝石", "二级武力宝石", "侠义丹", "侠义丹残页", "四级武力宝石", "换装卷轴", "改名卡", "金锤" },
+                Enumerable.Range(0, 10).Select(i => PlayerSession.Label(Window + "/eggsPanel/egg" + i + "/reward/nameLabel")).OrderBy(n => n, StringComparer.Ordinal));
 
             player.Run("send " + Anchor + " EggClickHandle 3");
             const string Reward = Window + "/eggsPanel/egg3/reward";
