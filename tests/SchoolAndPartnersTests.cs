@@ -235,6 +235,21 @@ public class SchoolAndPartnersTests
             Assert.True(player.Until(() => PlayerSession.Label(panel + "FuctionButton/Label") == "[969696]已经领取[-]"));
             Assert.Equal("3/10", PlayerSession.Label(panel + "TaskInfor/TaskProgress/ProgressInfo/Progress"));
             Assert.StartsWith("not clickable", player.Run("click " + panel + "FuctionButton"));
+
+            // Through the portal to 城外山道 the next task, 104, comes: the button walks to its 山贼,
+            // whose battle won does the task.
+            player.Run("send " + Anchor + " SPH_CloseEvent_BtnEvent 0");
+            player.Run("send " + Anchor + " Main_MapBt_Event");
+            player.Run("send " + Anchor + " ChooseWorldMapHandler");
+            player.Run("send " + Anchor + " ClickMapWorld 3");
+            Assert.True(Long(player, () => PlayerSession.Active("SceneRoot/1050017_SecretPartnerTask")));
+            player.Run("send " + Anchor + " SPH_OpenEvent_BtnEvent 0");
+            Assert.Equal("击败山贼", PlayerSession.Label(panel + "TaskInfor/CurrentTask/TaskInfor"));
+            player.Run("click " + panel + "FuctionButton");
+            Assert.True(Long(player, () => PlayerSession.FloatingTips().Contains("剿灭山贼任务完成成功！")));
+            Assert.True(Long(player, () => !BattleHandle.m_bBattleState && !PlayerSession.Active("SceneRoot/1050017_SecretPartnerTask")));
+            player.Run("send " + Anchor + " SPH_OpenEvent_BtnEvent 0");
+            Assert.Equal("[E0BE61]立即领取[-]", PlayerSession.Label(panel + "FuctionButton/Label"));
         }
     }
 
