@@ -70,6 +70,14 @@ public class WorldTests : IDisposable
             Assert.Equal(new Vector2(250, 500), Position(Script<GameRoleInfoHandle>().PlayerMine));
             Assert.NotNull(GameObject.Find("SceneRoot/Teleporter2002"));
             Assert.Null(GameObject.Find("SceneRoot/Teleporter2001"));
+
+            // In 年兽林 the map names its way out.
+            player.Run("send " + Anchor + " CloseMapPanelHandler");
+            player.Run("send " + Anchor + " SendSwitchScene 2");
+            Assert.True(Walk(player, () => role.nSceneID == 2 && !GameSceneHandle.s_isLoadingMap));
+            player.Run("send " + Anchor + " Main_MapBt_Event");
+            Assert.Equal("年兽林", PlayerSession.Label(Map + "/MapPanel_name"));
+            Assert.Equal("新手村", Labels(Map + "/pids"));
         }
     }
 
