@@ -70,6 +70,8 @@ public class WorldTests : IDisposable
             Assert.Equal(new Vector2(250, 500), Position(Script<GameRoleInfoHandle>().PlayerMine));
             Assert.NotNull(GameObject.Find("SceneRoot/Teleporter2002"));
             Assert.Null(GameObject.Find("SceneRoot/Teleporter2001"));
+            // 新手村's 村长 stays behind.
+            Assert.Null(GameObject.Find("SceneRoot/1060001"));
 
             // In 年兽林 the map names its way out.
             player.Run("send " + Anchor + " CloseMapPanelHandler");
@@ -100,6 +102,8 @@ public class WorldTests : IDisposable
             Assert.Equal("铁匠", PlayerSession.Label(Anchor + "/NpcPanel(Clone)/NpcName"));
             Assert.Equal("          要打把好剑吗？", PlayerSession.Label(Anchor + "/NpcPanel(Clone)/NpcText"));
             Assert.Equal("打造 修理", PlayerSession.Label(Anchor + "/NpcPanel(Clone)/NpcFunction0") + " " + PlayerSession.Label(Anchor + "/NpcPanel(Clone)/NpcFunction1"));
+            // 村长 stands once, though his task waits with him.
+            Assert.Single(GameObject.FindObjectsOfType<Role>(), r => r.id == 1060001);
 
             // With the player's walk 李四 walked to (300, 650) and 王五 left.
             Assert.Equal(new[] { 21 }, roles.m_otherList.Keys.ToArray());
