@@ -135,6 +135,7 @@ public class WorldTests : IDisposable
             Assert.True(player.Until(() => PlayerSession.Label(Anchor + "/NoviceGuidePanel(Clone)/NoviceGuidePanel_arrow/NoviceGuidePanel_label") == "点击接取"));
             player.Run("send " + Anchor + " GuidePressHandler");
             Assert.True(player.Until(() => MainScript.m_GameSocket.taskCon.taskList[0].nState == QUESTSTATUS.ACCEPTED));
+            Assert.True(player.Until(() => QuestBar() == "[主]初入江湖\n[ffffff]与村长交谈"));
             player.Run("send " + Anchor + " Main_QuestBt_Event");
             Assert.Equal("[主]\n初\n入\n江\n湖\n与村长交谈", PlayerSession.Label(Anchor + "/QuestPanel(Clone)/QuestPanel_Move/Quest_TaskBar/QuestTemplate(Clone)0/QuestName")
                 + PlayerSession.Label(Anchor + "/QuestPanel(Clone)/QuestPanel_Move/Quest_TaskBar/QuestTemplate(Clone)0/QuestTarget"));
@@ -146,7 +147,7 @@ public class WorldTests : IDisposable
             Assert.True(Walk(player, () => MainScript.m_GameSocket.taskCon.taskList[0].nState == QUESTSTATUS.COMPLETED));
             Assert.True(player.Until(() => PlayerSession.Label(Npc + "/TaskBt") == "完成任务"));
             Assert.Equal("接受[32b432](已完成)", PlayerSession.Label(Npc + "/NpcPanel_Task/NpcPanel_NpcTask"));
-            Assert.True(player.Until(() => QuestBar() == "[主]初入江湖\n[ffffff][32b432](完)"));
+            Assert.True(player.Until(() => QuestBar() == "[主]初入江湖\n[ffffff]与村长交谈[32b432](完)"));
             player.Run("send " + Anchor + " Npc_QuestBt_Event 1");
             Assert.True(player.Until(() => QuestBar() == "[主]拜见铁匠\n当前可接取"));
             Assert.Equal(100002, MainScript.m_GameSocket.taskCon.taskList[0].nid);
