@@ -70,6 +70,16 @@ public class WorldTests : IDisposable
             Assert.Equal(new Vector2(250, 500), Position(Script<GameRoleInfoHandle>().PlayerMine));
             Assert.NotNull(GameObject.Find("SceneRoot/Teleporter2002"));
             Assert.Null(GameObject.Find("SceneRoot/Teleporter2001"));
+            // 新手村's 村长 stays behind.
+            Assert.Null(GameObject.Find("SceneRoot/1060001"));
+
+            // In 年兽林 the map names its way out.
+            player.Run("send " + Anchor + " CloseMapPanelHandler");
+            player.Run("send " + Anchor + " SendSwitchScene 2");
+            Assert.True(Walk(player, () => role.nSceneID == 2 && !GameSceneHandle.s_isLoadingMap));
+            player.Run("send " + Anchor + " Main_MapBt_Event");
+            Assert.Equal("年兽林", PlayerSession.Label(Map + "/MapPanel_name"));
+            Assert.Equal("新手村", Labels(Map + "/pids"));
         }
     }
 
@@ -92,6 +102,8 @@ public class WorldTests : IDisposable
             Assert.Equal("铁匠", PlayerSession.Label(Anchor + "/NpcPanel(Clone)/NpcName"));
             Assert.Equal("          要打把好剑吗？", PlayerSession.Label(Anchor + "/NpcPanel(Clone)/NpcText"));
             Assert.Equal("打造 修理", PlayerSession.Label(Anchor + "/NpcPanel(Clone)/NpcFunction0") + " " + PlayerSession.Label(Anchor + "/NpcPanel(Clone)/NpcFunction1"));
+            // 村长 stands once, though his task waits with him.
+            Assert.Single(GameObject.FindObjectsOfType<Role>(), r => r.id == 1060001);
 
             // With the player's walk 李四 walked to (300, 650) and 王五 left.
             Assert.Equal(new[] { 21 }, roles.m_otherList.Keys.ToArray());
@@ -123,6 +135,7 @@ public class WorldTests : IDisposable
             Assert.True(player.Until(() => PlayerSession.Label(Anchor + "/NoviceGuidePanel(Clone)/NoviceGuidePanel_arrow/NoviceGuidePanel_label") == "点击接取"));
             player.Run("send " + Anchor + " GuidePressHandler");
             Assert.True(player.Until(() => MainScript.m_GameSocket.taskCon.taskList[0].nState == QUESTSTATUS.ACCEPTED));
+            Assert.True(player.Until(() => QuestBar() == "[主]初入江湖\n[ffffff]与村长交谈"));
             player.Run("send " + Anchor + " Main_QuestBt_Event");
             Assert.Equal("[主]\n初\n入\n江\n湖\n与村长交谈", PlayerSession.Label(Anchor + "/QuestPanel(Clone)/QuestPanel_Move/Quest_TaskBar/QuestTemplate(Clone)0/QuestName")
                 + PlayerSession.Label(Anchor + "/QuestPanel(Clone)/QuestPanel_Move/Quest_TaskBar/QuestTemplate(Clone)0/QuestTarget"));
@@ -134,7 +147,7 @@ public class WorldTests : IDisposable
             Assert.True(Walk(player, () => MainScript.m_GameSocket.taskCon.taskList[0].nState == QUESTSTATUS.COMPLETED));
             Assert.True(player.Until(() => PlayerSession.Label(Npc + "/TaskBt") == "完成任务"));
             Assert.Equal("接受[32b432](已完成)", PlayerSession.Label(Npc + "/NpcPanel_Task/NpcPanel_NpcTask"));
-            Assert.True(player.Until(() => QuestBar() == "[主]初入江湖\n[ffffff][32b432](完)"));
+            Assert.True(player.Until(() => QuestBar() == "[主]初入江湖\n[ffffff]与村长交谈[32b432](完)"));
             player.Run("send " + Anchor + " Npc_QuestBt_Event 1");
             Assert.True(player.Until(() => QuestBar() == "[主]拜见铁匠\n当前可接取"));
             Assert.Equal(100002, MainScript.m_GameSocket.taskCon.taskList[0].nid);
