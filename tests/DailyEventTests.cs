@@ -27,7 +27,7 @@ public class DailyEventTests
     static bool Shown(string path)
     {
         string[] names = path.Split('/');
-        GameObject root = GameObject.Find(names[0]);
+        GameObject root = Player.Find(names[0]);
         Transform at = root == null ? null : root.transform;
         for (int i = 1; i < names.Length && at != null; i++)
         {
@@ -83,9 +83,9 @@ public class DailyEventTests
             Assert.True(player.Until(() => PlayerSession.Label(Panel + "/RightPanel/RewardPanel/LabelScoreNum") == "120"));
             Assert.Equal("0/0", PlayerSession.Label(Panel + "/DeadTipsPanel/ToyNum"));
             Assert.Equal("17", PlayerSession.Label(Panel + "/RightPanel/RewardPanel/LabelLiveNum"));
-            Assert.Equal(-10f, GameObject.Find(Panel + "/DeadTipsPanel").transform.localPosition.z);
+            Assert.Equal(-10f, Player.Find(Panel + "/DeadTipsPanel").transform.localPosition.z);
             player.Run("send " + Anchor + " HuntingReborn_Event 0");
-            Assert.Equal(-10000f, GameObject.Find(Panel + "/DeadTipsPanel").transform.localPosition.x);
+            Assert.Equal(-10000f, Player.Find(Panel + "/DeadTipsPanel").transform.localPosition.x);
 
             // Leaving: the ground's window goes and the role is back in 新手村.
             player.Run("send " + Anchor + " HuntingExit_Event 0");
@@ -106,8 +106,8 @@ public class DailyEventTests
             Assert.Equal("5", PlayerSession.Label("HoldAdventureUseNum"));
             Assert.EndsWith("秒", PlayerSession.Label(Window + "/ShowTime"));
             // Route 1 of cave.csv, as the server named it: square 1 a master, square 5 a treasure room.
-            Assert.Equal("goods_01", GameObject.Find(Window + "/Event/1").GetComponent<UISprite>().spriteName);
-            Assert.Equal("goods_05", GameObject.Find(Window + "/Event/5").GetComponent<UISprite>().spriteName);
+            Assert.Equal("goods_01", PlayerSession.Part<UISprite>(Window + "/Event/1").spriteName);
+            Assert.Equal("goods_05", PlayerSession.Part<UISprite>(Window + "/Event/5").spriteName);
 
             player.Run("send " + Anchor + " HoleAdventure_UseEdisionSaiZi_Event " + Window + "/BG");
             Assert.True(player.Until(() => PlayerSession.Label("HoldAdventureUseNum") == "4"));
@@ -127,7 +127,7 @@ public class DailyEventTests
             player.Run("send " + Anchor + " TimeEnd_Request");
             Assert.True(player.Until(() => PlayerSession.Label("HoldAdventureUseNum") == "5"));
             player.Run("send " + Anchor + " ResetMapRequest");
-            Assert.True(player.Until(() => GameObject.Find(Window + "/Event/1").GetComponent<UISprite>().spriteName == "goods_04"));
+            Assert.True(player.Until(() => PlayerSession.Part<UISprite>(Window + "/Event/1").spriteName == "goods_04"));
             player.Run("send " + Anchor + " ClickRemoveTime_Event");
             Assert.Equal("VIP4以上才能花费元宝\n消除冷却时间", PlayerSession.Prompt());
         }
@@ -152,7 +152,7 @@ public class DailyEventTests
             Assert.True(player.Until(() => Shown(View + "/TingZhangInfo/tingzhangItem3")));
             Assert.Equal("少侠", PlayerSession.Label(View + "/TingZhangInfo/tingzhangItem3/tingzhangname"));
             Assert.Equal("12000", PlayerSession.Label(View + "/ShipCarryPanel_Label_exp_01"));
-            Assert.Equal("btn_02", GameObject.Find(View + "/ShipCarryPanel_btn01/Background").GetComponent<UISprite>().spriteName);
+            Assert.Equal("btn_02", PlayerSession.Part<UISprite>(View + "/ShipCarryPanel_btn01/Background").spriteName);
 
             player.Run("send " + Anchor + " ShipCarrySecrificeHandler");
             Assert.True(player.Until(() => PlayerSession.Label(View + "/ShipCarryPanel_Label_silver") == "260"));
@@ -187,7 +187,7 @@ public class DailyEventTests
             Assert.Equal("金锤", PlayerSession.Label(Lot + "/itemName"));
             Assert.Equal("[ffff00]燕南天[-]", PlayerSession.Label(Lot + "/Bidder"));
             Assert.Equal("暂无", PlayerSession.Label(Panel + "/showWindow/publicVendue/PVItem/PVItem1/Bidder"));
-            Assert.Equal("btns_02", GameObject.Find(Panel + "/showWindow/selfVendue/FVItem/FVItem1/pay/Background").GetComponent<UISprite>().spriteName);
+            Assert.Equal("btns_02", PlayerSession.Part<UISprite>(Panel + "/showWindow/selfVendue/FVItem/FVItem1/pay/Background").spriteName);
             Assert.Equal("1:2:5", PlayerSession.Label(Panel + "/showWindow/lastTime/time"));
             Assert.Equal("500", PlayerSession.Label(Panel + "/showWindow/lastMoney/money"));
 
@@ -214,7 +214,7 @@ public class DailyEventTests
             player.Run("send " + Anchor + " RefreshFixedVenduePanelEvent");
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
             Assert.True(player.Until(() => PlayerSession.Label(Panel + "/showWindow/selfVendue/buyTimes") == "1/1"));
-            Assert.False(GameObject.Find(Panel + "/showWindow/selfVendue/Refresh").GetComponent<BoxCollider>().enabled);
+            Assert.False(PlayerSession.Part<BoxCollider>(Panel + "/showWindow/selfVendue/Refresh").enabled);
             player.Run("send " + Anchor + " PayFixedMaterialEvent " + Panel + "/showWindow/selfVendue/FVItem/FVItem0/pay");
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
             Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/PromptPanel(Clone)") && PlayerSession.Prompt() == "亲, 已经达到今日购买次数上限!"));
@@ -231,9 +231,9 @@ public class DailyEventTests
             player.Run("send " + Anchor + " TimeRewardEvent");
             Assert.True(player.Until(() => Shown(Items + "4")));
             Assert.Equal("x 2.5万", PlayerSession.Label(Items + "1/Num"));
-            Assert.Equal("icon_mon", GameObject.Find(Items + "1/Icon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("icon_mon", PlayerSession.Part<UISprite>(Items + "1/Icon").spriteName);
             Assert.Equal("x 10", PlayerSession.Label(Items + "2/Num"));
-            Assert.Equal("item_1001", GameObject.Find(Items + "3/Icon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("item_1001", PlayerSession.Part<UISprite>(Items + "3/Icon").spriteName);
             Assert.Equal("x 3", PlayerSession.Label(Items + "3/Num"));
             Assert.StartsWith("0:0:", PlayerSession.Label(Anchor + "/TimeRewardPanel(Clone)/showWindow/lastTime/time"));
 

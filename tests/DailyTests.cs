@@ -30,18 +30,18 @@ public class DailyTests
             Assert.Equal("黄金屋  [ffe600]1/3", PlayerSession.Label(Move + "DayPanelTemplate(Clone)0/DayInfo0"));
             Assert.Equal("江湖挑战  [ffe600]3/3", PlayerSession.Label(Move + "DayPanelTemplate(Clone)2/DayInfo2"));
             Assert.Equal("LV.41[FFFFFF] 自动开启", PlayerSession.Label(Move + "DayPanelTemplate(Clone)3/WaitOpen3/Label3"));
-            Assert.Equal("45", GameObject.Find("activePin").GetComponent<UILabel>().text);
-            Assert.Equal("box_03", GameObject.Find(Rew + "Reward1/RewIcon").GetComponent<UISprite>().spriteName);
-            Assert.Equal("box_02", GameObject.Find(Rew + "Reward2/RewIcon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("45", PlayerSession.Part<UILabel>("activePin").text);
+            Assert.Equal("box_03", PlayerSession.Part<UISprite>(Rew + "Reward1/RewIcon").spriteName);
+            Assert.Equal("box_02", PlayerSession.Part<UISprite>(Rew + "Reward2/RewIcon").spriteName);
 
             player.Run("send " + Anchor + " GetRew 2");
-            Assert.True(player.Until(() => GameObject.Find(Rew + "Reward2/RewIcon").GetComponent<UISprite>().spriteName == "box_03"));
-            Assert.False(GameObject.Find(Rew + "Reward2/RewIcon").GetComponent<BoxCollider>().enabled);
+            Assert.True(player.Until(() => PlayerSession.Part<UISprite>(Rew + "Reward2/RewIcon").spriteName == "box_03"));
+            Assert.False(PlayerSession.Part<BoxCollider>(Rew + "Reward2/RewIcon").enabled);
 
             // Chest 3 needs 60 points: its rewards are shown, from the dailyBox table.
             player.Run("send " + Anchor + " GetRew 3");
             Assert.Equal("银两 x [ffe600]1500", PlayerSession.Label(Day + "DayRewTips/rewValue/rewValueLabel0"));
-            Assert.Equal("box_01", GameObject.Find(Rew + "Reward3/RewIcon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("box_01", PlayerSession.Part<UISprite>(Rew + "Reward3/RewIcon").spriteName);
             // The table's chests open where the window opens them, 20 points apart.
             Assert.Equal(new[] { 20, 40, 60, 80 }, Enumerable.Range(1, 4).Select(i => MainScript.GetDataBase.dailyBox[i].m_nActivity));
         }
@@ -91,11 +91,11 @@ public class DailyTests
             Assert.Equal("[ffffff]你挑战[eff600]白衣客 ，[32b432]你战胜了! [ffffff]排名升至 150\n"
                 + "[ffffff][eff600]黑刀[ffffff]挑战你，[ff3232]你战败了! [ffffff]排名降至 160\n", PlayerSession.Label(View + "HuaShanPanel_Label_record"));
             Assert.Equal("剩余挑战次数:[ffe000] 5", PlayerSession.Label(View + "HuaShanPanel_Label_Surplus"));
-            Assert.Equal("box_02", GameObject.Find(View + "RewLogo/rewBox").GetComponent<UISprite>().spriteName);
+            Assert.Equal("box_02", PlayerSession.Part<UISprite>(View + "RewLogo/rewBox").spriteName);
 
             player.Run("send " + Anchor + " HuaShanPanel_GetRewardHandler");
-            Assert.True(player.Until(() => GameObject.Find(View + "RewLogo/rewBox").GetComponent<UISprite>().spriteName == "box_03"));
-            Assert.False(GameObject.Find(View + "RewLogo/rewBox").GetComponent<BoxCollider>().enabled);
+            Assert.True(player.Until(() => PlayerSession.Part<UISprite>(View + "RewLogo/rewBox").spriteName == "box_03"));
+            Assert.False(PlayerSession.Part<BoxCollider>(View + "RewLogo/rewBox").enabled);
 
             player.Run("send " + Anchor + " HuaShanPanel_AddTImeHandler");
             Assert.Equal("提升VIP等级获得\n更多次数", PlayerSession.Prompt());
@@ -124,7 +124,7 @@ public class DailyTests
             Assert.Equal("是否停止惩奸", PlayerSession.Label(Anchor + "/ChooseTipPanel(Clone)/ChooseTipPanel_Label"));
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
             Assert.True(player.Until(() => !PlayerSession.Active(Play)));
-            Assert.False(GameObject.Find(Anchor).GetComponent<UIOnline>().ifrun);
+            Assert.False(PlayerSession.Part<UIOnline>(Anchor).ifrun);
         }
     }
 
@@ -146,11 +146,11 @@ public class DailyTests
             // Placed in the arena's zone, the role asks to be matched (23/3): the white side's players on a run
             // can be challenged; 白衣客's row challenges him (23/5), the battle won, its end (23/12) adds a win.
             const string Rows = Anchor + "/MainPanel(Clone)/BlackAndWhitePanel(Clone)/BlackAndWhiteXuanZhanPanel/BlackAndWhiteXuanZhanMove/BlackAndWhiteXuanZhanDrag";
-            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/MainPanel(Clone)/BlackAndWhitePanel(Clone)/mappingLabel") && GameObject.Find(Rows) != null
-                && GameObject.Find(Rows).GetComponentsInChildren<UIGameButtonMessage>().Length == 2));
-            Assert.Equal(new[] { "白衣客 LV.14", "白无常 LV.15" }, GameObject.Find(Rows).GetComponentsInChildren<UILabel>().Where(l => l.name == "PlayerName")
+            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/MainPanel(Clone)/BlackAndWhitePanel(Clone)/mappingLabel") && Player.Find(Rows) != null
+                && Player.Find(Rows).GetComponentsInChildren<UIGameButtonMessage>().Length == 2));
+            Assert.Equal(new[] { "白衣客 LV.14", "白无常 LV.15" }, Player.Find(Rows).GetComponentsInChildren<UILabel>().Where(l => l.name == "PlayerName")
                 .Select(l => l.text + " " + l.transform.parent.Find("PlayerLv").GetComponent<UILabel>().text).ToArray());
-            Assert.Equal(31, GameObject.Find(Rows).GetComponentsInChildren<UIGameButtonMessage>()[0].index);
+            Assert.Equal(31, Player.Find(Rows).GetComponentsInChildren<UIGameButtonMessage>()[0].index);
             player.Run("send " + Anchor + " SendBlackAndWhiteXuanzhan 31");
             Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/BattlePanel(Clone)")));
             for (int i = 0; i < 4 && PlayerSession.Active(Anchor + "/BattlePanel(Clone)"); i++) player.Until(() => !PlayerSession.Active(Anchor + "/BattlePanel(Clone)"));
@@ -163,7 +163,7 @@ public class DailyTests
 
             player.Run("send " + Anchor + " ExitBlackAndWhite");
             Assert.True(player.Until(() => PlayerSession.Label(Map) == "新手村"));
-            Assert.Null(GameObject.Find(Anchor).GetComponent<UIBlackAndWhite>().m_blackAndWhitePanel);
+            Assert.Null(PlayerSession.Part<UIBlackAndWhite>(Anchor).m_blackAndWhitePanel);
         }
     }
 
@@ -226,11 +226,11 @@ public class DailyTests
             // The free sweep; the next needs VIP 2, which the role (VIP 0) lacks.
             player.Run("send " + Anchor + " JiangHuChallenge_Reset_Event 0");
             Assert.True(player.Until(() => PlayerSession.Label(Panel + "ResetGold") == "VIP等级越高,扫荡次数越多"));
-            Assert.False(GameObject.Find(Panel + "ReSetButton").GetComponent<BoxCollider>().enabled);
+            Assert.False(PlayerSession.Part<BoxCollider>(Panel + "ReSetButton").enabled);
 
             player.Run("send " + Anchor + " JiangHuChallenge_ChallengeSweep_Event 0");
-            Assert.True(player.Until(() => GameObject.Find(Anchor).GetComponent<JiangHuChallengeHandle>() == null));
-            Assert.Equal(BattleComeFormType.JIANGHUTIAOZHAN, GameObject.Find(Anchor).GetComponent<BattleHandle>().m_BattleComeFormType);
+            Assert.True(player.Until(() => PlayerSession.Part<JiangHuChallengeHandle>(Anchor) == null));
+            Assert.Equal(BattleComeFormType.JIANGHUTIAOZHAN, PlayerSession.Part<BattleHandle>(Anchor).m_BattleComeFormType);
         }
     }
 }

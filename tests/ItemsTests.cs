@@ -14,13 +14,13 @@ public class ItemsTests
 
     static string Sprite(string path)
     {
-        return GameObject.Find(path).GetComponentInChildren<UISprite>().spriteName;
+        return Player.Find(path).GetComponentInChildren<UISprite>().spriteName;
     }
 
     static string ChooseTip()
     {
         // ChooseTipPanel2 is the one with a "don't ask again" box.
-        GameObject tip = GameObject.Find(Anchor + "/ChooseTipPanel(Clone)") ?? GameObject.Find(Anchor + "/ChooseTipPanel2(Clone)");
+        GameObject tip = Player.Find(Anchor + "/ChooseTipPanel(Clone)") ?? Player.Find(Anchor + "/ChooseTipPanel2(Clone)");
         return tip.transform.Find("ChooseTipPanel_Label").GetComponent<UILabel>().text;
     }
 
@@ -65,7 +65,7 @@ public class ItemsTests
 
             // On the second page (a drag turns it, and the page turned is told to the bag as the
             // window's paging does) the first row is locked: 6 slots for 4 元宝.
-            UIMove move = GameObject.Find(Bag + "/BagMove").GetComponent<UIMove>();
+            UIMove move = PlayerSession.Part<UIMove>(Bag + "/BagMove");
             move.SetState(3, 1000, true);
             Assert.True(player.Until(() => !move.IsMoving()));
             player.Run("send " + Anchor + " ShowBagPage 2");
@@ -215,18 +215,18 @@ public class ItemsTests
             player.Run("send " + Anchor + " OpenVipView");
             Assert.True(player.Until(() => PlayerSession.Active(vip + "/Prepaid") && PlayerSession.Label(vip + "/Prepaid") == "150/300"));
             Assert.Equal("[b40000]vip1", PlayerSession.Label(vip + "/CurvipLevel"));
-            Assert.Equal(0.5f, GameObject.Find(vip + "/Progress Bar").GetComponent<UISlider>().sliderValue);
+            Assert.Equal(0.5f, PlayerSession.Part<UISlider>(vip + "/Progress Bar").sliderValue);
             // VIP 2's page is shown and selected, with the privileges of the table.
             Assert.Equal("可购买侠客装", PlayerSession.Label(pages + "1/Vip2/Label"));
-            Assert.Equal(0f, GameObject.Find(pages + "1").transform.localPosition.x);
+            Assert.Equal(0f, Player.Find(pages + "1").transform.localPosition.x);
             Assert.True(PlayerSession.Active(vip + "/VipList/VipListPanel/UIGrid/VIP1/bg2"));
 
             // VIP 3's button: its charge and its page.
             player.Run("send " + Anchor + " VipButtonPressed 2");
             Assert.Equal("150/1000", PlayerSession.Label(vip + "/Prepaid"));
             Assert.Equal("金屋次数加三", PlayerSession.Label(pages + "2/Vip2/Label"));
-            Assert.Equal(0f, GameObject.Find(pages + "2").transform.localPosition.x);
-            Assert.Equal(3000f, GameObject.Find(pages + "1").transform.localPosition.x);
+            Assert.Equal(0f, Player.Find(pages + "2").transform.localPosition.x);
+            Assert.Equal(3000f, Player.Find(pages + "1").transform.localPosition.x);
             Assert.False(PlayerSession.Active(vip + "/VipList/VipListPanel/UIGrid/VIP1/bg2"));
             Assert.Equal(1, MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode.sVipLevel);
 

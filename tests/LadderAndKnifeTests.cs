@@ -86,9 +86,10 @@ public class LadderAndKnifeTests
             Assert.True(player.Until(() => PlayerSession.Active(Battle) && PlayerSession.Label(Battle + "B_TopLift/BattlePanel_0_lv") == "Lv.14"));
             Assert.Equal("head2001 skill_9002 skill_9005 skill_9001 skill_9004", string.Join(" ", new[] { "B_TopLift/BattlePanelHead_0", "B_TopLift/BattlePanelSkill_0_0", "B_TopLift/BattlePanelSkill_0_1", "B_TopRight/BattlePanelSkill_1_0", "B_TopRight/BattlePanelSkill_1_1" }.Select(s => PlayerSession.Sprite(Battle + s))));
             for (int i = 0; i < 4 && PlayerSession.Sprite(Battle + "B_Middle/BattlePanelClearing/BattlePanel_Clearing_WinIcon") != "wlw_01"; i++) player.Until(() => PlayerSession.Sprite(Battle + "B_Middle/BattlePanelClearing/BattlePanel_Clearing_WinIcon") == "wlw_01");
-            Assert.True(player.Until(() => Math.Abs(GameObject.Find(Battle + "B_TopRight/B_R_BattlePanelBlood").GetComponent<UIFilledSprite>().fillAmount - 310f / 400) < 0.01f));
+            Assert.True(player.Until(() => Math.Abs(PlayerSession.Part<UIFilledSprite>(Battle + "B_TopRight/B_R_BattlePanelBlood").fillAmount - 310f / 400) < 0.01f));
             for (int i = 0; i < 4 && ui().resultUI == null; i++) player.Until(() => ui().resultUI != null);
             Assert.Equal("胜利+1 目前胜利：2+1 积分：+25", string.Join(" ", new[] { "currentResultLabel", "totalResultLabel", "scoreLabel" }.Select(l => PlayerSession.Label(Ladder + "Tianti_Result(Clone)/" + l))));
+            player.Until(() => ui().totalResultUI != null);
             Assert.Equal("胜利：3 失败：1 500 800 item_1001", string.Join(" ", new[] { "sucessCountLabel", "failCountLabel", "rewardMoneyLabel", "rewardExpLabel" }.Select(l => PlayerSession.Label(Ladder + "Tianti_TotalResult(Clone)/" + l))) + " " + PlayerSession.Sprite(Ladder + "Tianti_TotalResult(Clone)/rewardPropSprite"));
         }
     }

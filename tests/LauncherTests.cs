@@ -34,7 +34,7 @@ public class LauncherTests : IDisposable
     {
         using (PlayerSession player = new PlayerSession())
         {
-            GameObject android = GameObject.Find("Android");
+            GameObject android = Player.Find("Android");
             Assert.Same(AndroidElvolioSDK.Instance, android.GetComponent<AndroidElvolioSDK>());
             Assert.Empty(UnityEngine.Object.FindObjectsOfType<sdk37Login>());
             Assert.True(PlayerSession.Active(LoginPanel + "/Login_Register"));
@@ -55,7 +55,7 @@ public class LauncherTests : IDisposable
             Application.LoadLevel(0);
             player.Frames(3);
             Assert.True(PlayerSession.Active(LoginPanel + "/Login_Register"));
-            Assert.Same(android, GameObject.Find("Android"));
+            Assert.Same(android, Player.Find("Android"));
             Assert.Single(UnityEngine.Object.FindObjectsOfType<AndroidElvolioSDK>());
         }
     }
@@ -174,7 +174,7 @@ public class LauncherTests : IDisposable
             Assert.Equal("not signed in", refused);
             Assert.False(AndroidElvolioSDK.Instance.isLogin);
             Assert.Equal("", Main37.m_strUsername);
-            Assert.Null(GameObject.Find(Anchor).GetComponent<UIGameMainInterfaceHandle>());
+            Assert.Null(PlayerSession.Part<UIGameMainInterfaceHandle>(Anchor));
         }
     }
 

@@ -14,7 +14,7 @@ public class PlayerTests
 
     static Component Script(string name)
     {
-        return GameObject.Find(Anchor).GetComponent(name);
+        return Player.Find(Anchor).GetComponent(name);
     }
 
     [Fact]
@@ -73,7 +73,7 @@ public class PlayerTests
                 Assert.NotNull(Script(script));
             RoleInfoNode role = MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode;
             Assert.Equal("少侠", role.sRoleName);
-            Assert.Equal(GameObject.Find("SceneRoot").transform, ((GameRoleInfoHandle)Script("GameRoleInfoHandle")).PlayerMine.transform.parent);
+            Assert.Equal(Player.Find("SceneRoot").transform, ((GameRoleInfoHandle)Script("GameRoleInfoHandle")).PlayerMine.transform.parent);
             Assert.Equal(12000, MainScript.m_GameSocket.m_itemMessage.m_moneyInfoNode.moneyMap[MoneyType.MT_COIN]);
             Assert.Equal("LV.12", PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_TopLeft/MainPanel_level_Label"));
             Assert.Equal("3250", PlayerSession.Label(Anchor + "/MainPanel(Clone)/M_TopLeft/MainPanel_fiting_Label"));
@@ -125,7 +125,7 @@ public class PlayerTests
                 player.Run("type " + CreateRole + "/Input " + name);
                 player.Run("send " + Anchor + " ClickIntoGame");
                 Assert.Equal("请输入2-6个汉字", PlayerSession.Prompt());
-                Assert.True(GameObject.Find(CreateRole + "/BtnIntoGame").GetComponent<BoxCollider>().enabled);
+                Assert.True(PlayerSession.Part<BoxCollider>(CreateRole + "/BtnIntoGame").enabled);
             }
             Assert.Null(MainScript.m_GameSocket);
         }
@@ -144,7 +144,7 @@ public class PlayerTests
             player.Run("send " + Anchor + " ClickIntoGame");
             Assert.True(player.Until(() => PlayerSession.Prompt() == "角色名称已经被使用"));
             Assert.True(PlayerSession.Active(CreateRole));
-            Assert.True(GameObject.Find(CreateRole + "/BtnIntoGame").GetComponent<BoxCollider>().enabled);
+            Assert.True(PlayerSession.Part<BoxCollider>(CreateRole + "/BtnIntoGame").enabled);
         }
         using (PlayerSession player = new PlayerSession(replies.Replace("send 10 4\nshort 1", "send 10 4\nshort 5")))
         {

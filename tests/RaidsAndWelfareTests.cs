@@ -18,7 +18,7 @@ public class RaidsAndWelfareTests
 
     static T Script<T>() where T : Component
     {
-        return GameObject.Find(Anchor).GetComponent<T>();
+        return PlayerSession.Part<T>(Anchor);
     }
 
     [Fact]
@@ -35,7 +35,7 @@ public class RaidsAndWelfareTests
             Assert.Equal("少侠", PlayerSession.Label(Raid + "/Team/Role1/Name"));
             Assert.Equal("Lv.[ffe600]38", PlayerSession.Label(Raid + "/Team/Role2/Level"));
             Assert.True(PlayerSession.Active(Raid + "/Team/Role3/LockIcon"));
-            Assert.Equal("btn_02", GameObject.Find(Raid + "/Team/StartButton").GetComponent<UISprite>().spriteName);
+            Assert.Equal("btn_02", PlayerSession.Part<UISprite>(Raid + "/Team/StartButton").spriteName);
 
             // 阿青 is kicked and her slot stands empty; invited from the friends' list, she joins
             // ready, and the leader's start is open.
@@ -46,7 +46,7 @@ public class RaidsAndWelfareTests
             Assert.Equal("燕南天", PlayerSession.Label(Raid + "/Invite/FriendList/FriendPrefab1/name"));
             player.Run("send " + Anchor + " FriendClick 0");
             Assert.True(player.Until(() => PlayerSession.Shows(Raid + "/Team/Role2/Name", "阿青") && PlayerSession.Active(Raid + "/Team/Role2/Prepare")));
-            Assert.Equal("btn_01", GameObject.Find(Raid + "/Team/StartButton").GetComponent<UISprite>().spriteName);
+            Assert.Equal("btn_01", PlayerSession.Part<UISprite>(Raid + "/Team/StartButton").spriteName);
 
             // The leader locks slot 4 and opens slot 3.
             player.Run("send " + Anchor + " LockPlace 4");
@@ -57,7 +57,7 @@ public class RaidsAndWelfareTests
             // The team is left; 阿青 invites 少侠 to hers, who joins from the invites and gets ready.
             player.Run("send " + Anchor + " CloseFriendList");
             player.Run("send " + Anchor + " CloseTeamPanel");
-            Assert.Equal(2000f, GameObject.Find(Raid + "/Team").transform.localPosition.y);
+            Assert.Equal(2000f, Player.Find(Raid + "/Team").transform.localPosition.y);
             // The invite's icon stands from the start here (a placeholder's child), so the invite is waited for.
             player.Frames(20);
             player.Run("send " + Anchor + " ClickInviteObj");
@@ -67,13 +67,13 @@ public class RaidsAndWelfareTests
             player.Run("send " + Anchor + " JoinEvent 1");
             Assert.True(player.Until(() => PlayerSession.Shows(Raid + "/Team/Role2/Name", "少侠") && PlayerSession.Active(Raid + "/Team/Role1/Leader")));
             Assert.Equal("阿青", PlayerSession.Label(Raid + "/Team/Role1/Name"));
-            Assert.Equal("准备", GameObject.Find(Raid + "/Team/PrepareButton").GetComponentInChildren<UILabel>().text);
+            Assert.Equal("准备", Player.Find(Raid + "/Team/PrepareButton").GetComponentInChildren<UILabel>().text);
             Assert.False(PlayerSession.Active(Raid + "/Team/Role2/Prepare"));
             player.Run("send " + Anchor + " Prepare_Event 1");
             Assert.True(player.Until(() => PlayerSession.Active(Raid + "/Team/Role2/Prepare")));
-            Assert.Equal("撤销", GameObject.Find(Raid + "/Team/PrepareButton").GetComponentInChildren<UILabel>().text);
+            Assert.Equal("撤销", Player.Find(Raid + "/Team/PrepareButton").GetComponentInChildren<UILabel>().text);
             player.Run("send " + Anchor + " CloseTeamPanel");
-            Assert.True(player.Until(() => GameObject.Find(Raid + "/Team").transform.localPosition.y == 2000f));
+            Assert.True(player.Until(() => Player.Find(Raid + "/Team").transform.localPosition.y == 2000f));
 
             // The normal raid of level 40 is refused at 36; 山贼营寨 (35) is entered and its boss shows.
             player.Run("send " + Anchor + " ClickNormalButton");
@@ -95,7 +95,7 @@ public class RaidsAndWelfareTests
             Script<BattleHandle>().SendRaidBattleRequest(1050132, BattleComeFormType.RAID);
             const string Account = Anchor + "/AccountPanel(Clone)";
             Assert.True(player.Until(() => PlayerSession.Has(Anchor, "AccountPanel(Clone)") && PlayerSession.Shows(Account + "/Exp/value", "5250")));
-            Assert.Equal("s", GameObject.Find(Account + "/Score").GetComponentInChildren<UISprite>().spriteName);
+            Assert.Equal("s", Player.Find(Account + "/Score").GetComponentInChildren<UISprite>().spriteName);
             player.Run("send " + Anchor + " ClickCard_Event 1");
             Assert.True(player.Until(() => PlayerSession.Shows(Account + "/Select/Item1/Label", "小还丹") && PlayerSession.Shows(Account + "/Other/Item5/Label", "布衣")));
             Assert.Equal("2", PlayerSession.Label(Account + "/Select/Item1/count"));
@@ -105,7 +105,7 @@ public class RaidsAndWelfareTests
     /// <summary>Whether the object's child is active, without the look-up that makes a placeholder's missing child.</summary>
     static bool Shown(string path, string child)
     {
-        foreach (Transform t in GameObject.Find(path).transform)
+        foreach (Transform t in Player.Find(path).transform)
             if (t.name == child) return t.gameObject.activeSelf;
         return false;
     }
@@ -130,7 +130,7 @@ public class RaidsAndWelfareTests
             // The second card is turned: every card shows its reward, the chosen one marked.
             player.Run("send " + Anchor + " SendGetLogionReward 2");
             Assert.True(player.Until(() => !Shown(Login + "/ReWardItem/Item2", "UnknowMark")));
-            Assert.Equal("item_40001", GameObject.Find(Login + "/ReWardItem/Item2/Item").GetComponent<UISprite>().spriteName);
+            Assert.Equal("item_40001", PlayerSession.Part<UISprite>(Login + "/ReWardItem/Item2/Item").spriteName);
             Assert.Equal("3", PlayerSession.Label(Login + "/ReWardItem/Item1/Num"));
             Assert.True(Shown(Login + "/ReWardItem/Item2", "SelectUI"));
             Assert.False(Shown(Login + "/ReWardItem/Item1", "SelectUI"));

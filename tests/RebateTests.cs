@@ -55,7 +55,7 @@ public class RebateTests
             // Taken: the button greys and stops taking clicks.
             player.Run("send " + Anchor + " Begin_RewardLevelup_Event 1");
             Assert.True(player.Until(() => PlayerSession.Sprite(Level + "/Btn") == "new_btn_rec2"));
-            Assert.False(GameObject.Find(Level + "/Btn").GetComponent<BoxCollider>().enabled);
+            Assert.False(PlayerSession.Part<BoxCollider>(Level + "/Btn").enabled);
 
             // The ranking days (32/23): day 1 ended with its top three and a reward to take, day 2
             // runs and can't be taken yet, day 3 is previewed.

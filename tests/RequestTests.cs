@@ -28,7 +28,7 @@ public class RequestTests
 
     static T Script<T>() where T : Component
     {
-        return GameObject.Find(Anchor).GetComponent<T>();
+        return PlayerSession.Part<T>(Anchor);
     }
 
     /// <summary>The requests the server stand-in logged, as main/sub:length.</summary>
@@ -183,9 +183,9 @@ public class RequestTests
 
             const string Window = Anchor + "/SmashEggPanel(Clone)";
             player.Run("send " + Anchor + " OpenSmashEggWindow");
-            Assert.True(GameObject.Find(Window).transform.FindChild("SlectStylePane").gameObject.activeSelf);
+            Assert.True(Player.Find(Window).transform.FindChild("SlectStylePane").gameObject.activeSelf);
             player.Run("send " + Anchor + " SlectSmashEggStyleHandle 1");
-            Assert.True(player.Until(() => !GameObject.Find(Window).transform.FindChild("SlectStylePane").gameObject.activeSelf));
+            Assert.True(player.Until(() => !Player.Find(Window).transform.FindChild("SlectStylePane").gameObject.activeSelf));
             // The board shows the ten prizes of the christmas table on the eggs, shuffled.
             Assert.Equal(new[] { "一级根骨宝石", "一级武力宝石", "三级武力宝石", "二级武力宝石", "侠义丹", "侠义丹残页", "四级武力宝石", "换装卷轴", "改名卡", "金锤" },
                 Enumerable.Range(0, 10).Select(i => PlayerSession.Label(Window + "/eggsPanel/egg" + i + "/reward/nameLabel")).OrderBy(n => n, StringComparer.Ordinal));

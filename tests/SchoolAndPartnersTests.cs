@@ -24,11 +24,13 @@ public class SchoolAndPartnersTests
             "string 青城派\nshort 3                 # school level\nshort 1                 # school position");
     }
 
-    /// <summary>The child of that name the code made there, or null (a look-up by path would make it in a placeholder).</summary>
+    /// <summary>The child of that name the code made there, or null.</summary>
     static Transform Made(string parent, string name)
     {
-        foreach (Transform child in GameObject.Find(parent).transform)
-            if (child.name == name) return child;
+        GameObject found = Player.Find(parent);
+        if (found != null)
+            foreach (Transform child in found.transform)
+                if (child.name == name) return child;
         return null;
     }
 
@@ -203,7 +205,7 @@ public class SchoolAndPartnersTests
             player.Run("send " + Anchor + " Partner_InvitListRemark_Event 0");
             Assert.True(player.Until(() => PlayerSession.Label(list + "BG/Label2") == "出战伙伴:[ffe600]1/5[-]"));
             Assert.True(PlayerSession.Active(list + "PartnerPanel/PartnerItem0/InfoButton/SpBattle"));
-            Assert.Equal("partner_sl_yes", GameObject.Find(Anchor + "/PartnerPanel_New(Clone)/PartnerMain/BattleCheckBox/Background").GetComponent<UISprite>().spriteName);
+            Assert.Equal("partner_sl_yes", PlayerSession.Part<UISprite>(Anchor + "/PartnerPanel_New(Clone)/PartnerMain/BattleCheckBox/Background").spriteName);
         }
     }
 
@@ -219,7 +221,7 @@ public class SchoolAndPartnersTests
             player.Run("send " + Anchor + " SPH_OpenEvent_BtnEvent 0");
             Assert.Equal("2/10", PlayerSession.Label(panel + "TaskInfor/TaskProgress/ProgressInfo/Progress"));
             Assert.Equal("找到老铁匠交谈", PlayerSession.Label(panel + "TaskInfor/CurrentTask/TaskInfor"));
-            Assert.Equal("item_1001", GameObject.Find(panel + "TaskInfor/CurrentTask/RewardInfor/RewardIcon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("item_1001", PlayerSession.Part<UISprite>(panel + "TaskInfor/CurrentTask/RewardInfor/RewardIcon").spriteName);
             const string Mark = "SceneRoot/1060321/shadow(Clone)/logo";
             Assert.True(PlayerSession.Active(Mark));
 
@@ -321,7 +323,7 @@ public class SchoolAndPartnersTests
             Assert.True(Long(player, () => PlayerSession.Label(rank + "My/MyValue") == "25.00%"));
             Assert.Equal("1  少侠\n2  阿青\n", PlayerSession.Label(rank + "GuildBossCurrentPlayinfo/pelyerInfo"));
             Assert.Equal("25.00%\n5.00%\n", PlayerSession.Label(rank + "GuildBossCurrentPlayinfo/percent"));
-            Assert.Equal(0.8f, GameObject.Find(middle + "/GuildBossHeadPanel(Clone)/Current_BloodValue2").GetComponent<UIFilledSprite>().fillAmount, 3);
+            Assert.Equal(0.8f, PlayerSession.Part<UIFilledSprite>(middle + "/GuildBossHeadPanel(Clone)/Current_BloodValue2").fillAmount, 3);
 
             // Put back in the lesson's ring, the lesson opened: the master speaks, the buff comes.
             player.Run("send " + Anchor + " OpenSchoolView 0");
@@ -329,7 +331,7 @@ public class SchoolAndPartnersTests
             player.Run("send " + Anchor + " OpenActivity 2");
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
             UILabel master = null;
-            Assert.True(player.Until(() => (master = GameObject.Find("SceneRoot").GetComponentsInChildren<UILabel>()
+            Assert.True(player.Until(() => (master = Player.Find("SceneRoot").GetComponentsInChildren<UILabel>()
                 .FirstOrDefault(l => l.name == "Label" && l.transform.parent.name == "schoolLesson")) != null));
             Assert.Equal("英雄帖", master.text);
             Assert.True(player.Until(() => master.transform.parent.parent.Find("name").GetComponent<UILabel>().text == "[f39800]余沧海[-]"));

@@ -13,7 +13,7 @@ public class SettingsAndSkillsTests
     /// <summary>Whether the role's own model carries a horse, without the look-up that makes a placeholder's missing child.</summary>
     static bool Rides()
     {
-        foreach (Transform t in GameObject.Find(Anchor).GetComponent<GameRoleInfoHandle>().PlayerMine.transform)
+        foreach (Transform t in PlayerSession.Part<GameRoleInfoHandle>(Anchor).PlayerMine.transform)
             if (t.name == "horse") return true;
         return false;
     }
@@ -74,8 +74,8 @@ public class SettingsAndSkillsTests
             Assert.True(player.Until(() => PlayerSession.Label(Body + "/TrainingPanel_Label/CurrentTrainCount") == "(第2重)"));
             // Citta level 9: book 1 (督脉) stands at its second level, the first one done.
             Assert.Equal("督\n脉", PlayerSession.Label(Frame + "/CurrentXinFaName"));
-            Assert.Equal("cir_03", GameObject.Find(Frame + "/Magic1Item1/Magic1ItemDot1").GetComponent<UISprite>().spriteName);
-            Assert.Equal("cir_01", GameObject.Find(Frame + "/Magic1Item2/Magic1ItemDot2").GetComponent<UISprite>().spriteName);
+            Assert.Equal("cir_03", PlayerSession.Part<UISprite>(Frame + "/Magic1Item1/Magic1ItemDot1").spriteName);
+            Assert.Equal("cir_01", PlayerSession.Part<UISprite>(Frame + "/Magic1Item2/Magic1ItemDot2").spriteName);
             Assert.Equal("(第1重)", PlayerSession.Label(Spirit + "/CurrentGrade"));
             Assert.Equal("[008000]花费银两: 400", PlayerSession.Label(Spirit + "/SpendSivler"));
             Assert.Equal("2000", PlayerSession.Label(Magic + "/MagicPanelBg/CultureCount"));
@@ -117,11 +117,11 @@ public class SettingsAndSkillsTests
             Assert.Equal("领悟", PlayerSession.Label(Skill + "/Understand/Button"));
             player.Run("send " + Anchor + " Understand_Event");
             Assert.True(player.Until(() => PlayerSession.Label(Skill + "/Understand/Button") == "装备"));
-            Assert.Equal("skill_10200201", GameObject.Find(Skill + "/Arts_skill2(Clone)/Arts2").GetComponent<UISprite>().spriteName);
+            Assert.Equal("skill_10200201", PlayerSession.Part<UISprite>(Skill + "/Arts_skill2(Clone)/Arts2").spriteName);
 
             player.Run("send " + Anchor + " Upgrade_Event 10200101");
             Assert.True(player.Until(() => PlayerSession.Label(Skill + "/Upgrade/Current") == "[-]当前重数： [ffe600]2"));
-            Assert.Equal("tip_gn_02", GameObject.Find(Skill + "/SkillOrder/tip2").GetComponent<UISprite>().spriteName);
+            Assert.Equal("tip_gn_02", PlayerSession.Part<UISprite>(Skill + "/SkillOrder/tip2").spriteName);
 
             // 回风剑 asks 1000 阅历 of the 500 held.
             player.Run("send " + Anchor + " Skill_Select_Event 1");
@@ -144,25 +144,25 @@ public class SettingsAndSkillsTests
             Assert.False(PlayerSession.Active(Anchor + "/UpdateAncPanel(Clone)"));
 
             player.Run("send " + Anchor + " Main_MenuBt_Event");
-            Assert.Equal("btnl_01", GameObject.Find(Setting + "/LeftBtnPanel/SystemBtn").GetComponent<UISprite>().spriteName);
+            Assert.Equal("btnl_01", PlayerSession.Part<UISprite>(Setting + "/LeftBtnPanel/SystemBtn").spriteName);
             player.Run("send " + Anchor + " Menu_LeftBtn_Event 3");
-            Assert.Equal("btnl_01", GameObject.Find(Setting + "/LeftBtnPanel/UpdateAncBtn").GetComponent<UISprite>().spriteName);
-            Assert.Equal("btnl_02", GameObject.Find(Setting + "/LeftBtnPanel/SystemBtn").GetComponent<UISprite>().spriteName);
+            Assert.Equal("btnl_01", PlayerSession.Part<UISprite>(Setting + "/LeftBtnPanel/UpdateAncBtn").spriteName);
+            Assert.Equal("btnl_02", PlayerSession.Part<UISprite>(Setting + "/LeftBtnPanel/SystemBtn").spriteName);
             Assert.Equal("新版本上线\n1. 坐骑外观\n2. 内功筋骨", PlayerSession.Label(Setting + "/InfoUpdateAnc/ContentPanel"));
 
-            Assert.Equal("turn_on", GameObject.Find(System + "/MenuShowPlayerAround").GetComponent<UISprite>().spriteName);
+            Assert.Equal("turn_on", PlayerSession.Part<UISprite>(System + "/MenuShowPlayerAround").spriteName);
             player.Run("send " + Anchor + " Menu_PlayerAround_Event 0");
             player.Run("send " + Anchor + " OnBgSliderChange 0.5");
             player.Run("send " + Anchor + " Menu_CloseWnd_Event");
             player.Frames(2);
             player.Run("send " + Anchor + " Main_MenuBt_Event");
-            Assert.Equal("turn_off", GameObject.Find(System + "/MenuShowPlayerAround").GetComponent<UISprite>().spriteName);
-            Assert.Equal("turn_on", GameObject.Find(System + "/MenuShowPlayerName").GetComponent<UISprite>().spriteName);
-            Assert.Equal(0.5f, GameObject.Find(System + "/MusicBGSlider").GetComponent<UISlider>().sliderValue);
+            Assert.Equal("turn_off", PlayerSession.Part<UISprite>(System + "/MenuShowPlayerAround").spriteName);
+            Assert.Equal("turn_on", PlayerSession.Part<UISprite>(System + "/MenuShowPlayerName").spriteName);
+            Assert.Equal(0.5f, PlayerSession.Part<UISlider>(System + "/MusicBGSlider").sliderValue);
             // Back as they were, for the next start.
             player.Run("send " + Anchor + " Menu_PlayerAround_Event 0");
             player.Run("send " + Anchor + " OnBgSliderChange 1");
-            Assert.Equal("turn_on", GameObject.Find(System + "/MenuShowPlayerAround").GetComponent<UISprite>().spriteName);
+            Assert.Equal("turn_on", PlayerSession.Part<UISprite>(System + "/MenuShowPlayerAround").spriteName);
         }
     }
 
@@ -181,9 +181,9 @@ public class SettingsAndSkillsTests
 
             // A surname and a given name from the name table.
             player.Run("send " + Anchor + " GetRandomName");
-            string random = GameObject.Find(Rename + "/Input").GetComponent<UIInput>().text;
+            string random = PlayerSession.Part<UIInput>(Rename + "/Input").text;
             Assert.InRange(random.Length, 2, 6);
-            Assert.True(((RenameHandle)GameObject.Find(Anchor).GetComponent("RenameHandle")).RenameIsChina(random));
+            Assert.True(((RenameHandle)Player.Find(Anchor).GetComponent("RenameHandle")).RenameIsChina(random));
 
             player.Run("type " + Rename + "/Input 李逍遥");
             player.Run("send " + Anchor + " RenameOk_Event");
@@ -203,7 +203,7 @@ public class SettingsAndSkillsTests
         const string Form = Anchor + "/AntiAddiction(Clone)/AntiAddictionWrite";
         using (PlayerSession player = PlayerSession.InGame())
         {
-            Transform mark = GameObject.Find(Anchor + "/MainPanel(Clone)/M_TopLeft").transform.FindChild("AntiAddiction");
+            Transform mark = Player.Find(Anchor + "/MainPanel(Clone)/M_TopLeft").transform.FindChild("AntiAddiction");
             Assert.True(player.Until(() => mark.gameObject.activeSelf));
             player.Run("send " + Anchor + " AntiAddiction_Event");
             Assert.True(PlayerSession.Active(Form));
@@ -222,7 +222,7 @@ public class SettingsAndSkillsTests
         using (PlayerSession player = PlayerSession.InGame())
         {
             player.Run("send " + Anchor + " FuncitonExplain_Open_Event 2");
-            Assert.Equal("坐骑", GameObject.Find(Help + "/FunctionExplainTitle").GetComponent<UISprite>().spriteName);
+            Assert.Equal("坐骑", PlayerSession.Part<UISprite>(Help + "/FunctionExplainTitle").spriteName);
             Assert.Equal("训练骑术提升坐骑属性\n相马提升坐骑品阶", PlayerSession.Label(Text));
             // One open already: another help button does nothing.
             player.Run("send " + Anchor + " FuncitonExplain_Open_Event 3");

@@ -10,17 +10,17 @@ public class SocialTests
 {
     const string Anchor = PlayerSession.Anchor;
 
-    /// <summary>The children under a path; placeholder windows grow any child a path names, so
-    /// rows are counted, not looked up, where they may be gone.</summary>
+    /// <summary>The children under a path, none while it is not there.</summary>
     static int Children(string path)
     {
-        return GameObject.Find(path).transform.childCount;
+        return Player.Find(path)?.transform.childCount ?? 0;
     }
 
-    /// <summary>The texts of the active labels under a path, in order.</summary>
+    /// <summary>The texts of the active labels under a path, in order; none while it is not there.</summary>
     static string[] Lines(string path)
     {
-        return System.Array.ConvertAll(GameObject.Find(path).GetComponentsInChildren<UILabel>(), l => l.text);
+        GameObject parent = Player.Find(path);
+        return parent == null ? new string[0] : System.Array.ConvertAll(parent.GetComponentsInChildren<UILabel>(), l => l.text);
     }
 
     [Fact]
@@ -35,9 +35,9 @@ public class SocialTests
             // Newest id first: mail 2 (unread, with attachments) above mail 1.
             Assert.Equal("开服奖励", PlayerSession.Label(Row + "0/Subject0"));
             Assert.Equal("系统", PlayerSession.Label(Row + "0/Sendman0"));
-            Assert.Equal("icn_unrd", GameObject.Find(Row + "0/Read/Background0").GetComponent<UISlicedSprite>().spriteName);
+            Assert.Equal("icn_unrd", PlayerSession.Part<UISlicedSprite>(Row + "0/Read/Background0").spriteName);
             Assert.Equal("门派通知", PlayerSession.Label(Row + "1/Subject1"));
-            Assert.Equal("icn_rd", GameObject.Find(Row + "1/Read/Background1").GetComponent<UISlicedSprite>().spriteName);
+            Assert.Equal("icn_rd", PlayerSession.Part<UISlicedSprite>(Row + "1/Read/Background1").spriteName);
 
             player.Run("send " + Anchor + " Email_Choose_Event 0");
             player.Run("send " + Anchor + " Email_Del_Event");
@@ -56,9 +56,9 @@ public class SocialTests
 
             player.Run("send " + Anchor + " Email_ContentClose_Event");
             // Taking all takes mail 1's 1000 银两 too: the list asked again shows nothing left to take.
-            Assert.True(GameObject.Find(Row + "1/Affix1").GetComponent<UISprite>().enabled);
+            Assert.True(PlayerSession.Part<UISprite>(Row + "1/Affix1").enabled);
             player.Run("send " + Anchor + " Email_GetAll_Event");
-            Assert.True(player.Until(() => !GameObject.Find(Row + "1/Affix1").GetComponent<UISprite>().enabled));
+            Assert.True(player.Until(() => !PlayerSession.Part<UISprite>(Row + "1/Affix1").enabled));
             Assert.Equal(2, Children(List));
             Assert.Equal(13000, MainScript.m_GameSocket.m_itemMessage.m_moneyInfoNode.moneyMap[MoneyType.MT_COIN]);
 
@@ -215,7 +215,7 @@ public class SocialTests
             const string Role = Anchor + "/RolePanel(Clone)/RoleItem";
             Assert.True(player.Until(() => PlayerSession.Active(Role + "/RoleAction/RoleLevel")));
             Assert.Equal("Lv.55", PlayerSession.Label(Role + "/RoleAction/RoleLevel"));
-            Assert.Equal("item_2001", GameObject.Find(Role + "/RoleAction/EquipButton0/Background").GetComponent<UISprite>().spriteName);
+            Assert.Equal("item_2001", PlayerSession.Part<UISprite>(Role + "/RoleAction/EquipButton0/Background").spriteName);
             Assert.EndsWith(": [ffe600]900[-]", PlayerSession.Label(Role + "/RoleProperty/ValuePanel/Label5"));
 
             // One sect answer fills both sect tabs; a role in no sect has no rank there.
@@ -264,7 +264,7 @@ public class SocialTests
             Assert.Equal("装备称号成功", PlayerSession.FloatingTip());
             Assert.True(PlayerSession.Active(Titles + "/TitleItem1/SpEquiped"));
             // The title worn cannot be worn again: its button is off.
-            Assert.False(GameObject.Find(Titles + "/TitleItem1/Equip").GetComponent<BoxCollider>().enabled);
+            Assert.False(PlayerSession.Part<BoxCollider>(Titles + "/TitleItem1/Equip").enabled);
 
             player.Run("send " + Anchor + " Achive_LevelupTitle_Event 0");
             Assert.True(player.Until(() => PlayerSession.Label(Titles + "/TitleItem0/Label") == "江湖好手"));

@@ -24,12 +24,12 @@ public class WelfareTests
 
     static T Script<T>() where T : Component
     {
-        return GameObject.Find(Anchor).GetComponent<T>();
+        return PlayerSession.Part<T>(Anchor);
     }
 
     static bool Shows(string path, string text)
     {
-        return GameObject.Find(path) != null && PlayerSession.Label(path) == text;
+        return Player.Find(path) != null && PlayerSession.Label(path) == text;
     }
 
     /// <summary>The activity's left button or page, found without the look-up that grows a placeholder of
@@ -37,7 +37,7 @@ public class WelfareTests
     static Transform Activity(string side)
     {
         Transform found = null;
-        foreach (Transform t in GameObject.Find(Welfare + "/" + side).transform)
+        foreach (Transform t in Player.Find(Welfare + "/" + side).transform)
             if (t.name == "PanelStyle411") found = t;
         return found;
     }
@@ -101,7 +101,7 @@ public class WelfareTests
         {
             // The share page holds the daily share's reward from the share table: 5 item 1001.
             const string Share = Welfare + "/RightPanel/Share/ItemPanel/Item1";
-            Assert.Equal("item_1001", GameObject.Find(Share + "/Icon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("item_1001", PlayerSession.Part<UISprite>(Share + "/Icon").spriteName);
             Assert.Equal("5", PlayerSession.Label(Share + "/Num"));
 
             // The share goes to the SDK, which answers it failed: no reward is asked for.
@@ -143,6 +143,6 @@ public class WelfareTests
 
     static float Fill(string collect)
     {
-        return GameObject.Find(collect + "/CollectItemPanel_Bar").GetComponent<UIFilledSprite>().fillAmount;
+        return PlayerSession.Part<UIFilledSprite>(collect + "/CollectItemPanel_Bar").fillAmount;
     }
 }

@@ -40,10 +40,10 @@ public class WindowTests
                     {
                         // The bag list's 5 小还丹 in slot 1, 布衣 in 2 and two gems in 5 and 6; the 30 slots are open.
                         // The slots are named "BagPage{page}/Item{slot}" and found by that name.
-                        Assert.Equal("item_1001", GameObject.Find("BagPage0/Item0").GetComponentInChildren<UISprite>().spriteName);
+                        Assert.Equal("item_1001", Player.Find("BagPage0/Item0").GetComponentInChildren<UISprite>().spriteName);
                         Assert.Equal("5", PlayerSession.Label("BagPage0/Item0"));
-                        Assert.Equal("item_1002", GameObject.Find("BagPage0/Item1").GetComponentInChildren<UISprite>().spriteName);
-                        Assert.Equal("icon_blank", GameObject.Find("BagPage0/Item2").GetComponentInChildren<UISprite>().spriteName);
+                        Assert.Equal("item_1002", Player.Find("BagPage0/Item1").GetComponentInChildren<UISprite>().spriteName);
+                        Assert.Equal("icon_blank", Player.Find("BagPage0/Item2").GetComponentInChildren<UISprite>().spriteName);
                         Assert.Equal("4/30", PlayerSession.Label(Anchor + "/BagPanel(Clone)/Bag/BagInfo/SizeCount"));
                     }
                     if (events[i, 0] == "Role_Event")
@@ -88,7 +88,7 @@ public class WindowTests
             string time = Anchor + "/MountPanel(Clone)/Horse/HorseList/HorseItem0/TimeValue";
             Assert.True(player.Until(() => PlayerSession.Active(time) && PlayerSession.Label(time) == "01:01:40"));
             Assert.True(player.Until(() => PlayerSession.Label(time) == "01:01:39"));
-            Assert.Single(GameObject.Find(Anchor + "/MountPanel(Clone)/Horse/HorseList/HorseItem0").GetComponents<HorseTimeLast>());
+            Assert.Single(Player.Find(Anchor + "/MountPanel(Clone)/Horse/HorseList/HorseItem0").GetComponents<HorseTimeLast>());
         }
     }
 }

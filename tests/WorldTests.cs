@@ -23,7 +23,7 @@ public class WorldTests : IDisposable
 
     static T Script<T>() where T : Component
     {
-        return GameObject.Find(Anchor).GetComponent<T>();
+        return PlayerSession.Part<T>(Anchor);
     }
 
     /// <summary>Runs frames until done, for at most about fifteen seconds (a walk across the map).</summary>
@@ -35,7 +35,8 @@ public class WorldTests : IDisposable
 
     static string Labels(string path)
     {
-        return string.Join(" ", GameObject.Find(path).GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray());
+        GameObject parent = Player.Find(path);
+        return parent == null ? "" : string.Join(" ", parent.GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray());
     }
 
     static Vector2 Position(GameObject role)
@@ -56,7 +57,7 @@ public class WorldTests : IDisposable
             Assert.True(player.Until(() => Labels(Map + "/mapNpc") == "村长 铁匠 引路人 老铁匠"));
 
             player.Run("send " + Anchor + " ChooseWorldMapHandler");
-            Assert.Equal("mbtnbg_01", GameObject.Find(Map + "/MapPanel_world_btn").GetComponent<UISprite>().spriteName);
+            Assert.Equal("mbtnbg_01", PlayerSession.Part<UISprite>(Map + "/MapPanel_world_btn").spriteName);
             Assert.Equal("", PlayerSession.Label(Map + "/MapPanel_name"));
             player.Run("send " + Anchor + " ClickMapWorld 1");
             Assert.Equal("您已在该地图", PlayerSession.FloatingTip());
@@ -66,12 +67,12 @@ public class WorldTests : IDisposable
             player.Run("send " + Anchor + " ClickMapWorld 3");
             RoleInfoNode role = MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode;
             Assert.True(Walk(player, () => role.nSceneID == 3 && !GameSceneHandle.s_isLoadingMap));
-            Assert.Equal("城外山道", GameObject.Find(Anchor + "/NewScenePanel(Clone)").GetComponentInChildren<UILabel>().text);
+            Assert.Equal("城外山道", Player.Find(Anchor + "/NewScenePanel(Clone)").GetComponentInChildren<UILabel>().text);
             Assert.Equal(new Vector2(250, 500), Position(Script<GameRoleInfoHandle>().PlayerMine));
-            Assert.NotNull(GameObject.Find("SceneRoot/Teleporter2002"));
-            Assert.Null(GameObject.Find("SceneRoot/Teleporter2001"));
+            Assert.NotNull(Player.Find("SceneRoot/Teleporter2002"));
+            Assert.Null(Player.Find("SceneRoot/Teleporter2001"));
             // 新手村's 村长 stays behind.
-            Assert.Null(GameObject.Find("SceneRoot/1060001"));
+            Assert.Null(Player.Find("SceneRoot/1060001"));
 
             // In 年兽林 the map names its way out.
             player.Run("send " + Anchor + " CloseMapPanelHandler");
@@ -157,7 +158,7 @@ public class WorldTests : IDisposable
         {
             player.Run("send " + Anchor + " ClickMapNpc 1060001");
             Assert.Equal("接受[ff3232](不可接)", PlayerSession.Label(Npc + "/NpcPanel_Task/NpcPanel_NpcTask"));
-            Assert.False(GameObject.Find(Npc + "/TaskBt").GetComponent<BoxCollider>().enabled);
+            Assert.False(PlayerSession.Part<BoxCollider>(Npc + "/TaskBt").enabled);
         }
     }
 
@@ -187,14 +188,14 @@ public class WorldTests : IDisposable
 
             // 少侠 wins the third round.
             Assert.True(Walk(player, () => PlayerSession.Sprite(Battle + "/B_Middle/BattlePanelClearing/BattlePanel_Clearing_WinIcon") == "wlw_01"));
-            Assert.Equal(new[] { "[ffffff]经验[-]30", "[ffffff]银两[-]20" }, GameObject.Find(Battle + "/B_Middle/BattlePanelClearing").GetComponentsInChildren<UILabel>()
+            Assert.Equal(new[] { "[ffffff]经验[-]30", "[ffffff]银两[-]20" }, Player.Find(Battle + "/B_Middle/BattlePanelClearing").GetComponentsInChildren<UILabel>()
                 .Where(l => l.name == "count" && l.text != "count").Select(l => l.text).ToArray());
 
             // After the count-down the scene is back, with its NPCs and portal.
             Assert.True(Walk(player, () => !PlayerSession.Active(Battle)));
             Assert.False(BattleHandle.m_bBattleState);
-            Assert.NotNull(GameObject.Find("SceneRoot/1060002"));
-            Assert.NotNull(GameObject.Find("SceneRoot/Teleporter2001"));
+            Assert.NotNull(Player.Find("SceneRoot/1060002"));
+            Assert.NotNull(Player.Find("SceneRoot/Teleporter2001"));
         }
         // 山贼 wins: the lost view with its tips; skipped, the battle ends before its rounds are played.
         using (PlayerSession player = PlayerSession.InGame(PlayerSession.ShippedReplies().Replace("int 1                   # winner: 少侠", "int 1050131             # winner: 山贼")))
@@ -204,7 +205,7 @@ public class WorldTests : IDisposable
             player.Run("send " + Anchor + " BattleClick_EndBattle_Event");
             Assert.True(player.Until(() => PlayerSession.Sprite(Battle + "/B_Middle/BattlePanelClearing2/BattlePanel_Clearing_WinIcon") == "wlw_02"));
             // No blow landed: 山贼's blood is full.
-            Assert.Equal(1f, GameObject.Find(Battle + "/B_TopLift/B_L_BattlePanelBlood0").GetComponent<UIFilledSprite>().fillAmount);
+            Assert.Equal(1f, PlayerSession.Part<UIFilledSprite>(Battle + "/B_TopLift/B_L_BattlePanelBlood0").fillAmount);
             Assert.True(PlayerSession.Active(Battle + "/B_Middle/BattlePanelClearing2/FailTips"));
         }
     }
