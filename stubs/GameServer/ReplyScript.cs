@@ -24,12 +24,14 @@ namespace GameServerStandIn
         public List<ReplyFrame> Frames = new List<ReplyFrame>();
     }
 
-    /// <summary>One reply frame: main and sub command, the fields in order, an optional length.</summary>
+    /// <summary>One reply frame: main and sub command, the fields in order, an optional length; Delay: the
+    /// seconds it waits after the frame before it.</summary>
     public class ReplyFrame
     {
         public int Main;
         public int Sub;
         public int? Length;
+        public int Delay;
         public List<ReplyField> Fields = new List<ReplyField>();
     }
 
@@ -38,7 +40,8 @@ namespace GameServerStandIn
     /// Lines: '#' comment (to the line's end); "on login|game|any main sub [type value]..." starts a request, the
     /// optional pairs naming the request's leading fields (a string value one word or quoted); "send main sub" starts a
     /// reply frame of it; "byte|short|int|uint|long|float|string value" adds a field to that frame;
-    /// "length n" writes n as the frame's length instead of the real one.
+    /// "length n" writes n as the frame's length instead of the real one; "delay n" sends the frame n seconds
+    /// after the one before it.
     /// </summary>
     public class ReplyScript
     {
@@ -101,6 +104,11 @@ namespace GameServerStandIn
                     {
                         if (frame == null) throw new FormatException("length before send");
                         frame.Length = int.Parse(args[0]);
+                    }
+                    else if (word == "delay")
+                    {
+                        if (frame == null) throw new FormatException("delay before send");
+                        frame.Delay = int.Parse(args[0]);
                     }
                     else if (Array.IndexOf(s_types, word) >= 0)
                     {

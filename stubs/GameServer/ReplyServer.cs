@@ -106,12 +106,10 @@ namespace GameServerStandIn
                     List<ReplyFrame> replies = m_script.Replies(server, main, sub, body, Substitute, sent);
                     sent.Add(new KeyValuePair<string, byte[]>(main + " " + sub, body));
                     Log(server + ": request main " + main + " sub " + sub + " length " + len + ", " + replies.Count + " reply frame(s)");
-                    foreach (ReplyFrame frame in replies)
-                    {
-                        byte[] bytes = ReplyScript.Encode(frame, Substitute);
-                        stream.Write(bytes, 0, bytes.Length);
-                        Log(server + ": reply main " + frame.Main + " sub " + frame.Sub + " length " + bytes.Length);
-                    }
+                    // The frames from the first delayed one on go out later, while the next requests are answered.
+                    int later = replies.FindIndex(f => f.Delay > 0);
+                    Send(stream, server, later < 0 ? replies : replies.GetRange(0, later));
+                    if (later >= 0) StartThread(() => Send(stream, server, replies.GetRange(later, replies.Count - later)));
                 }
             }
             catch (Exception e)
@@ -120,6 +118,24 @@ namespace GameServerStandIn
             }
             client.Close();
             Log(server + ": client closed");
+        }
+
+        void Send(NetworkStream stream, string server, List<ReplyFrame> frames)
+        {
+            try
+            {
+                foreach (ReplyFrame frame in frames)
+                {
+                    if (frame.Delay > 0) Thread.Sleep(frame.Delay * 1000);
+                    byte[] bytes = ReplyScript.Encode(frame, Substitute);
+                    lock (stream) stream.Write(bytes, 0, bytes.Length);
+                    Log(server + ": reply main " + frame.Main + " sub " + frame.Sub + " length " + bytes.Length);
+                }
+            }
+            catch (Exception e)
+            {
+                if (m_running) Log(server + ": " + e.Message);
+            }
         }
 
         string Substitute(string value)
