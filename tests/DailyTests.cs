@@ -104,12 +104,17 @@ public class DailyTests
     public void IdlingAddsUpTheRewardTicksKeepsTheDailyWindowShutAndStopsOnConfirm()
     {
         const string Play = Anchor + "/MainPanel(Clone)/OnlinePanel(Clone)/OnlinePlay";
-        using (PlayerSession player = PlayerSession.InGame())
+        // The role at level 30: the first tier (30-45) is open.
+        using (PlayerSession player = PlayerSession.InGame(PlayerSession.ShippedReplies().Replace("short 12                # level", "short 30                # level")))
         {
             player.Run("send " + Anchor + " OpenOnlineWindow");
+            Assert.Equal("btns_01", GameObject.Find(Anchor + "/MainPanel(Clone)/OnlinePanel(Clone)/OnLineList/OnlineCase0/RewItem/OnlineGoToButton")
+                .GetComponentInChildren<UISprite>().spriteName);
             player.Run("send " + Anchor + " OpenOnlinePlayWindow 1");
-            Assert.True(player.Until(() => PlayerSession.Label(Play + "/OnlinePlayRew/OnlinePlayRewExp") == "600"));
-            Assert.Equal("100", PlayerSession.Label(Play + "/OnlinePlayRew/OnlinePlayRewCul"));
+            // The ticks come one at a time, each added: 300 exp, then 400 more.
+            Assert.True(player.Until(() => PlayerSession.Label(Play + "/OnlinePlayRew/OnlinePlayRewExp") == "300"));
+            Assert.True(player.Until(() => PlayerSession.Label(Play + "/OnlinePlayRew/OnlinePlayRewExp") == "700"));
+            Assert.Equal("110", PlayerSession.Label(Play + "/OnlinePlayRew/OnlinePlayRewCul"));
             Assert.Equal("2", PlayerSession.Label(Play + "/OnlinePlayTitlePanel/OnlinePlayTitleCount"));
             Assert.Equal("普通惩奸", PlayerSession.Label(Play + "/OnlinePlayBg/OnlinePlayName"));
             Assert.Equal("小还丹", PlayerSession.Label(Play + "/OnlinePlayRew/OnlineDrag/OnlineMove/OnlinePlayRewItem(Clone)"));
