@@ -108,9 +108,11 @@ public class UIVendueHandler : MonoBehaviour
         RefreshMoney();
         // Relies on the prefab having a PVItem child for every index the server sends; a missing
         // child makes FindChild return null.
+        foreach (Transform row in publicVendueList) row.gameObject.SetActive(false);
         for(int i = 0;i < vendueInfo.pvl.publicVenListLength;i++)
         {
             Transform itemWindow = publicVendueList.FindChild("PVItem" + i.ToString());
+            itemWindow.gameObject.SetActive(true);
             
             itemWindow.FindChild("currentPrice").GetComponent<UILabel>().text = vendueInfo.pvl.pvds[i].currentPrice.ToString();//当前价格
             itemWindow.FindChild("Num").GetComponent<UILabel>().text = vendueInfo.pvl.pvds[i].num.ToString();//拍卖品数量
@@ -187,9 +189,11 @@ public class UIVendueHandler : MonoBehaviour
             collider.enabled = true;
             refreshBg.spriteName = "btns_01";
         }
+        foreach (Transform row in fixedVendueList.FindChild("FVItem")) row.gameObject.SetActive(false);
         for (int i = 0; i < vendueInfo.fvl.FixedPriceLength; i++)
         {
             Transform itemWindow = fixedVendueList.FindChild("FVItem/FVItem" + i.ToString());
+            itemWindow.gameObject.SetActive(true);
             itemWindow.FindChild("currentPrice").GetComponent<UILabel>().text = vendueInfo.fvl.fvds[i].price.ToString();//当前价格
             itemWindow.FindChild("Num").GetComponent<UILabel>().text = vendueInfo.fvl.fvds[i].num.ToString();//拍卖品数量
             itemWindow.FindChild("itemId").GetComponent<UILabel>().text = vendueInfo.fvl.fvds[i].materialId.ToString();//拍卖品id

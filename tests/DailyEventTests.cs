@@ -212,6 +212,12 @@ public class DailyEventTests
             player.Run("send " + Anchor + " PayFixedMaterialEvent " + Panel + "/showWindow/selfVendue/FVItem/FVItem0/pay");
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
             Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/PromptPanel(Clone)") && PlayerSession.Prompt() == "亲, 已经达到今日购买次数上限!"));
+
+            // New lots at a fixed price: one, where there were two; the second row goes.
+            player.Run("send " + Anchor + " RefreshFixedVenduePanelEvent");
+            player.Run("send " + Anchor + " ChooseTipWindow_Yes");
+            Assert.True(player.Until(() => PlayerSession.Label(Panel + "/showWindow/selfVendue/FVItem/FVItem0/itemName") == "二级武力宝石"));
+            Assert.False(Shown(Panel + "/showWindow/selfVendue/FVItem/FVItem1"));
         }
     }
 
