@@ -178,10 +178,6 @@ public class DailyEventTests
         {
             const string Panel = Anchor + "/VenduePanel(Clone)";
             const string Lot = Panel + "/showWindow/publicVendue/PVItem/PVItem0";
-            // The shipped bag holds no 小金锤: the eggs don't open, their prompt says so.
-            player.Run("send " + Anchor + " OpenSmashEggWindow");
-            Assert.Equal("你身上已经没有小金锤了，无法开启砸蛋游戏，在世界各个地图找到有缘人可获得小金锤哦", PlayerSession.Prompt());
-            Assert.False(Shown(Anchor + "/SmashEggPanel(Clone)"));
             player.Run("send " + Anchor + " ShowVenduePanelEvent");
             Assert.True(player.Until(() => Shown(Lot)));
             Assert.Equal("金锤", PlayerSession.Label(Lot + "/itemName"));

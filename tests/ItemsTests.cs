@@ -41,18 +41,18 @@ public class ItemsTests
             player.Run("send " + Anchor + " Bag_Use_Event 0");
             Assert.Contains("强化界面解锁才能使用", PlayerSession.FloatingTips());
 
-            // Sorted: 布衣 first, the gems close up from slots 5 and 6 to 3 and 4.
+            // Sorted: 布衣 first, the gems close up from slots 5 and 6 to 3 and 4, the rest after them.
             player.Run("send " + Anchor + " Bag_Sort_Event");
             Assert.True(player.Until(() => Sprite("BagPage0/Item0") == "item_1002"));
             Assert.Equal("5", PlayerSession.Label("BagPage0/Item1"));
             Assert.Equal("item_40001", Sprite("BagPage0/Item2"));
-            Assert.Equal("icon_blank", Sprite("BagPage0/Item4"));
+            Assert.Equal("icon_blank", Sprite("BagPage0/Item6"));
 
             // The 小还丹, now in slot 2, used with its whole stack.
             player.Run("send " + Anchor + " Bag_BagItem_Event 1");
             player.Run("send " + Anchor + " Bag_Use_Event 0");
             Assert.True(player.Until(() => Sprite("BagPage0/Item1") == "icon_blank"));
-            Assert.Equal("3/30", PlayerSession.Label(Bag + "/Bag/BagInfo/SizeCount"));
+            Assert.Equal("5/30", PlayerSession.Label(Bag + "/Bag/BagInfo/SizeCount"));
 
             // The 布衣 sold, once confirmed, for 20 银两.
             player.Run("send " + Anchor + " Bag_BagItem_Event 0");
@@ -61,7 +61,7 @@ public class ItemsTests
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
             Assert.True(player.Until(() => PlayerSession.Label(Bag + "/Bag/BagInfo/SilverCount") == "12020"));
             Assert.Equal("icon_blank", Sprite("BagPage0/Item0"));
-            Assert.Equal("2/30", PlayerSession.Label(Bag + "/Bag/BagInfo/SizeCount"));
+            Assert.Equal("4/30", PlayerSession.Label(Bag + "/Bag/BagInfo/SizeCount"));
 
             // On the second page (a drag turns it, and the page turned is told to the bag as the
             // window's paging does) the first row is locked: 6 slots for 4 元宝.
@@ -73,7 +73,7 @@ public class ItemsTests
             player.Run("send " + Anchor + " Bag_BagItem_Event 0");
             Assert.Equal("是否花费" + GameColor.ColorStrYellow("4") + "元宝开启" + GameColor.ColorStrYellow("6个格子"), ChooseTip());
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
-            Assert.True(player.Until(() => PlayerSession.Label(Bag + "/Bag/BagInfo/SizeCount") == "2/36"));
+            Assert.True(player.Until(() => PlayerSession.Label(Bag + "/Bag/BagInfo/SizeCount") == "4/36"));
             Assert.Equal("496", PlayerSession.Label(Bag + "/Bag/BagInfo/GoldCount"));
             Assert.Equal("icon_blank", Sprite("BagPage1/Item5"));
             Assert.Equal("icon_lock", Sprite("BagPage1/Item6"));

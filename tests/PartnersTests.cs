@@ -3,8 +3,8 @@ using Xunit;
 
 /// <summary>
 /// The partners' intimacy, training, 侠义丹, inheritance, skills and rest, and the secret orders of
-/// the reward window, from the player's start against the shipped reply script (or the test's change
-/// of it). The partner window's own look-ups are bare paths (GameObject.Find), read here the same way.
+/// the reward window, from the player's start against the shipped reply script. The partner window's
+/// own look-ups are bare paths (GameObject.Find), read here the same way.
 /// </summary>
 [Collection("Game")]
 public class PartnersTests
@@ -12,9 +12,9 @@ public class PartnersTests
     const string Anchor = PlayerSession.Anchor;
     const string Window = Anchor + "/PartnerPanel_New(Clone)/";
 
-    static PlayerSession OpenPartners(string replies = null)
+    static PlayerSession OpenPartners()
     {
-        PlayerSession player = PlayerSession.InGame(replies);
+        PlayerSession player = PlayerSession.InGame();
         player.Run("send " + Anchor + " Main_PartnerBt_Event");
         Assert.True(player.Until(() => MainScript.m_GameSocket.m_partnerMessage.m_partnerInfoNode.sPartnerNum == 2));
         player.Frames(5);
@@ -24,11 +24,8 @@ public class PartnersTests
     [Fact]
     public void IntimacyRisesALevelTrainingIsKeptAndA侠义丹NeedsItsPages()
     {
-        // The bag also holds 2 侠义丹残页 (50001) in slot 7; a 侠义丹 takes 3.
-        string replies = PlayerSession.ShippedReplies().Replace("short 30\nshort 4 ", "short 30\nshort 5 ");
-        const string LastItem = "string 二级武力宝石\n";
-        replies = replies.Insert(replies.IndexOf(LastItem) + LastItem.Length, "int 105\nint 50001\nbyte 5\nshort 2\nbyte 7\nint 0\nstring 侠义丹残页\n");
-        using (PlayerSession player = OpenPartners(replies))
+        // The shipped bag holds 2 侠义丹残页 (50001) in slot 7; a 侠义丹 takes 3.
+        using (PlayerSession player = OpenPartners())
         {
             // 阿青 at intimacy level 1 with 7 侠义丹 eaten, none in the bag.
             player.Run("send " + Anchor + " Partner_InvitListClose_Event 0");

@@ -171,19 +171,15 @@ public class RequestTests
     [Fact]
     public void TheEggsStartAndASmashedEggShowsItsReward()
     {
-        // A hammer (60011) in the bag; the round starts (32/1: 1) and egg 3 holds two 小还丹 (32/2).
-        string replies = PlayerSession.ShippedReplies().Replace("short 30\nshort 4 ", "short 30\nshort 5 ").Replace("string 二级武力宝石\nsend 15 7",
-            "string 二级武力宝石\nint 9001\nint 60011\nbyte 1\nshort 3\nbyte 3\nint 0\nstring 小金锤\nsend 15 7");
-        const string Eggs = "on game 32 1\nsend 32 1\nbyte 1\non game 32 2\nsend 32 2\nbyte 3\nint 1001\nbyte 2\n";
-        using (PlayerSession player = new PlayerSession(replies + "\n" + Eggs))
+        // The shipped bag's hammers (60011); the round starts (32/1: 1) and egg 3 holds two 小还丹 (32/2).
+        using (PlayerSession player = PlayerSession.InGame())
         {
-                Assert.True(player.Login("tester", "123456"));
-            player.Run("send " + Anchor + " ClickServerIntoGame");
-            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/MainPanel(Clone)")));
-
             const string Window = Anchor + "/SmashEggPanel(Clone)";
             player.Run("send " + Anchor + " OpenSmashEggWindow");
             Assert.True(GameObject.Find(Window).transform.FindChild("SlectStylePane").gameObject.activeSelf);
+            // The silver style needs 200000 银两, the role has 12000.
+            player.Run("send " + Anchor + " SlectSmashEggStyleHandle 2");
+            Assert.Equal("银两不足", PlayerSession.Prompt());
             player.Run("send " + Anchor + " SlectSmashEggStyleHandle 1");
             Assert.True(player.Until(() => !GameObject.Find(Window).transform.FindChild("SlectStylePane").gameObject.activeSelf));
 

@@ -38,13 +38,14 @@ public class WindowTests
 
                     if (events[i, 0] == "Main_BagBt_Event")
                     {
-                        // The bag list's 5 小还丹 in slot 1, 布衣 in 2 and two gems in 5 and 6; the 30 slots are open.
+                        // The bag list's 5 小还丹 in slot 1, 布衣 in 2, two gems in 5 and 6, 侠义丹残页 and 小金锤 in 7
+                        // and 8; the 30 slots are open.
                         // The slots are named "BagPage{page}/Item{slot}" and found by that name.
                         Assert.Equal("item_1001", GameObject.Find("BagPage0/Item0").GetComponentInChildren<UISprite>().spriteName);
                         Assert.Equal("5", PlayerSession.Label("BagPage0/Item0"));
                         Assert.Equal("item_1002", GameObject.Find("BagPage0/Item1").GetComponentInChildren<UISprite>().spriteName);
                         Assert.Equal("icon_blank", GameObject.Find("BagPage0/Item2").GetComponentInChildren<UISprite>().spriteName);
-                        Assert.Equal("4/30", PlayerSession.Label(Anchor + "/BagPanel(Clone)/Bag/BagInfo/SizeCount"));
+                        Assert.Equal("6/30", PlayerSession.Label(Anchor + "/BagPanel(Clone)/Bag/BagInfo/SizeCount"));
                     }
                     if (events[i, 0] == "Role_Event")
                     {
