@@ -129,7 +129,9 @@ public class ItemsTests
             Assert.Equal("[ffffff]合成至 2 几率: [-]90%", PlayerSession.Label(Strengthen + "/GemPanel/GemCompose/Probability/Add1Probability"));
             player.Run("send " + Anchor + " Gem_ComposeBt_Event");
             Assert.True(player.Until(() => PlayerSession.Label(Strengthen + "/GemPanel/GemCompose/Count") == "获得: 二级武力宝石X1"));
-            Assert.True(player.Until(() => PlayerSession.Label(gems + "/Item1/count") == "3"));
+            // The five put in leave no 一级武力宝石 (the convert left five): the 二级 come first, three now.
+            Assert.True(player.Until(() => PlayerSession.Label(gems + "/Item0/count") == "3"));
+            Assert.Equal("一级根骨宝石", PlayerSession.Label(gems + "/Item1/name"));
 
             // Inlay: the 二级武力宝石 goes into the sword's empty hole.
             string inlay = Strengthen + "/EquipPanel/Inlay";
