@@ -141,6 +141,10 @@ public class SocialTests
             player.Run("send " + Anchor + " Click_OkAddFriend_Event 1004");
             player.Frames(1);
             Assert.Equal(new[] { "9[ffffff]级", "赵六" }, Lines(Requests));
+            // The list asked again (the window opened anew) holds her.
+            player.Run("send " + Anchor + " Main_FriendBt_Event");
+            player.Frames(30);
+            Assert.Contains("小师妹", Lines(Rows));
         }
     }
 
