@@ -53,6 +53,10 @@ public class SocialTests
             Assert.True(player.Until(() => PlayerSession.Label(Matter + "/Item0/Label") == ""));
             Assert.Equal(0, Children(Matter + "/MatterList"));
             Assert.True(player.Until(() => MainScript.m_GameSocket.m_itemMessage.m_moneyInfoNode.moneyMap[MoneyType.MT_GOLD] == 550));
+            // Mail 1 reads as itself: 1000 银两 to take.
+            player.Run("send " + Anchor + " Email_Read_Event 1");
+            Assert.True(player.Until(() => PlayerSession.Label(Matter + "/Subject") == "门派通知"));
+            Assert.Equal("1000", PlayerSession.Label(Matter + "/Item0/ValueLabel"));
 
             player.Run("send " + Anchor + " Email_ContentClose_Event");
             // Taking all takes mail 1's 1000 银两 too: the list asked again shows nothing left to take.
