@@ -16,11 +16,6 @@ public class RaidsAndWelfareTests
         return PlayerSession.InGame(PlayerSession.ShippedReplies().Replace("short 12                # level", "short " + level + "                # level"));
     }
 
-    static T Script<T>() where T : Component
-    {
-        return GameObject.Find(Anchor).GetComponent<T>();
-    }
-
     [Fact]
     public void ARaidTeamIsMadeKicksInvitesLocksIsLeftAnInviteJoinedAndReadyTheRaidEnteredItsBossFallsAndTheScoreAndCardsShow()
     {
@@ -75,7 +70,8 @@ public class RaidsAndWelfareTests
             player.Run("send " + Anchor + " CloseTeamPanel");
             Assert.True(player.Until(() => GameObject.Find(Raid + "/Team").transform.localPosition.y == 2000f));
 
-            // The normal raid of level 40 is refused at 36; 山贼营寨 (35) is entered and its boss shows.
+            // The normal raid of level 40 is refused at 36; 山贼营寨 (35) is entered and its boss shows,
+            // placed by the entry (12/7): its own check asks for the fight (20/11).
             player.Run("send " + Anchor + " ClickNormalButton");
             player.Frames(2);
             player.Run("send " + Anchor + " SelectRaid 26");
@@ -92,7 +88,6 @@ public class RaidsAndWelfareTests
             Assert.True(player.Until(() => System.Array.IndexOf(PlayerSession.FloatingTips(), "小还丹  x  2") >= 0));
 
             // The boss falls: grade s doubles nothing but the exp, 3500 x 1.5; a turned card shows its reward.
-            Script<BattleHandle>().SendRaidBattleRequest(1050132, BattleComeFormType.RAID);
             const string Account = Anchor + "/AccountPanel(Clone)";
             Assert.True(player.Until(() => PlayerSession.Has(Anchor, "AccountPanel(Clone)") && PlayerSession.Shows(Account + "/Exp/value", "5250")));
             Assert.Equal("s", GameObject.Find(Account + "/Score").GetComponentInChildren<UISprite>().spriteName);
