@@ -241,22 +241,16 @@ public class SchoolAndPartnersTests
     [Fact]
     public void TheYearBeastNearByShowsItsAttackPanelAHitIsAnsweredAndAMediumAttackNeedsSilver()
     {
-        // The role at level 35 in scene 2, with 8000 银两 (a medium attack needs 10000).
+        // The role at level 35, with 8000 银两 (a medium attack needs 10000).
         string replies = PlayerSession.ShippedReplies()
             .Replace("short 12                # level", "short 35                # level")
-            .Replace("int 1                   # scene id: 1 (新手村)", "int 2                   # scene id: 2")
-            .Replace("short 2\nint 12000", "short 2\nint 8000")
-            + "\non game 12 2\nsend 12 11\nshort 0\nshort 0\n"
-            // the beast: x, y, unique id, monster, hp, mp, max hp, max mp, level; no monsters or boxes leave
-            + "short 1\nshort 300\nshort 300\nint 901\nint 1059001\nint 9000\nint 0\nint 10000\nint 0\nshort 40\n"
-            + "short 0\nshort 0\nshort 0\n"
-            // the festival boss (26/8: boss, blood, all blood, seconds left), its own view closed, the beast's blood
-            + "send 26 8\nint 1059001\nint 9000\nint 10000\nint 1800\nsend 26 10\nsend 26 11\nint 9000\nint 10000\nint 1800\n";
+            .Replace("short 2\nint 12000", "short 2\nint 8000");
         using (PlayerSession player = PlayerSession.InGame(replies))
         {
-            // The beast comes with the scene's monsters; the handler checks it once a second.
+            // To scene 2, where the server places the beast; the handler checks it once a second.
+            player.Run("send " + Anchor + " SendSwitchScene 2");
             Assert.True(player.Until(() => MainScript.GetAnchor.GetComponent<ChristmasBossHeadHandle>().IsBossHeadShow()));
-            Assert.True(PlayerSession.Active(Anchor + "/MainPanel(Clone)/M_TopLeft/ActiveBossPanel(Clone)"));
+            Assert.True(PlayerSession.Has(Anchor + "/MainPanel(Clone)/M_TopLeft", "ActiveBossPanel(Clone)"));
             // The boss's head (26/8) names the beast and shows its blood.
             string head = Anchor + "/MainPanel(Clone)/M_MiddleRight/BossHeadPanel(Clone)/";
             Assert.Equal("年兽", PlayerSession.Label(head + "BOSSName"));
