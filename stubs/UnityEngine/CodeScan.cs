@@ -5,8 +5,8 @@
 // the names it gives with `name = "..."` (or "..." + a number) and those of the copies of prefabs it
 // loads by a path ("<last part>(Clone)"), the scripts of its own assembly it gives to AddComponent,
 // and the paths it gives to Resources.Load(path) and casts to an asset type. Also the fields a class
-// sets itself outside its constructors, which a prefab therefore did not wire; and the copies it
-// loads, the windows in which a bare look-up of its own is grown.
+// sets itself outside its constructors, which a prefab therefore did not wire. The copies it loads
+// (or names) are the windows in which a bare look-up of its own is grown.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -23,7 +23,6 @@ namespace UnityEngine
             public readonly List<string> NamePrefixes = new List<string>();
             public readonly HashSet<Type> Added = new HashSet<Type>();
             public readonly List<KeyValuePair<string, Type>> Loads = new List<KeyValuePair<string, Type>>();
-            public readonly HashSet<string> Copies = new HashSet<string>();
             public readonly HashSet<int> Stored = new HashSet<int>();
             public Assembly Assembly;
         }
@@ -71,8 +70,8 @@ namespace UnityEngine
         /// <summary>The code adds this script of its own itself.</summary>
         public static bool Adds(Type type) { return Caller().Added.Contains(type); }
 
-        /// <summary>The code loads the prefab of this copy by its path.</summary>
-        public static bool Loads(string copy) { return Caller().Copies.Contains(copy); }
+        /// <summary>The code loads the prefab of this window by its path (or names the copy itself).</summary>
+        public static bool Loads(string window) { return Caller().Names.Contains(window); }
 
         /// <summary>The field is one of the calling code's own scripts (its assembly's), and no class
         /// of the stand-ins, and that class does not set it itself (outside its constructors).</summary>
@@ -188,11 +187,7 @@ namespace UnityEngine
                             loaded = literal;
                         // A prefab the code loads by its path: its copies are named after it.
                         if (path != null && !path.EndsWith("/") && called.GetParameters().Length > 0 && called.GetParameters()[0].Name == "path")
-                        {
-                            string copy = path.Substring(path.LastIndexOf('/') + 1) + "(Clone)";
-                            found.Names.Add(copy);
-                            found.Copies.Add(copy);
-                        }
+                            found.Names.Add(path.Substring(path.LastIndexOf('/') + 1) + "(Clone)");
                         literal = null;
                     }
                 }
