@@ -20,25 +20,6 @@ public class DailyEventTests
         return player;
     }
 
-    /// <summary>
-    /// Whether the object stands, looked up among the children that exist: a path lookup on a
-    /// placeholder would make the child it asks for.
-    /// </summary>
-    static bool Shown(string path)
-    {
-        string[] names = path.Split('/');
-        GameObject root = Player.Find(names[0]);
-        Transform at = root == null ? null : root.transform;
-        for (int i = 1; i < names.Length && at != null; i++)
-        {
-            Transform next = null;
-            foreach (Transform child in at)
-                if (child.name == names[i] && child.gameObject.activeSelf) next = child;
-            at = next;
-        }
-        return at != null;
-    }
-
     [Fact]
     public void HuntingShowsItsTipsEntersTheGroundsRowsPicksTheBoxRefreshesRefusesHealthAndAChallengeLosesRebornsAndLeaves()
     {
@@ -47,17 +28,17 @@ public class DailyEventTests
             const string Panel = Anchor + "/MainPanel(Clone)/HuntingPanel(Clone)";
             const string Rows = Panel + "/LeftPanel/ChallengePanel/InfoPanel/PlayerInfo";
             player.Run("send " + Anchor + " Day_EnterBt_Event 14");
-            Assert.True(Shown(Anchor + "/HuntingTips(Clone)"));
+            Assert.True(PlayerSession.Active(Anchor + "/HuntingTips(Clone)"));
 
             player.Run("send " + Anchor + " HuntingEnter_Event 0");
-            Assert.True(player.Until(() => Shown(Panel)));
-            Assert.False(Shown(Anchor + "/HuntingTips(Clone)"));
+            Assert.True(player.Until(() => PlayerSession.Active(Panel)));
+            Assert.False(PlayerSession.Active(Anchor + "/HuntingTips(Clone)"));
             Assert.Equal(23, MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode.nSceneID);
             // The box stands before the players.
             Assert.Equal("[ffe600]黄金宝箱[-]", PlayerSession.Label(Rows + "0/LabelName"));
             Assert.Equal("燕南天", PlayerSession.Label(Rows + "1/LabelName"));
             Assert.Equal("Lv.14", PlayerSession.Label(Rows + "2/LabelLevel"));
-            Assert.False(Shown(Rows + "3"));
+            Assert.False(PlayerSession.Active(Rows + "3"));
             Assert.Equal("5000", PlayerSession.Label(Panel + "/RightPanel/RewardPanel/LabelRewardNum"));
             Assert.Equal("18", PlayerSession.Label(Panel + "/RightPanel/RewardPanel/LabelLiveNum"));
             Assert.Equal("150", PlayerSession.Label(Panel + "/RightPanel/RewardPanel/LabelScoreNum"));
@@ -65,7 +46,7 @@ public class DailyEventTests
 
             // The box is picked: the picking bar stands.
             player.Run("send " + Anchor + " CollectBox 9001");
-            Assert.True(player.Until(() => Shown(Anchor + "/CollectItemPanel(Clone)")));
+            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/CollectItemPanel(Clone)")));
             Assert.Equal("努力采集中。。。", PlayerSession.FloatingTip());
 
             player.Run("send " + Anchor + " HuntingRefresh_Event 0");
@@ -91,7 +72,7 @@ public class DailyEventTests
             player.Run("send " + Anchor + " HuntingExit_Event 0");
             player.Run("send " + Anchor + " HuntingExitTrue_Event 0");
             Assert.True(player.Until(() => MainScript.m_GameSocket.m_roleMessage.m_roleInfoNode.nSceneID == 1));
-            Assert.False(Shown(Panel));
+            Assert.False(PlayerSession.Active(Panel));
         }
     }
 
@@ -102,7 +83,7 @@ public class DailyEventTests
         {
             const string Window = Anchor + "/HoldAdventurePanel(Clone)";
             player.Run("send " + Anchor + " Day_EnterBt_Event 10");
-            Assert.True(player.Until(() => Shown(Window)));
+            Assert.True(player.Until(() => PlayerSession.Active(Window)));
             Assert.Equal("5", PlayerSession.Label("HoldAdventureUseNum"));
             Assert.EndsWith("秒", PlayerSession.Label(Window + "/ShowTime"));
             // Route 1 of cave.csv, as the server named it: square 1 a master, square 5 a treasure room.
@@ -112,14 +93,14 @@ public class DailyEventTests
             player.Run("send " + Anchor + " HoleAdventure_UseEdisionSaiZi_Event " + Window + "/BG");
             Assert.True(player.Until(() => PlayerSession.Label("HoldAdventureUseNum") == "4"));
             const string Award = Window + "/HoldAdventurePanelAwardShowsPanel";
-            Assert.True(player.Until(() => Shown(Award)) || player.Until(() => Shown(Award)));
+            Assert.True(player.Until(() => PlayerSession.Active(Award)) || player.Until(() => PlayerSession.Active(Award)));
             Assert.Equal("乔峰", PlayerSession.Label(Award + "/Name0"));
             Assert.Equal("2000", PlayerSession.Label(Award + "/Award/num"));
 
             // The role is below VIP 2.
             Assert.True(player.Until(() => HoleAdventureHandle.isDealWith));
             player.Run("send " + Anchor + " HoleAdventure_UseEdisonButton_Event " + Window + "/BG");
-            Assert.True(player.Until(() => Shown(Window + "/GonsWords(Clone)")));
+            Assert.True(player.Until(() => PlayerSession.Active(Window + "/GonsWords(Clone)")));
             Assert.Equal("Vip大于等于2才能使用凌波微步", PlayerSession.Label(Window + "/GonsWords(Clone)"));
 
             // The cooldown's end adds a throw; passing square 0 resets the map to route 2 (square 1 a
@@ -140,7 +121,7 @@ public class DailyEventTests
         {
             const string View = Anchor + "/ShipCarryPanel(Clone)";
             player.Run("send " + Anchor + " Day_EnterBt_Event 7");
-            Assert.True(player.Until(() => Shown(View + "/TingZhangInfo/tingzhangItem2")));
+            Assert.True(player.Until(() => PlayerSession.Active(View + "/TingZhangInfo/tingzhangItem2")));
             Assert.Equal("剩余次数:[ffe600] 2", PlayerSession.Label(View + "/ShipCarryPanel_Label_SurplusTime"));
             Assert.Equal("花无缺", PlayerSession.Label(View + "/TingZhangInfo/tingzhangItem2/tingzhangname"));
             Assert.Equal("6000", PlayerSession.Label(View + "/ShipCarryPanel_Label_exp_01"));
@@ -149,7 +130,7 @@ public class DailyEventTests
             // A roll of 6 makes the role a chief, and no roll is left above it.
             player.Run("send " + Anchor + " OpenShipCarryRateHandler");
             player.Run("send " + Anchor + " ShipCarryResfishHandler");
-            Assert.True(player.Until(() => Shown(View + "/TingZhangInfo/tingzhangItem3")));
+            Assert.True(player.Until(() => PlayerSession.Active(View + "/TingZhangInfo/tingzhangItem3")));
             Assert.Equal("少侠", PlayerSession.Label(View + "/TingZhangInfo/tingzhangItem3/tingzhangname"));
             Assert.Equal("12000", PlayerSession.Label(View + "/ShipCarryPanel_Label_exp_01"));
             Assert.Equal("btn_02", PlayerSession.Part<UISprite>(View + "/ShipCarryPanel_btn01/Background").spriteName);
@@ -179,7 +160,7 @@ public class DailyEventTests
             const string Panel = Anchor + "/VenduePanel(Clone)";
             const string Lot = Panel + "/showWindow/publicVendue/PVItem/PVItem0";
             player.Run("send " + Anchor + " ShowVenduePanelEvent");
-            Assert.True(player.Until(() => Shown(Lot)));
+            Assert.True(player.Until(() => PlayerSession.Active(Lot)));
             Assert.Equal("金锤", PlayerSession.Label(Lot + "/itemName"));
             Assert.Equal("[ffff00]燕南天[-]", PlayerSession.Label(Lot + "/Bidder"));
             Assert.Equal("暂无", PlayerSession.Label(Panel + "/showWindow/publicVendue/PVItem/PVItem1/Bidder"));
@@ -219,7 +200,7 @@ public class DailyEventTests
             player.Run("send " + Anchor + " RefreshFixedVenduePanelEvent");
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
             Assert.True(player.Until(() => PlayerSession.Label(Panel + "/showWindow/selfVendue/FVItem/FVItem0/itemName") == "二级武力宝石"));
-            Assert.False(Shown(Panel + "/showWindow/selfVendue/FVItem/FVItem1"));
+            Assert.False(PlayerSession.Active(Panel + "/showWindow/selfVendue/FVItem/FVItem1"));
         }
     }
 
@@ -231,7 +212,7 @@ public class DailyEventTests
             const string Items = Anchor + "/TimeRewardPanel(Clone)/showWindow/reward/Item/Item";
             const string Button = Anchor + "/MainPanel(Clone)/M_TopRight/MainPanel_Top_btn_15";
             player.Run("send " + Anchor + " TimeRewardEvent");
-            Assert.True(player.Until(() => Shown(Items + "4")));
+            Assert.True(player.Until(() => PlayerSession.Active(Items + "4")));
             Assert.Equal("x 2.5万", PlayerSession.Label(Items + "1/Num"));
             Assert.Equal("icon_mon", PlayerSession.Part<UISprite>(Items + "1/Icon").spriteName);
             Assert.Equal("x 10", PlayerSession.Label(Items + "2/Num"));
@@ -240,14 +221,14 @@ public class DailyEventTests
             Assert.StartsWith("0:0:", PlayerSession.Label(Anchor + "/TimeRewardPanel(Clone)/showWindow/lastTime/time"));
 
             // Before the time is up the button shows the countdown and nothing can be taken.
-            Assert.True(Shown(Button + "/Time_Label"));
-            Assert.False(Shown(Button + "/effect_40042"));
+            Assert.True(PlayerSession.Active(Button + "/Time_Label"));
+            Assert.False(PlayerSession.Active(Button + "/effect_40042"));
             // At 0 the window closes and the button shines; a click then takes the reward.
-            Assert.True(player.Until(() => !Shown(Anchor + "/TimeRewardPanel(Clone)")));
-            Assert.True(player.Until(() => Shown(Button + "/effect_40042")));
+            Assert.True(player.Until(() => !PlayerSession.Active(Anchor + "/TimeRewardPanel(Clone)")));
+            Assert.True(player.Until(() => PlayerSession.Active(Button + "/effect_40042")));
             player.Run("send " + Anchor + " TimeRewardEvent");
-            Assert.True(player.Until(() => !Shown(Button + "/effect_40042")));
-            Assert.False(Shown(Anchor + "/TimeRewardPanel(Clone)"));
+            Assert.True(player.Until(() => !PlayerSession.Active(Button + "/effect_40042")));
+            Assert.False(PlayerSession.Active(Anchor + "/TimeRewardPanel(Clone)"));
         }
     }
 }

@@ -97,14 +97,6 @@ public class RaidsAndWelfareTests
         }
     }
 
-    /// <summary>Whether the object's child is active, without the look-up that makes a placeholder's missing child.</summary>
-    static bool Shown(string path, string child)
-    {
-        foreach (Transform t in Player.Find(path).transform)
-            if (t.name == child) return t.gameObject.activeSelf;
-        return false;
-    }
-
     [Fact]
     public void TheSignInShowsTheDaysAndTodaysRewardsAndATurnedCardShowsWhatItHeld()
     {
@@ -119,16 +111,16 @@ public class RaidsAndWelfareTests
             player.Run("send " + Anchor + " Reward_LeftBtn_Event " + Anchor + "/RewardPanel(Clone)/LeftPanel/LoginDaily");
             // Three days running: the cards are still face down, today's row is day 3's (3 小还丹).
             Assert.True(player.Until(() => PlayerSession.Shows(Login + "/ReWardItem/Item1/DayShow", "连续登录[ffe600]3[-]天")));
-            Assert.True(Shown(Login + "/ReWardItem/Item2", "UnknowMark"));
+            Assert.True(PlayerSession.Active(Login + "/ReWardItem/Item2/UnknowMark"));
             Assert.Equal("3", PlayerSession.Label(Login + "/Infor/Today/ItemPanel/Item1/Num"));
 
             // The second card is turned: every card shows its reward, the chosen one marked.
             player.Run("send " + Anchor + " SendGetLogionReward 2");
-            Assert.True(player.Until(() => !Shown(Login + "/ReWardItem/Item2", "UnknowMark")));
+            Assert.True(player.Until(() => !PlayerSession.Active(Login + "/ReWardItem/Item2/UnknowMark")));
             Assert.Equal("item_40001", PlayerSession.Part<UISprite>(Login + "/ReWardItem/Item2/Item").spriteName);
             Assert.Equal("3", PlayerSession.Label(Login + "/ReWardItem/Item1/Num"));
-            Assert.True(Shown(Login + "/ReWardItem/Item2", "SelectUI"));
-            Assert.False(Shown(Login + "/ReWardItem/Item1", "SelectUI"));
+            Assert.True(PlayerSession.Active(Login + "/ReWardItem/Item2/SelectUI"));
+            Assert.False(PlayerSession.Active(Login + "/ReWardItem/Item1/SelectUI"));
         }
     }
 }

@@ -27,11 +27,6 @@ public class WelfareTests
         return PlayerSession.Part<T>(Anchor);
     }
 
-    static bool Shows(string path, string text)
-    {
-        return Player.Find(path) != null && PlayerSession.Label(path) == text;
-    }
-
     /// <summary>The activity's left button or page, found without the look-up that grows a placeholder of
     /// a missing child.</summary>
     static Transform Activity(string side)
@@ -58,7 +53,7 @@ public class WelfareTests
             const string Fund = Welfare + "/RightPanel/HeroRoad/InfoPanel";
             Assert.Equal("10级成长基金", PlayerSession.Label(Fund + "/HeroRoadItem0/InfoPanel/Label"));
             Assert.Equal("达到[ffe600]20[-]即可领取[ffe600]200元宝[-]", PlayerSession.Label(Fund + "/HeroRoadItem1/LabelDetail"));
-            Assert.True(player.Until(() => Shows(Fund + "/HeroRoadItem0/Btn/Label", "领取奖励")));
+            Assert.True(player.Until(() => PlayerSession.Shows(Fund + "/HeroRoadItem0/Btn/Label", "领取奖励")));
             Assert.Equal("未领取", PlayerSession.Label(Fund + "/HeroRoadItem1/Btn/Label"));
 
             // The spending activity: its button, its tiers and 300 spent of the next tier's 500.
@@ -70,7 +65,7 @@ public class WelfareTests
 
             // Level 10's fund is taken; level 20's is refused.
             player.Run("send " + Anchor + " HeroRoadGetReward_Event 10");
-            Assert.True(player.Until(() => Shows(Fund + "/HeroRoadItem0/Btn/Label", "已领取")));
+            Assert.True(player.Until(() => PlayerSession.Shows(Fund + "/HeroRoadItem0/Btn/Label", "已领取")));
             player.Run("send " + Anchor + " HeroRoadGetReward_Event 20");
             Assert.True(player.Until(() => PlayerSession.FloatingTip() == "领取失败"));
             Assert.Equal("未领取", PlayerSession.Label(Fund + "/HeroRoadItem1/Btn/Label"));
@@ -79,7 +74,7 @@ public class WelfareTests
             player.Run("send " + Anchor + " HeroRoadBuy_Event 0");
             Assert.Equal("购买需要1000元宝，是否购买？", PlayerSession.Label(Anchor + "/ChooseTipPanel2(Clone)/ChooseTipPanel_Label"));
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
-            Assert.True(player.Until(() => Shows(Anchor + "/ChooseTipPanel(Clone)/ChooseTipPanel_Label", "需要达到VIP3，是否跳转至VIP界面?")));
+            Assert.True(player.Until(() => PlayerSession.Shows(Anchor + "/ChooseTipPanel(Clone)/ChooseTipPanel_Label", "需要达到VIP3，是否跳转至VIP界面?")));
             player.Run("send " + Anchor + " ChooseTipWindow_No");
 
             // The activity's first tier is taken from its page.
