@@ -165,6 +165,9 @@ public class LauncherTests : IDisposable
             Assert.NotNull(AndroidElvolioSDK.Instance.loginSuccessDelegate);
             Assert.Equal(3, GameLoginHandle.m_PlatformID);
             Assert.False(PlayerSession.Active(LoginPanel + "/Login_Register"));
+            // The login server refuses the sign-in that the channel never gave: the prompt says so.
+            Assert.True(player.Until(() => PlayerSession.Prompt() == "连接平台出错，请稍后再试!"));
+            Assert.Equal("确定", PlayerSession.Label(Anchor + "/PromptPanel(Clone)/OkButtonLabel"));
 
             // The SDK's login view closed: Main37 asks again a second later, and is refused again.
             string refused = null;

@@ -22,6 +22,13 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit(); the player stops running frames and calls Quit().</summary>
         public static bool QuitRequested { get; internal set; }
 
+        /// <summary>The engine starts, as the player does: its clock from naught, and play not quitting.</summary>
+        public static void Begin()
+        {
+            Time.Restart();
+            QuitRequested = false;
+        }
+
         /// <summary>Builds scene (index) when Application.LoadLevel asks for it. Set by the player.</summary>
         public static Action<int> LevelLoader;
 
@@ -225,8 +232,10 @@ namespace UnityEngine
         {
             Time.BeginFrame();
             List<MonoBehaviour> scripts = RunningScripts();
-            foreach (MonoBehaviour mb in scripts)
-                if (!mb.m_Started && mb.m_Running && !mb.m_Destroyed) { mb.m_Started = true; Call(mb, "Start"); }
+            // A script added by another's Start gets its own Start in the same frame, before any Update.
+            for (List<MonoBehaviour> starting = scripts; starting.Count > 0; starting = (scripts = RunningScripts()).FindAll(mb => !mb.m_Started))
+                foreach (MonoBehaviour mb in starting)
+                    if (!mb.m_Started && mb.m_Running && !mb.m_Destroyed) { mb.m_Started = true; Call(mb, "Start"); }
             foreach (MonoBehaviour mb in scripts)
                 if (mb.m_Started && mb.m_Running && !mb.m_Destroyed) Call(mb, "Update");
             RunInvokes();
