@@ -63,8 +63,8 @@ public class PartnersTests
             // A 残页 used in the bag shows the 侠义丹's recipe; making one is refused for the pages.
             const string Dan = Anchor + "/BagPanel(Clone)/PartnerDan(Clone)/";
             player.Run("send " + Anchor + " Main_BagBt_Event");
-            Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/BagPanel(Clone)")));
-            player.Frames(5);
+            // The bag takes its pages a tenth of a second after it opens, when it shows the first item's tip.
+            Assert.True(player.Until(() => PlayerSession.Label(Anchor + "/BagPanel(Clone)/Bag/ItemInfoPanel/TipPanel_name") == "[ffffff]小还丹[-]"));
             player.Run("send " + Anchor + " Bag_BagItem_Event 6");
             player.Run("send " + Anchor + " Bag_Use_Event 0");
             Assert.True(player.Until(() => PlayerSession.Active(Anchor + "/BagPanel(Clone)/PartnerDan(Clone)")));

@@ -22,6 +22,7 @@ public static class Player
     /// scenes and builds the first one.</summary>
     public static void Start(string settingsFile, string dataDir, params string[] settings)
     {
+        Engine.Begin();
         s_DataDir = dataDir;
         s_Inspector.Clear();
         List<string> lines = new List<string>(File.ReadAllLines(settingsFile));

@@ -24,6 +24,14 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
 
+        // The engine's start: its clock from naught.
+        internal static void Restart()
+        {
+            s_Clock.Restart();
+            s_LastFrameStart = time = deltaTime = 0;
+            frameCount = 0;
+        }
+
         internal static void BeginFrame()
         {
             float now = realtimeSinceStartup;
