@@ -186,6 +186,13 @@ public class DailyTests
             // The boss placed (12/7) shows its head.
             Assert.True(player.Until(() => PlayerSession.Label(Up + "BOSSName") == "西门吹血"));
             Assert.Equal("60", PlayerSession.Label(Up + "LvLabel"));
+            // The boss's head walks the role across the map to the boss (some 5200 units, 18 s).
+            GameObject role = PlayerSession.Part<GameRoleInfoHandle>(Anchor).PlayerMine;
+            System.Func<bool> atBoss = () => Vector2.Distance(new Vector2(1867, 5308), role.transform.localPosition) <= 6;
+            player.Run("send " + Anchor + " ClickWorldBossHead_Event");
+            for (int i = 0; i < 6 && !atBoss(); i++)
+                player.Until(atBoss);
+            Assert.True(atBoss());
 
             // The boss fought; the battle skipped, its end (26/6) brings the ranking and the role's share.
             const string Battle = Anchor + "/BattlePanel(Clone)";
