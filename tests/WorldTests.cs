@@ -52,8 +52,8 @@ public class WorldTests : IDisposable
             const string Map = Anchor + "/MapPanel(Clone)";
             player.Run("send " + Anchor + " Main_MapBt_Event");
             Assert.Equal("新手村", PlayerSession.Label(Map + "/MapPanel_name"));
-            // The portal is named for the scene it leads to; the NPCs come half a second later.
-            Assert.Equal("城外山道", Labels(Map + "/pids"));
+            // The portals are named for the scenes they lead to; the NPCs come half a second later.
+            Assert.Equal("城外山道 年兽林", Labels(Map + "/pids"));
             Assert.True(player.Until(() => Labels(Map + "/mapNpc") == "村长 铁匠 引路人 老铁匠"));
 
             player.Run("send " + Anchor + " ChooseWorldMapHandler");
@@ -81,6 +81,12 @@ public class WorldTests : IDisposable
             player.Run("send " + Anchor + " Main_MapBt_Event");
             Assert.Equal("年兽林", PlayerSession.Label(Map + "/MapPanel_name"));
             Assert.Equal("新手村", Labels(Map + "/pids"));
+            // The world map walks the role across 年兽林 to that exit (2003) and 新手村 loads.
+            player.Run("send " + Anchor + " ChooseWorldMapHandler");
+            player.Run("send " + Anchor + " ClickMapWorld 1");
+            Assert.True(Walk(player, () => role.nSceneID == 1 && !GameSceneHandle.s_isLoadingMap));
+            Assert.Equal(new Vector2(700, 500), Position(Script<GameRoleInfoHandle>().PlayerMine));
+            Assert.NotNull(Player.Find("SceneRoot/Teleporter2001"));
         }
     }
 
