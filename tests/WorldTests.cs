@@ -152,6 +152,13 @@ public class WorldTests : IDisposable
             player.Run("send " + Anchor + " Npc_QuestBt_Event 1");
             Assert.True(player.Until(() => QuestBar() == "[主]拜见铁匠\n当前可接取"));
             Assert.Equal(100002, MainScript.m_GameSocket.taskCon.taskList[0].nid);
+
+            // Taken there, it leads to 铁匠, whose talk does it (30/6); he stands once.
+            player.Run("send " + Anchor + " Npc_QuestBt_Event 1");
+            Assert.True(player.Until(() => MainScript.m_GameSocket.taskCon.taskList[0].nState == QUESTSTATUS.ACCEPTED));
+            player.Run("send " + Anchor + " FindNpc 1060002");
+            Assert.True(Walk(player, () => QuestBar() == "[主]拜见铁匠\n[ffffff]找铁匠[32b432](完)"));
+            Assert.Single(GameObject.FindObjectsOfType<Role>(), r => r.id == 1060002);
         }
         // Below the task's level the task is shown and can't be taken.
         using (PlayerSession player = PlayerSession.InGame(PlayerSession.ShippedReplies().Replace("short 12                # level", "short 0                 # level")))
