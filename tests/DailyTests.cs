@@ -213,6 +213,16 @@ public class DailyTests
             player.Run("send " + Anchor + " Day_EnterBt_Event 13");
             Assert.Equal("活动地图中无法进行日常玩法", PlayerSession.Prompt());
         }
+        // The second boss's entry places 独孤求败, whom the client names 孤独求败, and he is fought.
+        using (PlayerSession player = OpenDaily())
+        {
+            player.Run("send " + Anchor + " Day_EnterBt_Event 13");
+            Assert.True(player.Until(() => PlayerSession.Label(Up + "BOSSName") == "孤独求败"));
+            const string Battle = Anchor + "/BattlePanel(Clone)";
+            player.Run("send " + Anchor + " ClickMapMonster 1054002");
+            Assert.True(player.Until(() => PlayerSession.Active(Battle) && PlayerSession.Label(Battle + "/B_TopLift/BattlePanel_0_lv") == "Lv.60"));
+            Assert.Equal("bhead0012", PlayerSession.Sprite(Battle + "/B_TopLift/BattlePanelHead_0"));
+        }
     }
 
     [Fact]
