@@ -72,6 +72,20 @@ public class SocialTests
             Assert.True(player.Until(() => Children(List) == 0));
             Assert.Empty(MainScript.m_GameSocket.m_emailMessage.m_mail.mailList);
         }
+        // Mail 1's take changes mail 1 alone: its 1000 银两 are taken, mail 2 still holds its 50 元宝.
+        using (PlayerSession player = PlayerSession.InGame())
+        {
+            player.Run("send " + Anchor + " Main_Email_Event");
+            Assert.True(player.Until(() => Children(List) == 2));
+            player.Run("send " + Anchor + " Email_Read_Event 1");
+            Assert.True(player.Until(() => PlayerSession.Label(Matter + "/Subject") == "门派通知"));
+            player.Run("send " + Anchor + " Email_DrawAll_Event");
+            Assert.True(player.Until(() => PlayerSession.Label(Matter + "/Item0/Label") == ""));
+            Assert.True(player.Until(() => MainScript.m_GameSocket.m_itemMessage.m_moneyInfoNode.moneyMap[MoneyType.MT_COIN] == 13000));
+            player.Run("send " + Anchor + " Email_Read_Event 0");
+            Assert.True(player.Until(() => PlayerSession.Label(Matter + "/Subject") == "开服奖励"));
+            Assert.Equal("50", PlayerSession.Label(Matter + "/Item0/ValueLabel"));
+        }
     }
 
     [Fact]
