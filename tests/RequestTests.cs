@@ -190,6 +190,8 @@ public class RequestTests
             const string Reward = Window + "/eggsPanel/egg3/reward";
             Assert.True(player.Until(() => PlayerSession.Active(Reward) && PlayerSession.Label(Reward + "/nameLabel") == "小还丹"));
             Assert.Equal("2", PlayerSession.Label(Reward + "/num"));
+            // The hammer spent leaves two in the bag (15/6), as the window counts them.
+            Assert.True(player.Until(() => PlayerSession.Label(Window + "/Contents/hammerNum") == "2"));
         }
     }
 }
