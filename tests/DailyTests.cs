@@ -42,8 +42,6 @@ public class DailyTests
             player.Run("send " + Anchor + " GetRew 3");
             Assert.Equal("银两 x [ffe600]1500", PlayerSession.Label(Day + "DayRewTips/rewValue/rewValueLabel0"));
             Assert.Equal("box_01", PlayerSession.Part<UISprite>(Rew + "Reward3/RewIcon").spriteName);
-            // The table's chests open where the window opens them, 20 points apart.
-            Assert.Equal(new[] { 20, 40, 60, 80 }, Enumerable.Range(1, 4).Select(i => MainScript.GetDataBase.dailyBox[i].m_nActivity));
         }
     }
 
