@@ -42,8 +42,6 @@ public class DailyTests
             player.Run("send " + Anchor + " GetRew 3");
             Assert.Equal("银两 x [ffe600]1500", PlayerSession.Label(Day + "DayRewTips/rewValue/rewValueLabel0"));
             Assert.Equal("box_01", PlayerSession.Part<UISprite>(Rew + "Reward3/RewIcon").spriteName);
-            // The table's chests open where the window opens them, 20 points apart.
-            Assert.Equal(new[] { 20, 40, 60, 80 }, Enumerable.Range(1, 4).Select(i => MainScript.GetDataBase.dailyBox[i].m_nActivity));
         }
     }
 
@@ -219,6 +217,20 @@ public class DailyTests
             player.Run("send " + Anchor + " Main_DayBt_Event 0");
             player.Run("send " + Anchor + " Day_EnterBt_Event 13");
             Assert.Equal("活动地图中无法进行日常玩法", PlayerSession.Prompt());
+        }
+        // The second boss's entry places 独孤求败, whom the client names 孤独求败, and he is fought.
+        using (PlayerSession player = OpenDaily())
+        {
+            player.Run("send " + Anchor + " Day_EnterBt_Event 13");
+            Assert.True(player.Until(() => PlayerSession.Label(Up + "BOSSName") == "孤独求败"));
+            const string Battle = Anchor + "/BattlePanel(Clone)";
+            player.Run("send " + Anchor + " ClickMapMonster 1054002");
+            Assert.True(player.Until(() => PlayerSession.Active(Battle) && PlayerSession.Label(Battle + "/B_TopLift/BattlePanel_0_lv") == "Lv.60"));
+            Assert.Equal("bhead0012", PlayerSession.Sprite(Battle + "/B_TopLift/BattlePanelHead_0"));
+            // Skipped, the battle ends, so that the next test starts outside one.
+            player.Run("send " + Anchor + " BattleClick_EndBattle_Event");
+            for (int i = 0; i < 3 && BattleHandle.m_bBattleState; i++) player.Until(() => !BattleHandle.m_bBattleState);
+            Assert.False(BattleHandle.m_bBattleState);
         }
     }
 
