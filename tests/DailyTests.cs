@@ -227,10 +227,6 @@ public class DailyTests
             player.Run("send " + Anchor + " ClickMapMonster 1054002");
             Assert.True(player.Until(() => PlayerSession.Active(Battle) && PlayerSession.Label(Battle + "/B_TopLift/BattlePanel_0_lv") == "Lv.60"));
             Assert.Equal("bhead0012", PlayerSession.Sprite(Battle + "/B_TopLift/BattlePanelHead_0"));
-            // Skipped, the battle ends, so that the next test starts outside one.
-            player.Run("send " + Anchor + " BattleClick_EndBattle_Event");
-            for (int i = 0; i < 3 && BattleHandle.m_bBattleState; i++) player.Until(() => !BattleHandle.m_bBattleState);
-            Assert.False(BattleHandle.m_bBattleState);
         }
     }
 

@@ -165,6 +165,8 @@ public sealed class PlayerSession : IDisposable
         Player.Quit();
         MainScript.m_GameSocket = null;
         MainScript.m_LoginSocket = null;
+        // A session ended in a battle leaves the battle's static state on; a fresh start has it off.
+        BattleHandle.m_bBattleState = false;
         Server.Stop();
         // LoginSocket's thread flag is static: the closed sockets' threads must have ended before
         // the next login raises it again.
