@@ -266,8 +266,9 @@ public class SchoolAndPartnersTests
         {
             // To scene 2, where the server places the beast; the handler checks it once a second.
             player.Run("send " + Anchor + " SendSwitchScene 2");
-            Assert.True(player.Until(() => MainScript.GetAnchor.GetComponent<ChristmasBossHeadHandle>().IsBossHeadShow()));
-            Assert.True(PlayerSession.Has(Anchor + "/MainPanel(Clone)/M_TopLeft", "ActiveBossPanel(Clone)"));
+            // The festival's own head view (26/8) shows and closes (26/10) before the beast's check shows both.
+            Assert.True(player.Until(() => PlayerSession.Has(Anchor + "/MainPanel(Clone)/M_TopLeft", "ActiveBossPanel(Clone)")));
+            Assert.True(MainScript.GetAnchor.GetComponent<ChristmasBossHeadHandle>().IsBossHeadShow());
             // The boss's head (26/8) names the beast and shows its blood.
             string head = Anchor + "/MainPanel(Clone)/M_MiddleRight/BossHeadPanel(Clone)/";
             Assert.Equal("年兽", PlayerSession.Label(head + "BOSSName"));
@@ -349,10 +350,11 @@ public class SchoolAndPartnersTests
             Assert.Equal("300", PlayerSession.Label(fight + "RightPanel/Panel1/LabelRes1"));
             Assert.Equal("80", PlayerSession.Label(fight + "RightPanel/Panel1/LabelDevelop2"));
 
-            // By 峨眉派's flag 3 the role attacks it: it falls, its bar goes, the others stand full.
+            // By 峨眉派's flag 3 the role attacks it: the attack's bar shows (for a frame: a placeholder's
+            // filled sprite starts full), the flag falls, its bar goes, the others stand full.
+            Assert.True(player.Until(() => PlayerSession.Label(Anchor + "/CollectItemPanel(Clone)/CollectItemPanel_Label") == "攻击旗阵中。。。"));
             Assert.True(player.Until(() => Made("SceneRoot", "HealthBar2") != null && !Made("SceneRoot", "HealthBar2").gameObject.activeSelf));
             Assert.Equal("100.00%", Made("SceneRoot", "HealthBar0").Find("Label").GetComponent<UILabel>().text);
-            Assert.Equal("攻击旗阵中。。。", PlayerSession.Label(Anchor + "/CollectItemPanel(Clone)/CollectItemPanel_Label"));
             Assert.True(Long(player, () => !Made(Anchor, "CollectItemPanel(Clone)").gameObject.activeSelf));
 
             player.Run("send " + Anchor + " ClickMapNpc 1801");
