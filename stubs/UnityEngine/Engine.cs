@@ -233,9 +233,13 @@ namespace UnityEngine
             Time.BeginFrame();
             List<MonoBehaviour> scripts = RunningScripts();
             // A script added by another's Start gets its own Start in the same frame, before any Update.
-            for (List<MonoBehaviour> starting = scripts; starting.Count > 0; starting = (scripts = RunningScripts()).FindAll(mb => !mb.m_Started))
-                foreach (MonoBehaviour mb in starting)
-                    if (!mb.m_Started && mb.m_Running && !mb.m_Destroyed) { mb.m_Started = true; Call(mb, "Start"); }
+            for (bool started = true; started; )
+            {
+                started = false;
+                foreach (MonoBehaviour mb in scripts)
+                    if (!mb.m_Started && mb.m_Running && !mb.m_Destroyed) { mb.m_Started = true; Call(mb, "Start"); started = true; }
+                if (started) scripts = RunningScripts();
+            }
             foreach (MonoBehaviour mb in scripts)
                 if (mb.m_Started && mb.m_Running && !mb.m_Destroyed) Call(mb, "Update");
             RunInvokes();
