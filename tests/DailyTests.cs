@@ -188,9 +188,7 @@ public class DailyTests
             GameObject role = PlayerSession.Part<GameRoleInfoHandle>(Anchor).PlayerMine;
             System.Func<bool> atBoss = () => Vector2.Distance(new Vector2(1867, 5308), role.transform.localPosition) <= 6;
             player.Run("send " + Anchor + " ClickWorldBossHead_Event");
-            for (int i = 0; i < 6 && !atBoss(); i++)
-                player.Until(atBoss);
-            Assert.True(atBoss());
+            Assert.True(player.Until(atBoss, 1800));
 
             // The boss fought; the battle skipped, its end (26/6) brings the ranking and the role's share.
             const string Battle = Anchor + "/BattlePanel(Clone)";

@@ -60,10 +60,10 @@ public sealed class PlayerSession : IDisposable
         }
     }
 
-    /// <summary>Runs frames until done, for at most about five seconds.</summary>
-    public bool Until(Func<bool> done)
+    /// <summary>Runs frames until done, for at most the frames given (300: about five seconds).</summary>
+    public bool Until(Func<bool> done, int frames = 300)
     {
-        for (int i = 0; i < 300 && !done(); i++) Frames(1);
+        for (int i = 0; i < frames && !done(); i++) Frames(1);
         return done();
     }
 

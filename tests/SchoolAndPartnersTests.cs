@@ -37,8 +37,7 @@ public class SchoolAndPartnersTests
     /// <summary>Until done, for at most about fifteen seconds (a scene change, a battle's end).</summary>
     static bool Long(PlayerSession player, System.Func<bool> done)
     {
-        for (int i = 0; i < 3 && !done(); i++) player.Until(done);
-        return done();
+        return player.Until(done, 900);
     }
 
     [Fact]

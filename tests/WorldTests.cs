@@ -29,8 +29,7 @@ public class WorldTests : IDisposable
     /// <summary>Runs frames until done, for at most about fifteen seconds (a walk across the map).</summary>
     static bool Walk(PlayerSession player, Func<bool> done)
     {
-        for (int i = 0; i < 3 && !done(); i++) player.Until(done);
-        return done();
+        return player.Until(done, 900);
     }
 
     static string Labels(string path)
