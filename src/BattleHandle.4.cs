@@ -364,8 +364,8 @@ public partial class BattleHandle : MonoBehaviour
 	public IEnumerator PlayBattleEnd(bool ifFast = false)
 	{
 		m_gBattleUI.GetComponent<UIBattleHandle>().HpMpChangeFlag = false;
-		// Guards against running the end sequence twice, for example a normal end followed by
-		// ImmediatelyBattleEnd.
+		// Guards against running the end sequence twice; the forced end clears it first, as it
+		// stops the sequence under way.
 		if (!BattleEndFlag)
 		{
 			BattleEndFlag = true;

@@ -112,8 +112,10 @@ public partial class BattleHandle : MonoBehaviour {
                     {
                         log.Error("退出战斗状态");
                         // Stops pending round playback before the forced end, so queued coroutines
-                        // cannot act on a battle that has been torn down.
+                        // cannot act on a battle that has been torn down. An end sequence under way
+                        // stops with them, so its flag is cleared and the forced end runs in its place.
                         StopAllCoroutines();
+                        BattleEndFlag = false;
                         ImmediatelyBattleEnd();
                     }
                     // ProcBattleEnd runs for every result, not only for 1.

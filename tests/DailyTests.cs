@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -195,10 +196,14 @@ public class DailyTests
             player.Run("send " + Anchor + " ClickMapMonster 1054001");
             Assert.True(player.Until(() => PlayerSession.Active(Battle) && PlayerSession.Label(Battle + "/B_TopLift/BattlePanel_0_lv") == "Lv.60"));
             Assert.Equal("bhead0015", PlayerSession.Sprite(Battle + "/B_TopLift/BattlePanelHead_0"));
+            // Skipped once its button is enabled, ten seconds in, while the round loop polls for the rounds.
+            Assert.True(player.Until(() => PlayerSession.Label(Battle + "/B_ButtomRight/EndBattle/Label") == "跳过战斗", 900));
             player.Run("send " + Anchor + " BattleClick_EndBattle_Event");
-            for (int i = 0; i < 3 && PlayerSession.Label(Up + "WorldBossHpLabel") != "85.00%"; i++)
-                player.Until(() => PlayerSession.Label(Up + "WorldBossHpLabel") == "85.00%");
-            Assert.Equal("85.00%", PlayerSession.Label(Up + "WorldBossHpLabel"));
+            // The result is in before the next frame, by when the loop's 0.1 s poll is due: the poll
+            // starts the battle's end, and the forced end that stops it ends the battle all the same.
+            Assert.True(SpinWait.SpinUntil(() => BattleHandle.m_bEndBattle, 5000));
+            Thread.Sleep(200);
+            Assert.True(player.Until(() => PlayerSession.Label(Up + "WorldBossHpLabel") == "85.00%", 900));
             Assert.Equal("1  剑圣\n2  刀王\n", PlayerSession.Label(Adds + "Rank/Playinfo/pelyerInfo"));
             Assert.Equal("12.00%\n3.00%\n", PlayerSession.Label(Adds + "Rank/Playinfo/percent"));
             Assert.True(player.Until(() => PlayerSession.Label(Adds + "Rank/RankMy/MyValue") == "[-]0.60%[-]"));
