@@ -159,8 +159,15 @@ public class LauncherTests : IDisposable
     public void PlayedAsAndroidTheChannelsLoginAsksTheSdkForASignInAndIsRefused()
     {
         Application.persistentDataPath = m_dir;
+        // As in a new process, no queue for the servers' answers stands yet: the scene's ReceiveTest
+        // makes it before GameLoginHandle connects at once, so the login server's answer has it.
+        ReceiveTest.m_stateQueue = ReceiveTest.m_dataQueue = null;
+        QueueAtLine error = new QueueAtLine(Console.Error, "开启LoginSocket线程");
+        Console.SetError(error);
         using (PlayerSession player = new PlayerSession(settings: new[] { Android, "UpdateChecker.serverMainSetURL=http://127.0.0.1:" + FreePort() + "/ANDROID/Version_2/MainSet.xml" }))
         {
+            Console.SetError(error.Error);
+            Assert.True(error.Queued);
             // Main37 asked for the sign-in as it woke and waits for its success.
             Assert.NotNull(AndroidElvolioSDK.Instance.loginSuccessDelegate);
             Assert.Equal(3, GameLoginHandle.m_PlatformID);
@@ -178,6 +185,28 @@ public class LauncherTests : IDisposable
             Assert.False(AndroidElvolioSDK.Instance.isLogin);
             Assert.Equal("", Main37.m_strUsername);
             Assert.Null(PlayerSession.Part<UIGameMainInterfaceHandle>(Anchor));
+        }
+    }
+
+    /// <summary>The standard error, noting at the line given whether the servers' answers have their queue.</summary>
+    sealed class QueueAtLine : TextWriter
+    {
+        public readonly TextWriter Error;
+        readonly string m_line;
+        public bool? Queued;
+
+        public QueueAtLine(TextWriter error, string line)
+        {
+            Error = error;
+            m_line = line;
+        }
+
+        public override System.Text.Encoding Encoding { get { return Error.Encoding; } }
+
+        public override void WriteLine(string value)
+        {
+            if (value.EndsWith(m_line) && Queued == null) Queued = ReceiveTest.m_dataQueue != null;
+            Error.WriteLine(value);
         }
     }
 

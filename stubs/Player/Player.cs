@@ -91,6 +91,10 @@ public static class Player
     /// Awake sees the whole scene, as in the engine.</summary>
     public static void BuildGameScene()
     {
+        // ReceiveTest comes first, so its Start makes the queues for the servers' answers before
+        // GameLoginHandle's Start connects (at once on a mobile platform).
+        GameObject receive = Root("ReceiveTest");
+        receive.AddComponent<ReceiveTest>();
         GameObject system = Root("System");
         system.AddComponent<MainScript>();
         GameObject camera = Child(system, "UICamera");
@@ -99,8 +103,6 @@ public static class Player
         GameObject anchor = Child(camera, "Anchor");
         anchor.AddComponent<GameLoginHandle>();
         anchor.AddComponent<MusicManager>();
-        GameObject receive = Root("ReceiveTest");
-        receive.AddComponent<ReceiveTest>();
         GameObject sceneRoot = Root("SceneRoot");
         DataBase dataBase = sceneRoot.AddComponent<DataBase>();
         // The scene's camera, its map tiles (the tables' maps are 2 x 2) and the battle backdrop.
