@@ -349,9 +349,10 @@ public class SchoolAndPartnersTests
             Assert.Equal("300", PlayerSession.Label(fight + "RightPanel/Panel1/LabelRes1"));
             Assert.Equal("80", PlayerSession.Label(fight + "RightPanel/Panel1/LabelDevelop2"));
 
-            // By 峨眉派's flag 3 the role attacks it: the attack's bar shows (for a frame: a placeholder's
-            // filled sprite starts full), the flag falls, its bar goes, the others stand full.
-            Assert.True(player.Until(() => PlayerSession.Label(Anchor + "/CollectItemPanel(Clone)/CollectItemPanel_Label") == "攻击旗阵中。。。"));
+            // By 峨眉派's flag 3 the role attacks it: the attack's bar opened (it shows for a frame: a
+            // placeholder's filled sprite starts full), the flag falls, its bar goes, the others stand full.
+            Assert.True(player.Until(() => Made(Anchor, "CollectItemPanel(Clone)") != null
+                && Made(Anchor, "CollectItemPanel(Clone)").Find("CollectItemPanel_Label").GetComponent<UILabel>().text == "攻击旗阵中。。。"));
             Assert.True(player.Until(() => Made("SceneRoot", "HealthBar2") != null && !Made("SceneRoot", "HealthBar2").gameObject.activeSelf));
             Assert.Equal("100.00%", Made("SceneRoot", "HealthBar0").Find("Label").GetComponent<UILabel>().text);
             Assert.True(Long(player, () => !Made(Anchor, "CollectItemPanel(Clone)").gameObject.activeSelf));
