@@ -74,7 +74,8 @@ public class ItemsTests
             Assert.Equal("是否花费" + GameColor.ColorStrYellow("4") + "元宝开启" + GameColor.ColorStrYellow("6个格子"), ChooseTip());
             player.Run("send " + Anchor + " ChooseTipWindow_Yes");
             Assert.True(player.Until(() => PlayerSession.Label(Bag + "/Bag/BagInfo/SizeCount") == "4/36"));
-            Assert.Equal("496", PlayerSession.Label(Bag + "/Bag/BagInfo/GoldCount"));
+            // The purse (15/7) comes after the size, maybe in a later frame.
+            Assert.True(player.Until(() => PlayerSession.Label(Bag + "/Bag/BagInfo/GoldCount") == "496"));
             Assert.Equal("icon_blank", Sprite("BagPage1/Item5"));
             Assert.Equal("icon_lock", Sprite("BagPage1/Item6"));
         }
