@@ -116,7 +116,7 @@ public partial class BattleHandle :MonoBehaviour
 		}
 
 
-        bool ifShadow = step.GetComponent<MActionPlayer>().PlayShowAction(skill.m_nBeShow, m_vBattleRolePos1[num], time);
+        bool ifShadow = step.GetComponent<MActionPlayer>().PlayShowAction(m_nBeShow, m_vBattleRolePos1[num], time);
         step.m_PlayerBattleInfo.m_PosNum = num;
 
         m_time = time + .2f;
@@ -388,9 +388,9 @@ public partial class BattleHandle :MonoBehaviour
         if (moveRole2 != null)
         {
             moveRole2.PlayAnimationActionCrossFade("BSHOW1", WrapMode.Once);
-            if (moveRole1.m_type != RoleType.MONSTER)
+            if (moveRole2.m_type != RoleType.MONSTER)
             {
-                ChangeAction(moveRole1, "BSHOW1");
+                ChangeAction(moveRole2, "BSHOW1");
             }
 
             bool ifShadow = moveRole2.GetComponent<MActionPlayer>().PlayShowAction("ASHOW1", pos2, moveRole2.m_Animation["ASHOW1"].length);
