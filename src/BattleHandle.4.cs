@@ -425,9 +425,11 @@ public partial class BattleHandle : MonoBehaviour
 				strAction = "WAIT";
 			}
 			play.PlayAnimationActionCrossFade(strAction, WrapMode.Once);
-			// Unlike the loss branch, this reads the clip length without checking that the clip
-			// exists.
-			time = play.m_Animation[strAction].length;
+			// As in the loss branch, the wait uses the clip length only when the clip exists.
+			if (play.m_Animation.GetClip(strAction) != null)
+			{
+				time = play.m_Animation[strAction].length;
+			}
 			if (ifFast)
 			{
 				other.PlayAnimationActionCrossFade("DEAD", WrapMode.Once);
