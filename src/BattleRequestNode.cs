@@ -185,5 +185,8 @@ public class BattleRequestNode : CmdNode
         m_sOrder = node.m_sOrder;
         m_nRivalClothId = node.m_nRivalClothId;
         m_bShowBtn = node.m_bShowBtn;
+        m_sJob = node.m_sJob;
+        m_sLevel = node.m_sLevel;
+        m_nWeapon = node.m_nWeapon;
     }
 }
