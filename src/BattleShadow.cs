@@ -13,6 +13,7 @@ public class BattleShadow : MonoBehaviour
     public GameObject[] frames;
     public int count;
     Mesh frameMesh;
+    Mesh[] bakedMeshes = new Mesh[10];
     public float deleteTime = 0.03f;
     public float delTime = 0.09f;
     public float vaulZ=80;
@@ -50,7 +51,12 @@ public class BattleShadow : MonoBehaviour
     }
     public void Copy()
     {
+        if (bakedMeshes[count] != null)
+        {
+            Destroy(bakedMeshes[count]);
+        }
         frameMesh = new Mesh();
+        bakedMeshes[count] = frameMesh;
         m_skinnedMeshRenderer.BakeMesh(frameMesh);
         GameObject frameObj = frames[count];
         // Pushes the copy back by vaulZ on the world Z axis so it sits behind the live fighter.
