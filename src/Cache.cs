@@ -171,6 +171,7 @@ public class Cache{
         }
 
         byte[] lenBuf   =   new byte[4];
+        n               =   ( uint )System.Net.IPAddress.HostToNetworkOrder(( int )n);
         lenBuf          =   System.BitConverter.GetBytes(n);
         for (int i = 0; i < 4; i++)
         {
@@ -258,7 +259,8 @@ public class Cache{
         
         for (int j = 0; j < len; j++)
         {
-            byte[] lenBuf = System.BitConverter.GetBytes(array[j]);
+            int tmp = System.Net.IPAddress.HostToNetworkOrder(array[j]);
+            byte[] lenBuf = System.BitConverter.GetBytes(tmp);
 
             for (int i = 0; i < 4; i++)
             {
@@ -423,7 +425,7 @@ public class Cache{
     public bool IsPacket()
     {
 
-        int nLength = System.BitConverter.ToInt32(this.m_Buffer, this.m_nHead+8);
+        int nLength = System.Net.IPAddress.NetworkToHostOrder(System.BitConverter.ToInt32(this.m_Buffer, this.m_nHead));
 
         if (m_nCount >= 8+4+nLength)
             return true;
