@@ -125,7 +125,7 @@ public class Dijkstra
 
     private void addEdge(int startId, int endId)
     {
-        addEdge(startId, endId, -1);
+        addEdge(startId, endId, 1);
     }
 
     /// <summary>
@@ -246,8 +246,13 @@ public class Dijkstra
     {
         //初始化
         m_vertex = vertexCount;
-        // Room for one edge per ordered pair of distinct scenes: 10 scenes give 90 slots.
-        int edgeCount = vertexCount * (vertexCount - 1);
+        // Room for one edge per link listed by the scenes.
+        int edgeCount = 0;
+        foreach (DijkstraNode t in roads)
+        {
+            edgeCount += t.getRelativeScenes().Count;
+            findSceneIndex(t.getSceneID());
+        }
         m_edgePnt = new int[edgeCount];
         m_edgeCost = new int[edgeCount];
         m_isVisit = new bool[vertexCount];
@@ -269,7 +274,10 @@ public class Dijkstra
   
             foreach (int end in listEnd )
             {
-                addEdge(start, end);
+                if (m_idToIndexMap.ContainsKey(end))
+                {
+                    addEdge(end, start);
+                }
             }
         }
     }
