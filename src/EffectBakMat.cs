@@ -42,7 +42,7 @@ public class EffectBakMat : MonoBehaviour {
         if (Time.realtimeSinceStartup - sinceTime > wTime && !stop)
         {
             sinceTime = Time.realtimeSinceStartup;
-            mat.mainTextureOffset = new Vector2(s[j], s2[i]);
+            mat.mainTextureOffset = new Vector2(s[i], s2[j]);
             i++;
             j++;
             if (i >= s.Length)
