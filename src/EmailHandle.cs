@@ -308,9 +308,11 @@ public class EmailHandle : MonoBehaviour
 			chooseIcon.spriteName = "sl_yes";
 			EmailPanelMainShow.transform.FindChild ("list_pt").gameObject.SetActive (true);
 			//将邮件放入列表
-			DeleteNode deleteNode = new DeleteNode ();
-			deleteNode.nId = mail.mailList [index].nId;
-			postDel.Add (deleteNode);
+			if (!postDel.Exists (n => n.nId == mail.mailList [index].nId)) {
+				DeleteNode deleteNode = new DeleteNode ();
+				deleteNode.nId = mail.mailList [index].nId;
+				postDel.Add (deleteNode);
+			}
 		} else {
 			chooseIcon.spriteName = "sl_not";
 			EmailPanelMainShow.transform.FindChild ("list_pt").gameObject.SetActive (false);
@@ -350,9 +352,11 @@ public class EmailHandle : MonoBehaviour
 					// duplicate ids.
 					if (EmailPanelMainShow.transform.FindChild ("Choose" + i + "/Background" + i).GetComponent<UISlicedSprite> ().spriteName == "sl_not") {
 						//将邮件放入列表
-						DeleteNode deleteNode = new DeleteNode ();
-						deleteNode.nId = mail.mailList [i].nId;
-						postDel.Add (deleteNode);
+						if (!postDel.Exists (n => n.nId == mail.mailList [i].nId)) {
+							DeleteNode deleteNode = new DeleteNode ();
+							deleteNode.nId = mail.mailList [i].nId;
+							postDel.Add (deleteNode);
+						}
 						EmailPanelMainShow.transform.FindChild ("Choose" + i + "/Background" + i).GetComponent<UISlicedSprite> ().spriteName = "sl_yes";
 					}
 					
@@ -464,8 +468,7 @@ public class EmailHandle : MonoBehaviour
 				}
 			}
 		}
-		// The count is lowered by the number selected, not by the number actually removed from
-		// mailList.
+		// The count is lowered by the number selected, which holds each id once.
 		mail.sMailNum -= (short)postDel.Count;
 		postDel.Clear ();
 		isChooseAll = false;

@@ -61,6 +61,8 @@ public class SocialTests
             player.Run("send " + Anchor + " Email_ContentClose_Event");
             // Taking all takes mail 1's 1000 银两 too: the list asked again shows nothing left to take.
             Assert.True(PlayerSession.Part<UISprite>(Row + "1/Affix1").enabled);
+            // Mail 2 is chosen before the take, whose redraw clears the checkboxes.
+            player.Run("send " + Anchor + " Email_Choose_Event 0");
             player.Run("send " + Anchor + " Email_GetAll_Event");
             Assert.True(player.Until(() => !PlayerSession.Part<UISprite>(Row + "1/Affix1").enabled));
             Assert.Equal(2, Children(List));
@@ -71,6 +73,8 @@ public class SocialTests
             player.Run("send " + Anchor + " Email_Del_Event");
             Assert.True(player.Until(() => Children(List) == 0));
             Assert.Empty(MainScript.m_GameSocket.m_emailMessage.m_mail.mailList);
+            // Mail 2, chosen again after the take, counted once.
+            Assert.Equal(0, MainScript.m_GameSocket.m_emailMessage.m_mail.sMailNum);
         }
         // Mail 1's take changes mail 1 alone: its 1000 银两 are taken, mail 2 still holds its 50 元宝.
         using (PlayerSession player = PlayerSession.InGame())
