@@ -115,7 +115,8 @@ public class GameLoginHandle : MonoBehaviour {
             closeWaitTips();
             return;
         }
-        if (!re.IsMatch(VerificationCode))
+        long parsedCode;
+        if (!re.IsMatch(VerificationCode) || !long.TryParse(VerificationCode, out parsedCode))
         {
             MainScript.GetAnchor.GetComponent<UIGamePromptHandle>().ShowPromptWindow("密码不能为字符串！");
             StopCoroutine("WaitForServerList");
@@ -377,7 +378,7 @@ public class GameLoginHandle : MonoBehaviour {
         serverList.Sort(camparer);
 
         //区域
-        int areaCount = serverList.Count / 8 + 1;
+        int areaCount = (serverList.Count + 7) / 8;
         int pos = 0;
         int count = 8;
 
@@ -406,7 +407,7 @@ public class GameLoginHandle : MonoBehaviour {
 
             if (i == areaCount - 1)
             {
-                count = serverList.Count % 8;
+                count = serverList.Count - i * 8;
                 if (recommendList.Count == 0)
                 {
                     area.GetComponent<UICheckbox>().startsChecked = true;

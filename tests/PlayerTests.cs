@@ -29,6 +29,9 @@ public class PlayerTests
 
             Assert.False(player.Login("", "123456", false));
             Assert.Equal("账户名或密码不能为空", PlayerSession.Prompt());
+            // A decimal point passes the pattern but makes no whole number.
+            Assert.False(player.Login("tester", "1.5", false));
+            Assert.Equal("密码不能为字符串！", PlayerSession.Prompt());
             Assert.False(player.Login("tester", "12ab", false));
             Assert.Equal("密码不能为字符串！", PlayerSession.Prompt());
             Assert.Null(MainScript.m_LoginSocket);
