@@ -14,6 +14,8 @@ public class GameRoleInfoHandle : MonoBehaviour
 	public static Logger log = LoggerFactory.GetInstance().GetLogger(typeof(GameRoleInfoHandle));
 	public Role play;
 	public int currentHorseId;//当前坐骑ID
+	private Dictionary<GameObject, int> m_horseIds = new Dictionary<GameObject, int>();
+	private Dictionary<int, int> m_monsterTemplateIds = new Dictionary<int, int>();
 	public Transform m_transfrom;
 	public Vector3 m_target = Vector3.zero;
 	public bool m_bTaskRoute = false;
@@ -192,7 +194,9 @@ public class GameRoleInfoHandle : MonoBehaviour
 	public void SetRoleHorse(GameObject obj, Role role, int horseId,int speed){
 		// The mount model is rebuilt only when the id differs from the last one applied. Otherwise
 		// the existing "horse" child is reused.
-		if (obj.transform.FindChild("horse") != null&&currentHorseId!=horseId)
+		int lastHorseId;
+		m_horseIds.TryGetValue(obj, out lastHorseId);
+		if (obj.transform.FindChild("horse") != null&&lastHorseId!=horseId)
 		{
 			log.Error("先删除坐骑模型");
 			Destroy(obj.transform.FindChild("horse").gameObject);
@@ -209,7 +213,7 @@ public class GameRoleInfoHandle : MonoBehaviour
 			int resourceId = MainScript.GetDataBase.horse[horseId].m_nResource;
 			int skinId = MainScript.GetDataBase.horse[horseId].m_nSkin;
 			GameObject horse;
-            if (currentHorseId != horseId || obj.transform.FindChild("horse") == null)
+            if (lastHorseId != horseId || obj.transform.FindChild("horse") == null)
             {
                 horse = LoadResources.GetResourceObject("Model/Horse/horse" + resourceId, obj.transform, new Vector3(0, 0, 0),m_vModelScal ); 
                 horse.transform.localRotation = obj.transform.FindChild("Role").localRotation;
@@ -272,9 +276,10 @@ public class GameRoleInfoHandle : MonoBehaviour
 			obj.transform.FindChild("shadow(Clone)/shadow").localScale = new Vector3(170, 110, 170);
 			obj.transform.FindChild("shadow(Clone)/Online").localPosition = new Vector3(0, 0, 0);
 		}
-		// currentHorseId is one field shared by every role passed to this method. The comparison
-		// above is always against the last call, whoever it was for.
+		// currentHorseId is one field shared by every role passed to this method. The comparisons
+		// above use the id last applied to this object.
 		currentHorseId = horseId;
+		m_horseIds[obj] = horseId;
 	}
 	#endregion
 	#region 加载场景内玩家
@@ -450,11 +455,11 @@ public class GameRoleInfoHandle : MonoBehaviour
 			if(job == 4)
 			{
 				//遍历子物体，删除
-				Transform weapon1Transform = parent.transform.FindChild(m_weapon1Path).GetChild(0);
+				Transform weapon1Transform = parent.transform.FindChild(m_weapon1Path).childCount > 0 ? parent.transform.FindChild(m_weapon1Path).GetChild(0) : null;
 				if(weapon1Transform!=null)
 					LoadResources.DestoryObject(weapon1Transform.gameObject);
 				
-				Transform weapon2Transform = parent.transform.FindChild(m_weapon2Path).GetChild(0);
+				Transform weapon2Transform = parent.transform.FindChild(m_weapon2Path).childCount > 0 ? parent.transform.FindChild(m_weapon2Path).GetChild(0) : null;
 				if(weapon2Transform!=null)
 					LoadResources.DestoryObject(weapon2Transform.gameObject);
 
@@ -466,7 +471,8 @@ public class GameRoleInfoHandle : MonoBehaviour
 			}
 			else
 			{
-				LoadResources.DestoryObject(parent.transform.FindChild(m_weapon1Path).GetChild(0).gameObject);
+				if(parent.transform.FindChild(m_weapon1Path).childCount > 0)
+					LoadResources.DestoryObject(parent.transform.FindChild(m_weapon1Path).GetChild(0).gameObject);
 				GameObject weaponOne = LoadResources.GetResourceObject(resPath,parent.transform.FindChild(m_weapon1Path),Vector3.zero,Vector3.one,Vector3.zero);
 				weaponOne.transform.localRotation =Quaternion.Euler(new Vector3(0,0,90));
 			}
@@ -856,6 +862,7 @@ public class GameRoleInfoHandle : MonoBehaviour
 			role.m_type = RoleType.NPC;
 		}
 		role.id = uniqueID;
+		m_monsterTemplateIds[uniqueID] = monsterID;
 		
 		role.m_sName = bt.m_strName;
 		role.m_Animation = obj.transform.FindChild("Role").GetComponent<Animation>();
@@ -1034,7 +1041,7 @@ public class GameRoleInfoHandle : MonoBehaviour
 	public void RoleLocate(CmdNode cmdNode)
 	{
 		PlayerLocateNode temNode = cmdNode as PlayerLocateNode;
-		if(temNode == null)
+		if(temNode == null||play==null)
 			return;
 		if (temNode.nUserID == play.m_nID)//玩家自己
 		{
@@ -1630,7 +1637,7 @@ public class GameRoleInfoHandle : MonoBehaviour
 							clickId = role.id;
 							clickObject = go;
 
-							BaseMonsterTemplate temMonsterBase = MainScript.GetDataBase.monster[clickId];
+							BaseMonsterTemplate temMonsterBase = MainScript.GetDataBase.monster[m_monsterTemplateIds.ContainsKey(clickId) ? m_monsterTemplateIds[clickId] : clickId];
 							clickTarget = MainScript.GetAnchor.GetComponent<UITask>().ComputeModelPos(go.transform.localPosition,temMonsterBase.m_vFace);
 							clickTarget.z = PlayerMine.transform.localPosition.z;
 
@@ -2165,7 +2172,7 @@ public class GameRoleInfoHandle : MonoBehaviour
 	public void ChangeRoleModel(Role role, int clotheId,int WeaponId,int profession)
 	{
 		string model = "role" + profession + "001";
-		if (clotheId != 0)
+		if (clotheId != 0 && MainScript.GetDataBase.clothes.ContainsKey(clotheId))
 		{
 			BaseClothesTemplate temBase = MainScript.GetDataBase.clothes[clotheId];
 			model = temBase.m_model;
@@ -2185,12 +2192,15 @@ public class GameRoleInfoHandle : MonoBehaviour
 		{
 			// Existing weapons move from the old model to the new one, so no reload is needed.
 			// This must happen before the old model is destroyed.
-			GameObject weaponone = oldModel.transform.FindChild(m_weapon1Path).GetChild(0).gameObject;	
-			weaponone.transform.parent = newModel.transform.FindChild(m_weapon1Path);
-			weaponone.transform.localPosition = Vector3.zero;
-			weaponone.transform.localRotation = Quaternion.Euler(new Vector3(0,0,90));
+			if (oldModel.transform.FindChild(m_weapon1Path).childCount > 0)
+			{
+				GameObject weaponone = oldModel.transform.FindChild(m_weapon1Path).GetChild(0).gameObject;
+				weaponone.transform.parent = newModel.transform.FindChild(m_weapon1Path);
+				weaponone.transform.localPosition = Vector3.zero;
+				weaponone.transform.localRotation = Quaternion.Euler(new Vector3(0,0,90));
+			}
 		}
-		else
+		else if (oldModel.transform.FindChild(m_weapon1Path).childCount > 0 && oldModel.transform.FindChild(m_weapon2Path).childCount > 0)
 		{
 			Transform WeaponOneParent = oldModel.transform.FindChild(m_weapon1Path).GetChild(0);
 			Transform WeaponTwoParent = oldModel.transform.FindChild(m_weapon2Path).GetChild(0);
@@ -2239,7 +2249,7 @@ public class GameRoleInfoHandle : MonoBehaviour
 	public void ChangeRoleGameObjectModel(GameObject role, int clotheId,int profession)
 	{
 		string model = "role" + profession + "001";
-		if (clotheId != 0)
+		if (clotheId != 0 && MainScript.GetDataBase.clothes.ContainsKey(clotheId))
 		{
 			BaseClothesTemplate temBase = MainScript.GetDataBase.clothes[clotheId];
 			model = temBase.m_model;
@@ -2267,12 +2277,15 @@ public class GameRoleInfoHandle : MonoBehaviour
 
 		if (profession != 4)//不是射手职业的玩家
 		{
-			GameObject weaponone = oldModel.transform.FindChild(m_weapon1Path).GetChild(0).gameObject;	
-			weaponone.transform.parent = newModel.transform.FindChild(m_weapon1Path);
-			weaponone.transform.localPosition = Vector3.zero;
-			weaponone.transform.localRotation = Quaternion.Euler(new Vector3(0,0,90));
+			if (oldModel.transform.FindChild(m_weapon1Path).childCount > 0)
+			{
+				GameObject weaponone = oldModel.transform.FindChild(m_weapon1Path).GetChild(0).gameObject;
+				weaponone.transform.parent = newModel.transform.FindChild(m_weapon1Path);
+				weaponone.transform.localPosition = Vector3.zero;
+				weaponone.transform.localRotation = Quaternion.Euler(new Vector3(0,0,90));
+			}
 		}
-		else
+		else if (oldModel.transform.FindChild(m_weapon1Path).childCount > 0 && oldModel.transform.FindChild(m_weapon2Path).childCount > 0)
 		{
 			Transform WeaponOneParent = oldModel.transform.FindChild(m_weapon1Path).GetChild(0);
 			Transform WeaponTwoParent = oldModel.transform.FindChild(m_weapon2Path).GetChild(0);
