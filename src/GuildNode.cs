@@ -525,11 +525,15 @@ public class GuildResInfoNode
         m_nResPoint2 = cache.ReadInt();
 
         m_bFlagNum = cache.ReadByte();
+        if (m_flagList.Count != m_bFlagNum)
+        {
+            m_flagList.Clear();
+        }
         for (byte i = 0; i < m_bFlagNum; i++)
         {
             // Reuses the existing Flag objects only when the list length already equals the new
-            // count. If the lengths differ, new entries are appended instead, so the list grows
-            // past the count and stale entries stay in it. The bytes consumed are the same on
+            // count. If the lengths differ, the list is emptied first and new entries are appended,
+            // so it ends at the new count. The bytes consumed are the same on
             // either path.
             if (m_flagList.Count != m_bFlagNum)
             {
@@ -544,6 +548,10 @@ public class GuildResInfoNode
         }
 
         m_bFounderNum = cache.ReadByte();
+        if (m_founderList.Count != m_bFounderNum)
+        {
+            m_founderList.Clear();
+        }
         for (byte i = 0; i < m_bFounderNum; i++)
         {
             // Same reuse rule as for flags, applied to founders.
