@@ -53,9 +53,9 @@ public class GuildSkillHandle : MonoBehaviour
 		{
 			int nId = guildSkillNode.guildSkillList[i].nId;
 			Debug.Log("guildSkillId : " + nId);
-			// Id 0 is kept because it marks a skill not learned yet. Ids unknown to both tables
-			// are skipped, but their row slot i is still reserved, leaving a gap.
-			if (m_DataBase.buff.ContainsKey(nId) || m_DataBase.schoolSkill.ContainsKey(nId) || nId == 0)
+			// Id 0 is kept because it marks a skill not learned yet. Ids unknown to the school skill
+			// table are skipped, but their row slot i is still reserved, leaving a gap.
+			if (m_DataBase.schoolSkill.ContainsKey(nId) || nId == 0)
 			{
 				GameObject gameObject2 = Object.Instantiate(m_GuildSkillPrefab) as GameObject;
 				gameObject2.transform.parent = gameObject.transform;
