@@ -203,9 +203,9 @@ public class GuildbossHandle : MonoBehaviour
 	{
 		MySchoolInfo mySchoolInfo = m_GameSocket.m_SchoolMessage.m_MySchoolInfo;
 		int result = 0;
-		// Requires more than five entries even though only index 4 is read, so a list of exactly
-		// five reports -1.
-		if (mySchoolInfo != null && mySchoolInfo.buildingLvList != null && mySchoolInfo.buildingLvList.Count > 5)
+		// Requires at least five entries, since index 4 is read; a shorter list
+		// reports -1.
+		if (mySchoolInfo != null && mySchoolInfo.buildingLvList != null && mySchoolInfo.buildingLvList.Count > 4)
 		{
 			result = mySchoolInfo.buildingLvList[4];
 			return result;
