@@ -36,11 +36,14 @@ public class HorseTimeLast : MonoBehaviour
 
         }
         yield return new WaitForSeconds(1);
-        // Duration() makes the result non-negative, so at zero the count goes 00:00:00, 00:00:01,
-        // 00:00:02 and upward instead of stopping or going negative.
+        // Once 00:00:00 has been shown the count stops instead of going negative.
+        if (ts <= TimeSpan.Zero)
+        {
+            yield break;
+        }
         ts = ts.Subtract(new TimeSpan(0, 0, 0, 1)).Duration();
-        // Each tick starts a fresh coroutine rather than looping, so the countdown runs until this
-        // object is disabled or destroyed.
+        // Each tick starts a fresh coroutine rather than looping, so the countdown runs until it
+        // reaches zero or this object is disabled or destroyed.
         StartCoroutine(SetHorseTimeLast());
     }
 }
