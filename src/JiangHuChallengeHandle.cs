@@ -585,7 +585,7 @@ public class JiangHuChallengeHandle : MonoBehaviour
         Move.SetActive(true);
         // Refills the real ring starting from the slot that is currently leftmost. That slot gets
         // floor current-3, and each next slot, wrapping past 6 to 0, gets the next floor.
-        int currentIndex = m_nJiangHuChallengeIndex - 1;
+        int currentIndex = 6 - m_nCurrentPic;
         for (int i = 0; i < 7; i++)
         {
             currentIndex++;
