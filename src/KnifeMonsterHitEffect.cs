@@ -9,7 +9,7 @@ public class KnifeMonsterHitEffect : MonoBehaviour {
     static int m_nHeadNum = 5;
     Vector3 m_vStartPos = Vector3.zero;
     /// <summary>
-    /// The stored start position is not read by the shake.
+    /// The stored start height is restored when the shake ends.
     /// </summary>
     public void Init(Vector3 vpos,int num)
     {
@@ -30,10 +30,11 @@ public class KnifeMonsterHitEffect : MonoBehaviour {
             vpos.y -= 5;
         }
         transform.localPosition=vpos;
-        // Stops after the move at a count above 5, so with Init(…, 0) seven moves run and the
-        // target ends 5 units below its start.
+        // Stops after the move at a count above 5 and puts the target back at its start height.
         if (m_nNum>m_nHeadNum)
         {
+            vpos.y = m_vStartPos.y;
+            transform.localPosition = vpos;
             yield break;
         }
         yield return new WaitForSeconds(0.05f);
