@@ -632,8 +632,9 @@ public class MainScript : MonoBehaviour
         BattleHandle.m_bBattleState = false;
         GameSocket.m_IsLinkScenc = false;
         isBrke = false;
-        // m_GameSocket is still used here. It is set to null only at the end of this method.
-        m_GameSocket.m_roleMessage.m_roleInfoNode.nSceneID = 0;
+        // m_GameSocket is set to null at the end of this method, so a later return finds none.
+        if ( m_GameSocket != null )
+            m_GameSocket.m_roleMessage.m_roleInfoNode.nSceneID = 0;
         ReceiveTest.m_stateQueue.Clear();
         ReceiveTest.m_dataQueue.Clear();
 
