@@ -48,7 +48,7 @@ public class MoneyInfoNode : CmdNode
             }
             int MoneyMinus = 0;
             int readMoney = cache.ReadInt();//接受后台发送过来的money数量
-            if (!isFirst)
+            if (!isFirst && moneyMap.ContainsKey((MoneyType)sMoneyType))
             {
                 //MoneyMinus是读取到的数量减去上一次的数量
                 MoneyMinus = readMoney - moneyMap[(MoneyType)(int)sMoneyType];
