@@ -78,6 +78,7 @@ public class MountMessage
         Debug.Log("GetTrainEvent");
         // m_GameSocket must be assigned before any message arrives, because the constructor leaves
         // it null.
+        m_GetTrainNode.Clear();
         m_GetTrainNode.Read(m_GameSocket.m_RecvCache);
 
         ReceiveTest.LockMsgMethod(ReceiveState.GetTrain);
@@ -87,6 +88,7 @@ public class MountMessage
     private void GetSomaEvent()
     {
         Debug.Log("GetSomaEvent");
+        m_GetSomaNode.Clear();
         m_GetSomaNode.Read(m_GameSocket.m_RecvCache);
 
         ReceiveTest.LockMsgMethod(ReceiveState.GetSoma);
@@ -96,6 +98,7 @@ public class MountMessage
     private void GetHorseEvent()
     {
         Debug.Log("GetHorseEvent");
+        m_GetHorseNode.Clear();
         m_GetHorseNode.Read(m_GameSocket.m_RecvCache);
 
         ReceiveTest.LockMsgMethod(ReceiveState.GetHorse);
