@@ -473,7 +473,7 @@ namespace MyAstar
               }
               //6(左下)
               if ((down >= 0) && (down < m_mapRows) && (left >= 0 && left < m_mapCols)
-                  && (m_searchStep[down, left] == step))
+                  && (m_searchStep[down, left] == step) && (!isObliqueBlock(curX, curY, MAP_WALK_DOWN_LEFT)))
               {
                   curX = left;
                   curY = down;
@@ -486,7 +486,7 @@ namespace MyAstar
               }
               //5(左上)
               if ((up >= 0) && (up < m_mapRows) && (left >= 0 && left < m_mapCols)
-                  && (m_searchStep[up, left] == step))
+                  && (m_searchStep[up, left] == step) && (!isObliqueBlock(curX, curY, MAP_WALK_UP_LEFT)))
               {
                   curX = left;
                   curY = up;
@@ -499,7 +499,7 @@ namespace MyAstar
               }
               //8(右上)
               if ((up >= 0) && (up < m_mapRows) && (right >= 0 && right < m_mapCols)
-                  && (m_searchStep[up, right] == step))
+                  && (m_searchStep[up, right] == step) && (!isObliqueBlock(curX, curY, MAP_WALK_UP_RIGHT)))
               {
                   curX = right;
                   curY = up;
@@ -512,7 +512,7 @@ namespace MyAstar
               }
               //7(右下)
               if ((down >= 0) && (down < m_mapRows) && (right >= 0 && right < m_mapCols)
-                  && (m_searchStep[down, right] == step))
+                  && (m_searchStep[down, right] == step) && (!isObliqueBlock(curX, curY, MAP_WALK_DOWN_RIGHT)))
               {
                   curX = right;
                   curY = down;
