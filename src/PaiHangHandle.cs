@@ -205,7 +205,7 @@ public class PaiHangHandle : MonoBehaviour
         }
 
         // Once every row in the response is shown, further drags do nothing.
-        if (curFreshIdx < sResLen)                  //控制过多未关闭的情况
+        if (gradeList != null && curFreshIdx < gradeList.Count)                  //控制过多未关闭的情况
         {
             int grade_clear_num = 0;
             if (m_Grade_ClearList != null)
@@ -214,7 +214,7 @@ public class PaiHangHandle : MonoBehaviour
             }
 
             curFreshIdx += ONE_TIME_NEW;
-            int fresh_max = Math.Min(curFreshIdx, sResLen);     //可刷新的最大
+            int fresh_max = Math.Min(curFreshIdx, gradeList.Count);     //可刷新的最大
             // A batch starting below zero is not built. Only this early return skips the
             // hideLookBtns call at the end.
             if ((curFreshIdx - ONE_TIME_NEW) < 0)
@@ -303,7 +303,7 @@ public class PaiHangHandle : MonoBehaviour
             return;
         }
 
-        if (curFreshIdx < sResLen)                  //控制过多未关闭的情况
+        if (swordList != null && curFreshIdx < swordList.Count)                  //控制过多未关闭的情况
         {
             int sword_clear_num = 0;
             if (m_Sword_ClearList != null)
@@ -312,7 +312,7 @@ public class PaiHangHandle : MonoBehaviour
             }
 
             curFreshIdx += ONE_TIME_NEW;
-            int fresh_max = Math.Min(curFreshIdx, sResLen);     //可刷新的最大
+            int fresh_max = Math.Min(curFreshIdx, swordList.Count);     //可刷新的最大
             if ((curFreshIdx - ONE_TIME_NEW) < 0)
             {
                 return;
@@ -386,7 +386,7 @@ public class PaiHangHandle : MonoBehaviour
             return;
         }
 
-        if (curFreshIdx < sResLen)                  //控制过多未关闭的情况
+        if (richList != null && curFreshIdx < richList.Count)                  //控制过多未关闭的情况
         {
             int rich_clear_num = 0;
             if (m_Rich_ClearList != null)
@@ -395,7 +395,7 @@ public class PaiHangHandle : MonoBehaviour
             }
 
             curFreshIdx += ONE_TIME_NEW;
-            int fresh_max = Math.Min(curFreshIdx, sResLen);     //可刷新的最大
+            int fresh_max = Math.Min(curFreshIdx, richList.Count);     //可刷新的最大
             if ((curFreshIdx - ONE_TIME_NEW) < 0)
             {
                 return;
@@ -458,7 +458,7 @@ public class PaiHangHandle : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds the next batch of guild-power rows. The bound is sResLenSchool, and the rows are read
+    /// Adds the next batch of guild-power rows. The bound is the guild-power list length, and the rows are read
     /// from the guild list held by the socket message, not from a field of this class. Guild rows
     /// have no look button, and this method does not clear selection.
     /// </summary>
@@ -469,7 +469,8 @@ public class PaiHangHandle : MonoBehaviour
             return;
         }
 
-        if (curFreshIdx < sResLenSchool)                  //控制过多未关闭的情况
+        List<SchoolRank.SchoolRankInfo> schoolBattleData = m_GameSocket.m_PaiHangMessage.m_SchoolRank.SchoolBattleList;
+        if (schoolBattleData != null && curFreshIdx < schoolBattleData.Count)                  //控制过多未关闭的情况
         {
             int schoolBattle_clear_num = 0;
             if (m_SchoolBattle_ClearList != null)
@@ -478,7 +479,7 @@ public class PaiHangHandle : MonoBehaviour
             }
 
             curFreshIdx += ONE_TIME_NEW;
-            int fresh_max = Math.Min(curFreshIdx, sResLenSchool);     //可刷新的最大
+            int fresh_max = Math.Min(curFreshIdx, schoolBattleData.Count);     //可刷新的最大
             if ((curFreshIdx - ONE_TIME_NEW) < 0)
             {
                 return;
@@ -539,8 +540,8 @@ public class PaiHangHandle : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds the next batch of guild-total rows. It pages with sResLenSchool, which the last guild
-    /// list built has set.
+    /// Adds the next batch of guild-total rows. It pages with the length of the guild-total list
+    /// held by the socket message.
     /// </summary>
     void freshSchoolAllPane()
     {
@@ -549,7 +550,8 @@ public class PaiHangHandle : MonoBehaviour
             return;
         }
 
-        if (curFreshIdx < sResLenSchool)                  //控制过多未关闭的情况
+        List<SchoolRank.SchoolRankInfo> schoolAllData = m_GameSocket.m_PaiHangMessage.m_SchoolRank.SchoolAllList;
+        if (schoolAllData != null && curFreshIdx < schoolAllData.Count)                  //控制过多未关闭的情况
         {
             int schoolAll_clear_num = 0;
             if (m_SchoolAll_ClearList != null)
@@ -558,7 +560,7 @@ public class PaiHangHandle : MonoBehaviour
             }
 
             curFreshIdx += ONE_TIME_NEW;
-            int fresh_max = Math.Min(curFreshIdx, sResLenSchool);     //可刷新的最大
+            int fresh_max = Math.Min(curFreshIdx, schoolAllData.Count);     //可刷新的最大
             if ((curFreshIdx - ONE_TIME_NEW) < 0)
             {
                 return;
@@ -593,9 +595,8 @@ public class PaiHangHandle : MonoBehaviour
                     if (item != null)
                     {
                         item.transform.GetComponent<UIGameButtonMessage>().index = i;
-                        // The row name is built from gradeList at the same index, not from the
-                        // guild entry. Only the labels below come from SchoolRankList.
-                        item.transform.name = "SchoolAll" + (gradeList[i].nId);
+                        // The row name and the labels below come from SchoolRankList.
+                        item.transform.name = "SchoolAll" + (SchoolRankList[i].schoolName);
                         Debug.Log("master name:" + SchoolRankList[i].master);
 
                         if (SchoolRankList[i].schoolId == m_GameSocket.m_roleMessage.m_roleInfoNode.SchoolId)
