@@ -110,10 +110,12 @@ public class PartnerMessage
     //培养伙伴--------------------------------------------------
     private void TrainPartner_Event()
     {
-        // Training reuses the shared node instead of making a new one, so a later training reply
-        // overwrites the data already handed over.
-        m_trainPartnerNode.Read(m_GameSocket.m_RecvCache);
-		ReceiveTest.LockDataMethod(m_trainPartnerNode);
+        // Training reads each reply into a new node, so a later training reply does not
+        // overwrite the data already handed over.
+        PartnerTrainNode trainNode = new PartnerTrainNode();
+        trainNode.Read(m_GameSocket.m_RecvCache);
+        m_trainPartnerNode = trainNode;
+		ReceiveTest.LockDataMethod(trainNode);
     }
     //保存伙伴--------------------------------------------------
     private void SavePartner_Event()
