@@ -2035,6 +2035,7 @@ public class SchoolMainPanelHandle : MonoBehaviour
     private void outShoolHandle()
     {
         //刷新自己门派相关信息
+        currentViewIdx = -1;
         showNoSchoolView();
         MainScript.GetAnchor.GetComponent<UIGameShopHandle>().BeKickOutSchoolHandle();
         MainScript.GetAnchor.GetComponent<GuildbossHandle>().HideGuildBoss_Event();
