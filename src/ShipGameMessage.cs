@@ -152,6 +152,7 @@ public class ShipGameMessage
             Debug.Log("result:" + result + "ifRun " + ifRun + "rewMultiple:" + rewMultiple + "rewSilver:" + rewSilver + "rewExp:" + rewExp);
 			
 			
+			shipInfo.count = count;
 			shipInfo.ifRun = ifRun;
 			shipInfo.rewMultiple = rewMultiple;
 			shipInfo.rewSilver = rewSilver;
