@@ -57,9 +57,12 @@ public class SmashEggHandle : MonoBehaviour
                 UpdateEggMoney();
                 UpdateHammerNum();
             }
-            // The egg list is cleared before initEggs so that ten new eggs are cloned under the
-            // freshly loaded panel rather than reusing eggs from a destroyed one.
-            eggList.Clear();
+            // The egg list is cleared before initEggs when a panel was freshly loaded, so that ten
+            // new eggs are cloned under it rather than reusing eggs from a destroyed one.
+            if (eggSPanel == null)
+            {
+                eggList.Clear();
+            }
             // The prize list is parsed only once per component, because initItemList does nothing
             // when itemList already exists.
             initItemList();

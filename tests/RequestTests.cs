@@ -176,6 +176,9 @@ public class RequestTests
         {
             const string Window = Anchor + "/SmashEggPanel(Clone)";
             player.Run("send " + Anchor + " OpenSmashEggWindow");
+            // Opened again on the panel standing, the board keeps its ten eggs beside the template egg.
+            player.Run("send " + Anchor + " OpenSmashEggWindow");
+            Assert.Equal(11, Player.Find(Window + "/eggsPanel").transform.childCount);
             Assert.True(Player.Find(Window).transform.FindChild("SlectStylePane").gameObject.activeSelf);
             // The silver style needs 200000 银两, the role has 12000.
             player.Run("send " + Anchor + " SlectSmashEggStyleHandle 2");
