@@ -305,11 +305,12 @@ public class TaskHandle : MonoBehaviour
             {
                 log.Warn("开始寻路");
                 log.Debug("Quest_OperateBt_Evetn 1");
-                // Main uses index 1, and a sub task uses its list index plus 100.
-                int questIndex = taskType == QUESTTYPE.MAIN ? 1 : m_GameSocket.taskCon.GetSubTaskIndex(m_taskId) + 100;
+                // Main uses index 1, and a sub task uses its side-quest index (100 and up), found by
+                // the follow-up id that the node now holds.
+                int questIndex = taskType == QUESTTYPE.MAIN ? 1 : m_GameSocket.taskCon.GetSubTaskIndex(tempTask.nid);
                 if (questIndex != -1)
                 {
-                    MainScript.GetAnchor.GetComponent<UITask>().Quest_OperateBt_Evetn(1);
+                    MainScript.GetAnchor.GetComponent<UITask>().Quest_OperateBt_Evetn(questIndex);
                 }
                 MainScript.GetAnchor.GetComponent<UITask>().ShowMainPanelQuestBar();
                 return;
