@@ -412,8 +412,8 @@ public class TaskContainer
 
 	public TaskManageNode NextSubTask()
 	{
-		// A list with a single side quest returns null too, because the test is Count above one.
-		if (this.subTaskList.Count > 1)
+		// An empty list returns null.
+		if (this.subTaskList.Count > 0)
 		{
 			return this.subTaskList[0];
 		}
