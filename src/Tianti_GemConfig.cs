@@ -72,6 +72,7 @@ public class Tianti_GemConfig : MonoBehaviour {
                     gemId == localWeaponData[i].gem4)
                 {
                     MainScript.GetAnchor.GetComponent<UIGamePromptHandle>().ShowFloatingTipWindow("不可镶嵌同类宝石！",new Vector3(0,0,-1));
+                    SetClickActive(true);
                     return;
                 }
             }
@@ -271,10 +272,10 @@ public class Tianti_GemConfig : MonoBehaviour {
             MainScript.GetAnchor.GetComponent<UIGamePromptHandle>().ShowFloatingTipWindow("此装备已经镶嵌满了！",new Vector3(0,0,-1));
             return;
         }
-        SendUseGem(tempBM.index, pos, gemId);
         // Input stays locked until GetUseGemMsg arrives. If SendUseGem refused a duplicate, no
-        // reply follows.
+        // reply follows and it unlocks input itself.
         SetClickActive(false);
+        SendUseGem(tempBM.index, pos, gemId);
     }
     public void RevertGemButtonOnclick(int nouse)
     {
@@ -674,8 +675,10 @@ public class Tianti_GemConfig : MonoBehaviour {
     //设置点击不可用
     private void SetClickActive(bool active)
     {
-        Vector3 temp = transform.FindChild("Bg/Bg1").GetComponent<BoxCollider>().center;
+        BoxCollider box = transform.FindChild("Bg/Bg1").GetComponent<BoxCollider>();
+        Vector3 temp = box.center;
         temp.Set(0,0,active ? 3 : -10);
+        box.center = temp;
     }
 
     //每种宝石的最大数量
