@@ -570,6 +570,7 @@ public class Tianti_UITiantiHandle : MonoBehaviour {
         if (m_UIManager == null)
         {
             StartCoroutine(WaitBattleResultUI());
+            return;
         }
         if (isTianti && m_UIManager.matchUI.isStartMatch)
         {
@@ -596,6 +597,8 @@ public class Tianti_UITiantiHandle : MonoBehaviour {
             MainScript.SetCurOpenUI(m_UIManager.gameObject);
             m_UIManager.transform.localPosition = new Vector3(0, 0, -5);
             MainScript.GetAnchor.GetComponent<UIGameDailyHandle>().StopMove();
+            m_UIManager.CreateResultUI();
+            m_UIManager.resultUI.RefreshResultInfo(m_TiantiMessage.m_BattleResult);
         
     }
     
@@ -609,6 +612,7 @@ public class Tianti_UITiantiHandle : MonoBehaviour {
         if (m_UIManager == null)
         {
             StartCoroutine(WaitResultUI());
+            return;
         }
         m_UIManager.CreateTotalesultUI();
         m_UIManager.totalResultUI.RefreshTotalResult(m_TiantiMessage.m_OverResult);
@@ -631,6 +635,8 @@ public class Tianti_UITiantiHandle : MonoBehaviour {
         MainScript.SetCurOpenUI(m_UIManager.gameObject);
         m_UIManager.transform.localPosition = new Vector3(0, 0, -5);
         MainScript.GetAnchor.GetComponent<UIGameDailyHandle>().StopMove();
+        m_UIManager.CreateTotalesultUI();
+        m_UIManager.totalResultUI.RefreshTotalResult(m_TiantiMessage.m_OverResult);
     }
 
     /// <summary>
