@@ -145,6 +145,7 @@ public class UIBlackAndWhite : MonoBehaviour {
 		MoveOutIcon();
 
 		timeFlag = true;
+		CancelInvoke("UpdateTime");
 		InvokeRepeating("UpdateTime",0,1);
 		
 		blackAndWhiteInfoPanel.localPosition = new Vector3(UIGameMainInterfaceHandle.m_uiWidth/2,UIGameMainInterfaceHandle.m_uiHeight/2,0);
