@@ -108,25 +108,25 @@ public class UIGameAchievementHandle : MonoBehaviour
 	{
 		Dictionary<int,BaseAchievementTemplate> dict = MainScript.GetDataBase.achieve;
 		Dictionary<int, string> DicOutput = new Dictionary<int, string>();
-		// A name is recorded only when a type is larger than every type seen so far. m_achieveType
-		// is then filled in the order the dictionary enumerates its values.
+		// The first name seen for each type is recorded. m_achieveType is then filled so that slot
+		// type-1 holds the name of that type.
 		foreach(BaseAchievementTemplate tpAchieve in dict.Values)
 		{
 			if(tpAchieve.m_nType > MAX_ACHIEVE_TYPE)
 			{
 				MAX_ACHIEVE_TYPE = tpAchieve.m_nType;
-				if(!DicOutput.ContainsKey(tpAchieve.m_nType))
-				DicOutput.Add(tpAchieve.m_nType,tpAchieve.m_strTypeName);
 			}
+			if(!DicOutput.ContainsKey(tpAchieve.m_nType))
+				DicOutput.Add(tpAchieve.m_nType,tpAchieve.m_strTypeName);
 		}
 		
 		// The array length is the largest type number, not the number of distinct types. Slots
-		// past the recorded names stay null.
+		// for type numbers that do not appear stay null.
 		m_achieveType = new string[MAX_ACHIEVE_TYPE];
-		int i = 0;
-		foreach(string tpName in DicOutput.Values)
+		foreach(KeyValuePair<int, string> pair in DicOutput)
 		{
-			m_achieveType[i++] = tpName;
+			if(pair.Key > 0)
+				m_achieveType[pair.Key - 1] = pair.Value;
 		}
 	} 
 	
@@ -148,6 +148,9 @@ public class UIGameAchievementHandle : MonoBehaviour
 		m_achieveMoveLeft = m_achievementWnd.transform.FindChild("AchieveMoveLeft");
 		m_achieveMoveRight = m_achievementWnd.transform.FindChild("AchieveMoveRight");
 		
+		RemoveChildrenByPrefix(m_achieveMoveLeft, "AchieveParent");
+		RemoveChildrenByPrefix(m_achieveMoveLeft, "AchieveSub");
+		RemoveChildrenByPrefix(m_titleListPanel, "TitleItem");
 		
 		UpdateMoney();
 		m_bLeftOpen = false;
@@ -958,6 +961,19 @@ public class UIGameAchievementHandle : MonoBehaviour
 			transParent.FindChild("LabelInfo").GetComponent<UILabel>().text = m_achieveType[i];
 		}
 		m_achieveMoveLeft.GetComponent<UIDraggablePanel>().ResetPosition();
+	}
+	
+	private void RemoveChildrenByPrefix(Transform parent, string prefix)
+	{
+		for(int i = parent.childCount - 1; i >= 0; i--)
+		{
+			Transform child = parent.GetChild(i);
+			if(child.name.StartsWith(prefix))
+			{
+				child.parent = null;
+				UnityEngine.Object.Destroy(child.gameObject);
+			}
+		}
 	}
 	
 	private void DeleteSubType()
