@@ -614,7 +614,7 @@ public class UIGameBagHandle : MonoBehaviour
 				m_nUsedItem = 0;
 
 				//当前数量
-				short sNum = 0;
+				short sNum = item.sNum;
 				
 				int page = m_BagUIMove.m_nCurrentGameObject;
 				
@@ -639,9 +639,6 @@ public class UIGameBagHandle : MonoBehaviour
 
 					go.GetComponentInChildren<UILabel>().text = sNum > 1 ? sNum.ToString() : string.Empty;
 				}
-
-				go.GetComponentInChildren<UISprite>().spriteName = STR_ICON_BLANK;
-				go.GetComponentInChildren<UILabel>().text = string.Empty;
 			}
 	   	}
 		else if(sState - 2 >= 0 && sState - 2 < STR_USE_INFO.Length)
