@@ -1720,7 +1720,7 @@ public class UIGameBeginServeHandle : MonoBehaviour
             case ReceiveState.RankingList:
                 log.Debug("开服前七天排名奖励领取");
                 isRankingListStart = true;
-                StartReceiveMessage();
+                StartCoroutine(StartReceiveMessage());
                 break;
             case ReceiveState.RankingListReward:
                 MainScript.GetAnchor.GetComponent<UIGameBeginServeHandle>().GetRewardUpdateRanking();
