@@ -454,6 +454,7 @@ public class UIGameChatHandle : MonoBehaviour {
                 ChatInfoNode m = chatArray[i];
                 ChatItemNow.name = "ChatItem" + nCount;
                 ChatItemNow.transform.parent = ChatShapePane.transform;
+                ChatItemNow.transform.FindChild("Panel").gameObject.SetActive(false);
                 Transform preChatItem = ChatShapePane.transform.FindChild("ChatItem" + (nCount - 1));
                 if (preChatItem != null)
                 {
