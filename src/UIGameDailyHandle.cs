@@ -311,11 +311,15 @@ public class UIGameDailyHandle : MonoBehaviour
 
     public void DeleteQuestNode()
     {
-        // Destroy takes effect at the end of the frame, so the objects still exist under their
-        // slot names until then.
+        // Destroy takes effect at the end of the frame, so the objects still exist until then.
+        // Their roots lose the slot names first, so path lookups in the same frame miss them.
         int _nCount = m_nQuestList.Count;
 		for (int n = 0; n < _nCount; n++) 
 		{ 
+			if (m_nQuestList[n] != null)
+			{
+				m_nQuestList[n].name = string.Empty;
+			}
 			Destroy(m_nQuestList[n]);
 		} 
 		m_nQuestList.Clear();
