@@ -1073,7 +1073,7 @@ public class UIGameMainInterfaceHandle : MonoBehaviour
                 }
                 break;
             case 4:
-                if (m_MainWindow.transform.FindChild("M_BottomRight/MainPanel_btn_4").gameObject.activeSelf)
+                if (m_MainWindow.transform.FindChild("M_BottomRight/MainPanel_btn_1").gameObject.activeSelf)
                 {
                     if (state == 0)
                     {
