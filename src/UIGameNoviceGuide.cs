@@ -250,9 +250,8 @@ public class UIGameNoviceGuide : MonoBehaviour
     //异步方法检查指引的图片看是否已经可见以出现
     IEnumerator CheckComponent(GameObject obj)
     {
-        // The bounds assume UI world coordinates centred on the origin. The recursive call is not
-        // awaited, so the caller resumes after the first 0.2 second wait even if the target is
-        // still off screen.
+        // The bounds assume UI world coordinates centred on the origin. The recursive call is
+        // awaited, so the caller resumes only once the target is inside the bounds.
         Vector3 pos = obj.transform.position;
 
         if (pos.x < 1.5 && pos.x > -1.5 && pos.y > -1.5 && pos.y < 1.5)
@@ -262,7 +261,7 @@ public class UIGameNoviceGuide : MonoBehaviour
 
         Debug.LogWarning("组件不在屏幕中！！！！");
         yield return new WaitForSeconds(0.2f);
-        StartCoroutine(CheckComponent(obj));
+        yield return StartCoroutine(CheckComponent(obj));
 
 
     }
