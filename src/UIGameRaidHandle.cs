@@ -729,7 +729,7 @@ public class UIGameRaidHandle : MonoBehaviour
 		// more often than once a second.
 		StopCoroutine("SetBossLastTime");
 		StartCoroutine("SetBossLastTime");
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; m_BossHeadWindow != null && i < 4; i++)
 		{
 			UIFilledSprite component = m_BossHeadWindow.transform.FindChild("Current_BloodValue" + i).GetComponent<UIFilledSprite>();
 			// The bar is split into four quarters, each drawn by one filled sprite. Quarter i is
@@ -761,7 +761,10 @@ public class UIGameRaidHandle : MonoBehaviour
 		}
 		else
 		{
-			LastTimeValue.GetComponent<UILabel>().text = m_bossLastTime.ToString();
+			if (m_BossHeadWindow != null)
+			{
+				LastTimeValue.GetComponent<UILabel>().text = m_bossLastTime.ToString();
+			}
 			yield return new WaitForSeconds(1f);
 			StartCoroutine("SetBossLastTime");
 		}
