@@ -580,9 +580,9 @@ public class UIGameRebateHandle : MonoBehaviour {
 
 	private string[] GetRewardItemInfo(BaseBeginTemplate tpBegin){
 
-		// The slots are fixed at six. Gold, silver, experience, five item strings and a partner
-		// can total ten, and a seventh entry would overflow the array index.
-		string[] showItemString = new string[MAX_ITEM_NUM] {string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty};// 多于六个道具时不会扩展显示
+		// The array holds every possible entry: gold, silver, experience, five item strings and a
+		// partner. Only the first MAX_ITEM_NUM entries are displayed.
+		string[] showItemString = new string[] {string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty};// 多于六个道具时不会扩展显示
 		int index = 0;
 		// 金币
 		if (tpBegin.m_nGold != 0){
