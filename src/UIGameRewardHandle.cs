@@ -566,6 +566,10 @@ public class UIGameRewardHandle : MonoBehaviour {
 			return ;
 		}
 		Transform parent = m_rightPanel.FindChild("TotalCharge/InfoPanel");//按钮父节点
+		if(parent.FindChild("CostItem0") != null)//已经加载过，不重复创建
+		{
+			return ;
+		}
 		
 		GameObject templateObj = Resources.Load("Windows/BeginPanel/CostItem") as GameObject;//模板
 		
