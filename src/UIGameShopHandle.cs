@@ -30,6 +30,8 @@ public class UIGameShopHandle : MonoBehaviour
     /// </summary>
     private List<BaseItemTemplate> m_shopList;
 
+    private List<GameObject> m_itemObjList = new List<GameObject>();
+
     //*******************商城代码部分*********************************************
     void Start()
     {
@@ -119,11 +121,25 @@ public class UIGameShopHandle : MonoBehaviour
     /// </summary>
     private void ShowShopData()
     {
+        if (m_shopWindow == null)
+        {
+            return;
+        }
+
         int count = 0;
 
         // Found by scene path each time, so the panel must keep this name and structure; without
         // it no item is created and count stays at 0.
         GameObject goPanel = GameObject.Find("ShopPanel/Move");
+
+        foreach (GameObject old in m_itemObjList)
+        {
+            if (old != null)
+            {
+                Destroy(old);
+            }
+        }
+        m_itemObjList.Clear();
 
         GameObject Coin = m_shopWindow.transform.FindChild("Bg/icn_gold").gameObject;
         if (Coin != null)
@@ -166,6 +182,7 @@ public class UIGameShopHandle : MonoBehaviour
             {
                 // The buy button carries the list index, which Shop_BuyStartBt_Event uses to look
                 // the item up in m_shopList again.
+                m_itemObjList.Add(item1);
                 item1.transform.FindChild("BuyBt").GetComponent<UIGameButtonMessage>().index = count;
                 ShowItemInfo(item1, item, item.m_nDiscount);
                 // count only grows for created items, so the grid and the button indices stay in
@@ -214,10 +231,13 @@ public class UIGameShopHandle : MonoBehaviour
             if (MainScript.GetDataBase.item.ContainsKey(templateID))
             {
                 BaseItemTemplate item = new BaseItemTemplate();
-                // Uses the shared database template itself, not the fresh object, so the server
-                // name, price and discount written below change the database entry for every
-                // reader.
-                item = MainScript.GetDataBase.item[templateID];
+                // Copies the needed fields into the fresh object, so the server name, price and
+                // discount written below leave the database entry untouched.
+                BaseItemTemplate dbItem = MainScript.GetDataBase.item[templateID];
+                item.m_nId = dbItem.m_nId;
+                item.m_strIcon = dbItem.m_strIcon;
+                item.m_nValueLv = dbItem.m_nValueLv;
+                item.m_strTips1 = dbItem.m_strTips1;
 
                 item.m_strName = m_node.itemList[i].strName;
                 item.m_nBuyp = m_node.itemList[i].sPrice;
@@ -557,8 +577,8 @@ public class UIGameShopHandle : MonoBehaviour
             if (num <= 0)
             {
                 // With 1000 gold and price 30, 1000 / 30 = 33, so the count becomes 33; a price of
-                // 0 would divide by zero here.
-                if (moneyNum / m_curPrice > MAX_NUM)
+                // 0 gives MAX_NUM.
+                if (m_curPrice == 0 || moneyNum / m_curPrice > MAX_NUM)
                 {
                     num = MAX_NUM;
                 }
@@ -732,7 +752,7 @@ public class UIGameShopHandle : MonoBehaviour
         num--;
         if (num <= 0)
         {
-            if (moneyNum / m_curPrice > MAX_NUM)
+            if (m_curPrice == 0 || moneyNum / m_curPrice > MAX_NUM)
             {
                 num = MAX_NUM;
             }

@@ -192,6 +192,8 @@ public class ItemsTests
             Assert.True(PlayerSession.Active(shop + "/Move/ShopPanelItem(Clone)0/State"));
             Assert.Equal("300", PlayerSession.Label(shop + "/Move/ShopPanelItem(Clone)2/Price"));
             Assert.Equal("500", PlayerSession.Label(shop + "/GoldCount"));
+            // The shop's 80% stands on its own goods: the item table's gem keeps its 100.
+            Assert.Equal(100, MainScript.GetDataBase.item[40001].m_nDiscount);
 
             // Two 改名卡 cost 600 元宝 of the 500 held.
             player.Run("send " + Anchor + " Shop_BuyStartBt_Event 2");
