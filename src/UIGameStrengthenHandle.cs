@@ -2544,6 +2544,7 @@ public class UIGameStrengthenHandle : MonoBehaviour
 			m_GameSocket.m_SendCache.BeginWrite (m_GameSocket.GetByteLenght (1), MessageType.ET_STRENGTHEN_QUERY, EnHandleCode.HANDLE_STRENGTHENCHANGE);
 			m_GameSocket.m_SendCache.WriteInt (m_nCurrentGemId);
 			log.Debug("宝石转换，发送的宝石id为：  " + m_nCurrentGemId);
+			m_GameSocket.m_SendCache.EndWrite ();
 			
 			m_GameSocket.Send();
 			log.Debug("数据发送成功");
@@ -3024,6 +3025,7 @@ public class UIGameStrengthenHandle : MonoBehaviour
 			// checks that the counts fit.
 			m_GameSocket.m_SendCache.WriteShort ((short)m_nGemCount);
 			m_GameSocket.m_SendCache.WriteShort ((short)m_nGemComposeCount);
+			m_GameSocket.m_SendCache.EndWrite ();
 			
 			m_GameSocket.Send();
 			log.Debug("数据发送成功");
