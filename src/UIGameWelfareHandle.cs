@@ -242,7 +242,7 @@ public class UIGameWelfareHandle : MonoBehaviour
         // no section is selected, but the fund items still load.
         foreach (Button tempButton in buttonList)
         {
-            if (tempButton.show)
+            if (tempButton.show && m_leftPanel.FindChild(tempButton.name) != null)
             {
                 firstButtonName = tempButton.name;
                 break;
@@ -1450,6 +1450,18 @@ public class UIGameWelfareHandle : MonoBehaviour
         foreach (Button item in removeList)
         {
             buttonList.Remove(item);
+            Transform oldBtn = m_leftPanel.FindChild(item.name);
+            if (oldBtn != null)
+            {
+                oldBtn.parent = null;
+                Destroy(oldBtn.gameObject);
+            }
+            Transform oldPage = m_rightPanel.FindChild(item.name);
+            if (oldPage != null)
+            {
+                oldPage.parent = null;
+                Destroy(oldPage.gameObject);
+            }
         }
         removeList.Clear();
         ActiveAllInfo info = m_GameSocket.m_FestivalMessage.m_activeAllInfo;
