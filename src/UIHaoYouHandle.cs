@@ -670,7 +670,7 @@ public class UIHaoYouHandle : MonoBehaviour
                 haveQipao = false;
                 // If this sender is already selected in the matching tab, the message is only
                 // appended and shown. Otherwise the tab is switched.
-                if (m_curClickLeftCount >= 0 && m_CurLeftlistInfo[m_curClickLeftCount].m_nFriendID == node.m_nFriendId && MainState == 2)
+                if (m_curClickLeftCount >= 0 && m_curClickLeftCount < m_CurLeftlistInfo.Count && m_CurLeftlistInfo[m_curClickLeftCount].m_nFriendID == node.m_nFriendId && MainState == 2)
                 {
                     FriendChatReturn();
                 }
@@ -694,7 +694,7 @@ public class UIHaoYouHandle : MonoBehaviour
             if (m_HaoYouWindow != null)
             {
                 haveQipao = false;
-                if (m_curClickLeftCount >= 0 && m_CurLeftlistInfo[m_curClickLeftCount].m_nFriendID == node.m_nFriendId && MainState == 1)
+                if (m_curClickLeftCount >= 0 && m_curClickLeftCount < m_CurLeftlistInfo.Count && m_CurLeftlistInfo[m_curClickLeftCount].m_nFriendID == node.m_nFriendId && MainState == 1)
                 {
                     FriendChatReturn();
                 }
