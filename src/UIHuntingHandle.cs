@@ -512,9 +512,9 @@ public class UIHuntingHandle : MonoBehaviour
             m_collectWnd.transform.localPosition = new Vector3(0f, 0f, 20f);
         }
         m_bCanCollect = true;
-        // The collect packet's sLeftTime is stored directly as elapsed time, unlike
-        // ShowCollectInfo, which converts remaining time to elapsed time.
-        m_collectTime = leftTime;
+        // The collect packet's sLeftTime is remaining time, converted to elapsed time the same
+        // way as in ShowCollectInfo.
+        m_collectTime = MAX_COLLECT_TIME - leftTime;
     }
 
     /// <summary>
