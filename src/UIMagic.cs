@@ -150,18 +150,26 @@ public class UIMagic : MonoBehaviour
 
 
 		// ui界面打开，并且已经修炼
-		if (m_MagicWindow != null && m_MagicWindow.active && xinFaTime > 0 && ComputeMagicEffecting())
+		if (m_MagicWindow != null && m_MagicWindow.active && xinFaTime > 0)
 		{
 			float realTime = Time.realtimeSinceStartup;
+			bool effecting = ComputeMagicEffecting();
 
 			if (realTime - m_nMagicTime >= 1)
 			{
-				UpdateMagicTime();
+				if (effecting)
+				{
+					UpdateMagicTime();
+				}
+				else
+				{
+					xinFaTime--;
+				}
 
 				m_nMagicTime = Time.realtimeSinceStartup;
 			}
 
-			if (m_CittaEffect != null)
+			if (effecting && m_CittaEffect != null)
 			{
 				m_CittaEffect.transform.localEulerAngles += new Vector3(0, 0, 1);
 			}
