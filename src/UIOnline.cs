@@ -505,6 +505,7 @@ public class UIOnline : MonoBehaviour
 		{
 			Destroy(m_OnlineWindow);
 			m_OnlineWindow = null;
+			ifMin = false;
 			Resources.UnloadUnusedAssets();
         	System.GC.Collect();
 		}
