@@ -530,6 +530,18 @@ public class UISchoolFightHandle : MonoBehaviour {
 		Transform listPanel = m_fightPanelWnd.transform.FindChild("RightPanel/DevelopPanel/ListPanel");
 		GameObject developItemObj = Resources.Load("Windows/SchoolFight/DevelopItem") as GameObject;
 
+		if(listPanel != null && developItemObj != null)
+		{
+			for(int k = listPanel.childCount - 1; k >= 0; --k)
+			{
+				Transform oldItem = listPanel.GetChild(k);
+				if(oldItem.name == developItemObj.name + "(Clone)")
+				{
+					GameObject.Destroy(oldItem.gameObject);
+				}
+			}
+		}
+
 		GuildDevelopNode developNode = m_GameSocket.m_GuildBossMessage.m_developNode;
 		// Rows are placed 76 units apart starting at y 178. Every other row hides its background
 		// to give a striped list.
