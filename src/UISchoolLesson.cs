@@ -10,6 +10,7 @@ public class UISchoolLesson : MonoBehaviour {
 
 	//养心课的BUFF效果
 	private const string STR_EFFECT = "effect_16001";
+	private List<GameObject> m_buffEffects = new List<GameObject>();
 
 	//GameSocket
 	private GameSocket m_GameSocket;
@@ -371,6 +372,7 @@ public class UISchoolLesson : MonoBehaviour {
 			{
 				GameObject effectObj = Object.Instantiate(go) as GameObject;
 				effectObj.transform.parent = MainScript.GetAnchor.GetComponent<GameRoleInfoHandle>().PlayerMine.transform;
+				m_buffEffects.Add(effectObj);
 				effectObj.transform.localPosition = Vector3.zero;
 				effectObj.transform.localScale = new Vector3(1f, 1f, 1f);
 				// The local player is not in the other players list, so it is matched by role id
@@ -382,6 +384,7 @@ public class UISchoolLesson : MonoBehaviour {
 			{
 				GameObject effectObj = Object.Instantiate(go) as GameObject;
 				effectObj.transform.parent = otherPlayers[player[i]].transform;
+				m_buffEffects.Add(effectObj);
 				effectObj.transform.localPosition = Vector3.zero;
 				effectObj.transform.localScale = new Vector3(1f, 1f, 1f);
 			}
@@ -396,6 +399,15 @@ public class UISchoolLesson : MonoBehaviour {
 	//清理BUFF效果
 	public void ClearBuffEffect()
 	{
+		foreach(GameObject e in m_buffEffects)
+		{
+			if(e != null)
+			{
+				Destroy(e);
+			}
+		}
+		m_buffEffects.Clear();
+		
 		// Only direct children of SceneRoot are scanned; effects parented to roles count only if
 		// those roles sit under SceneRoot.
 		GameObject roleContainer = GameObject.Find("SceneRoot");
