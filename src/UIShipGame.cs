@@ -277,9 +277,10 @@ public class UIShipGame : MonoBehaviour {
 		UpdateTimer();
 
 
-		// The dice panel is open, so this reply is a roll result. The collider stays locked until
-		// WaitForShiZi refreshes the panel.
-		if( m_bIsOpenTz ) {
+		// While the dice panel is open, a reply that carries a multiplier is a roll result. The
+		// collider stays locked until WaitForShiZi refreshes the panel. Before any roll
+		// (multiplier 0) the panel is only refreshed.
+		if( m_bIsOpenTz && shipInfo.rewMultiple > 0 ) {
 			m_TzPanel.transform.Find( "ShipCarryPanel_tip2_btn" ).GetComponent<BoxCollider>().enabled = false;
 			nRateCurrent = shipInfo.rewMultiple;
 
@@ -294,6 +295,8 @@ public class UIShipGame : MonoBehaviour {
 
 			// The 1.5 s wait matches the tween time, so the text updates when the dice stops.
 			StartCoroutine( "WaitForShiZi" );
+		} else if( m_bIsOpenTz ) {
+			UpdateTzView();
 		}
 
 		if( m_bIsOpenHs ) {
