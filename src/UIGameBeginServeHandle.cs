@@ -824,6 +824,7 @@ public class UIGameBeginServeHandle : MonoBehaviour
     private string[] GetRewardItemInfo(BaseBeginTemplate tpBegin)
     {
         string[] strs = {  string.Empty, string.Empty, string.Empty,
+                            string.Empty, string.Empty, string.Empty,
                             string.Empty, string.Empty, string.Empty };
         int i = 0;
         if (tpBegin.m_nGold != 0)       //元宝

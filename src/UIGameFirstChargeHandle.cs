@@ -363,8 +363,9 @@ public class UIGameFirstChargeHandle : MonoBehaviour
 	//获得物品信息字符串（首充活动）
 	private string[] GetRewardItemInfo(BaseBeginTemplate tpBegin)
 	{
-		// There are six slots to match the display. An empty string marks an unused slot.
-		string[] strItem 	= new string[]{ string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty};
+		// There are nine slots, one for every possible entry; the display shows six. An empty
+		// string marks an unused slot.
+		string[] strItem 	= new string[]{ string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty};
 		int count			= 0;
         if (tpBegin.m_nGold != 0)
 		{

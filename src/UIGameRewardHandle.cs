@@ -647,11 +647,11 @@ public class UIGameRewardHandle : MonoBehaviour {
 	/// 得到物品的奖励信息
 	/// </summary>
 	string[] GetRewardItemInfo(BaseBeginTemplate tpBegin){
-		// There are six slots, matching MAX_ITEM_NUM. An empty string marks an unused slot, which
-		// SetRewardItemPanel hides. Each entry is "[amount，code]" with the full-width comma that
+		// There are nine slots, one for every possible entry, of which SetRewardItemPanel shows
+		// MAX_ITEM_NUM. An empty string marks an unused slot, which SetRewardItemPanel hides. Each entry is "[amount，code]" with the full-width comma that
 		// ConversionState expects. Negative codes mark currencies: -1 gold, -2 silver, -3
 		// experience, -8 partner.
-		string[] items = {string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty};
+		string[] items = {string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty};
 		int num = 0;//记录需要领取的物品数量
 		if(tpBegin.m_nGold != 0){//有金币
 			items[num++] = "[" + tpBegin.m_nGold + "，-1]";

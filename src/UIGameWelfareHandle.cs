@@ -1034,7 +1034,7 @@ public class UIGameWelfareHandle : MonoBehaviour
 			{
 				continue;
 			}
-			// Slots must be 6 long, matching MAX_ITEM_NUM. An empty string hides the slot.
+			// Slots must be at least MAX_ITEM_NUM long. An empty string hides the slot.
 			if (strItem[i - 1].Length == 0)
 			{
 				item.gameObject.SetActive(false);
@@ -1124,9 +1124,10 @@ public class UIGameWelfareHandle : MonoBehaviour
 	/// <param name="tpBegin">tag node</param>
 	private string[] GetRewardItemInfo(BaseBeginTemplate tpBegin)
 	{
-		// Six empty slots match MAX_ITEM_NUM. Filled entries are packed from the front. Items
-		// count only when their string is longer than NULL_ITEM_LEN.
-		string[] itemList = new string[] { "", "", "", "", "", "" };
+		// Nine slots hold every possible entry, of which the first MAX_ITEM_NUM are shown. Filled
+		// entries are packed from the front. Items count only when their string is longer than
+		// NULL_ITEM_LEN.
+		string[] itemList = new string[] { "", "", "", "", "", "", "", "", "" };
 		int index = 0;
 		if (tpBegin.m_nGold != 0)
 		{
