@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 12, from the player's start against the server stand-in: requests whose declared length is
+/// From the player's start against the server stand-in: requests whose declared length is
 /// the length written, replies handed on to the windows that show them, the path grid of a scene,
 /// and the server stand-in answering by the request's leading fields.
 /// </summary>
