@@ -628,7 +628,7 @@ public class BattleTrain : MonoBehaviour
     }
     #endregion
 
-    #region foo
+    #region training finish marks
 
     public void Clear()
     {

@@ -374,8 +374,8 @@ public class GameLoginHandle : MonoBehaviour {
         }
 
         //排序
-        SortTestObj2Camparer camparer = new SortTestObj2Camparer();
-        serverList.Sort(camparer);
+        GameServerNumberComparer comparer = new GameServerNumberComparer();
+        serverList.Sort(comparer);
 
         //区域
         int areaCount = (serverList.Count + 7) / 8;

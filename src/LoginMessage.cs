@@ -1,8 +1,8 @@
 using UnityEngine;
 using Assets.Script.Lib.Log;
-public class SortTestObj2Camparer : System.Collections.Generic.IComparer<CGameServers.CGameServerList>
+public class GameServerNumberComparer : System.Collections.Generic.IComparer<CGameServers.CGameServerList>
 {
-    public SortTestObj2Camparer() { }
+    public GameServerNumberComparer() { }
     public int Compare(CGameServers.CGameServerList obj1, CGameServers.CGameServerList obj2)
     {
         if (obj1.m_nGameServerNumber > obj2.m_nGameServerNumber)

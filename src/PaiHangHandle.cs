@@ -883,10 +883,10 @@ public class PaiHangHandle : MonoBehaviour
             {
                 // Rows are found by name, which freshGradePane and CreateGradeList set as the
                 // prefix plus the player id.
-                GameObject a1 = m_Grade_ClearList.Find(item => item.name == "GradeList" + nid);
-                if (a1 != null)
+                GameObject selectedRow = m_Grade_ClearList.Find(item => item.name == "GradeList" + nid);
+                if (selectedRow != null)
                 {
-                    a1.transform.FindChild("selectBg").active = true;
+                    selectedRow.transform.FindChild("selectBg").active = true;
                 }
             }
         }
@@ -894,10 +894,10 @@ public class PaiHangHandle : MonoBehaviour
         {
             if (m_Sword_ClearList != null)
             {
-                GameObject a1 = m_Sword_ClearList.Find(item => item.name == "SwordList" + nid);
-                if (a1 != null)
+                GameObject selectedRow = m_Sword_ClearList.Find(item => item.name == "SwordList" + nid);
+                if (selectedRow != null)
                 {
-                    a1.transform.FindChild("selectBg").active = true;
+                    selectedRow.transform.FindChild("selectBg").active = true;
                 }
             }
         }
@@ -905,10 +905,10 @@ public class PaiHangHandle : MonoBehaviour
         {
             if (m_Rich_ClearList != null)
             {
-                GameObject a1 = m_Rich_ClearList.Find(item => item.name == "RichList" + nid);
-                if (a1 != null)
+                GameObject selectedRow = m_Rich_ClearList.Find(item => item.name == "RichList" + nid);
+                if (selectedRow != null)
                 {
-                    a1.transform.FindChild("selectBg").active = true;
+                    selectedRow.transform.FindChild("selectBg").active = true;
                 }
             }
         }
@@ -916,10 +916,10 @@ public class PaiHangHandle : MonoBehaviour
         {
             if (m_TiantiAll_ClearList != null)
             {
-                GameObject a1 = m_TiantiAll_ClearList.Find(item => item.name == "TiantiList" + nid);
-                if (a1 != null)
+                GameObject selectedRow = m_TiantiAll_ClearList.Find(item => item.name == "TiantiList" + nid);
+                if (selectedRow != null)
                 {
-                    a1.transform.FindChild("selectBg").active = true;
+                    selectedRow.transform.FindChild("selectBg").active = true;
                 }
             }
         }

@@ -170,13 +170,13 @@ public class Tianti_Macth : MonoBehaviour {
     public void ClickGetRewardButton()
     {
         //发包前检查积分是否够
-        TiantiMessage tempSocket = Tianti_UITiantiHandle.instance.m_TiantiMessage;
+        TiantiMessage tiantiMessage = Tianti_UITiantiHandle.instance.m_TiantiMessage;
         // The item preview is sent before the score check, so it appears even when the claim is
         // refused.
-        SetItemIdForShow(tempSocket.m_ScoreReward.rewardID);
-        if (tempSocket.m_MatchingInfo.integral < tempSocket.m_ScoreReward.needScore)
+        SetItemIdForShow(tiantiMessage.m_ScoreReward.rewardID);
+        if (tiantiMessage.m_MatchingInfo.integral < tiantiMessage.m_ScoreReward.needScore)
         {
-            MainScript.GetAnchor.GetComponent<UIGamePromptHandle>().ShowFloatingTipWindow("积分未达到" + tempSocket.m_ScoreReward.needScore + "分！",new Vector3(0,0,-1));
+            MainScript.GetAnchor.GetComponent<UIGamePromptHandle>().ShowFloatingTipWindow("积分未达到" + tiantiMessage.m_ScoreReward.needScore + "分！",new Vector3(0,0,-1));
             return;
         }
         Tianti_UITiantiHandle.instance.SendGetScoreReward();

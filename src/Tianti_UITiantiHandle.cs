@@ -751,8 +751,8 @@ public class Tianti_UITiantiHandle : MonoBehaviour {
     public void DestoryUI()
     {
         log.Debug("DestoryUI的时候的UIManager是否为空m_UIManager != null : " + (m_UIManager != null));
-        Tianti_UIManager ffff = FindObjectOfType(typeof(Tianti_UIManager)) as Tianti_UIManager;
-        log.Debug("场景中是否还有UIManager  xx != null : " + (ffff != null));
+        Tianti_UIManager leftoverManager = FindObjectOfType(typeof(Tianti_UIManager)) as Tianti_UIManager;
+        log.Debug("场景中是否还有UIManager  xx != null : " + (leftoverManager != null));
         if (m_UIManager != null)
         {
             isTianti = false;
@@ -760,13 +760,13 @@ public class Tianti_UITiantiHandle : MonoBehaviour {
             LoadResources.DestoryObject(m_UIManager.gameObject);
             m_UIManager = null;
         }
-        ffff = FindObjectOfType(typeof(Tianti_UIManager)) as Tianti_UIManager;
-        if (ffff != null)
+        leftoverManager = FindObjectOfType(typeof(Tianti_UIManager)) as Tianti_UIManager;
+        if (leftoverManager != null)
         {
             log.Debug("xx居然找到了！！！！！！！！！");
             isTianti = false;
             confirmSkillCount = 0;
-            LoadResources.DestoryObject(ffff.gameObject);
+            LoadResources.DestoryObject(leftoverManager.gameObject);
             m_UIManager = null;
         }
     }

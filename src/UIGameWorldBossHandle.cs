@@ -399,12 +399,12 @@ public class UIGameWorldBossHandle : MonoBehaviour {
             // A rank entry's damage is shown as a share of the boss's maximum health, and it is
             // never shown below 0.01%. For example, 1500 damage on a maximum of 10,000,000 works
             // out to 0.00015, which is raised to 0.0001 and printed as "0.01%".
-            float unknow1 = (float)(worldBossInfo.rankNodeList[i].nDamage / (float)worldBossInfo.nBossBloodMax);
-            if (unknow1 < 0.0001)
+            float damageShare = (float)(worldBossInfo.rankNodeList[i].nDamage / (float)worldBossInfo.nBossBloodMax);
+            if (damageShare < 0.0001)
             {
-                unknow1 = 0.0001f;
+                damageShare = 0.0001f;
             }
-            percent += (unknow1 * 100f).ToString("0.00") + "%\n";
+            percent += (damageShare * 100f).ToString("0.00") + "%\n";
             log.Debug("other:" + worldBossInfo.rankNodeList[i].nDamage + " percent:" + percent);
         }
         WorldBossCurrentPlayinfo.FindChild("pelyerInfo").GetComponent<UILabel>().text = playerText;

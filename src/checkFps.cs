@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class checkFps : MonoBehaviour  
 {  
-    private float m_nLastm_nFpsTime;  
+    private float m_fLastFpsTime;  
     private int m_nFps;  
     private int m_nFrame;  
  
@@ -17,11 +17,11 @@ public class checkFps : MonoBehaviour
  
         // Counts the frames in each window of at least one second of real time, unaffected by
         // timeScale: 58 frames shows 58.
-        if (currentTime >= m_nLastm_nFpsTime + 1)//如果累计超过1秒的话，开始计算，并且重置累计的频率  
+        if (currentTime >= m_fLastFpsTime + 1)//如果累计超过1秒的话，开始计算，并且重置累计的频率  
         {  
             m_nFps = m_nFrame;  
             m_nFrame = 0;  
-            m_nLastm_nFpsTime = currentTime;  
+            m_fLastFpsTime = currentTime;  
         }  
     }  
  

@@ -13,7 +13,7 @@ public class DailyEventTests
     const string Anchor = PlayerSession.Anchor;
 
     /// <summary>Logged in as far as the main window, with the daily window asked for.</summary>
-    static PlayerSession InGame()
+    static PlayerSession OpenDaily()
     {
         PlayerSession player = PlayerSession.InGame();
         player.Run("send " + Anchor + " Main_DayBt_Event 0");
@@ -23,7 +23,7 @@ public class DailyEventTests
     [Fact]
     public void HuntingShowsItsTipsEntersTheGroundsRowsPicksTheBoxRefreshesRefusesHealthAndAChallengeLosesRebornsAndLeaves()
     {
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = OpenDaily())
         {
             const string Panel = Anchor + "/MainPanel(Clone)/HuntingPanel(Clone)";
             const string Rows = Panel + "/LeftPanel/ChallengePanel/InfoPanel/PlayerInfo";
@@ -79,7 +79,7 @@ public class DailyEventTests
     [Fact]
     public void TheCaveShowsItsThrowsAThrowWalksToAMastersRewardAndLingboNeedsVipTwo()
     {
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = OpenDaily())
         {
             const string Window = Anchor + "/HoldAdventurePanel(Clone)";
             player.Run("send " + Anchor + " Day_EnterBt_Event 10");
@@ -117,7 +117,7 @@ public class DailyEventTests
     [Fact]
     public void TheShipGameShowsItsRunsARollMakesAChiefAnOfferingIsMadeOnceAndARunStarts()
     {
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = OpenDaily())
         {
             const string View = Anchor + "/ShipCarryPanel(Clone)";
             player.Run("send " + Anchor + " Day_EnterBt_Event 7");
@@ -155,7 +155,7 @@ public class DailyEventTests
     [Fact]
     public void TheAuctionShowsItsLotsABidMakesTheRoleTheBidderAndABidAboveTheGoldIsCut()
     {
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = OpenDaily())
         {
             const string Panel = Anchor + "/VenduePanel(Clone)";
             const string Lot = Panel + "/showWindow/publicVendue/PVItem/PVItem0";
@@ -207,7 +207,7 @@ public class DailyEventTests
     [Fact]
     public void TheTimedRewardShowsItsRewardsAndCountdownAndIsTakenOnlyOnceTheTimeIsUp()
     {
-        using (PlayerSession player = InGame())
+        using (PlayerSession player = OpenDaily())
         {
             const string Items = Anchor + "/TimeRewardPanel(Clone)/showWindow/reward/Item/Item";
             const string Button = Anchor + "/MainPanel(Clone)/M_TopRight/MainPanel_Top_btn_15";

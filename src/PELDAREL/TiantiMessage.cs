@@ -556,7 +556,7 @@ public class Tianti_TypePartnerList : TiantiType
     }
 
     /// <summary>
-    /// Entries here use ReadXX, which reads the instance id first. Swapping Read and ReadXX between
+    /// Entries here use ReadWithInstanceId, which reads the instance id first. Swapping Read and ReadWithInstanceId between
     /// the two lists would misalign every following field.
     /// </summary>
     public override void Read(Cache cache)
@@ -566,7 +566,7 @@ public class Tianti_TypePartnerList : TiantiType
         for (int i = 0; i < length; ++i)
         {
             partnerData[i] = new PELDAREL.PartnerData();
-            partnerData[i].ReadXX(cache);
+            partnerData[i].ReadWithInstanceId(cache);
         }
     }
 
@@ -598,7 +598,7 @@ namespace PELDAREL
         }
 
         /// <summary>
-        /// This format starts at the template id. It is one int shorter than ReadXX and leaves
+        /// This format starts at the template id. It is one int shorter than ReadWithInstanceId and leaves
         /// nInstanceID unchanged.
         /// </summary>
         public void Read(Cache cache)
@@ -615,7 +615,7 @@ namespace PELDAREL
         /// <summary>
         /// This format has the same fields as Read with the instance id in front.
         /// </summary>
-        public void ReadXX(Cache cache)
+        public void ReadWithInstanceId(Cache cache)
         {
             nInstanceID = cache.ReadInt();
             nTemplateID = cache.ReadInt();
