@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The daily activities (jobs 32-38 of jobs.md), each opened from the main window's daily button
+/// The daily activities, each opened from the main window's daily button
 /// and its entries, against the server stand-in answering from the player's reply script.
 /// </summary>
 [Collection("Game")]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The ladder and the knife mini-game (jobs 15-16 of jobs.md), against the server stand-in answering
+/// The ladder and the knife mini-game, against the server stand-in answering
 /// from the player's reply script.
 /// </summary>
 [Collection("Game")]

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs of the companions' and settings' windows (jobs.md 25-31), each from the main window
+/// The jobs of the companions' and settings' windows, each from the main window
 /// of the player's scene against the server stand-in answering from the player's reply script.
 /// </summary>
 [Collection("Game")]
