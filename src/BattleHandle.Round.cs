@@ -139,13 +139,12 @@ public partial class BattleHandle : MonoBehaviour
 
                 List<int> defAddBuff = new List<int>();
 
-                // The new array is replaced at once by the entry's own array. Later code reads and
-                // passes on that same array, not a copy.
-                int[] m_nAtkHaveBuff = new int[node.m_BattleInfo[i].m_nAtkHaveBuff.Length];
-                m_nAtkHaveBuff = node.m_BattleInfo[i].m_nAtkHaveBuff;
+                // This is the entry's own array. Later code reads and passes on that same array, not
+                // a copy.
+                int[] m_nAtkHaveBuff = node.m_BattleInfo[i].m_nAtkHaveBuff;
 
-                List<int> atkBuff = new List<int>();
-                List<int> defBuff = new List<int>();
+                List<int> atkBuff;
+                List<int> defBuff;
 
                 // atkBuff and defBuff alias the persistent per-side buff lists, so the split below
                 // compares against buffs shown before this entry.

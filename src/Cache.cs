@@ -114,9 +114,8 @@ public class Cache{
             return;
         }
 
-        byte[] lenBuf = new byte[8];
         n = System.Net.IPAddress.HostToNetworkOrder(n);
-        lenBuf = System.BitConverter.GetBytes(n);
+        byte[] lenBuf = System.BitConverter.GetBytes(n);
         for (int i = 0; i < 8; i++)
         {
             m_Buffer[m_nCount] = lenBuf[i];
@@ -142,9 +141,8 @@ public class Cache{
             return;
         }
 
-        byte[] lenBuf = new byte[4];
         n = System.Net.IPAddress.HostToNetworkOrder(n);
-        lenBuf = System.BitConverter.GetBytes(n);
+        byte[] lenBuf = System.BitConverter.GetBytes(n);
         for (int i = 0; i < 4; i++)
         {
             m_Buffer[m_nCount] = lenBuf[i];
@@ -170,9 +168,8 @@ public class Cache{
             return;
         }
 
-        byte[] lenBuf   =   new byte[4];
         n               =   ( uint )System.Net.IPAddress.HostToNetworkOrder(( int )n);
-        lenBuf          =   System.BitConverter.GetBytes(n);
+        byte[] lenBuf   =   System.BitConverter.GetBytes(n);
         for (int i = 0; i < 4; i++)
         {
             m_Buffer[m_nCount]      = lenBuf[i];
@@ -200,8 +197,7 @@ public class Cache{
             return;
         }
 
-        byte[] lenBuf   =   new byte[4];
-        lenBuf          =   System.BitConverter.GetBytes(n);
+        byte[] lenBuf   =   System.BitConverter.GetBytes(n);
         for (int i = 0; i < 4; i++)
         {
             m_Buffer[m_nCount] = lenBuf[i];
@@ -397,9 +393,8 @@ public class Cache{
             return;
         }
 
-        byte[] lenBuf = new byte[2];
         s = System.Net.IPAddress.HostToNetworkOrder(s);
-        lenBuf = System.BitConverter.GetBytes(s);
+        byte[] lenBuf = System.BitConverter.GetBytes(s);
         for (int i = 0; i < 2; i++)
         {
             m_Buffer[m_nCount] = lenBuf[i];
@@ -518,8 +513,7 @@ public class Cache{
         short nLength   =   ReadShort();
         if (m_nReadPos + nLength <= m_nHead + m_nCount)
         {
-            string sret     = string.Empty;
-            sret            = System.Text.Encoding.UTF8.GetString(m_Buffer, m_nReadPos, (int)nLength);
+            string sret     = System.Text.Encoding.UTF8.GetString(m_Buffer, m_nReadPos, (int)nLength);
             m_nReadPos      += nLength;
             return sret;
         }
@@ -532,8 +526,7 @@ public class Cache{
     {
         if (m_nReadPos + nLength <= m_nHead + m_nCount)
         {
-            string sret     = string.Empty;
-            sret            = System.Text.Encoding.UTF8.GetString(m_Buffer, m_nReadPos, (int)nLength);
+            string sret     = System.Text.Encoding.UTF8.GetString(m_Buffer, m_nReadPos, (int)nLength);
             m_nReadPos      += nLength;
             return sret;
         }

@@ -176,7 +176,7 @@ public class Dijkstra
 
         int i;
         int j;
-        qNode node = new qNode();
+        qNode node;
 
         List<qNode> q = new List<qNode>();
 
@@ -269,8 +269,7 @@ public class Dijkstra
         foreach (DijkstraNode t in roads)
         {
             int start = t.getSceneID();
-            List<int> listEnd  = new List<int>();
-            listEnd = t.getRelativeScenes();
+            List<int> listEnd  = t.getRelativeScenes();
   
             foreach (int end in listEnd )
             {

@@ -51,18 +51,18 @@ public class MoneyInfoNode : CmdNode
             if (!isFirst && moneyMap.ContainsKey((MoneyType)sMoneyType))
             {
                 //MoneyMinus是读取到的数量减去上一次的数量
-                MoneyMinus = readMoney - moneyMap[(MoneyType)(int)sMoneyType];
+                MoneyMinus = readMoney - moneyMap[(MoneyType)sMoneyType];
                 if (MoneyMinus > 0)
                 {
                 //动态增加浮动字跳动
-                    string str = resourceMap[(int)sMoneyType].ToString() + " + " + MoneyMinus;
+                    string str = resourceMap[sMoneyType] + " + " + MoneyMinus;
 
                     UIGameBagHandle.FloatQueue.Enqueue(str);
                 }
             }
             // The balance is stored after the difference is taken, so the next reply compares
             // against this value.
-            moneyMap[(MoneyType)(int)sMoneyType] = readMoney;
+            moneyMap[(MoneyType)sMoneyType] = readMoney;
         }
         isFirst = false;
     }

@@ -819,7 +819,7 @@ public class MountHandle : MonoBehaviour
             MountTrainNode newNode = new MountTrainNode();
             newNode.nId = nid;
             newNode.level =(short)level;
-            newNode.type = (int)type;
+            newNode.type = type;
             newNode.trainValue = trainValue;
             trainNode.trianList.Add(newNode);
         }
@@ -1255,13 +1255,13 @@ public class MountHandle : MonoBehaviour
         UseHorseNode m = m_GameSocket.m_MountMessage.m_UseHorseNode;
         int id = m.nId;
         log.Debug("使用外观返回 当前使用的坐骑id为  : " + id);
-        m_GameSocket.m_MountMessage.m_GetHorseNode.currentHorse =(int)id;
-        m_GameSocket.m_MountMessage.m_GetTrainNode.currentHorse = (int)id;
+        m_GameSocket.m_MountMessage.m_GetHorseNode.currentHorse =id;
+        m_GameSocket.m_MountMessage.m_GetTrainNode.currentHorse = id;
         // The null check uses Unity's overloaded operator, which also treats a destroyed object as
         // missing.
         if (m_Train)
         {
-            m_Train.transform.FindChild("Name").GetComponent<UILabel>().text = m_DataBase.horse[(int)id].m_sName;
+            m_Train.transform.FindChild("Name").GetComponent<UILabel>().text = m_DataBase.horse[id].m_sName;
 
         }
     }

@@ -197,7 +197,7 @@ public class ReceiveTest : MonoBehaviour
 		while (this.finalQueue.Count > 0)
 		{
 			// The state queue is untyped, so entries are boxed values cast back to the enum.
-			this.currentState = (ReceiveState)((int)this.finalQueue.Dequeue());
+			this.currentState = (ReceiveState)this.finalQueue.Dequeue();
 			ReceiveTest.log.Debug("服务器转发器收到状态:" + this.currentState, new object[0]);
 			switch (this.currentState)
 			{

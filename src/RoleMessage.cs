@@ -79,7 +79,7 @@ public class VipInfo : CmdNode
     public short sVipLevel;//等级
     public int nTotalGold;//充值钻石
 
-    public VipInfo() : base(ProtoDef.roleprotocol, (int)RoleProtoCmd.GetVipInfoResponse)
+    public VipInfo() : base(ProtoDef.roleprotocol, RoleProtoCmd.GetVipInfoResponse)
     {
         nPlayerID = 0;
         sVipLevel = 0;
@@ -129,7 +129,7 @@ public class PayMoneyInfo : CmdNode
     /// </summary>
     public string roleId;
 
-    public PayMoneyInfo() : base(ProtoDef.roleprotocol, (int)RoleProtoCmd.C_PayMoneyNO)
+    public PayMoneyInfo() : base(ProtoDef.roleprotocol, RoleProtoCmd.C_PayMoneyNO)
     {
         payNOId = 0;
         serverId = 0;
@@ -170,7 +170,7 @@ public class OtherPlayerInfo : CmdNode
     public short sSoulLevel;       //武魂等级
     public int nSoulExp;           //当前武魂经验值
 
-    public OtherPlayerInfo() : base(ProtoDef.roleprotocol, (int)RoleProtoCmd.PlayerInfo)
+    public OtherPlayerInfo() : base(ProtoDef.roleprotocol, RoleProtoCmd.PlayerInfo)
     {
         // Soul level starts at 1, not 0, until the first read that reaches the soul block.
         sSoulLevel = 1;
@@ -268,7 +268,7 @@ public class ClothesInfo : CmdNode
     public short clothLen;//拥有的服装
     public List<int> clothesList;   // 服装列表
 
-    public ClothesInfo() : base(ProtoDef.roleprotocol, (int)RoleProtoCmd.GetClothesRecponse)
+    public ClothesInfo() : base(ProtoDef.roleprotocol, RoleProtoCmd.GetClothesRecponse)
     {
         wearId = 0;
         clothLen = 0;
@@ -313,7 +313,7 @@ public class BuyClothes : CmdNode
     public byte result;
     public int clothesId;
 
-    public BuyClothes() : base(ProtoDef.roleprotocol, (int)RoleProtoCmd.BuyClothesRecponse)
+    public BuyClothes() : base(ProtoDef.roleprotocol, RoleProtoCmd.BuyClothesRecponse)
     {
         // 0xff marks a result that has not been read yet. 0 means success.
         result = 0xff;
@@ -332,7 +332,7 @@ public class WearClothes : CmdNode
     public byte result;
     public int clothesId;
 
-    public WearClothes() : base(ProtoDef.roleprotocol, (int)RoleProtoCmd.WearClothesRecponse)
+    public WearClothes() : base(ProtoDef.roleprotocol, RoleProtoCmd.WearClothesRecponse)
     {
         // 0xff means not yet read. Clothes_Wear treats only 0 as success.
         result = 0xff;//占位符
@@ -471,56 +471,56 @@ public class RoleMessage
 
         switch (nSub)
         {
-            case (int)RoleProtoCmd.S_RoleInfoEcho:
+            case RoleProtoCmd.S_RoleInfoEcho:
                 RoleInfo_Event();
                 break;
-            case (int)RoleProtoCmd.C_GetShowStateRequest:
+            case RoleProtoCmd.C_GetShowStateRequest:
                 GetShowState_Event();
                 break;
-            case (int)RoleProtoCmd.C_SetShowStateRequest:
+            case RoleProtoCmd.C_SetShowStateRequest:
                 SetShowState_Event();
                 break;
-            case (int)RoleProtoCmd.S_UpGradeRep:
+            case RoleProtoCmd.S_UpGradeRep:
                 UpdateExp_Event();
                 break;
-            case (int)RoleProtoCmd.getHookInfoResult:
+            case RoleProtoCmd.getHookInfoResult:
                 HookInfo_Event();
                 break;
-            case (int) RoleProtoCmd.resetHookSpeedResult:
+            case RoleProtoCmd.resetHookSpeedResult:
                 HookRefresh_Event();
                 break;
 
-            case (int)RoleProtoCmd.receiveHookRewardResult:
+            case RoleProtoCmd.receiveHookRewardResult:
                 HookRew_Event();
                 break;
-            case (int)RoleProtoCmd.GetPlayerInfoRecponse:
+            case RoleProtoCmd.GetPlayerInfoRecponse:
                 GetPlayerInfo_Event();
                 break;
-            case (int)RoleProtoCmd.GetVipInfoResponse:
+            case RoleProtoCmd.GetVipInfoResponse:
                 GetVipInfo_Event();
                 break;
-            case (int)RoleProtoCmd.PlayerInfo:
+            case RoleProtoCmd.PlayerInfo:
                 GetOtherPlayerInfo_Event();
                 break;
-            case (int)RoleProtoCmd.C_PayMoneyNO:
+            case RoleProtoCmd.C_PayMoneyNO:
                 Pay_Menoy_Event();
                 break;
-            case (int)RoleProtoCmd.GetClothesRecponse:
+            case RoleProtoCmd.GetClothesRecponse:
                 Clothes_Open();
                 break;
-            case (int)RoleProtoCmd.BuyClothesRecponse:
+            case RoleProtoCmd.BuyClothesRecponse:
                 Clothes_Buy();
                 break;
-            case (int)RoleProtoCmd.WearClothesRecponse:
+            case RoleProtoCmd.WearClothesRecponse:
                 Clothes_Wear();
                 break;
-            case (int)RoleProtoCmd.S_NewNameReq:
+            case RoleProtoCmd.S_NewNameReq:
                 RoleRename_Event();
                 break;
-            case (int)RoleProtoCmd.S_SoulQueryRep:
+            case RoleProtoCmd.S_SoulQueryRep:
                 SoulInfo_Event();
                 break;
-            case (int)RoleProtoCmd.S_SoulUpgradeRep:
+            case RoleProtoCmd.S_SoulUpgradeRep:
                 SoulUpgrade_Event();
                 break;
         }
@@ -584,7 +584,7 @@ public class RoleMessage
         m_hookInfo.m_nCultrue = rewCultrue;
         // Forwards an empty command node. Receivers read the values from m_hookInfo, not from the
         // node.
-        ReceiveTest.LockDataMethod(new CmdNode(ProtoDef.roleprotocol, (int)RoleProtoCmd.getHookInfoResult));
+        ReceiveTest.LockDataMethod(new CmdNode(ProtoDef.roleprotocol, RoleProtoCmd.getHookInfoResult));
     }
     private void HookRefresh_Event()
     {
@@ -597,7 +597,7 @@ public class RoleMessage
         int countRead = m_GameSocket.m_RecvCache.ReadByte();
         Debug.Log("countRead:" + countRead);
         m_hookInfo.m_nAddDouble = countRead;
-        ReceiveTest.LockDataMethod(new CmdNode(ProtoDef.roleprotocol, (int) RoleProtoCmd.resetHookSpeedResult));
+        ReceiveTest.LockDataMethod(new CmdNode(ProtoDef.roleprotocol, RoleProtoCmd.resetHookSpeedResult));
     }
     private void HookRew_Event()
     {
@@ -610,7 +610,7 @@ public class RoleMessage
         // it.
         int result = m_GameSocket.m_RecvCache.ReadByte();
         Debug.Log("result" + result);
-        ReceiveTest.LockDataMethod(new CmdNode(ProtoDef.roleprotocol, (int)RoleProtoCmd.receiveHookRewardResult));
+        ReceiveTest.LockDataMethod(new CmdNode(ProtoDef.roleprotocol, RoleProtoCmd.receiveHookRewardResult));
     }
     private void GetVipInfo_Event()
     {
@@ -632,7 +632,7 @@ public class RoleMessage
             m_GameSocket.m_roleMessage.m_roleInfoNode.sVipLevel = m_playerVipInfo.sVipLevel;
             // Keeps m_myVipInfo equal to the latest VIP reply for the local player.
             m_myVipInfo.Set(m_playerVipInfo);
-            ReceiveTest.LockDataMethod(new CmdNode(ProtoDef.roleprotocol, (int)RoleProtoCmd.GetPlayerInfoRecponse));
+            ReceiveTest.LockDataMethod(new CmdNode(ProtoDef.roleprotocol, RoleProtoCmd.GetPlayerInfoRecponse));
         }
     }
     private void GetOtherPlayerInfo_Event()

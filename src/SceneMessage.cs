@@ -594,7 +594,6 @@ public class LoadingOtherPlayNode : CmdNode
         // removed players have.
         Debug.Log ( "移处的怪物数量" + nMonsterRemoveLen );
         for ( int i = 0; i < nMonsterRemoveLen; ++i ) {
-            m_MonsterRemoveList[i] = 0;
             m_MonsterRemoveList[i] = cache.ReadInt ();
             Debug.Log ( "移除的怪物流水ID" + m_MonsterRemoveList[i] );
         }
@@ -613,7 +612,6 @@ public class LoadingOtherPlayNode : CmdNode
         m_BoxRemoveList = new int[nRemoveBoxLen];
         Debug.Log ( "移处的箱子数量" + nRemoveBoxLen );
         for ( int i = 0; i < nRemoveBoxLen; ++i ) {
-            m_BoxRemoveList[i] = 0;
             m_BoxRemoveList[i] = cache.ReadInt ();
             Debug.Log ( "移除的箱子流水ID" + m_BoxRemoveList[i] );
         }

@@ -521,7 +521,7 @@ public class SecretPartnerHandle : MonoBehaviour {
 
                 Role _tRole = tNpc.AddComponent<Role>();
                 _tRole.m_type = RoleType.NPC;
-                _tRole.id = (int)_baseSecretTemplate.m_Parthree;
+                _tRole.id = _baseSecretTemplate.m_Parthree;
                 _tRole.m_sName = "[ffe600]" + tmpBaseNpc.m_strName;
                 _tRole.m_Animation = tNpc.transform.FindChild("Role").GetComponent<Animation>();
                 if (tmpBaseNpc.m_nNpcType != 1)
@@ -601,7 +601,7 @@ public class SecretPartnerHandle : MonoBehaviour {
                 tNpc3.transform.FindChild("shadow(Clone)").localEulerAngles = new Vector3(-330, 0, 0);
                 Role _tRole2 = tNpc3.AddComponent<Role>();
                 _tRole2.m_type = RoleType.MONSTER;
-                _tRole2.id = (int)tmpBaseNpc2.m_nId;
+                _tRole2.id = tmpBaseNpc2.m_nId;
                 _tRole2.m_sName = tmpBaseNpc2.m_strName;
                 _tRole2.m_Animation = tNpc3.transform.FindChild("Role").GetComponent<Animation>();
                 _tRole2.Play("WAIT", WrapMode.Loop);

@@ -50,7 +50,7 @@ public class UIBlackAndWhite : MonoBehaviour {
 	public void MoveInIcon()
 	{
 		//头像显示
-		((Transform)mainPanel).FindChild("M_TopRight").localPosition = new Vector3(UIGameMainInterfaceHandle.m_uiWidth/2,UIGameMainInterfaceHandle.m_uiHeight/2,0);
+		mainPanel.FindChild("M_TopRight").localPosition = new Vector3(UIGameMainInterfaceHandle.m_uiWidth/2,UIGameMainInterfaceHandle.m_uiHeight/2,0);
 		//任务按钮
 		mainPanel.Find("M_TopLeft/MainPanel_QuestShow").localPosition = new Vector3(251,12,0);
 		//任务提示按钮

@@ -459,7 +459,7 @@ public class UIGameAchievementHandle : MonoBehaviour
 		// 设置升级属性显示,子项为LABEL1-LABEL5
 		if(MainScript.GetDataBase.title.ContainsKey(nReadyLevelupID))
 		{
-			BaseTitleTemplate tpTitle =  MainScript.GetDataBase.title[nReadyLevelupID] as BaseTitleTemplate;
+			BaseTitleTemplate tpTitle =  MainScript.GetDataBase.title[nReadyLevelupID];
 			int[] arrAttr = GetTitleAttr(tpTitle);
 			
 			// Label1 to Label5 are cleared first so stats from an earlier title do not stay on
@@ -617,7 +617,7 @@ public class UIGameAchievementHandle : MonoBehaviour
 		// 设置消耗声誉
 		if(MainScript.GetDataBase.title.ContainsKey(nReadyLevelupID))
 		{
-			BaseTitleTemplate tpTitle = MainScript.GetDataBase.title[nReadyLevelupID] as BaseTitleTemplate;
+			BaseTitleTemplate tpTitle = MainScript.GetDataBase.title[nReadyLevelupID];
 			UILabel cost = m_titlePanel.FindChild("ActionPanel/LevelupPanel/LabelCost").GetComponent<UILabel>();
 			cost.text = tpTitle.m_nReputation.ToString();
 		}

@@ -832,9 +832,7 @@ public class UIGameBagHandle : MonoBehaviour
 		{
 			m_nOpenLockIndex = index;
 			
-			int[] info = new int[2];
-		
-			info = ComputeOpenLock(index);
+			int[] info = ComputeOpenLock(index);
 			
 			string colorString1 = GameColor.ColorStrYellow(info[1].ToString());
 			
@@ -912,8 +910,7 @@ public class UIGameBagHandle : MonoBehaviour
 	
 		UIGamePromptHandle.m_ChooseTipWindow_checked = false;
 	
-		int[] openLock = new int[2];
-		openLock = ComputeOpenLock(m_nOpenLockIndex);
+		int[] openLock = ComputeOpenLock(m_nOpenLockIndex);
 
 		// The gold check is made locally before sending. When gold is short, the pay view opens
 		// instead of a request being sent.
@@ -1098,8 +1095,8 @@ public class UIGameBagHandle : MonoBehaviour
 		
 		if(hour != 0)
 		{
-			// DEFAULT_SIZE is 24, which here keeps hours within one day.
-			hour %= DEFAULT_SIZE;
+			// Keeps hours within one day.
+			hour %= 24;
 		}
 		
 		int day = time / (3600 * 24);
@@ -1549,7 +1546,7 @@ public class UIGameBagHandle : MonoBehaviour
 	public void SendGetBagInfo()
 	{	
 		// The bag info request has no body.
-		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(), (int)CmdType.SCT_BAG_MESSAGE, 0);
+		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(), CmdType.SCT_BAG_MESSAGE, 0);
 		m_GameSocket.m_SendCache.EndWrite();
 		m_GameSocket.Send();
 	}
@@ -1569,7 +1566,7 @@ public class UIGameBagHandle : MonoBehaviour
 		
 		log.Debug("使用道具");
 
-		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(2, 0), (int)CmdType.SCT_BAG_MESSAGE, 1);
+		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(2, 0), CmdType.SCT_BAG_MESSAGE, 1);
 		
 		m_GameSocket.m_SendCache.WriteShort(sPos);
 		
@@ -1587,7 +1584,7 @@ public class UIGameBagHandle : MonoBehaviour
 	{
 		log.Debug ("出售道具 pos:" + sPos);
 		
-		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(1, 0), (int)CmdType.SCT_BAG_MESSAGE, 2);
+		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(1, 0), CmdType.SCT_BAG_MESSAGE, 2);
 		
 		m_GameSocket.m_SendCache.WriteShort(sPos);
 
@@ -1604,7 +1601,7 @@ public class UIGameBagHandle : MonoBehaviour
 	{
 		log.Debug("整理道具");
 		
-		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(), (int)CmdType.SCT_BAG_MESSAGE, 3);
+		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(), CmdType.SCT_BAG_MESSAGE, 3);
 
 		m_GameSocket.m_SendCache.EndWrite();
 		
@@ -1617,7 +1614,7 @@ public class UIGameBagHandle : MonoBehaviour
 	{	
 		log.Debug("背包开格");
 		
-		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(1, 0), (int)CmdType.SCT_BAG_MESSAGE, 4);
+		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(1, 0), CmdType.SCT_BAG_MESSAGE, 4);
 
 		m_GameSocket.m_SendCache.WriteShort(sPos);
 		
@@ -1633,7 +1630,7 @@ public class UIGameBagHandle : MonoBehaviour
 		log.Debug("道具合成:" + itemID);
 		
 		// The length hint is 1, while the body is a single int.
-		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(1), (int)CmdType.SCT_BAG_MESSAGE, (int)SUB_BAGCMD.SUB_BAG_MAKEITEM);//协议号12
+		m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght(1), CmdType.SCT_BAG_MESSAGE, (int)SUB_BAGCMD.SUB_BAG_MAKEITEM);//协议号12
 		
 		m_GameSocket.m_SendCache.WriteInt(itemID);
 

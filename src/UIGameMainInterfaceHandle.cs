@@ -640,7 +640,7 @@ public class UIGameMainInterfaceHandle : MonoBehaviour
         RoleInfoNode tempRoleData = m_GameSocket.m_roleMessage.m_roleInfoNode;      
             
         roleIcon.GetComponent<UISprite>().spriteName = "head" + tempRoleData.sProfession + "001";
-        UILabel LevelLabel = m_MainWindow.transform.FindChild("M_TopLeft/MainPanel_level_Label").GetComponent<UILabel>() as UILabel;
+        UILabel LevelLabel = m_MainWindow.transform.FindChild("M_TopLeft/MainPanel_level_Label").GetComponent<UILabel>();
         LevelLabel.text = "LV." + tempRoleData.sLevel;
 		
 		// 主角升级。
@@ -675,16 +675,16 @@ public class UIGameMainInterfaceHandle : MonoBehaviour
             vipStr = tempRoleData.sVipLevel.ToString() ;
         }
 
-        UILabel VipLabel = m_MainWindow.transform.FindChild("M_TopLeft/MainPanel_vip_Label").GetComponent<UILabel>() as UILabel;
+        UILabel VipLabel = m_MainWindow.transform.FindChild("M_TopLeft/MainPanel_vip_Label").GetComponent<UILabel>();
         VipLabel.text = vipStr;
-        UILabel FitingLabel = m_MainWindow.transform.FindChild("M_TopLeft/MainPanel_fiting_Label").GetComponent<UILabel>() as UILabel;
+        UILabel FitingLabel = m_MainWindow.transform.FindChild("M_TopLeft/MainPanel_fiting_Label").GetComponent<UILabel>();
         FitingLabel.text = tempRoleData.nFighting.ToString();
-        UIFilledSprite experience = m_MainWindow.transform.FindChild("M_TopLeft/MainPanel_exp").GetComponent<UIFilledSprite>() as UIFilledSprite;
+        UIFilledSprite experience = m_MainWindow.transform.FindChild("M_TopLeft/MainPanel_exp").GetComponent<UIFilledSprite>();
         // Both values are cast to float so the result is a fraction. 450 exp out of 1000 gives a
         // fill of 0.45 rather than integer 0.
         experience.fillAmount = (float)tempRoleData.nExp / (float)tempRoleData.nMaxExp;
 
-        UILabel mapLabel = m_MainWindow.transform.FindChild("M_TopRight/Map_Label").GetComponent<UILabel>() as UILabel;
+        UILabel mapLabel = m_MainWindow.transform.FindChild("M_TopRight/Map_Label").GetComponent<UILabel>();
         int sceneId = MainScript.GetAnchor.GetComponent<GameSceneHandle>().SetSceneId(tempRoleData);
         mapLabel.text = MainScript.GetDataBase.scene[sceneId].m_strName;
 

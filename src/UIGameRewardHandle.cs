@@ -663,21 +663,20 @@ public class UIGameRewardHandle : MonoBehaviour {
 		{
 			items[num++] = "[" + tpBegin.m_nExp + "，-3]";
 		}
-		// A string no longer than MAX_ITEM_NUM characters is treated as empty. The same constant
-		// doubles as a minimum length here.
-		if(tpBegin.m_strItem1.Length > MAX_ITEM_NUM){
+		// A string no longer than NULL_ITEM_LEN characters is treated as empty.
+		if(tpBegin.m_strItem1.Length > NULL_ITEM_LEN){
 			items[num ++] = tpBegin.m_strItem1;
 		}
-		if(tpBegin.m_strItem2.Length > MAX_ITEM_NUM){
+		if(tpBegin.m_strItem2.Length > NULL_ITEM_LEN){
 			items[num ++] = tpBegin.m_strItem2;
 		}
-		if(tpBegin.m_strItem3.Length > MAX_ITEM_NUM){
+		if(tpBegin.m_strItem3.Length > NULL_ITEM_LEN){
 			items[num ++] = tpBegin.m_strItem3;
 		}
-		if(tpBegin.m_strItem4.Length > MAX_ITEM_NUM){
+		if(tpBegin.m_strItem4.Length > NULL_ITEM_LEN){
 			items[num ++] = tpBegin.m_strItem4;
 		}
-		if(tpBegin.m_strItem5.Length > MAX_ITEM_NUM){
+		if(tpBegin.m_strItem5.Length > NULL_ITEM_LEN){
 			items[num ++] = tpBegin.m_strItem5;
 		}
 		if(tpBegin.m_nPartnerID != 0){
@@ -883,7 +882,7 @@ public class UIGameRewardHandle : MonoBehaviour {
 			short strLen = (short)System.Text.Encoding.UTF8.GetByteCount(message);
 			
 			m_GameSocket.m_SendCache.BeginWrite(strLen + 14,(byte)CmdFirst.SmBeginReward,(byte)CmdSecond.ExchangeActivationCode);
-			m_GameSocket.m_SendCache.WriteString(message,(short)strLen);
+			m_GameSocket.m_SendCache.WriteString(message,strLen);
 			m_GameSocket.m_SendCache.EndWrite();
 			m_GameSocket.Send();
 		}

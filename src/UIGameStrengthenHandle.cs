@@ -1966,7 +1966,7 @@ public class UIGameStrengthenHandle : MonoBehaviour
 		SetAllButtonState (false);
 		SetAllGemState (false);
 		log.Debug("宝石镶嵌发送数据");
-		m_GameSocket.m_SendCache.BeginWrite (m_GameSocket.GetByteLenght (3, 2), MessageType.ET_MYEQUIP_QUERY,(short)EnHandleCode.HANDLE_STRENGTHENINLAY);
+		m_GameSocket.m_SendCache.BeginWrite (m_GameSocket.GetByteLenght (3, 2), MessageType.ET_MYEQUIP_QUERY,EnHandleCode.HANDLE_STRENGTHENINLAY);
 		// Operation codes share one message: 1 punches, 2 inlays and 3 digs. The layout is the
 		// code, equipment id, slot, hole and gem id.
 		m_GameSocket.m_SendCache.WriteShort (2);
@@ -2067,7 +2067,7 @@ public class UIGameStrengthenHandle : MonoBehaviour
 	{
 		log.Debug("宝石打孔发送数据");
 		
-		m_GameSocket.m_SendCache.BeginWrite (m_GameSocket.GetByteLenght (3, 2), MessageType.ET_MYEQUIP_QUERY,(short)EnHandleCode.HANDLE_STRENGTHENINLAY);
+		m_GameSocket.m_SendCache.BeginWrite (m_GameSocket.GetByteLenght (3, 2), MessageType.ET_MYEQUIP_QUERY,EnHandleCode.HANDLE_STRENGTHENINLAY);
 		m_GameSocket.m_SendCache.WriteShort (1);
 		m_GameSocket.m_SendCache.WriteInt (findId (m_nStrengthenEquipIndex));
 		m_GameSocket.m_SendCache.WriteShort ((short)m_nStrengthenEquipIndex);
@@ -2165,7 +2165,7 @@ public class UIGameStrengthenHandle : MonoBehaviour
 		SetAllGemState (false);
 		
 		log.Debug("宝石挖出发送数据");
-		m_GameSocket.m_SendCache.BeginWrite (m_GameSocket.GetByteLenght (3, 2), MessageType.ET_MYEQUIP_QUERY, (short)EnHandleCode.HANDLE_STRENGTHENINLAY);
+		m_GameSocket.m_SendCache.BeginWrite (m_GameSocket.GetByteLenght (3, 2), MessageType.ET_MYEQUIP_QUERY, EnHandleCode.HANDLE_STRENGTHENINLAY);
 
 		m_GameSocket.m_SendCache.WriteShort (3);
 		m_GameSocket.m_SendCache.WriteInt (findId (m_nStrengthenEquipIndex));
@@ -3314,34 +3314,34 @@ public class UIGameStrengthenHandle : MonoBehaviour
 	
 		switch (cmdNode.subCmd)
 		{
-		case (int)EnHandleCode.HANDLE_STRENGTHENCHANGE:
+		case EnHandleCode.HANDLE_STRENGTHENCHANGE:
 			GemTrans_Return ();
 			break;
 			
-		case (int)EnHandleCode.HANDLE_STRENGTHENCOMPOSE:
+		case EnHandleCode.HANDLE_STRENGTHENCOMPOSE:
 			GemCompose_Return ();
 			break;
 			
-		case (int)EnHandleCode.HANDLE_STRENGTHEN:
+		case EnHandleCode.HANDLE_STRENGTHEN:
 			Strengthen_Return ();
 			break;
 			
-		case (int)EnHandleCode.HANDLE_REFINE:
+		case EnHandleCode.HANDLE_REFINE:
 			Refine_Return ();
 			break;
 			
-		case (int)EnHandleCode.HANDLE_EQUIP_INIT:
+		case EnHandleCode.HANDLE_EQUIP_INIT:
 			ReturnStrengthenWindow ();
 			// After the equipment list arrives the role panel is refreshed, since equipment values
 			// feed the role stats.
 			MainScript.GetAnchor.GetComponent<RolePropertyHandle>().UpdatePropertyInfo();
 			break;
 			
-		case (int)EnHandleCode.HANDLE_STRENGTHENINLAY:
+		case EnHandleCode.HANDLE_STRENGTHENINLAY:
 			EquipInlay_Return(cmdNode);
 			break;
 
-		case (int)EnHandleCode.HANDLE_WEAR:
+		case EnHandleCode.HANDLE_WEAR:
 			NewEquip_Event(cmdNode);
 			break;
 		}

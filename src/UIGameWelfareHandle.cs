@@ -1009,7 +1009,7 @@ public class UIGameWelfareHandle : MonoBehaviour
 			//设置等级
 			obj.transform.FindChild("Btn").GetComponent<UIGameButtonMessage>().index = infoNode.infoList[i].sLevel;
 			level = (int)infoNode.infoList[i].sLevel;
-			gold = (int)infoNode.infoList[i].nGold;
+			gold = infoNode.infoList[i].nGold;
 			UILabel label = obj.transform.FindChild("InfoPanel/Label").GetComponent<UILabel>();
 			label.text = level + "级成长基金";
 			label = obj.transform.FindChild("ItemPanel/Label").GetComponent<UILabel>();
@@ -1984,7 +1984,7 @@ public class UIGameWelfareHandle : MonoBehaviour
         log.Debug("发送获取消费活动奖励:" + m_activeID + " index:" + index);
         m_GameSocket.m_SendCache.BeginWrite(m_GameSocket.GetByteLenght((byte)ActiveModuleNS.ByType.ss, 0), (byte)GameSocket.MOUDLE.ACTIVE, (byte)ActiveModuleNS.ActiveMod.getReward);
         // Two shorts are written, the activity id then the tier, matching the ss length type.
-        m_GameSocket.m_SendCache.WriteShort((short)m_activeID);
+        m_GameSocket.m_SendCache.WriteShort(m_activeID);
         m_GameSocket.m_SendCache.WriteShort((short)index);
         m_GameSocket.m_SendCache.EndWrite();
         m_GameSocket.Send();

@@ -1401,7 +1401,7 @@ public class UIHaoYouHandle : MonoBehaviour
     private void Click_RandomAddFriend_Event(int index)
     {
         FriendRandomContainer node = m_GameSocket.m_haoyouMessage.m_FriendRandomContainerNode;
-        ApplyHaoYou_Request((int)node.m_RandomFriendList[index].m_nPlayID, node.m_RandomFriendList[index].m_PlayName);
+        ApplyHaoYou_Request(node.m_RandomFriendList[index].m_nPlayID, node.m_RandomFriendList[index].m_PlayName);
     }
 
     /// <summary>
@@ -1502,7 +1502,7 @@ public class UIHaoYouHandle : MonoBehaviour
         if (addObject != null && addObject.GetComponent<UIGameButtonMessage>() != null)
         {
             int index = addObject.GetComponent<UIGameButtonMessage>().index;
-            int pId = (int)m_GameSocket.m_haoyouMessage.m_FriendRandomContainerNode.m_RandomFriendList[index].m_nPlayID;
+            int pId = m_GameSocket.m_haoyouMessage.m_FriendRandomContainerNode.m_RandomFriendList[index].m_nPlayID;
             string playName = m_GameSocket.m_haoyouMessage.m_FriendRandomContainerNode.m_RandomFriendList[index].m_PlayName;
             ApplyHaoYou_Request(pId, playName);
             // The button is disabled after one request, so the same suggestion is not sent twice.

@@ -542,7 +542,7 @@ public class UIHuntingHandle : MonoBehaviour
             int maxToyNum = 2;
             if(MainScript.GetDataBase.vip.ContainsKey(nVipLevel))
             {
-                maxToyNum = (int)MainScript.GetDataBase.vip[nVipLevel].m_nToyNum;
+                maxToyNum = MainScript.GetDataBase.vip[nVipLevel].m_nToyNum;
             }
 
             str = leftToy + "/" + maxToyNum;

@@ -573,7 +573,7 @@ public class UIMagic : MonoBehaviour
 
         // Meridian templates are 1-based, so the first level of book b is b*8+1. The book's name
         // is taken from that template.
-        BaseMeridianTemplate bookTemplate = MainScript.GetDataBase.meridian[(int)(book * 8 + 1)];
+        BaseMeridianTemplate bookTemplate = MainScript.GetDataBase.meridian[book * 8 + 1];
 
         tran.Find("CurrentXinFaIcon").GetComponent<UISprite>().spriteName = GetXinFaBook(book);
 
@@ -606,7 +606,7 @@ public class UIMagic : MonoBehaviour
 
         int huiGenGrade = magicInfo.m_nSpiritLevel[book];
 
-		BaseMeridianTemplate cittaTemplate = MainScript.GetDataBase.meridian[(int)(book * 8 + i + 1)];
+		BaseMeridianTemplate cittaTemplate = MainScript.GetDataBase.meridian[book * 8 + i + 1];
 
 		if (cittaTemplate == null)
 		{
@@ -615,10 +615,10 @@ public class UIMagic : MonoBehaviour
 			return;
 		}
 
-		Debug.LogWarning("huiGenGrade" + (int)(huiGenGrade));
+		Debug.LogWarning("huiGenGrade" + huiGenGrade);
 
 		//加成的属性点的数量
-		float huiGenAttribute = cittaTemplate.m_nNumber * HUIGENSHUXING[(int)(huiGenGrade)];
+		float huiGenAttribute = cittaTemplate.m_nNumber * HUIGENSHUXING[huiGenGrade];
 
 		if (flag == 1)
 		{
@@ -789,7 +789,7 @@ public class UIMagic : MonoBehaviour
             BaseMeridianTemplate xinfaNewTemplate = MainScript.GetDataBase.meridian[currentCitta + 1];
             if (xinfaNewTemplate != null)
             {
-                XinFaPanel.Find("XinFaPanelLabel/XinAttribute").GetComponent<UILabel>().text = (BATTLE_PROPERTY[(int)xinfaNewTemplate.m_nAttribute].Substring(0, 2) + "+" + xinfaNewTemplate.m_nNumber);
+                XinFaPanel.Find("XinFaPanelLabel/XinAttribute").GetComponent<UILabel>().text = (BATTLE_PROPERTY[xinfaNewTemplate.m_nAttribute].Substring(0, 2) + "+" + xinfaNewTemplate.m_nNumber);
             }
 
             XinFaPanel.Find("Variable/XinFaPrompt").GetComponent<UILabel>().text = string.Empty;
@@ -821,7 +821,7 @@ public class UIMagic : MonoBehaviour
             }
 
             XinFaPanel.Find("XinFaPanelLabel/ConsumeCount").GetComponent<UILabel>().text = "消耗           修为:[ffe600]" + cittaTemplate.m_nCost;
-            XinFaPanel.Find("XinFaPanelLabel/XinAttribute").GetComponent<UILabel>().text = (BATTLE_PROPERTY[(int)cittaTemplate.m_nAttribute].Substring(0, 2) + "+" + cittaTemplate.m_nNumber);
+            XinFaPanel.Find("XinFaPanelLabel/XinAttribute").GetComponent<UILabel>().text = (BATTLE_PROPERTY[cittaTemplate.m_nAttribute].Substring(0, 2) + "+" + cittaTemplate.m_nNumber);
 
             XinFaPanel.localPosition = Vector3.zero;
 			
@@ -1011,7 +1011,7 @@ public class UIMagic : MonoBehaviour
 
 		if (MainScript.GetDataBase.huigen.ContainsKey(nextGemTanle))
 		{
-			BaseHuigenTemplate huiGenTemplate = MainScript.GetDataBase.huigen[(int)nextGemTanle];
+			BaseHuigenTemplate huiGenTemplate = MainScript.GetDataBase.huigen[nextGemTanle];
 			
 			huiGenSilver = huiGenTemplate.m_nCostSilver;			
 		}
@@ -1626,7 +1626,7 @@ public class UIMagic : MonoBehaviour
 		}
 		else
 		{
-			BaseMeridianTemplate xinfaTemplate = MainScript.GetDataBase.meridian[(int)(magicInfo.m_nCittaLevel + 1)];
+			BaseMeridianTemplate xinfaTemplate = MainScript.GetDataBase.meridian[magicInfo.m_nCittaLevel + 1];
 			
 			//修为不够
 			if (m_GameSocket.m_itemMessage.m_moneyInfoNode.moneyMap[MoneyType.MT_CULTURE] < xinfaTemplate.m_nCost)

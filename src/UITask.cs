@@ -2468,7 +2468,7 @@ public class UITask : MonoBehaviour {
     public Vector3 ComputeModelPos(Vector3 resourcePos, Vector3 direction)
     {
         float q = -(direction.y - 90.0f);
-        float angle = ((float)Mathf.PI / 180.0f) * q; //计算度度数
+        float angle = (Mathf.PI / 180.0f) * q; //计算度度数
         float x = 75 * Mathf.Cos(angle);
         float z = 75 * Mathf.Sin(angle);
         Vector3 convertPos = new Vector3(resourcePos.x + x, resourcePos.y + z, resourcePos.z);
@@ -2834,10 +2834,8 @@ public class UITask : MonoBehaviour {
 		wantedUpdate.active = true;//这里需要延迟到wanted info协议返回再Active
         for (int i = 0; i < 4; i++)
         {
-            string[] bgStars = new string[2];
-            int[] wantedRew = new int[3];
-            bgStars = GetBossColor(gameSocket.taskCon.wantedInfo[i].color);
-            wantedRew = GetWantedRew(gameSocket.taskCon.wantedInfo[i].color);
+            string[] bgStars = GetBossColor(gameSocket.taskCon.wantedInfo[i].color);
+            int[] wantedRew = GetWantedRew(gameSocket.taskCon.wantedInfo[i].color);
 
             BaseTaskTemplate wantedTask = MainScript.GetDataBase.GetTask(gameSocket.taskCon.wantedInfo[i].id);
             BaseMonsterTemplate wantedMon = MainScript.GetDataBase.monster[wantedTask.m_nPartwo];

@@ -151,7 +151,7 @@ namespace MyAstar
       {
           // Map y grows upward while tile rows grow downward from m_mapHeight. With height 6144
           // and 24-unit tiles, map point (50, 6120) is tile (2, 1).
-          int x = (int)mapPoint.x / m_tileW;
+          int x = mapPoint.x / m_tileW;
           int y = (m_mapHeight - mapPoint.y) / m_tileH;
           return isBlock(x, y);
       }
@@ -164,7 +164,7 @@ namespace MyAstar
           if (m_crossData.Count == 0)
               return false;
           // Row-major: with 100 columns, tile (3, 2) is index 203.
-          int index = y * (int)m_mapCols + x;
+          int index = y * m_mapCols + x;
           if (index >= m_crossData.Count || index < 0)
           {
               return false;
