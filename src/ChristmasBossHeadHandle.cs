@@ -116,7 +116,7 @@ public class ChristmasBossHeadHandle : MonoBehaviour
 			// Health is split into three equal segments, and each segment fills one bar. With
 			// total 300 and current 150, bar 0 gets 1, bar 1 gets 0.5 and bar 2 gets (150-200)/100
 			// = -0.5.
-			float num = 1f / 3f;
+			float num = 1f / BLOOD_BAR_NUM;
 			for(int i = 0 ; i < BLOOD_BAR_NUM ; i ++)
 			{
 				sprite = m_BossHeadWindow.transform.FindChild("Current_BloodValue" + i).GetComponent<UIFilledSprite>();

@@ -57,7 +57,7 @@ public class CollectRewardHandle : MonoBehaviour
 			if(type == DEFAULT)
 			{
 				SetLabelText("采集中。。。");
-				collectTime = 5;
+				collectTime = DEFAULT_TIME;
 			}
 			else if(type == SCHOOL_WEAPON)
 			{
@@ -116,8 +116,8 @@ public class CollectRewardHandle : MonoBehaviour
 		if(player != null && !m_playerPos.Equals(player.transform.localPosition))
 		{
 			CloseCollectWindow();
-			// 2 is SCHOOL_WEAPON; only that type tells the server the gather was cancelled.
-			if(m_type == 2)
+			// Only SCHOOL_WEAPON tells the server the gather was cancelled.
+			if(m_type == SCHOOL_WEAPON)
 			{
 				MainScript.GetAnchor.GetComponent<UISchoolFightHandle>().SendCancelCollect();
 			}
@@ -131,8 +131,7 @@ public class CollectRewardHandle : MonoBehaviour
 			SetTimeDefault();
 			CloseCollectWindow();
 			
-			// 3 is ATTACK_FLAG.
-			if(this.m_type == 3)
+			if(this.m_type == ATTACK_FLAG)
 			{
 				//在这儿开出输了的经验
 				MainScript.GetAnchor.GetComponent<UIGamePromptHandle>().ShowFloatingTipWindow("-1",new Vector3(0.2f,0f,-0.1f),Color.red);

@@ -41,7 +41,7 @@ public class JiangHuChallengeHandle : MonoBehaviour
     {
         m_GameSocket = MainScript.m_GameSocket;
         m_DataBase = MainScript.GetDataBase;
-        JIANGHUCHALLENGE_MONSTER_ID = new int[150];
+        JIANGHUCHALLENGE_MONSTER_ID = new int[MAX_BOSS];
 
         for (int i = 0; i < MAX_BOSS; i++)
         {

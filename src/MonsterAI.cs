@@ -9,8 +9,6 @@ using Logger = Assets.Script.Lib.Log.Logger;
 /// </summary>
 public class MonsterAI : MonoBehaviour
 {
-    const int PATROL =1 ;
-    const int CHASE = 2;
     //服务器推送的怪物状态（0:Idle, 1:战斗中），战斗中的怪不再触发战斗
     public static class State
     {
@@ -71,7 +69,7 @@ public class MonsterAI : MonoBehaviour
 
     void RaidUpdate()
     {
-        if (state == PATROL || m_gPlayerMine == null)
+        if (state == State.Fight || m_gPlayerMine == null)
         {
             return;
         }
@@ -121,9 +119,8 @@ public class MonsterAI : MonoBehaviour
     public IEnumerator MonsterPatrol() {
         this.gameObject.GetComponent<Role>().monsterFindState = false;
         yield return new WaitForSeconds(1.6f);
-        // Path finding is issued only when state is 0, neither PATROL nor CHASE, checked after the
-        // 1.6 s wait.
-        if (state == 0)
+        // Path finding is issued only when the state is Idle, checked after the 1.6 s wait.
+        if (state == State.Idle)
         {
             MainScript.GetAnchor.GetComponent<GameRoleInfoHandle>().FunFindingPath(this.gameObject, m_vTarget);
         }

@@ -1470,8 +1470,7 @@ public class PaiHangHandle : MonoBehaviour
 
             Transform SchoolBattlePanelList = m_paihangWindow.transform.FindChild("SchoolAllPanel/SchoolAllPanelList");
 
-            // 20 is written out here; it is the same value as ONE_TIME_NEW.
-            int fresh_max = Math.Min(20, (int)sResLenSchool);
+            int fresh_max = Math.Min(ONE_TIME_NEW, (int)sResLenSchool);
             curFreshIdx = fresh_max;
             for (int i = 0; i < fresh_max; ++i)
             {

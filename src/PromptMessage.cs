@@ -83,9 +83,9 @@ public class PromptMessage
 		// Only messages with result 0 are kept or dispatched; others are read and dropped.
 		if (chatInfoNode.sResult == 0)
 		{
-			// Drop the oldest before adding so the history never exceeds 20 entries
-			// (MAX_CHAT_INFO); at 20 the count stays 20.
-			if (PromptMessage.m_worldChatList.Count >= 20)
+			// Drop the oldest before adding so the history never exceeds MAX_CHAT_INFO entries; at
+			// MAX_CHAT_INFO the count stays there.
+			if (PromptMessage.m_worldChatList.Count >= MAX_CHAT_INFO)
 			{
 				PromptMessage.m_worldChatList.Dequeue();
 			}
@@ -104,8 +104,8 @@ public class PromptMessage
 		raidChatInfoNode.Read(this.m_GameSocket.m_RecvCache);
 		if (raidChatInfoNode.sResult == 0)
 		{
-			// Raid history holds at most 15 entries (MAX_RAID_CHAT_INFO).
-			if (PromptMessage.m_raidChatList.Count >= 15)
+			// Raid history holds at most MAX_RAID_CHAT_INFO entries.
+			if (PromptMessage.m_raidChatList.Count >= MAX_RAID_CHAT_INFO)
 			{
 				PromptMessage.m_raidChatList.Dequeue();
 			}
@@ -124,7 +124,7 @@ public class PromptMessage
 		chatInfoNode.Read(this.m_GameSocket.m_RecvCache);
 		if (chatInfoNode.sResult == 0)
 		{
-			if (PromptMessage.m_schoolChatList.Count >= 20)
+			if (PromptMessage.m_schoolChatList.Count >= MAX_CHAT_INFO)
 			{
 				PromptMessage.m_schoolChatList.Dequeue();
 			}
@@ -136,7 +136,7 @@ public class PromptMessage
 			PromptMessage.m_schoolChatList.Enqueue(chatInfoNode);
 			// The same node object is placed in both the school and world histories, so a change
 			// to one entry shows in both.
-			if (PromptMessage.m_worldChatList.Count >= 20)
+			if (PromptMessage.m_worldChatList.Count >= MAX_CHAT_INFO)
 			{
 				PromptMessage.m_worldChatList.Dequeue();
 			}

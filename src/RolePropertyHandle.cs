@@ -1902,7 +1902,7 @@ public class RolePropertyHandle : MonoBehaviour
         }
 
         Transform panel = RoleJewel.transform.FindChild("RoleJewelPanel");
-        for (int i = 1; i <= 8; i++)
+        for (int i = 1; i <= MAX_GEM_ADD; i++)
         {
             Transform p = panel.FindChild("JewelPanel" + i);
             // The gem sprite set only goes up to 06, so levels 7 and 8 reuse the level-6 image.

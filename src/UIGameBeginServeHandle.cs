@@ -1815,7 +1815,7 @@ public class UIGameBeginServeHandle : MonoBehaviour
     public int CanGetRewardCount()
     {
         int tempCount = 0;
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < MAX_BTN_NUM; i++)
         {
             if (ActiveState(MESSAGE_INDEX[i]) == 1)
             {

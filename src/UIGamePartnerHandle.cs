@@ -1047,9 +1047,9 @@ public class UIGamePartnerHandle : MonoBehaviour
 		
 		GameObject obj1 = GameObject.Find("TrianHighButton");
 		GameObject obj2 = GameObject.Find("TrianHighDes");
-		// Below VIP 6 the high-training button is moved off screen and its description is shown in
-		// its place. This matches HIGH_TRAIN_VIP.
-		if(vip < 6){
+		// Below HIGH_TRAIN_VIP the high-training button is moved off screen and its description is
+		// shown in its place.
+		if(vip < HIGH_TRAIN_VIP){
 			obj1.transform.localPosition =  new Vector3(3000,0,0);
 			obj2.transform.localPosition =  new Vector3(155,-215.4f,0);
 		}else{
@@ -1517,7 +1517,7 @@ public class UIGamePartnerHandle : MonoBehaviour
 			count = 10;
 		}else if(eatDan == 30){
 			count = 15;
-		}else if(eatDan == 60){
+		}else if(eatDan == MAX_DAN){
 			count = 20;
 		}
 		

@@ -206,7 +206,7 @@ public class UISchoolFightHandle : MonoBehaviour {
 			item.transform.localScale = new Vector3(1,1,1);
 			// Indices 0 to 3 are the flag effects and are drawn smaller; indices 4 and 5 are the
 			// founders.
-			if(i < 4)
+			if(i < MAX_FLAG)
 			{
 				item.transform.localScale = new Vector3(0.65f,0.65f,0.65f);
 			}
@@ -269,12 +269,11 @@ public class UISchoolFightHandle : MonoBehaviour {
 			}
 			if(child != null)
 			{
-				// Flag health is out of 30, the value of MAX_HEALTH, so 15 gives a fill of 0.5.
-				// The label multiplies by FIGHT_DISTANCE, which is 100, giving "50.00%".
-				float percent = info.m_sHealth / 30f;
+				// Flag health is out of MAX_HEALTH (30), so 15 gives a fill of 0.5 and "50.00%".
+				float percent = info.m_sHealth / (float)MAX_HEALTH;
 				child.gameObject.SetActive(true);
 				child.FindChild("SpBar").GetComponent<UIFilledSprite>().fillAmount = percent;
-				child.FindChild("Label").GetComponent<UILabel>().text = string.Format("{0:0.00}%",(percent * FIGHT_DISTANCE));
+				child.FindChild("Label").GetComponent<UILabel>().text = string.Format("{0:0.00}%",(percent * 100f));
 			}
 			if(effectChild != null)
 			{
@@ -287,14 +286,14 @@ public class UISchoolFightHandle : MonoBehaviour {
 		{
 			GuildResInfoNode.Founder info = resInfoNode.m_founderList[i];
 			// Founder bars are stored after the four flag bars, at indices 4 and 5.
-			Transform child = m_sceneRoot.transform.FindChild(HEALTH_BAR + (i + 4));
+			Transform child = m_sceneRoot.transform.FindChild(HEALTH_BAR + (i + MAX_FLAG));
 			if(child != null)
 			{
 				// If m_nAllHealth is 0, the float division gives NaN or infinity rather than
 				// throwing.
 				float percent = (float)info.m_nCurHealth / (float)info.m_nAllHealth;
 				child.FindChild("SpBar").GetComponent<UIFilledSprite>().fillAmount = percent;
-				child.FindChild("Label").GetComponent<UILabel>().text = string.Format("{0:0.00}%",(percent * FIGHT_DISTANCE));
+				child.FindChild("Label").GetComponent<UILabel>().text = string.Format("{0:0.00}%",(percent * 100f));
 			}
 		}
 	}
@@ -952,7 +951,7 @@ public class UISchoolFightHandle : MonoBehaviour {
 				{
 					for(int i = 0; i < 2; ++i)
 					{
-						Transform child = m_sceneRoot.transform.FindChild(EFFECT_NAME + (i + 4));
+						Transform child = m_sceneRoot.transform.FindChild(EFFECT_NAME + (i + MAX_FLAG));
 						if(child != null && child.gameObject.activeSelf == true)
 						{
 							child.gameObject.SetActive(false);
