@@ -112,8 +112,7 @@ public class iTween : MonoBehaviour
 		if (!mBegun) Begin();
 		mElapsed += Time.deltaTime;
 		float t = mTime > 0f ? Mathf.Clamp01(mElapsed / mTime) : 1f;
-		Vector3 v = mFrom + (mTo - mFrom) * Ease(t);
-		Current = v;
+		Current = mFrom + (mTo - mFrom) * Ease(t);
 		if (t >= 1f) Finish(true);
 	}
 

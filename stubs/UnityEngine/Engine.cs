@@ -116,8 +116,7 @@ namespace UnityEngine
         {
             MethodInfo m = FindMethod(target.GetType(), method, arg == null ? 0 : 1);
             if (m == null) return false;
-            object result = Invoke(target, m, arg);
-            IEnumerator routine = result as IEnumerator;
+            IEnumerator routine = Invoke(target, m, arg) as IEnumerator;
             if (routine != null) StartCoroutine(target, routine, null);
             return true;
         }
@@ -476,7 +475,7 @@ namespace UnityEngine
             foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
                 if (pair.Key is Component && !(pair.Key is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);
             RefreshTree(copy);
-            return go != null ? (Object)copy : (Object)map[component];
+            return go != null ? copy : (Object)map[component];
         }
 
         static GameObject CopyObject(GameObject source, Transform parent, Dictionary<object, object> map)

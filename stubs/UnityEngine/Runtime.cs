@@ -236,7 +236,7 @@ namespace UnityEngine
         public float progress { get { lock (m_Lock) return m_Progress; } }
         public string error { get { lock (m_Lock) return m_Error; } }
         public byte[] bytes { get { lock (m_Lock) return m_Bytes ?? new byte[0]; } }
-        public string text { get { byte[] b = bytes; return Encoding.UTF8.GetString(b); } }
+        public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         void Load(byte[] postData, Hashtable headers)
         {
