@@ -27,7 +27,10 @@ public partial class BattleHandle : MonoBehaviour
 			Tianti_UITiantiHandle.instance.SendResult();
 		}
 		isBattleing = false;
-		m_gBattleUI.GetComponent<UIBattleHandle>().StopAllCoroutines();
+		if (m_gBattleUI != null)
+		{
+			m_gBattleUI.GetComponent<UIBattleHandle>().StopAllCoroutines();
+		}
 		StopAllCoroutines();
 		if (m_gBattleUI != null)
 		{

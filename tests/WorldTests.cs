@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -219,6 +220,19 @@ public class WorldTests : IDisposable
             // No blow landed: 山贼's blood is full.
             Assert.Equal(1f, PlayerSession.Part<UIFilledSprite>(Battle + "/B_TopLift/B_L_BattlePanelBlood0").fillAmount);
             Assert.True(PlayerSession.Active(Battle + "/B_Middle/BattlePanelClearing2/FailTips"));
+
+            // A tip clicked twice before the view is gone ends the battle with no fault; the map is back.
+            List<string> exceptions = new List<string>();
+            Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text + "\n" + stack); });
+            try
+            {
+                player.Run("send " + Anchor + " FailTipsHandle 2");
+                player.Run("send " + Anchor + " FailTipsHandle 2");
+            }
+            finally { Application.RegisterLogCallback(null); }
+            Assert.Empty(exceptions);
+            Assert.True(player.Until(() => !PlayerSession.Active(Battle)));
+            Assert.False(BattleHandle.m_bBattleState);
         }
     }
 }
