@@ -379,7 +379,7 @@ public partial class BattleHandle : MonoBehaviour
 	private int GetNumPos(int defPosNum, int atkPosNum)
 	{
 		int num = 0;
-		if (atkPosNum > defPosNum)
+		if (atkPosNum < defPosNum)
 		{
 			defPosNum++;
 			num = defPosNum;
@@ -389,7 +389,7 @@ public partial class BattleHandle : MonoBehaviour
 			}
 			return num;
 		}
-		if (atkPosNum < defPosNum)
+		if (atkPosNum > defPosNum)
 		{
 			defPosNum--;
 			num = defPosNum;

@@ -124,6 +124,20 @@ public class BattleTests
         End(battle);
     }
 
+    [Fact]
+    public void AnAttackerMovesToTheSlotPastTheDefenderAndTurnsBackAtTheEndOfTheRow()
+    {
+        BattleHandle battle = Battle(new GameSocket(), 1);
+        MethodInfo slot = typeof(BattleHandle).GetMethod("GetNumPos", Private);
+
+        // Defender in slot 2, attacker in 0: slot 3; defender in 1, attacker in 3: slot 0.
+        Assert.Equal(3, slot.Invoke(battle, new object[] { 2, 0 }));
+        Assert.Equal(0, slot.Invoke(battle, new object[] { 1, 3 }));
+        // Defender in slot 3 with the attacker before it: no slot 4, so slot 2.
+        Assert.Equal(2, slot.Invoke(battle, new object[] { 3, 1 }));
+        End(battle);
+    }
+
     static Transform Popup(BattleHandle battle, int damage, HamageType type, HamgeHitType hit, bool onTheOpponent)
     {
         IEnumerator popup = (IEnumerator)typeof(BattleHandle).GetMethod("Hamage", Private)
