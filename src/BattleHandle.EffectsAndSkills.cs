@@ -557,6 +557,10 @@ public partial class BattleHandle : MonoBehaviour
 		for (int n = 0; n < list2.Count; n++)
 		{
 			m_OtherEffect[n] = LoadResources.GetResourceObject("Effects/" + list2[n], other.transform);
+			if (m_OtherEffect[n] == null)
+			{
+				continue;
+			}
 			m_OtherEffect[n].transform.eulerAngles = new Vector3(0f, 0f, 0f);
 			m_OtherEffect[n].transform.localScale = new Vector3(-1f, 1f, -1f);
 			m_OtherEffect[n].name = list2[n];

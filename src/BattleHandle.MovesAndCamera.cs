@@ -562,20 +562,26 @@ public partial class BattleHandle : MonoBehaviour
     }
     IEnumerator InitEffect()
     {
-        // Effects are enabled for half a second and then disabled and hidden. The first loop does
-        // not skip null entries; the second loop does.
+        // Effects are enabled for half a second and then disabled and hidden. Null entries, left by
+        // a failed load, are skipped.
         if (m_PlayEffect != null)
         {
             for (int i = 0; i < m_PlayEffect.Length; i++)
             {
-                m_PlayEffect[i].GetComponent<EffectHandler>().enabled = true;
+                if (m_PlayEffect[i] != null)
+                {
+                    m_PlayEffect[i].GetComponent<EffectHandler>().enabled = true;
+                }
             }
         }
         if (m_OtherEffect != null)
         {
             for (int i = 0; i < m_OtherEffect.Length; i++)
             {
-                m_OtherEffect[i].GetComponent<EffectHandler>().enabled = true;
+                if (m_OtherEffect[i] != null)
+                {
+                    m_OtherEffect[i].GetComponent<EffectHandler>().enabled = true;
+                }
             }
         }
         yield return new WaitForSeconds(0.5f);
