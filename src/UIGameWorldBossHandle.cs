@@ -150,14 +150,15 @@ public class UIGameWorldBossHandle : MonoBehaviour {
 
     /// <summary>
     /// Returning early when the boss window is already gone keeps repeated close calls from
-    /// rerunning the teardown. It also stops the timer first, so Update does not touch labels that
-    /// have been destroyed.
+    /// rerunning the teardown. It also stops the timer and the waits first, so neither Update nor a
+    /// pending ready wait touches labels that have been destroyed.
     /// </summary>
     public void WorldBoss_Close_Event()
     {
         if (m_WorldBossCurrent == null)
             return;
         timeFlag = false;
+        StopAllCoroutines();
         GameObject.Destroy(m_WorldBossCurrent);
         m_WorldBossCurrent = null;
         GameObject.Destroy(m_WorldBossAdds);
@@ -579,21 +580,21 @@ public class UIGameWorldBossHandle : MonoBehaviour {
     }
 
     /// <summary>
-    /// The timer starts even before the window exists. If the window is still missing, the
-    /// coroutine restarts itself every half second until it can set the label, with no cap on
-    /// retries.
+    /// The timer starts only once the window exists. If the window is still missing, the
+    /// coroutine restarts itself every half second until it can set the label; closing the window
+    /// stops it.
     /// </summary>
     private IEnumerator WorldBossReadyTime()
     {
         yield return new WaitForSeconds(.5f);
         WorldBossType worldBossInfo = m_GameSocket.m_WorldBossMessage.worldBossInfo;
         nResidue = worldBossInfo.nLeftTime;
-        timeFlag = true;
         if (WorldBossCurrentUpRight == null)
         {
             StartCoroutine(WorldBossReadyTime());
             yield break;
         }
+        timeFlag = true;
         WorldBossCurrentUpRight.FindChild("worldBossStage").GetComponent<UILabel>().text = "准备阶段:";
     }
 

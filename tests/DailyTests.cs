@@ -234,6 +234,39 @@ public class DailyTests
     }
 
     [Fact]
+    public void TheWorldBossCountdownRunsOnlyWhileItsWindowStands()
+    {
+        const string Up = Anchor + "/MainPanel(Clone)/M_MiddleRight/WorldBossCurrent(Clone)/UpRight/";
+        CmdNode ready = new CmdNode(26, (int)SUB_S_WorldBoss.SUB_S_WORLDBOSS_READY_RESPONSE);
+        System.Collections.Generic.List<string> exceptions = new System.Collections.Generic.List<string>();
+        using (PlayerSession player = OpenDaily())
+        {
+            UIGameWorldBossHandle boss = PlayerSession.Part<UIGameWorldBossHandle>(Anchor);
+            Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text + "\n" + stack); });
+            try
+            {
+                // The ready reply before the boss window is built: no countdown yet, and nothing fails.
+                boss.ReceiveData(ready);
+                player.Frames(100);
+                Assert.False(boss.timeFlag);
+                Assert.Empty(exceptions);
+
+                player.Run("send " + Anchor + " Day_EnterBt_Event 12");
+                Assert.True(player.Until(() => PlayerSession.Label(Up + "worldBossStage") == "准备阶段:"));
+                Assert.True(boss.timeFlag);
+
+                // The window closed while a ready reply's wait is pending: the countdown stays off.
+                boss.ReceiveData(ready);
+                player.Run("send " + Anchor + " WorldBoss_Close_Event");
+                player.Frames(100);
+                Assert.False(boss.timeFlag);
+                Assert.Empty(exceptions);
+            }
+            finally { Application.RegisterLogCallback(null); }
+        }
+    }
+
+    [Fact]
     public void JiangHuShowsTheFloorAndItsFirstKillSweepsOnceFreeThenNeedsVipAndAFightClosesTheWindow()
     {
         const string Panel = Anchor + "/JiangHuChallengePanel(Clone)/JiangHuChallengPanel/";
