@@ -76,7 +76,7 @@ public class LoginSocket
         catch (SocketException e)
         {
             log.Error("Run连接失败: " + e.Message);
-            if (e.ErrorCode == 10060 && OnConnectFailedEvent != null)
+            if (OnConnectFailedEvent != null)
             {
 
                 OnConnectFailedEvent();

@@ -35,6 +35,16 @@ public class PlayerTests
             Assert.False(player.Login("tester", "12ab", false));
             Assert.Equal("密码不能为字符串！", PlayerSession.Prompt());
             Assert.Null(MainScript.m_LoginSocket);
+
+            // A login server that refuses the connection is told, and a later login goes through.
+            System.Net.Sockets.TcpListener closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            closed.Start();
+            LoginSocket.m_nPort = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();
+            Assert.False(player.Login("tester", "123456", false));
+            Assert.Equal("无法连接登录服务器", PlayerSession.Label(Anchor + "/MessageTip(Clone)"));
+            LoginSocket.m_nPort = player.Server.LoginPort;
+            Assert.True(player.Login("tester", "123456"));
         }
     }
 
