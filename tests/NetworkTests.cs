@@ -114,7 +114,9 @@ public class NetworkTests : IDisposable
     [Fact]
     public void FrameLongerThanTheBufferClosesTheSocketAndReportsTheBreakLine()
     {
-        StartServer(ReplyScript.Parse("on game 41 0\nsend 41 0\nlength 1000000\nbyte 0\nbyte 1\n"));
+        // The reply waits a second: a reply closing the socket before Send returns would have Send mark
+        // the socket connected again.
+        StartServer(ReplyScript.Parse("on game 41 0\nsend 41 0\nlength 1000000\ndelay 1\nbyte 0\nbyte 1\n"));
         GameSocket socket = ConnectGameSocket();
 
         SendOnlineHandle(socket);
