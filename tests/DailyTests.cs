@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -238,7 +239,7 @@ public class DailyTests
     {
         const string Up = Anchor + "/MainPanel(Clone)/M_MiddleRight/WorldBossCurrent(Clone)/UpRight/";
         CmdNode ready = new CmdNode(26, (int)SUB_S_WorldBoss.SUB_S_WORLDBOSS_READY_RESPONSE);
-        System.Collections.Generic.List<string> exceptions = new System.Collections.Generic.List<string>();
+        List<string> exceptions = new List<string>();
         using (PlayerSession player = OpenDaily())
         {
             UIGameWorldBossHandle boss = PlayerSession.Part<UIGameWorldBossHandle>(Anchor);
